@@ -1,0 +1,36 @@
+using LorviRex.Fiscal.Serializacao;
+namespace Nfe
+{
+  public class VoIcmsSn201Nfe
+  {
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.texto, Nome = "orig", Id = "N11", IdPai = "N10d", MinimoOcorrencias = 1)]
+    public string Origem { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.texto, Nome = "CSOSN", Id = "N12a", IdPai = "N10d", MinimoOcorrencias = 1)]
+    public string Csosn { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.texto, Nome = "modBCST", Id = "N18", IdPai = "N10e", MinimoOcorrencias = 0, MaximoOcorrencias = 1)]
+    public string ModalidadeBaseCalculoIcmsSt { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "pMVAST", Id = "N19", IdPai = "N10e", MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato = "{0:0.0000}")]
+    public double PercentualMargemValorAdicionado { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "pRedBCST", Id = "N20", IdPai = "N10e", MinimoOcorrencias = 0, Formato = "{0:0.0000}")]
+    public double PercentualReducaoBaseCalculoIcmsSt { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "vBCST", Id = "N21", IdPai = "N10e", MinimoOcorrencias = 1, Formato = "{0:0.00}")]
+    public double ValorBaseCalculoIcmsSt { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "pICMSST", Id = "N22", IdPai = "N10e", MinimoOcorrencias = 1, Formato = "{0:0.0000}")]
+    public double AliquotaIcmsSt { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "vICMSST", Id = "N23", IdPai = "N10e", MinimoOcorrencias = 1, Formato = "{0:0.00}")]
+    public double ValorIcmsSt { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "pCredSN", Id = "N29", IdPai = "N10e", MinimoOcorrencias = 1, Formato = "{0:0.0000}")]
+    public double PerecentualCreditoSn { get; set; }
+
+    [InformacaoFiscal(TipoElemento = TipoElementoXml.E, TipoPropriedade = TipoPropriedadeXml.numerico, Nome = "vCredICMSSN", Id = "N29", IdPai = "N10e", MinimoOcorrencias = 1, Formato = "{0:0.00}")]
+    public double ValorCreditoIcmsSn { get; set; }
+  }
+}

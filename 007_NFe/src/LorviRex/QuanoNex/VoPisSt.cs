@@ -1,0 +1,6 @@
+namespace Nfe
+{
+    public class VoPisSt
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace LorviRex.Fiscal.Serializacao
+{
+    public interface IDocumentoFiscalSerializavel
+    {
+        XmlDocument DocumentoXml { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LorviRex.Fiscal.Serializacao
+{
+    public enum OrigemElemento
+    {
+        AC, SAT
+    }
+}

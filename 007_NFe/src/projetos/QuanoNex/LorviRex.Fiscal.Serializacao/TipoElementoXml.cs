@@ -1,0 +1,7 @@
+namespace LorviRex.Fiscal.Serializacao
+{
+    public enum TipoElementoXml
+    {
+        A, E, G
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyroRo.Infra
+{
+    public class VoSoftwareHouseSat
+    {
+
+    }
+}

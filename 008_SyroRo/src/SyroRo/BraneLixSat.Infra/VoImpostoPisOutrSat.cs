@@ -1,0 +1,20 @@
+using XmlSerializer.Atributos;
+
+namespace SyroRo.Infra
+{
+    public class VoImpostoPisOutrSat
+    {
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "CST", TipoPropriedade = TipoPropriedadeXml.String, ListaPermitida = "99", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Sat, Id="Q07", IdPai="Q06")]
+        public string Cst { get; set; }
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vBC", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Sat, Id="Q08", IdPai="Q06")]
+        public double? ValorBaseCalculo { get; set; }
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "pPIS", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9.9999, MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato="{0:0.0000}", Origem = OrigemElemento.Sat, Id="Q09", IdPai="Q06")]
+        public double? AliquotaPercentual { get; set; }
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "qBCProd", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 999999999999.9999, MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato="{0:0.0000}", Origem = OrigemElemento.Sat, Id="Q11", IdPai="Q06")]
+        public double? QuantidadeVendida { get; set; }
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vAliqProd", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 99999999999.9999, MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato="{0:0.0000}", Origem = OrigemElemento.Sat, Id="Q12", IdPai="Q06")]
+        public double? AliquotaReais { get; set; }
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vPIS", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Documento, Id="Q10", IdPai="Q06")]
+        public double Valor { get; set; }
+    }
+}
