@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace NtClass.Controls
+{
+    public class ntCheckBox : CheckBox
+    {
+    }
+}
