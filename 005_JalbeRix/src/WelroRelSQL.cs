@@ -7,7 +7,10 @@ using NtClass.Code;
 
 namespace JalbeRix
 {
-    public static class WelroRelSQL
+    // JetLojaSQL (used by 002, 003, 005, 006) is this same connection under its other name.
+    public class JetLojaSQL : WelroRelSQL { }
+
+    public class WelroRelSQL
     {
 
         static Parconex parconex = new Parconex("Retaguarda");

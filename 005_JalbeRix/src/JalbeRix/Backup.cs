@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using NtClass;
-using NtClass.Forms.Extensions;
 
 namespace JalbeRix
 {
@@ -76,7 +75,7 @@ namespace JalbeRix
                 try
                 {
                     File.Move(fileNameBAK, dst);
-                    s = "<ArquivoLocal>" + fileNameBAK + "</ArquivoLocal>" + s;
+                    s = "<ArquivoLocal>" + dst + "</ArquivoLocal>" + s;
                 }
                 catch (Exception)
                 {
@@ -112,7 +111,7 @@ namespace JalbeRix
 
         public static bool GerarCopia(string fileNameBAK)
         {
-            NtClass.Forms.WaitWindow.NoWait("Gerando backup do SQL Server", 5);
+            ntClass.Forms.WaitWindow.NoWait("Gerando backup do SQL Server", 5);
 
             SqlConnection cn = null;
             SqlCommand cmd = null;

@@ -14,7 +14,6 @@ using JalbeRix;
 using NtClass;
 using ntClass.Code;
 using Newtonsoft.Json;
-using NtClass.NtJson;
 
 namespace JalbeRix
 {

@@ -1,4 +1,4 @@
-using valvaLio.Forms;
+using ntClass.Forms;
 
 using System;
 using System.Data.SqlClient;
@@ -7,8 +7,6 @@ using System.Data.Entity.Validation;
 using System.Windows.Forms;
 using System.Reflection;
 using System.ServiceProcess;
-using JalbeRix.Data.Scripts;
-using JalbeRix.DAL.Ct_e;
 using System.Threading;
 
 namespace JalbeRix.DAL
@@ -92,7 +90,7 @@ namespace JalbeRix.DAL
             }
             catch (Exception ex)
             {
-                ValvaLio.Login.Log(ex.ToString(), MethodBase.GetCurrentMethod().Name);
+                NtClass.Login.Log(ex.ToString(), MethodBase.GetCurrentMethod().Name);
             }
 
             try
@@ -175,7 +173,7 @@ namespace JalbeRix.DAL
             {
                 TentaNovamente = TentarNovamente((SqlException)ex);
             }
-            else if (ex is System.Data.EntitySqlException || ex is System.Data.EntityException)
+            else if (ex is System.Data.Entity.Core.EntitySqlException || ex is System.Data.Entity.Core.EntityException)
             {
                 if (ex.InnerException is SqlException)
                     TentaNovamente = TentarNovamente((SqlException)ex.InnerException);
@@ -188,7 +186,7 @@ namespace JalbeRix.DAL
                 {
                     foreach (var item in dbFailedValidation.ValidationErrors)
                     {
-                        ValvaLio.Login.Log("DbEntityValidationException - PropertyName: " + item.PropertyName + "\nErrorMessage: " + item.ErrorMessage, "daoUtil.TrataErroSQL");
+                        NtClass.Login.Log("DbEntityValidationException - PropertyName: " + item.PropertyName + "\nErrorMessage: " + item.ErrorMessage, "daoUtil.TrataErroSQL");
                     }
                 }
 
@@ -217,18 +215,18 @@ namespace JalbeRix.DAL
 
                     if (Repetir)
                     {
-                        ValvaLio.Login.Log("Solicitou nova tentativa de conexão ao SQL Server. Tentativa: " + tentativas.ToString(), "daoUtil.TrataErroSQL");
+                        NtClass.Login.Log("Solicitou nova tentativa de conexão ao SQL Server. Tentativa: " + tentativas.ToString(), "daoUtil.TrataErroSQL");
                         return true;
                     }
                     else
                     {
-                        ValvaLio.Login.Log("Desistiu de nova tentativa de conexão ao SQL Server. Tentativa: " + tentativas.ToString(), "daoUtil.TrataErroSQL");
+                        NtClass.Login.Log("Desistiu de nova tentativa de conexão ao SQL Server. Tentativa: " + tentativas.ToString(), "daoUtil.TrataErroSQL");
                         TentaNovamente = false;
                     }
                 }
             }
             else
-                ValvaLio.Login.Log(ex.ToString(), "daoUtil.TrataErroSQL");
+                NtClass.Login.Log(ex.ToString(), "daoUtil.TrataErroSQL");
 
             return TentaNovamente;
         }
@@ -260,8 +258,8 @@ namespace JalbeRix.DAL
                     "Procedure: " + ex.Errors[i].Procedure + "\n");
             }
 
-            ValvaLio.Login.Log(ex.ToString(), "daoUtil.TrataErroSQL");
-            ValvaLio.Login.Log(ErroDataBase.ToString(), "daoUtil.TrataErroSQL");
+            NtClass.Login.Log(ex.ToString(), "daoUtil.TrataErroSQL");
+            NtClass.Login.Log(ErroDataBase.ToString(), "daoUtil.TrataErroSQL");
             throw ex;
         }
     }

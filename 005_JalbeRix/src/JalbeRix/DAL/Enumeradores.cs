@@ -22,7 +22,12 @@ namespace JalbeRix.DAL
     {
         NFe = 55,
         SAT = 59,
-        NFCe = 65
+        NFCe = 65,
+
+        // Grafias usadas pelo 006
+        NFE_NFE = NFe,
+        SAT_SAT = SAT, SAT_CFE = SAT, SAT_CF_e = SAT, CF_e_SAT = SAT, Cfe_59 = SAT, CFe = SAT, Item59 = SAT, NFCe_SAT = SAT,
+        SAT_NFCE = NFCe, NFC_e = NFCe, Modelo65_NFCe = NFCe, Item65 = NFCe, NotaConsumidor = NFCe
     }
 
 }

@@ -1,5 +1,3 @@
-using JalbeRix.DAL.Util;
-using JalbeRix.DAL.Util;
 using System.Linq;
 
 namespace JalbeRix.DAL

@@ -1,4 +1,3 @@
-using JalbeRix.DAL.Util;
 using NtClass;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using JalbeRix.DAL;
-using JalbeRix.Modelos;
-using NtClass.Controls.ntGrid;
+using static NtClass.Controls.ntGrid;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using WelroRelSQL;
 using ntClass.Forms;
 using NtClass;
 
@@ -69,7 +68,7 @@ public class ParametroSQL_string
 
 	void _loadValueString()
 	{
-		using (var entities = new Entities(WelroRelSQL.WelroRelSQL.StringConnection()))
+		using (var entities = new Entities(WelroRelSQL.StringConnection()))
 		{
 			Param_Geral param;
 
@@ -87,7 +86,7 @@ public class ParametroSQL_string
 
 	protected void SaveSQL()
 	{
-		using (var entities = new Entities(WelroRelSQL.WelroRelSQL.StringConnection()))
+		using (var entities = new Entities(WelroRelSQL.StringConnection()))
 		{
 			try
 			{

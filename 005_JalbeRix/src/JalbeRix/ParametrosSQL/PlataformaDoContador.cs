@@ -1,5 +1,4 @@
 using JalbeRix.DAL;
-using WelroRelSQL;
 using System;
 
 namespace JalbeRix.ParametrosSQL

@@ -74,7 +74,9 @@ namespace JalbeRix.PosControle
         {
             Solicitar = 0,
             Debito = 1,
-            Credito = 2
+            Credito = 2,
+            DEBITO = Debito,
+            CREDITO = Credito
         }
         public bool SmartTef_Pagamento(decimal valor, TipoTransacao tipoTransacao = TipoTransacao.Solicitar)
         {

@@ -1,6 +1,3 @@
-using JalbeRix.DAL.Util;
-using JalbeRix.DAL.Util;
-using NtClass.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,13 +3,9 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 using NtClass;
-using JalbeRix.DAL.Util;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using ntClass.Objetos;
 using ntClass.Extensions;
-using ntClass.Xml;
-using ntClass.Email;
 using System.Collections.Concurrent;
 
 namespace JalbeRix.DAL

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using JalbeRix.DAL.Util;
-using JalbeRix.DAL.Util;
 using System.Data.OleDb;
 using System.Data;
 
@@ -96,6 +94,14 @@ namespace JalbeRix.DAL
             ProgramaFidelidade = 19,
             SemPagamento = 90,
             Outros = 99,
+
+            // Grafias usadas pelos TEFs do 006
+            NaoForem = 0,
+            CreditoVista = CartaoCredito,
+            CARTAO_CREDITO = CartaoCredito,
+            DebitoVista = CartaoDebito,
+            CARTAO_DEBITO = CartaoDebito,
+            VoucherAlimentacao = ValeAlimentacao,
         }
     }
 }

@@ -1,10 +1,8 @@
-using JalbeRix.DAL.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using NtClass.Code;
 using ntClass.Extensions;
-using NtClass.Interfaces.Login;
 using System.Data.SqlClient;
 
 namespace JalbeRix.DAL

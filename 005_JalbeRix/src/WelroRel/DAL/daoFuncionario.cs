@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 using NtClass;
-using JalbeRix.DAL.Util;
 using System.Data.SqlClient;
 
 namespace JalbeRix.DAL

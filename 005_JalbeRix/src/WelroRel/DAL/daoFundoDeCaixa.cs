@@ -7,8 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ntClass.Extensions;
 using NtClass;
-using JalbeRix.DAL.Util;
-using JalbeRix.DAL.Util;
 
 
 namespace JalbeRix.DAL

@@ -72,7 +72,7 @@ namespace JalbeRix
                 return Decimal.Zero;
 
             Decimal valor;
-            Decimal.TryParse(Tabela[indiceLinhaOrigem, indiceColunaDestino].Replace(",", "."), out valor);
+            Decimal.TryParse(Tabela[indiceLinhaOrigem, indiceColunaDestino].Replace(",", "."), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out valor);
             return valor;
         }
 

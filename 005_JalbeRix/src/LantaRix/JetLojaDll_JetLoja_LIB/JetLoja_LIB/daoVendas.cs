@@ -679,7 +679,7 @@ namespace JalbeRix.DAL
 
                         #region Item - Mercadoria
                         //-- Verifica se a mercadoria já existe
-                        Mercadorias m = DAL.daoMercadorias.BuscaCodigoSQL(item.codbar, true);
+                        M_Item m = DAL.daoMercadorias.BuscaCodigoSQL(item.codbar, true);
                         if (m == null)
                         {
                             //-- cadastra a nova mercadoria 

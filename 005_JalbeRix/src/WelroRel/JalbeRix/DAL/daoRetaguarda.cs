@@ -71,7 +71,7 @@ namespace JalbeRix.DAL
                     }
                     throw ex;
                 }
-                catch (System.Data.EntityException ex1)
+                catch (System.Data.Entity.Core.EntityException ex1)
                 {
                     if (ex1.InnerException != null) throw ex1.InnerException;
                 }

@@ -2,7 +2,7 @@ using JalbeRix.ClassesAuxiliares;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Objects;
+using System.Data.Entity.Core;
 using System.Data.SqlClient;
 using System.Linq;
 
@@ -79,7 +79,7 @@ namespace JalbeRix.DAL
             RelatorioFechamento_Pagamentos ListaPagamento;
             using (Entities db = new Entities(JetLojaSQL.StringConnection()))
             {
-                listaVendasNFeEmitidas = db.Vendas.Where(pedido => EntityFunctions.TruncateTime(pedido.dt_nota) == DiaMovimento.Date).ToList();
+                listaVendasNFeEmitidas = db.Vendas.Where(pedido => System.Data.Entity.DbFunctions.TruncateTime(pedido.dt_nota) == DiaMovimento.Date).ToList();
                 foreach (var vw in listaVendasNFeEmitidas) daoVendas.preencherNFe(vw, db, "VendasCancelamento, VendaItens, VendaPag");
 
                 List<VendasCancelamento> listaVendasNFeCanceladasCupomFechado = listaVendasNFeEmitidas.Where(ped => ped.cod_sit.Value == 135 || ped.cod_sit.Value == 101).SelectMany(canc => canc.VendasCancelamento).ToList();

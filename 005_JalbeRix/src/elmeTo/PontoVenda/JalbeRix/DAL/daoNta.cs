@@ -10,7 +10,7 @@ namespace JalbeRix.DAL
     {
         public static void DefinirNta11()
         {
-            using (DAL.Entities db = new DAL.Entities(JetLojaSQL.StringConnection()))
+            using (Entities db = new Entities(JetLojaSQL.StringConnection()))
             {
                 List<Nta11> lista = db.Nta11.Where(n => n.inativa == false).ToList();
                 foreach (Nta11 item in lista)
