@@ -267,7 +267,7 @@ static class FuncoesTSql
     {
         v = N(v);
         if (v == null) return null;
-        DateTime d = Conv.Data(v is string s ? s.Replace('.', '-') : v);
+        DateTime d = Conv.Data(v);
         return tipo == "date" ? Conv.TextoData(d.Date) : tipo == "time" ? Conv.TextoData(d)[11..] : Conv.TextoData(d);
     }
 

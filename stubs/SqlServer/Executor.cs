@@ -329,35 +329,64 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
     /// <summary>Types of result columns that SQLite can't tell (expressions): from "CAST(.. AS t) AS x", "COUNT(..) AS x", "SUM(col) AS x", "CASE .. THEN CAST(..) .. END AS x".</summary>
     Dictionary<string, TipoSql> Dicas(List<Token> t)
     {
-        var r = new Dictionary<string, TipoSql>(StringComparer.OrdinalIgnoreCase);
-        for (int i = 1; i + 1 < t.Count; i++)
+        var defs = new List<(string alias, int prof, TipoSql tipo, string referencia)>();
+        for (int i = 0, prof = 0; i + 1 < t.Count; i++)
         {
-            if (!t[i].E("AS") || !t[i + 1].Identificador) continue;
+            if (t[i].S("(")) prof++;
+            else if (t[i].S(")")) prof--;
+            if (i == 0 || !t[i].E("AS") || !t[i + 1].Identificador) continue;
             TipoSql tipo = null;
             Token ant = t[i - 1];
             if (ant.S(")"))
             {
                 int a = i - 1;
-                for (int prof = 0; a >= 0; a--) { if (t[a].S(")")) prof++; else if (t[a].S("(") && --prof == 0) break; }
+                for (int p = 0; a >= 0; a--) { if (t[a].S(")")) p++; else if (t[a].S("(") && --p == 0) break; }
                 tipo = a > 0 ? TipoFuncao(t, a - 1, i - 1) : null;
             }
             else if (ant.E("END"))
             {
                 int a = i - 1;
-                for (int prof = 0; a >= 0; a--) { if (t[a].E("END")) prof++; else if (t[a].E("CASE") && --prof == 0) break; }
-                int then = t.FindIndex(a + 1, x => x.E("THEN"));
-                if (then > 0 && then + 1 < t.Count)
+                for (int p = 0; a >= 0; a--) { if (t[a].E("END")) p++; else if (t[a].E("CASE") && --p == 0) break; }
+                // the branches after THEN/ELSE of this CASE: decimals widen to the largest scale, as SQL Server's CASE does
+                var ramos = new List<TipoSql>();
+                for (int k = a + 1, p = 0, casos = 0; k < i - 1; k++)
                 {
-                    Token v = t[then + 1];
-                    if (v.Identificador && then + 2 < t.Count && t[then + 2].S("(")) tipo = TipoFuncao(t, then + 1, TSql.Fecha(t, then + 2));
-                    else if (v.Tipo == TK.Numero) tipo = TipoSql.Novo(v.Texto.Contains('.') ? "decimal" : "int", -1, 38, 6);
+                    if (t[k].S("(")) p++; else if (t[k].S(")")) p--;
+                    else if (t[k].E("CASE")) casos++; else if (t[k].E("END")) casos--;
+                    else if (p == 0 && casos == 0 && (t[k].E("THEN") || t[k].E("ELSE"))) ramos.Add(TipoRamo(t, k + 1));
                 }
+                tipo = ramos.FirstOrDefault(x => x?.Nome == "decimal") is TipoSql dec
+                    ? TipoSql.Novo("decimal", -1, 38, ramos.Where(x => x?.Nome == "decimal").Max(x => x.Escala))
+                    : ramos.FirstOrDefault(x => x != null);
             }
-            else if (ant.Identificador) tipo = Cat.TipoColunaQualquer(ant.Texto);
             else if (ant.Tipo == TK.Numero) tipo = ant.Texto.Contains('.') ? TipoSql.Novo("decimal", -1, 38, 6) : TipoSql.Novo("int");
-            if (tipo != null) r[t[i + 1].Texto] = tipo;
+            defs.Add((t[i + 1].Texto, prof, tipo, ant.Identificador ? ant.Texto : null));
         }
+        // "[Limit1].[C1] AS [C2]": C2 has the type of the nearest C1 defined one level further in
+        TipoSql Resolver(int k, int n)
+        {
+            var d = defs[k];
+            if (d.tipo != null || d.referencia == null || n > 20) return d.tipo;
+            int j = -1;
+            for (int x = 0; x < defs.Count; x++)
+                if (defs[x].prof > d.prof && defs[x].alias.Equals(d.referencia, StringComparison.OrdinalIgnoreCase) && (j < 0 || defs[x].prof < defs[j].prof)) j = x;
+            return j >= 0 ? Resolver(j, n + 1) : Cat.TipoColunaQualquer(d.referencia);
+        }
+        var r = new Dictionary<string, TipoSql>(StringComparer.OrdinalIgnoreCase);
+        int minimo = defs.Count > 0 ? defs.Min(d => d.prof) : 0;
+        for (int k = 0; k < defs.Count; k++)
+            if (defs[k].prof == minimo && Resolver(k, 0) is TipoSql tp) r.TryAdd(defs[k].alias, tp);
         return r;
+    }
+
+    TipoSql TipoRamo(List<Token> t, int k)
+    {
+        if (k >= t.Count) return null;
+        if (t[k].Tipo == TK.Numero) return t[k].Texto.Contains('.') ? TipoSql.Novo("decimal", -1, 38, (byte)(t[k].Texto.Length - t[k].Texto.IndexOf('.') - 1)) : TipoSql.Novo("int");
+        if (!t[k].Identificador) return null;
+        if (k + 1 < t.Count && t[k + 1].S("(")) return TipoFuncao(t, k, TSql.Fecha(t, k + 1));
+        while (k + 2 < t.Count && t[k + 1].S(".")) k += 2;
+        return Cat.TipoColunaQualquer(t[k].Texto);
     }
 
     /// <summary>Type of a call t[n](..)t[f].</summary>
@@ -365,7 +394,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
     {
         string nome = t[n].Chave ?? "";
         var args = TSql.Virgulas(t, n + 2, f);
-        TipoSql Coluna(List<Token> a) => a.Count > 0 && a[^1].Identificador ? Cat.TipoColunaQualquer(a[^1].Texto) : null;
+        TipoSql Coluna(List<Token> a) => a.Count > 0 && a[^1].Identificador ? Cat.TipoColunaQualquer(a[^1].Texto) : null;   // SUM([Extent1].[Valor])
         switch (nome)
         {
             case "CAST": case "TRY_CAST":

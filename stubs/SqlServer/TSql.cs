@@ -207,7 +207,7 @@ static class TSql
                 if (x.S(";")) { p++; break; }
                 if (x.E("CASE")) casos++;
                 else if (x.E("END") && casos > 0) casos--;
-                else if (x.Tipo == TK.Palavra && Inicios.Contains(x.Texto))
+                else if (casos == 0 && x.Tipo == TK.Palavra && Inicios.Contains(x.Texto))
                 {
                     Token ant = r[^1];
                     string k = x.Chave;
