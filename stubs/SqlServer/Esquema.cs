@@ -35,7 +35,11 @@ static class Esquema
             string nome = TSql.NomeObjeto(t, ref i);
             int a = t.FindIndex(i, x => x.E("AS"));
             string select = new Reescritor(s.Catalogo, _ => null).Reescrever(t, a + 1, t.Count);
-            Sql(s, $"DROP VIEW IF EXISTS [{nome}]; CREATE VIEW [{nome}] AS {select}");
+            // the types of the view's computed columns (SQLite knows only those of plain columns)
+            var tipos = new Executor(s, false, comSaida: false).Dicas(t.Skip(a + 1).ToList());
+            Sql(s, $"DROP VIEW IF EXISTS [{nome}]; CREATE VIEW [{nome}] AS {select}; INSERT OR REPLACE INTO __tsql VALUES ($n, 'U', $d)",
+                ("$n", nome), ("$d", string.Concat(tipos.Select(x => $"{x.Key}\t{x.Value.Nome}({(x.Value.Nome == "decimal" ? $"{x.Value.Precisao},{x.Value.Escala}" : x.Value.Tamanho)})\n"))));
+            s.CatalogoAlterado();
             return;
         }
         if (tipo is "PROC" or "PROCEDURE" or "FUNCTION")
@@ -73,7 +77,7 @@ static class Esquema
             switch (tipo)
             {
                 case "TABLE": Sql(s, $"DROP TABLE IF EXISTS [{nome}]; DELETE FROM __tsql WHERE nome = $n", ("$n", nome)); break;
-                case "VIEW": Sql(s, $"DROP VIEW IF EXISTS [{nome}]"); break;
+                case "VIEW": Sql(s, $"DROP VIEW IF EXISTS [{nome}]; DELETE FROM __tsql WHERE nome = $n", ("$n", nome)); break;
                 case "INDEX":
                     j += 2;
                     Sql(s, $"DROP INDEX IF EXISTS [{(j < nomeTokens.Count ? TSql.NomeObjeto(nomeTokens, ref j) + "_" : "")}{nome}]");

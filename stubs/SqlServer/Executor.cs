@@ -96,8 +96,9 @@ sealed class Catalogo
     public TipoSql TipoColuna(string tabela, string coluna) =>
         tabela != null && coluna != null && Colunas.TryGetValue(tabela, out var c) && c.TryGetValue(coluna, out var t) ? t : null;
 
-    public TipoSql TipoColunaQualquer(string coluna) =>
-        Colunas.Values.Select(c => c.GetValueOrDefault(coluna)).FirstOrDefault(t => t != null);
+    /// <summary>The type of a column known only by name: from the tables (and views) the statement names first, else from any.</summary>
+    public TipoSql TipoColunaQualquer(string coluna, ICollection<string> preferidas) =>
+        Colunas.Where(c => preferidas.Contains(c.Key)).Concat(Colunas).Select(c => c.Value.GetValueOrDefault(coluna)).FirstOrDefault(t => t != null);
 
     public static Catalogo Carregar(SqliteConnection c, int versao)
     {
@@ -296,7 +297,8 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
                     string nome = raw.sqlite3_column_name(st, c).utf8_to_string();
                     var tipo = Cat.TipoColuna(raw.sqlite3_column_table_name(st, c).utf8_to_string(), raw.sqlite3_column_origin_name(st, c).utf8_to_string())
                         ?? TipoSql.De(raw.sqlite3_column_decltype(st, c).utf8_to_string())
-                        ?? dicas.GetValueOrDefault(nome);
+                        ?? dicas.GetValueOrDefault(nome)
+                        ?? Cat.TipoColunaQualquer(nome, tabelas);
                     colunas.Add((Regex.IsMatch(nome, @"^[\p{L}_#@$][\p{L}\d_#@$]*$") ? nome : "", tipo));
                 }
             var linha = new object[n];
@@ -327,8 +329,11 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
     }
 
     /// <summary>Types of result columns that SQLite can't tell (expressions): from "CAST(.. AS t) AS x", "COUNT(..) AS x", "SUM(col) AS x", "CASE .. THEN CAST(..) .. END AS x".</summary>
-    Dictionary<string, TipoSql> Dicas(List<Token> t)
+    HashSet<string> tabelas = [];
+
+    public Dictionary<string, TipoSql> Dicas(List<Token> t)
     {
+        tabelas = t.Where(x => x.Identificador && Cat.Colunas.ContainsKey(x.Texto)).Select(x => x.Texto).ToHashSet(StringComparer.OrdinalIgnoreCase);
         var defs = new List<(string alias, int prof, TipoSql tipo, string referencia)>();
         for (int i = 0, prof = 0; i + 1 < t.Count; i++)
         {
@@ -370,7 +375,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
             int j = -1;
             for (int x = 0; x < defs.Count; x++)
                 if (defs[x].prof > d.prof && defs[x].alias.Equals(d.referencia, StringComparison.OrdinalIgnoreCase) && (j < 0 || defs[x].prof < defs[j].prof)) j = x;
-            return j >= 0 ? Resolver(j, n + 1) : Cat.TipoColunaQualquer(d.referencia);
+            return j >= 0 ? Resolver(j, n + 1) : Cat.TipoColunaQualquer(d.referencia, tabelas);
         }
         var r = new Dictionary<string, TipoSql>(StringComparer.OrdinalIgnoreCase);
         int minimo = defs.Count > 0 ? defs.Min(d => d.prof) : 0;
@@ -386,7 +391,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
         if (!t[k].Identificador) return null;
         if (k + 1 < t.Count && t[k + 1].S("(")) return TipoFuncao(t, k, TSql.Fecha(t, k + 1));
         while (k + 2 < t.Count && t[k + 1].S(".")) k += 2;
-        return Cat.TipoColunaQualquer(t[k].Texto);
+        return Cat.TipoColunaQualquer(t[k].Texto, tabelas);
     }
 
     /// <summary>Type of a call t[n](..)t[f].</summary>
@@ -394,7 +399,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
     {
         string nome = t[n].Chave ?? "";
         var args = TSql.Virgulas(t, n + 2, f);
-        TipoSql Coluna(List<Token> a) => a.Count > 0 && a[^1].Identificador ? Cat.TipoColunaQualquer(a[^1].Texto) : null;   // SUM([Extent1].[Valor])
+        TipoSql Coluna(List<Token> a) => a.Count > 0 && a[^1].Identificador ? Cat.TipoColunaQualquer(a[^1].Texto, tabelas) : null;   // SUM([Extent1].[Valor])
         switch (nome)
         {
             case "CAST": case "TRY_CAST":

@@ -64,6 +64,8 @@ sealed class Servidor
             cmd.ExecuteNonQuery();
         }
         FuncoesTSql.Registrar(c);
+        c.CreateFunction("db_name", () => nome);
+        c.CreateFunction("db_id", (string n) => File.Exists(Arquivo(n ?? nome)) ? 1L : (long?)null);
         return c;
     }
 
