@@ -365,6 +365,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
                     : ramos.FirstOrDefault(x => x != null);
             }
             else if (ant.Tipo == TK.Numero) tipo = ant.Texto.Contains('.') ? TipoSql.Novo("decimal", -1, 38, 6) : TipoSql.Novo("int");
+            else if (ant.Tipo == TK.Variavel) tipo = Vars.GetValueOrDefault(ant.Texto)?.Tipo;
             defs.Add((t[i + 1].Texto, prof, tipo, ant.Identificador ? ant.Texto : null));
         }
         // "[Limit1].[C1] AS [C2]": C2 has the type of the nearest C1 defined one level further in
@@ -418,12 +419,46 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
 
     void Dml(List<Token> t)
     {
+        if (t[0].E("UPDATE") && !AtribuicoesDoUpdate(ref t)) return;
         string sql = NovoReescritor().Reescrever(t);
         Consultar(sql, null);
         long n = raw.sqlite3_changes(Db);
         s.Rowcount = n;
         ushort cmd = t[0].Chave switch { "INSERT" => 0xC3, "UPDATE" => 0xC5, "DELETE" => 0xC4, _ => 0 };
         Saida?.Done(emProcedimento ? (byte)0xFF : (byte)0xFD, (ushort)(0x01 | (nocount ? 0 : 0x10)), cmd, n);
+    }
+
+    /// <summary>"UPDATE T SET @v = col, col = col + 1 WHERE ..." (and "@v = col = expr"): the variables take their values from the rows
+    /// before the update, then the UPDATE runs without them. False when nothing is left to update.</summary>
+    bool AtribuicoesDoUpdate(ref List<Token> t)
+    {
+        int set = t.FindIndex(x => x.E("SET")), fim = set + 1;
+        for (int prof = 0; fim < t.Count; fim++)
+        {
+            if (t[fim].S("(")) prof++; else if (t[fim].S(")")) prof--;
+            else if (prof == 0 && (t[fim].E("WHERE") || t[fim].E("FROM"))) break;
+        }
+        var itens = TSql.Virgulas(t, set + 1, fim);
+        var vars = itens.Where(i => i.Count > 2 && i[0].Tipo == TK.Variavel && i[1].S("=")).ToList();
+        if (vars.Count == 0) return true;
+        var select = new List<Token> { new(TK.Palavra, "SELECT") };
+        foreach (var v in vars)
+        {
+            if (select.Count > 1) select.Add(new Token(TK.Simbolo, ","));
+            bool nova = v.Count > 4 && v[2].Identificador && v[3].S("=");   // @v = col = expr: the new value
+            select.AddRange(v.Skip(nova ? 4 : 2));
+        }
+        select.Add(new Token(TK.Palavra, "FROM"));
+        select.AddRange(t.Skip(1).Take(set - 1));
+        select.AddRange(t.Skip(fim));
+        Consultar(NovoReescritor().Reescrever(select), st => { for (int c = 0; c < vars.Count; c++) Atribuir(vars[c][0].Texto, Coluna(st, c)); });
+        var resto = itens.Where(i => !vars.Contains(i)).Concat(vars.Where(v => v.Count > 4 && v[3].S("=")).Select(v => v.Skip(2).ToList())).ToList();
+        if (resto.Count == 0) return false;
+        var nova2 = t.Take(set + 1).ToList();
+        foreach (var i in resto) { if (nova2.Count > set + 1) nova2.Add(new Token(TK.Simbolo, ",")); nova2.AddRange(i); }
+        nova2.AddRange(t.Skip(fim));
+        t = nova2;
+        return true;
     }
 
     void Erro(List<Token> t)
@@ -454,7 +489,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
         int i = 1;
         string varRetorno = null;
         if (t[i].Tipo == TK.Variavel && t[i + 1].S("=")) { varRetorno = t[i].Texto; i += 2; }
-        if (t[i].S("(")) { s.ExecutarLote(Conv.Texto(Avaliar(t.Skip(i).ToList())), this); return; }
+        if (t[i].S("(")) { s.ExecutarLote(Conv.Texto(Avaliar(t.Skip(i).ToList()))); return; }
         string nome = TSql.NomeObjeto(t, ref i);
         i++;
         var args = new List<(string nome, object valor, bool saida, string destino)>();

@@ -37,7 +37,7 @@ sealed class Sessao(Stream rede, Servidor srv)
                         Saida.Enviar(rede, pacote);
                         break;
                     case 0x10: Login(dados); break;
-                    case 0x01: Responder(0xFD, () => { var l = new Leitor(dados); l.PularCabecalhos(); ExecutarLote(l.Ucs2((dados.Length - l.Pos) / 2), null); Saida.Done(0xFD, 0, 0, 0); }); break;
+                    case 0x01: Responder(0xFD, () => { var l = new Leitor(dados); l.PularCabecalhos(); ExecutarLote(l.Ucs2((dados.Length - l.Pos) / 2)); Saida.Done(0xFD, 0, 0, 0); }); break;
                     case 0x03: Responder(0xFE, () => Rpc(dados)); break;
                     case 0x0E: Responder(0xFD, () => { Transacao(dados); Saida.Done(0xFD, 0, 0, 0); }); break;
                     case 0x06: Saida.Done(0xFD, 0x20, 0, 0); Saida.Enviar(rede, pacote); break;
@@ -118,7 +118,7 @@ sealed class Sessao(Stream rede, Servidor srv)
         Saida.Enviar(rede, pacote);
     }
 
-    public void ExecutarLote(string sql, Executor origem) => new Executor(this, false).Executar(TSql.Analisar(TSql.Tokens(sql)));
+    public void ExecutarLote(string sql) => new Executor(this, false).Executar(TSql.Analisar(TSql.Tokens(sql)));
 
     void Rpc(byte[] dados)
     {
