@@ -290,7 +290,7 @@ sealed class Reescritor(Catalogo catalogo, Func<string, object> valorVariavel)
         var sb = new StringBuilder();
         string limite = null, deslocamento = null;
         bool ultimoTexto = false;
-        void Add(string s) { if (sb.Length > 0 && !sb.ToString().EndsWith('.') && !s.StartsWith('.') && !s.StartsWith(',') && !s.StartsWith(')')) sb.Append(' '); sb.Append(s); }
+        void Add(string s) { if (sb.Length > 0 && sb[^1] != '.' && !s.StartsWith('.') && !s.StartsWith(',') && !s.StartsWith(')')) sb.Append(' '); sb.Append(s); }
 
         for (int i = ini; i < fim; i++)
         {
