@@ -23,7 +23,7 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF
         /// Cria um documento PDF de acordo com o tipo de papel definido.
         /// </summary>
         /// <param name="pagina">Tipo da página que será o documento.</param>
-        public DocumentoPDF(DocumentoPdf.EnumPagina pagina)
+        public DocumentoPDF(DocumentoPdf.EnumPagina pagina = DocumentoPdf.EnumPagina.A4)
         {
             TamanhoPagina = pagina;
             FontFactory.RegisterDirectory(@"C:\Windows\Fonts");

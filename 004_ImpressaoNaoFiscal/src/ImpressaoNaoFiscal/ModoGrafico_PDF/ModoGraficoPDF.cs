@@ -161,7 +161,7 @@ namespace ImpressaoNaoFiscal
             }
             catch (Exception ex)
             {
-                NtClass.Forms.Message_Box.Error("Verifique a instalação do Adobe Reader\n" + path, "Falha ao imprimir", false);
+                ntClass.Forms.Message_Box.Error("Verifique a instalação do Adobe Reader\n" + path, "Falha ao imprimir", false);
                 NtClass.Login.Log(ex.ToString(), "ImprimirPDFviaAdobeReader");
             }
         }

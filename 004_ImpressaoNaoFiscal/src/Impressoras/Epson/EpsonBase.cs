@@ -125,8 +125,8 @@ namespace ImpressaoNaoFiscal.Epson
                     _BufferLinha.Append("\x1b" + "a" + "\x00");                    
                     #endregion
                     break;
-                case TipoCodigoBarras.EAN_13: _BufferLinha.Append("\x43"); break;
-                case TipoCodigoBarras.EAN_08: _BufferLinha.Append("\x44"); break;
+                case TipoCodigoBarras.EAN_13: _BufferLinha.Append("\x1d" + "k" + "\x43" + (char)texto.Length + texto); break;
+                case TipoCodigoBarras.EAN_08: _BufferLinha.Append("\x1d" + "k" + "\x44" + (char)texto.Length + texto); break;
                 default:
                 #region CODE_128_B
                     _BufferLinha.Append("\x1b" + "a" + 1);

@@ -18,7 +18,7 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF {
         /// <summary>
         /// Esse modelo de impressora não possuí gaveta, então este comando é sempre FALSE
         /// </summary>
-        public bool Gaveta { get => false; set { } }
+        public override bool Gaveta { get => false; set { } }
         public Font font_Normal = null;
         public Font font_Bold = null;
         #endregion

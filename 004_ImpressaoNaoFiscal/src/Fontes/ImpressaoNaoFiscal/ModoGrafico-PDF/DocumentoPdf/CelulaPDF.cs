@@ -74,10 +74,10 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF.DocumentoPdf {
             Image imgBarCode = null;
             switch (tipoDado) {
                 case EnumTipoDado.EAN13:
-                    imgBarCode = Image.GetInstance(ModoGrafico_PDF.ModoGraficoPDF.CodBar_to_BMP(100, 60, dado, ZXing.BarcodeFormat.EAN_13), BaseColor.WHITE);
+                    imgBarCode = Image.GetInstance(ModoGraficoPDF.CodBar_to_BMP(100, 60, dado, ZXing.BarcodeFormat.EAN_13), BaseColor.WHITE);
                     break;
                 case EnumTipoDado.EAN8:
-                    imgBarCode = Image.GetInstance(ModoGrafico_PDF.ModoGraficoPDF.CodBar_to_BMP(80, 60, dado, ZXing.BarcodeFormat.EAN_8), BaseColor.WHITE);
+                    imgBarCode = Image.GetInstance(ModoGraficoPDF.CodBar_to_BMP(80, 60, dado, ZXing.BarcodeFormat.EAN_8), BaseColor.WHITE);
                     break;
                 case EnumTipoDado.QrCode:
                     ZXing.BarcodeWriter wr = new ZXing.BarcodeWriter();
@@ -88,7 +88,7 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF.DocumentoPdf {
                     imgBarCode = Image.GetInstance(imgBarCodeSystemDrawing, BaseColor.WHITE);
                     break;
                 default:
-                    imgBarCode = Image.GetInstance(ModoGrafico_PDF.ModoGraficoPDF.CodBar_to_BMP(150, 30, dado, ZXing.BarcodeFormat.CODE_128), BaseColor.WHITE);
+                    imgBarCode = Image.GetInstance(ModoGraficoPDF.CodBar_to_BMP(150, 30, dado, ZXing.BarcodeFormat.CODE_128), BaseColor.WHITE);
                     break;
             }
 
