@@ -4,29 +4,14 @@
  * (WINSPOOL_DIR as for the spooler stand-in, /tmp/winspool when unset). Only the entry points the project calls;
  * the return codes are the DLL's: 1 ok, -3 BMP not monochrome, -9 file not found.
  */
-#include <stdio.h>
-#include <stdlib.h>
 #include <string.h>
-#include <sys/stat.h>
+#include "prn.h"
 
-static int gravar(const char *texto, size_t tamanho)
-{
-    char arquivo[1024];
-    const char *p = getenv("WINSPOOL_DIR");
-    FILE *f;
-    if (!p || !*p) p = "/tmp/winspool";
-    mkdir(p, 0777);
-    snprintf(arquivo, sizeof arquivo, "%s/DarumaFrameWork.prn", p);
-    f = fopen(arquivo, "ab");
-    if (!f) return 0;
-    fwrite(texto, 1, tamanho, f);
-    return fclose(f) == 0;
-}
 
 int iImprimirTexto_DUAL_DarumaFramework(const char *texto, int tamanho)
 {
     if (!texto) return -99;
-    return gravar(texto, tamanho > 0 && (size_t)tamanho < strlen(texto) ? (size_t)tamanho : strlen(texto)) ? 1 : 0;
+    return gravar_prn("DarumaFrameWork.prn", texto, tamanho > 0 && (size_t)tamanho < strlen(texto) ? (size_t)tamanho : strlen(texto)) ? 1 : 0;
 }
 
 /* Sends a BMP to the printer's memory: it must exist and have 1 bit per pixel. */
@@ -44,5 +29,5 @@ int iEnviarBMP_DUAL_DarumaFramework(const char *arquivo)
     fclose(f);
     if (cabecalho[28] != 1 || cabecalho[29] != 0) return -3;
     snprintf(tag, sizeof tag, "<bmp>%s</bmp>", arquivo);
-    return gravar(tag, strlen(tag)) ? 1 : 0;
+    return gravar_prn("DarumaFrameWork.prn", tag, strlen(tag)) ? 1 : 0;
 }

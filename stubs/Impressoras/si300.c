@@ -4,31 +4,16 @@
  * (WINSPOOL_DIR as for the spooler stand-in, /tmp/winspool when unset). Only the entry points the project calls;
  * the return codes are the DLL's: 1 ok, 0 communication error, -99 invalid parameter.
  */
-#include <stdio.h>
-#include <stdlib.h>
 #include <string.h>
-#include <sys/stat.h>
+#include "prn.h"
 
 static char bmp_memoria[1024];
 
-static int gravar(const char *texto)
-{
-    char arquivo[1024];
-    const char *p = getenv("WINSPOOL_DIR");
-    FILE *f;
-    if (!p || !*p) p = "/tmp/winspool";
-    mkdir(p, 0777);
-    snprintf(arquivo, sizeof arquivo, "%s/SI300.prn", p);
-    f = fopen(arquivo, "ab");
-    if (!f) return 0;
-    fputs(texto, f);
-    return fclose(f) == 0;
-}
 
 int SI300_iImprimirTexto(const char *texto, int tamanho)
 {
     if (!texto || tamanho < 0 || tamanho > 8) return -99;
-    return gravar(texto);
+    return gravar_prn("SI300.prn", texto, strlen(texto));
 }
 
 /* Loads a BMP file into the printer's memory. */
@@ -51,5 +36,5 @@ int SI300_iImprimirBMPMemoria(void)
     char tag[1100];
     if (!*bmp_memoria) return -99;
     snprintf(tag, sizeof tag, "<bmp>%s</bmp>", bmp_memoria);
-    return gravar(tag);
+    return gravar_prn("SI300.prn", tag, strlen(tag));
 }

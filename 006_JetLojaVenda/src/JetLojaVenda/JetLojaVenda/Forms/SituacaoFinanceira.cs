@@ -12,7 +12,6 @@ using NtClass.Utilitarios;
 using ImpressaoNaoFiscal.Infra;
 using JetLojaVenda.Class;
 using ImpressaoNaoFiscal;
-using ImpressaoNaoFiscal.Implementations;
 
 namespace JetLojaVenda.Forms
 {

@@ -47,7 +47,7 @@ namespace JetLojaVenda.Class.ParametrosSQL
 
             try
             {
-                ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao modoImp = ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao.Vinco;
+                ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao modoImp = ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao.Spire;
                 modoImp = (ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao)Impressora.PrgImpressao.Valor;
                 ImpressaoNaoFiscal.ModoGraficoPDF.Settings.ModoImpressao = modoImp;
             }
