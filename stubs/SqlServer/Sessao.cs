@@ -261,8 +261,9 @@ sealed class Sessao(Stream rede, Servidor srv)
 
     public void Iniciar()
     {
-        if (Trancount++ > 0) return;
+        if (Trancount > 0) { Trancount++; return; }
         Sql("BEGIN IMMEDIATE");
+        Trancount = 1;
         pontos.Clear();
         Saida.EnvChangeBinario(8, BitConverter.GetBytes(++tranId), []);
     }
