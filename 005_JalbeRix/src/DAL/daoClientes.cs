@@ -140,7 +140,7 @@ namespace JalbeRix.DAL {
 
                 clientes.Operator = Login.Operador;
                 clientes.DtModify = DateTime.Now;
-                foreach (Fone_Cliente fone in clientes.Fone_Cliente) {
+                foreach (Fone_Cliente fone in clientes.Fone_Cliente.ToList()) {
                     context.Fone_Cliente.Remove(fone);
                 }
                 context.SaveChanges();

@@ -91,7 +91,7 @@ namespace JalbeRix
                 if (Directory.Exists(DiretorioBkpAuto.Valor))
                 {
                     var d = new DirectoryInfo(DiretorioBkpAuto.Valor);
-                    var l = d.GetFiles("*.bak").OrderByDescending(o => o.LastWriteTime).ToList();
+                    var l = d.GetFiles("*.BAK").OrderByDescending(o => o.LastWriteTime).ToList();
 
                     for (int i = 10; i < l.Count; i++)
                     {

@@ -12,9 +12,10 @@ namespace JalbeRix.DAL {
         /// <param name="Id"></param>
         /// <returns></returns>
         public static List<SAT_Pedido> BuscarPorID(string Id) {
+            Id = Id.Trim().TrimStart('0');
             using (Entities context = new Entities(WelroRelSQL.StringConnection())) {
                 List<SAT_Pedido> pedidos = context.SAT_Pedido.
-                            Where(p => p.NUM_CFE.Equals(Id.Trim().TrimStart('0'))).ToList();
+                            Where(p => p.NUM_CFE.Equals(Id)).ToList();
 
                 Preencher_SAT_Pedido(pedidos, context);
 
