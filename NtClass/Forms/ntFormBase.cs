@@ -10,6 +10,12 @@ namespace NtClass.Forms
     /// <summary>Form base dos sistemas: modo de edição, Enter passando ao próximo campo e preferências da tela.</summary>
     public class ntFormBase : Form
     {
+        /// <summary>As teclas passam primeiro pelo form: os KeyDown das telas (Enter, Esc, F11) valem sobre qualquer controle.</summary>
+        public ntFormBase()
+        {
+            KeyPreview = true;
+        }
+
         public bool EditMode { get; set; }
 
         public bool SempreEditando { get; set; }

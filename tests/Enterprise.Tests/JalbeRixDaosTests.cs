@@ -225,10 +225,10 @@ namespace Enterprise.Tests
             Assert.Equal($"Cliente: {semDivida.Id_Cliente:000000} anonimizado em {DateTime.Now:dd/MM/yyyy} MinhaLGPD", anonimo.Nome_Razao);
             Assert.Equal(("Anônimo", "", ""), (anonimo.Apelido_Fantasia, anonimo.Cpf_Cnpj, anonimo.Email));
             Assert.Empty(anonimo.Fone_Cliente);
-            object resumo = null;
-            for (int i = 0; i < 100 && resumo == null; i++, Thread.Sleep(100))
-                resumo = Semear.Sql("SELECT g.Resumo FROM ClienteLOG l JOIN LGPD_Log g ON g.id_LGPD_Log = l.id_LGPD_Log WHERE l.id_Cliente = @p0", semDivida.Id_Cliente);
-            Assert.Equal("MinhaLGPD", resumo);
+            int registros = 0;
+            for (int i = 0; i < 100 && registros == 0; i++, Thread.Sleep(100))
+                registros = Convert.ToInt32(Semear.Sql("SELECT COUNT(*) FROM ClienteLOG l JOIN LGPD_Log g ON g.id_LGPD_Log = l.id_LGPD_Log WHERE l.id_Cliente = @p0 AND g.Resumo = 'MinhaLGPD'", semDivida.Id_Cliente));
+            Assert.Equal(1, registros);
         }
 
         [Fact]
