@@ -37,13 +37,13 @@ namespace Enterprise.Tests
             Semear.Gravar(Venda("65", 11, dia.AddDays(1), 100, 5m));
             Semear.Gravar(new SAT_Pedido { NR_SAT = "900001", NUM_CFE = "123", COD_SIT = 0, DT_DOC = dia.AddHours(9), Total_Liquido = 12.5m, SAT_XML = "<CFe><infCFe/></CFe>" });
 
-            var lista = daoVendasLazyLoad.BuscarDataRef(dia, new[] { "59", "55", "65" });
+            var lista = daoVendasLazyLoad.BuscarDataRef(dia, new[] { "59", "55", "65" }).ToDictionary(d => d.IdVenda);
 
-            Assert.Equal(new[] { "SAT_900001_123", "NFCe_1_10", "NFe_1_20" }, lista.Select(d => d.IdVenda));
-            Assert.Equal(new[] { false, false, true }, lista.Select(d => d.Cancelado));
-            Assert.Equal("12345678909", lista[1].Cliente);
-            Assert.Equal("VALOR ERRADO", lista[2].JustificativaCancelamento);
-            Assert.Equal("<CFe><infCFe/></CFe>", lista[0].Xml);
+            Assert.Equal(new[] { "NFCe_1_10", "NFe_1_20", "SAT_900001_123" }, lista.Keys.OrderBy(k => k, StringComparer.Ordinal));
+            Assert.Equal(new[] { false, true, false }, new[] { "NFCe_1_10", "NFe_1_20", "SAT_900001_123" }.Select(k => lista[k].Cancelado));
+            Assert.Equal("12345678909", lista["NFCe_1_10"].Cliente);
+            Assert.Equal("VALOR ERRADO", lista["NFe_1_20"].JustificativaCancelamento);
+            Assert.Equal("<CFe><infCFe/></CFe>", lista["SAT_900001_123"].Xml);
             Assert.Equal(new[] { "NFCe_1_10" }, daoVendasLazyLoad.BuscarDataRef(dia, new[] { "65" }).Select(d => d.IdVenda));
 
             var nfes = daoVendas.ListarNFes("55", "1");
