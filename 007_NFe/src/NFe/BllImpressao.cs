@@ -348,7 +348,7 @@ namespace Nfe
             foreach (var itemPagamento in bllNfe.Venda.DadosVenda.Pagamentos)
             {
                 string nomeFormaPagamento;
-                switch (itemPagamento.CodigoMeioPagamento)
+                switch (itemPagamento.FormaPagamento)
                 {
                     case "01":
                         nomeFormaPagamento = "Dinheiro";

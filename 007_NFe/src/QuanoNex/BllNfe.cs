@@ -578,9 +578,9 @@ namespace Nfe
 
             try
             {
-                VoPagamentoNfe vPagamento = new VoPagamentoNfe
+                VoFormasPagamentoNfe vPagamento = new VoFormasPagamentoNfe
                 {
-                    CodigoMeioPagamento = codigoFormaPagamento,
+                    FormaPagamento = codigoFormaPagamento,
                     ValorPagamento = valor,
                 };
 
@@ -597,7 +597,7 @@ namespace Nfe
 
                 if (Venda.DadosVenda.Pagamentos == null)
                 {
-                    Venda.DadosVenda.Pagamentos = new List<VoPagamentoNfe>();
+                    Venda.DadosVenda.Pagamentos = new List<VoFormasPagamentoNfe>();
                 }
 
                 Venda.DadosVenda.Pagamentos.Add(vPagamento);

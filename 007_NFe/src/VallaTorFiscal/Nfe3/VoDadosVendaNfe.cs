@@ -1,6 +1,3 @@
-using si.NumeracaoLetras;
-using LorviRex.Fiscal;
-using LorviRex.Fiscal.Ws;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 namespace Nfe
@@ -20,7 +17,7 @@ namespace Nfe
         VoTotaisNfe mTotais;
         VoInformacoesTransporteNfe mInformacoesTransporte;
         VoDadosCobrancaNfe mCobranca;
-        List<VoPagamentoNfe> mPagamentos;
+        List<VoFormasPagamentoNfe> mPagamentos;
         VoInformacoesAdicionaisNFe mInformacoesAdicionais;
         VoInformacoesComercioExteriorNfe mInformacoesComercioExterior;
         VoInformacoesComprasNfe mInformacoesCompra;
@@ -208,7 +205,7 @@ namespace Nfe
         IdPai = "A01",
         MinimoOcorrencias = 0,
         MaximoOcorrencias = 100)]
-        public List<VoPagamentoNfe> Pagamentos
+        public List<VoFormasPagamentoNfe> Pagamentos
         {
             get { return mPagamentos; }
 

@@ -1,4 +1,3 @@
-using si.NumeracaoLetras;
 using System.Data.SqlClient;
 namespace Nfe
 {

@@ -1,0 +1,9 @@
+namespace Nfe
+{
+    /// <summary>
+    /// Endereço do leiaute da NF-e (enderEmit, enderDest)
+    /// </summary>
+    public interface IEndereco
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using LorviRex.Fiscal.Serializacao;
+
+namespace Nfe
+{
+    /// <summary>
+    /// Dados da cobrança (cobr Y01): fatura e duplicata
+    /// </summary>
+    public class VoDadosCobrancaNfe
+    {
+        #region Propriedades
+
+        private VoFaturaNfe fatura;
+        [InformacaoFiscal(
+            TipoElemento = TipoElementoXml.G,
+            Nome = "fat",
+            Id = "Y02",
+            IdPai = "Y01",
+            MinimoOcorrencias = 0,
+            MaximoOcorrencias = 1)]
+        public VoFaturaNfe Fatura
+        {
+            get { return this.fatura; }
+            set { this.fatura = value; }
+        }
+
+        private VoDuplicataNfe duplicata;
+        [InformacaoFiscal(
+            TipoElemento = TipoElementoXml.G,
+            Nome = "dup",
+            Id = "Y07",
+            IdPai = "Y01",
+            MinimoOcorrencias = 0,
+            MaximoOcorrencias = 120)]
+        public VoDuplicataNfe Duplicata
+        {
+            get { return this.duplicata; }
+            set { this.duplicata = value; }
+        }
+
+        #endregion
+    }
+}

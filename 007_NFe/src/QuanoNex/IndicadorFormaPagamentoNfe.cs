@@ -1,0 +1,10 @@
+namespace Nfe
+{
+    /// <summary>
+    /// Indicador da forma de pagamento (indPag)
+    /// </summary>
+    public enum IndicadorFormaPagamentoNfe
+    {
+        iPagamentoVista = 0
+    }
+}

@@ -1,0 +1,10 @@
+namespace Nfe
+{
+    /// <summary>
+    /// Indica operação com consumidor final (indFinal)
+    /// </summary>
+    public enum IndicadorOperacaoConsumidorFinal
+    {
+        cofOperacaoConsumidorFinal = 1
+    }
+}
