@@ -19,26 +19,29 @@ namespace Nfe
                           MinimoOcorrencias = 0,
                           MaximoOcorrencias = 1)]
         public VoIcmsNfe Icms { get; set; }
+
         /// <summary>
-        /// COFINS
+        /// Imposto de IPI Informado na NF
         /// </summary>
         [InformacaoFiscal(TipoElemento = TipoElementoXml.G,
-                          Nome = "COFINS",
-                          Id = "S01",
+                          Nome = "IPI",
+                          Id = "R01",
                           IdPai = "M01",
                           MinimoOcorrencias = 0,
                           MaximoOcorrencias = 1)]
-        public VoCofinsNfe Cofins { get; set; }
+        public VoIpiNfe Ipi { get; set; }
+
         /// <summary>
-        /// COFINS ST
+        /// Imposto de Importação
         /// </summary>
         [InformacaoFiscal(TipoElemento = TipoElementoXml.G,
-                          Nome = "COFINSST",
-                          Id = "T01",
+                          Nome = "II",
+                          Id = "P01",
                           IdPai = "M01",
                           MinimoOcorrencias = 0,
                           MaximoOcorrencias = 1)]
-        public VoCofinsStNfe CofinsSt { get; set; }
+        public VoImpostoImportacaoNfe ImpostoImportacao { get; set; }
+
         /// <summary>
         /// Valor aproximado total de tributos
         /// </summary>
@@ -93,25 +96,25 @@ namespace Nfe
         public VoPisStNfe PisSt { get; set; }
 
         /// <summary>
-        /// Imposto de IPI Informado na NF
+        /// COFINS
         /// </summary>
         [InformacaoFiscal(TipoElemento = TipoElementoXml.G,
-                          Nome = "IPI",
-                          Id = "R01",
+                          Nome = "COFINS",
+                          Id = "S01",
                           IdPai = "M01",
                           MinimoOcorrencias = 0,
                           MaximoOcorrencias = 1)]
-        public VoIpiNfe Ipi { get; set; }
+        public VoCofinsNfe Cofins { get; set; }
 
         /// <summary>
-        /// Imposto de Importação
+        /// COFINS ST
         /// </summary>
         [InformacaoFiscal(TipoElemento = TipoElementoXml.G,
-                          Nome = "II",
-                          Id = "P01",
+                          Nome = "COFINSST",
+                          Id = "T01",
                           IdPai = "M01",
                           MinimoOcorrencias = 0,
                           MaximoOcorrencias = 1)]
-        public VoImpostoImportacaoNfe ImpostoImportacao { get; set; }
+        public VoCofinsStNfe CofinsSt { get; set; }
     }
 }

@@ -210,7 +210,7 @@ namespace LorviRex.Fiscal.Serializacao
         /// </summary>
         private string ObterTextoValidado(CampoFiscal campo, object valor)
         {
-            if (EhVazio(valor))
+            if (EhAusente(valor))
             {
                 if (campo.MinimoOcorrencias > 0)
                 {
@@ -220,8 +220,8 @@ namespace LorviRex.Fiscal.Serializacao
                 return null;
             }
 
-            // Valor padrão (zero) em campo opcional não é escrito
-            if (campo.MinimoOcorrencias == 0 && EhValorPadrao(valor))
+            // Campo opcional vazio ou com valor padrão (zero) não é escrito; obrigatório vazio é escrito vazio
+            if (campo.MinimoOcorrencias == 0 && (EhValorPadrao(valor) || (valor is string && ((string)valor).Length == 0)))
             {
                 return null;
             }
@@ -585,11 +585,9 @@ namespace LorviRex.Fiscal.Serializacao
             return valor != null && !(valor is string) && valor is IEnumerable;
         }
 
-        private static bool EhVazio(object valor)
+        private static bool EhAusente(object valor)
         {
-            return valor == null ||
-                   (valor is string && ((string)valor).Length == 0) ||
-                   (valor is DateTime && (DateTime)valor == DateTime.MinValue);
+            return valor == null || (valor is DateTime && (DateTime)valor == DateTime.MinValue);
         }
 
         private static bool EhValorPadrao(object valor)
