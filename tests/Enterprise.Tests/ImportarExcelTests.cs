@@ -129,5 +129,108 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { "7890000000017,10", "7890000000048,2.5" }, File.ReadAllLines(Path.Combine(pasta, "AcertoEstoque.txt")));
             Assert.Contains("\"Codigo\":\"Column0\"", File.ReadAllText("ImportarExcelMercadoria.json"));
         }
+
+        /// <summary>As the user does in ImportarExcel2: picks the field and the column, then "Adicionar".</summary>
+        static void Mapear(Form janela, string campo, string coluna)
+        {
+            Janelas.Controle<ComboBox>(janela, "cmbCampo").SelectedItem = campo;
+            Janelas.Controle<ComboBox>(janela, "cmbColuna").SelectedItem = coluna;
+            Clicar(janela, "cmbAdicionarCampo");
+        }
+
+        static global::ImportarExcel.ImportarExcel2 AbrirImportarExcel2(Janelas j, string planilha, int cadastro = 0)
+        {
+            var janela = new global::ImportarExcel.ImportarExcel2();
+            janela.Show();
+            Janelas.Controle<ComboBox>(janela, "cmbCadastro").SelectedIndex = cadastro;
+            j.Arquivo = planilha;
+            Clicar(janela, "cmdSelecionarArquivoMercadoria");
+            Assert.Equal(planilha, Janelas.Controle<TextBox>(janela, "txtFileName").Text);
+            return janela;
+        }
+
+        static string Progresso(Form janela)
+        {
+            return Janelas.Controle<Label>(janela, "lblProgresso").Text;
+        }
+
+        [Fact]
+        public void ImportarExcel2_importa_mercadorias_e_a_janela_seguinte_usa_o_mapeamento_gravado()
+        {
+            CadastroInicial();
+            string planilha = Path.Combine(pasta, "mercadorias.xlsx"), planilha2 = Path.Combine(pasta, "precos.xlsx");
+            Planilha.Gravar(planilha,
+                new object[] { "Código", "Descrição", "Preço", "Unid", "NCM", "CST", "ICMS" },
+                new object[] { "7890000000017", "ARROZ 5KG", 25.9, "PCT", "1006.30.21", "00", 18 },
+                new object[] { "7890000000048", "CAFE 500G", 15.9 });
+            Planilha.Gravar(planilha2,
+                new object[] { "Código", "Descrição", "Preço" },
+                new object[] { "7890000000017", "ARROZ TIPO 1 5KG", 27.5 });
+
+            Janelas.Executar(j =>
+            {
+                var janela = AbrirImportarExcel2(j, planilha);
+                string[] campos = { "Código", "Descrição", "Preço Venda", "Unid. Medida", "NCM", "CST ICMS", "% ICMS" };
+                for (int c = 0; c < campos.Length; c++)
+                    Mapear(janela, campos[c], "Column" + c);
+                Janelas.Controle<NumericUpDown>(janela, "txtRegistroInicial").Value = 2;
+                janela.ValidateChildren();
+                var amostras = (List<global::ImportarExcel.RegistroExcel>)Janelas.Controle<DataGridView>(janela, "ntGridAmostras").DataSource;
+                Assert.Equal(new[] { "Código|0|7890000000017", "% ICMS|6|18" },
+                    new[] { amostras.First(), amostras.Last() }.Select(a => a.NomeCampo + "|" + a.Coluna + "|" + a.Amostra));
+                Clicar(janela, "cmdImportar");
+                Assert.Equal("Importação concluída", Progresso(janela));
+                janela.Close();
+
+                janela = AbrirImportarExcel2(j, planilha2);
+                Assert.Equal(2, Janelas.Controle<NumericUpDown>(janela, "txtRegistroInicial").Value);
+                Clicar(janela, "cmdImportar");
+                Assert.Equal("Importação concluída", Progresso(janela));
+            });
+
+            string aliq = Linhas("SELECT id_aliq FROM Aliquota")[0];
+            Assert.Equal(new[] {
+                "7890000000017|ARROZ TIPO 1 5KG|27.5000|PCT|10063021|" + aliq + "||",
+                "7890000000048|CAFE 500G|15.9000|UN|||HORTIFRUTI|" }, Linhas(Mercadorias));
+        }
+
+        [Fact]
+        public void ImportarExcel2_exige_o_nome_do_cliente_e_atualiza_o_cliente_do_mesmo_CPF()
+        {
+            Sql("INSERT INTO Cliente (Nome_Razao, Cpf_Cnpj, Cidade, Fisica_Juridica) VALUES ('JOSE DA SILVA', '12345678909', 'CAMPINAS', 1)");
+            string planilha = Path.Combine(pasta, "clientes.csv");
+            File.WriteAllText(planilha, "Nome;CPF/CNPJ;Cidade;UF;Telefone\n" +
+                "MARIA SOUZA;987.654.321-00;SANTOS;sp;(13) 99876-5432\n" +
+                "JOSE DA SILVA ME;123.456.789-09;;;\n" +
+                ";11.222.333/0001-81;SAO PAULO;SP;\n" +
+                "MERCADO BOM LTDA;11.222.333/0001-81;SAO PAULO;SP;\n");
+
+            Janelas.Executar(j =>
+            {
+                var janela = AbrirImportarExcel2(j, planilha, 1);
+                Mapear(janela, "CPF/CNPJ", "Column1");
+                Mapear(janela, "Cidade", "Column2");
+                Mapear(janela, "UF", "Column3");
+                Mapear(janela, "Telefone", "Column4");
+                Janelas.Controle<NumericUpDown>(janela, "txtRegistroInicial").Value = 2;
+                janela.ValidateChildren();
+                Clicar(janela, "cmdImportar");
+                Assert.Equal(new[] { "Erro: Campo Nome/Razão Social Obrigatório" }, j.Mensagens);
+                Assert.Equal("", Progresso(janela));
+                Assert.Single(Linhas("SELECT Id_Cliente FROM Cliente"));
+
+                Mapear(janela, "Nome/Razão Social", "Column0");
+                Clicar(janela, "cmdImportar");
+                Assert.Equal("Importação concluída", Progresso(janela));
+            });
+
+            Assert.Equal(new[] {
+                "JOSE DA SILVA ME|12345678909|CAMPINAS||1",
+                "MARIA SOUZA|98765432100|SANTOS|SP|1",
+                "MERCADO BOM LTDA|11222333000181|SAO PAULO|SP|2" },
+                Linhas("SELECT Nome_Razao, Cpf_Cnpj, Cidade, Estado, Fisica_Juridica FROM Cliente ORDER BY Id_Cliente"));
+            Assert.Equal(new[] { "MARIA SOUZA|(13) 99876-5432" },
+                Linhas("SELECT c.Nome_Razao, f.Fone_Cliente FROM Fone_Cliente f JOIN Cliente c ON c.Id_Cliente = f.Id_Cliente"));
+        }
     }
 }
