@@ -130,6 +130,39 @@ namespace Enterprise.Tests
             Assert.Contains("\"Codigo\":\"Column0\"", File.ReadAllText("ImportarExcelMercadoria.json"));
         }
 
+        [Fact]
+        public void ImportarExcel_exige_a_coluna_do_codigo_e_aceita_aliquota_sem_CST()
+        {
+            CadastroInicial();
+            string planilha = Path.Combine(pasta, "aliquotas.xlsx");
+            Planilha.Gravar(planilha,
+                new object[] { "Código", "Descrição", "ICMS" },
+                new object[] { "7890000000017", "ARROZ 5KG", 18 },
+                new object[] { "7890000000048", "CAFE 500G", 12 });
+
+            Janelas.Executar(j =>
+            {
+                j.Arquivo = planilha;
+                var janela = new global::ImportarExcel.ImportarExcel();
+                janela.Show();
+                Janelas.Esperar(() => Janelas.Controle<ComboBox>(janela, "cmbCodigo").Items.Count == 4);
+                Janelas.Controle<ComboBox>(janela, "cmbDescricao").Text = "Column1";
+                Janelas.Controle<ComboBox>(janela, "cmbAliquotaIcms").Text = "Column2";
+                Janelas.Controle<NumericUpDown>(janela, "txtRegistroInicial").Value = 2;
+                Clicar(janela, "cmdImportar");
+                Assert.Equal(new[] { "Erro: Campo Código Obrigatório" }, j.Mensagens);
+                Assert.False(janela.IsDisposed);
+
+                Janelas.Controle<ComboBox>(janela, "cmbCodigo").Text = "Column0";
+                Clicar(janela, "cmdImportar");
+                Assert.True(janela.IsDisposed);
+            });
+
+            // no tax rate of 18 % without CST: none is set, and the rows are still imported
+            Assert.Equal(new[] { "7890000000017|ARROZ 5KG|0.0000|UN||||", "7890000000048|CAFE 500G|10.0000|UN|||HORTIFRUTI|" },
+                Linhas(Mercadorias));
+        }
+
         /// <summary>As the user does in ImportarExcel2: picks the field and the column, then "Adicionar".</summary>
         static void Mapear(Form janela, string campo, string coluna)
         {

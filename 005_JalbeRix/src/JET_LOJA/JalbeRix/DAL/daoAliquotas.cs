@@ -33,7 +33,7 @@ namespace JalbeRix.DAL
         public static Int32? Get_IdAliq(Decimal? porcentagemIcms, String cst_csosn, Boolean isServico = false)
         {
             porcentagemIcms = porcentagemIcms ?? 0;
-            cst_csosn = cst_csosn.Trim();
+            cst_csosn = (cst_csosn ?? "").Trim();
 
             if (String.IsNullOrWhiteSpace(cst_csosn) && porcentagemIcms == 0)
                 return null;
