@@ -316,3 +316,61 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    using System.Linq;
+
+    [CollectionDefinition("NfeDanfe", DisableParallelization = true)]
+    public class NfeDanfeColecao
+    {
+    }
+
+    /// <summary>
+    /// DANFE NFC-e on the Daruma printer stand-in (stubs/Impressoras): alone, as WINSPOOL_DIR is one per process.
+    /// </summary>
+    [Collection("NfeDanfe")]
+    public class NfeDanfeTests
+    {
+        [Fact]
+        public void ImprimirDanfeNfce_MandaEspelhoDaVendaAImpressoraDaruma()
+        {
+            string fila = Path.Combine(Path.GetTempPath(), "nfe-danfe-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(fila);
+            string filaAnterior = Environment.GetEnvironmentVariable("WINSPOOL_DIR");
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", fila);
+            try
+            {
+                var nfce = new ProxyNfe();
+                VendaNfceTeste.Montar(nfce);
+                string chave = "";
+                Assert.True(nfce.ObterChaveAcesso(ref chave));
+
+                Assert.True(nfce.DefinirImpressoraNaoFiscal("DARUMA", "DR700", 57, ""));
+                string espelho = "";
+                Assert.True(nfce.MontarEspelhoDanfeNfce(false, "000001", "CSC-TESTE", UfHomologada.SP, "135190000000001",
+                    new DateTime(2019, 8, 22, 11, 51, 0), "dGVzdGU=", ref espelho, false));
+                Assert.True(nfce.ImprimirDanfeNfce(espelho));
+
+                string impresso = File.ReadAllText(Path.Combine(fila, "DarumaFrameWork.prn"));
+                Assert.Equal(espelho, impresso);
+                Assert.Contains("EMPRESA TESTE LTDA", impresso);
+                Assert.Contains("DANFE NFCe", impresso);
+                Assert.Contains("1 7891234567895 ARROZ 5KG", impresso);
+                Assert.Contains("2 123 FEIJAO 1KG", impresso);
+                Assert.Contains("Total R$" + string.Format("{0,15:N2}", 47.0), impresso);
+                Assert.Contains("EMITIDA EM AMBIENTE DE HOMOLOGAÇÃO", impresso);
+                Assert.Contains(string.Join(" ", Enumerable.Range(0, 11).Select(i => chave.Substring(i * 4, 4))), impresso);
+                Assert.Contains("CPF: 12345678909", impresso);
+                Assert.Contains("<qrcode>", impresso);
+                Assert.Contains("chNFe=" + chave, impresso);
+                Assert.Contains("Prot. Autorização: 135190000000001 22/08/2019 11:51:00", impresso);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINSPOOL_DIR", filaAnterior);
+                Directory.Delete(fila, true);
+            }
+        }
+    }
+}
