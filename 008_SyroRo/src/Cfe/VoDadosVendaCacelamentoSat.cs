@@ -6,14 +6,14 @@ namespace SyroRo.Infra
 {
 	public class VoDadosVendaCacelamentoSat
 	{
-		[InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo,
+		[InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag,
 			TipoPropriedade = TipoPropriedadeXml.AlfaNumerico,
 			Nome = "versao", Id = "A02", IdPai = "A01",
 			MinimoOcorrencias = 1, ComprimentoMinimo = 1, ComprimentoMaximo = 2,
 			Origem = OrigemElemento.ConfiguracaoComVenda)]
 		public string VersaoLayout { get; set; }
 
-		[InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo,
+		[InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag,
 			TipoPropriedade = TipoPropriedadeXml.AlfaNumerico,
 			Nome = "Id",
 			Id = "A05",
@@ -24,7 +24,7 @@ namespace SyroRo.Infra
 			ComprimentoMaximo = 47)]
 		public string IdentificadorTagAssinada { get; set; }
 
-		[InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo,
+		[InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag,
 			TipoPropriedade = TipoPropriedadeXml.AlfaNumerico, Nome = "chCanc", Id = "A06", IdPai = "A01",
 			MinimoOcorrencias = 1, MaximoOcorrencias = 1)]
 		public string ChaveAcesso { get; set; }

@@ -31,5 +31,7 @@ namespace SyroRo.Infra
 
         string TrocarCodigoDeAtivacao(int numeroSessao, string codigoDeAtivacao, int opcao, string novoCodigo,
                                       string confNovoCodigo);
+
+        string ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao);
     }
 }

@@ -55,6 +55,9 @@ namespace SyroRo.ComunicacaoDll
         [DllImport(_DLLNAME, EntryPoint = "TrocarCodigoDeAtivacao", CharSet = CharSet.Ansi)]
         private static extern IntPtr TrocarCodigoDeAtivacao(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, int opcao, [MarshalAs(UnmanagedType.LPStr)] string novoCodigo, [MarshalAs(UnmanagedType.LPStr)] string confNovoCodigo);
 
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarUltimaSessaoFiscal", CharSet = CharSet.Ansi)]
+        private static extern IntPtr ConsultarUltimaSessaoFiscal(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao);
+
 
         string SyroRo.Infra.IDllSat.EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
         {
@@ -119,6 +122,11 @@ namespace SyroRo.ComunicacaoDll
         string SyroRo.Infra.IDllSat.TrocarCodigoDeAtivacao(int numeroSessao, string codigoDeAtivacao, int opcao, string novoCodigo, string confNovoCodigo)
         {
             return tratarRetorno(TrocarCodigoDeAtivacao(numeroSessao, codigoDeAtivacao, opcao, novoCodigo, confNovoCodigo));
+        }
+
+        string SyroRo.Infra.IDllSat.ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao)
+        {
+            return tratarRetorno(ConsultarUltimaSessaoFiscal(numeroSessao, codigoDeAtivacao));
         }
 
     }

@@ -52,6 +52,9 @@ namespace SyroRo.ComunicacaoDll
         [DllImport(_DLLNAME, EntryPoint = "TrocarCodigoDeAtivacao", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr TrocarCodigoDeAtivacao(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, int opcao, [MarshalAs(UnmanagedType.LPStr)] string novoCodigo, [MarshalAs(UnmanagedType.LPStr)] string confNovoCodigo);
 
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarUltimaSessaoFiscal", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarUltimaSessaoFiscal(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao);
+
         string SyroRo.Infra.IDllSat.EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
         {
             return tratarRetorno(EnviarDadosVenda(numeroSessao, codigoDeAtivacao, ConverterToUTF8(retiraAcentos(dadosVenda))));
@@ -115,6 +118,11 @@ namespace SyroRo.ComunicacaoDll
         string SyroRo.Infra.IDllSat.TrocarCodigoDeAtivacao(int numeroSessao, string codigoDeAtivacao, int opcao, string novoCodigo, string confNovoCodigo)
         {
             return tratarRetorno(TrocarCodigoDeAtivacao(numeroSessao, codigoDeAtivacao, opcao, novoCodigo, confNovoCodigo));
+        }
+
+        string SyroRo.Infra.IDllSat.ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao)
+        {
+            return tratarRetorno(ConsultarUltimaSessaoFiscal(numeroSessao, codigoDeAtivacao));
         }
 
     }

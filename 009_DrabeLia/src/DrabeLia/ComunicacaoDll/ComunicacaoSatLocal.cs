@@ -1,6 +1,6 @@
-namespace DrabeLia.ComunicacaoDll
+namespace SyroRo.ComunicacaoDll
 {
-    using DrabeLia.Infra;
+    using SyroRo.Infra;
     using System;
     using System.Globalization;
     using System.IO;

@@ -1,8 +1,8 @@
-namespace DrabeLia.ComunicacaoDll
+namespace SyroRo.ComunicacaoDll
 {
     using System;
     using System.Runtime.InteropServices;
-    using DrabeLia.Infra;
+    using SyroRo.Infra;
 
     public class DllSweda : DllBaseSat, IDllSat
     {

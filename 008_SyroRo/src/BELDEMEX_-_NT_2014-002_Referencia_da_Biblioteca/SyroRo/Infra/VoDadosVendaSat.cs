@@ -33,14 +33,14 @@ namespace SyroRo.Infra
         ///     A02.
         ///     Tag: C+2, Tamanho ~(ALFA, obrigatório, 1-2) - Versão do layout do CF-e
         /// </summary>
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, TipoPropriedade = TipoPropriedadeXml.Texto, Nome = "versao", Id = "A02", IdPai = "A01", MinimoOcorrencias = 1, ComprimentoMinimo = 1, ComprimentoMaximo = 2, Origem = OrigemElemento.Dll)]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag, TipoPropriedade = TipoPropriedadeXml.Texto, Nome = "versao", Id = "A02", IdPai = "A01", MinimoOcorrencias = 1, ComprimentoMinimo = 1, ComprimentoMaximo = 2, Origem = OrigemElemento.Dll)]
         public string VersaoLayout { get; set; }
 
         /// <summary>
         ///     A03.
         ///     Tag: N+3, Tamanho ~denos (Preencher com 0.0) - Versão do Aplicativo Comercial.
         /// </summary>
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, TipoPropriedade = TipoPropriedadeXml.Numero, Nome = "versaoDadosEnt", Id = "A03", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Aplicacao, Formato = "{0:0.00}")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag, TipoPropriedade = TipoPropriedadeXml.Numero, Nome = "versaoDadosEnt", Id = "A03", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Aplicacao, Formato = "{0:0.00}")]
         public double VersaoDadosAC { get; set; }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace SyroRo.Infra
         ///     SwExpress
         ///     EMBUTIDO): ver no site sat/esp ou declaração de conformidade
         /// </summary>
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, TipoPropriedade = TipoPropriedadeXml.Inteiro, Nome = "versaoSB", Id = "A04", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Dll, Formato = "{0:0}")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag, TipoPropriedade = TipoPropriedadeXml.Inteiro, Nome = "versaoSB", Id = "A04", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Dll, Formato = "{0:0}")]
         public double VersaoSB { get; set; }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace SyroRo.Infra
         ///     K01:deve ser igual à EMIT/CNPJ
         ///     =======================
         /// </summary>
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, TipoPropriedade = TipoPropriedadeXml.Texto, Nome = "Id", Id = "A05", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Dll, ComprimentoMaximo = 47)]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.AtributoTag, TipoPropriedade = TipoPropriedadeXml.Texto, Nome = "Id", Id = "A05", IdPai = "A01", MinimoOcorrencias = 1, MaximoOcorrencias = 1, Origem = OrigemElemento.Dll, ComprimentoMaximo = 47)]
         public string IdentificadorTagAssinada { get; set; }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace SyroRo.Infra
         /// <summary>
         ///     Nó Cpf do Consumidor ou cliente CF-e
         /// </summary>
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Grupo, Nome = "dest", Id = "E01", IdPai = "A01")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Grupo, Nome = "dest", Id = "E01", IdPai = "A01", MinimoOcorrencias = 1)]
         public VoDestinatarioSat Consumidor { get; set; }
 
         /// <summary>

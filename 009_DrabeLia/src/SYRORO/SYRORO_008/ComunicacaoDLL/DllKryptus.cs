@@ -1,9 +1,9 @@
-using DrabeLia.Infra;
+using SyroRo.Infra;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-namespace DrabeLia.ComunicacaoDll
+namespace SyroRo.ComunicacaoDll
 {
     public class DLLKryptus : IDllSat
     {

@@ -1,8 +1,8 @@
-using DrabeLia.Infra;
+using SyroRo.Infra;
 using System;
 using System.Runtime.InteropServices;
 
-namespace DrabeLia.ComunicacaoDll
+namespace SyroRo.ComunicacaoDll
 {
     public class DllPadrao : DllBaseSat, IDllSat
     {
