@@ -1,0 +1,237 @@
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Enterprise.Tests.Sat;
+using SyroRo.Infra;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class SatTests
+    {
+        private static string[] Filhos(XElement e)
+        {
+            return e.Elements().Select(f => f.Name.LocalName).ToArray();
+        }
+
+        private static BllVendaSat VendaDoisItens()
+        {
+            var bll = new BllVendaSat();
+            int item = 0;
+            Assert.True(bll.IniciarVenda());
+            Assert.True(bll.DefinirVersaoDadosAC(0.07));
+            Assert.True(bll.DefinirIdentificacaoCfe("16716114000172", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT", 1));
+            Assert.True(bll.DefinirEmitente("08.723.218/0001-86", "149.626.224.113", "", "", "N"));
+            Assert.True(bll.AdicionarItem("1", "", "ARROZ", 10.5, 2, 0, "UN", 0, 0, "10063021", "", "5102", ref item));
+            Assert.True(bll.DefinirIcms(item, 0, "00", 18.0));
+            Assert.True(bll.DefinirPis(item, "01", 21.0, 0.0165));
+            Assert.True(bll.DefinirCofins(item, "01", 21.0, 0.076));
+            Assert.True(bll.AdicionarItem("2", "", "FEIJAO", 4.0, 1, 0, "UN", 0.5, 0, "", "", "5102", ref item));
+            Assert.True(bll.DefinirIcms(item, 0, "40"));
+            Assert.True(bll.DefinirPis(item, "04"));
+            Assert.True(bll.DefinirCofins(item, "04"));
+            Assert.True(bll.AplicarDescontoSubtotal(1.25));
+            Assert.True(bll.RegistrarPagamento("01", 20.0));
+            Assert.True(bll.RegistrarPagamento("03", 5.75, "999"));
+            return bll;
+        }
+
+        [Fact]
+        public void VendaComDoisItensEnviadaAoSatNoLeiauteDoCFe()
+        {
+            CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+            try
+            {
+                var bll = VendaDoisItens();
+                var dll = DllSatTeste.Instalar(bll, "123456789");
+                dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
+                int sessao = 0;
+                string cfe = null;
+                Assert.True(bll.GerarNumeroSessao(ref sessao));
+
+                Assert.True(bll.FinalizarVenda(sessao, ref cfe), string.Join("\n", bll.MensagensErro));
+
+                Assert.Equal(CFeSat.Venda, cfe);
+                XElement raiz = XElement.Parse(dll.XmlRecebido);
+                Assert.Equal("CFe", raiz.Name.LocalName);
+                XElement inf = raiz.Element("infCFe");
+                // só o que o AC informa: versao, versaoSB e Id são do SAT
+                Assert.Equal(new[] { "versaoDadosEnt" }, inf.Attributes().Select(a => a.Name.LocalName).ToArray());
+                Assert.Equal("0.07", (string)inf.Attribute("versaoDadosEnt"));
+                Assert.Equal(new[] { "ide", "emit", "dest", "det", "det", "total", "pgto" }, Filhos(inf));
+                Assert.Equal(new[] { "CNPJ", "signAC", "numeroCaixa" }, Filhos(inf.Element("ide")));
+                Assert.Equal("001", (string)inf.Element("ide").Element("numeroCaixa"));
+                Assert.Equal(new[] { "CNPJ", "IE", "indRatISSQN" }, Filhos(inf.Element("emit")));
+                Assert.Equal("08723218000186", (string)inf.Element("emit").Element("CNPJ"));
+                Assert.Equal("149626224113", (string)inf.Element("emit").Element("IE"));
+                Assert.Empty(inf.Element("dest").Nodes());
+
+                XElement[] det = inf.Elements("det").ToArray();
+                Assert.Equal(new[] { "1", "2" }, det.Select(d => (string)d.Attribute("nItem")).ToArray());
+                Assert.Equal(new[] { "prod", "imposto" }, Filhos(det[0]));
+                XElement prod = det[0].Element("prod");
+                Assert.Equal(new[] { "cProd", "xProd", "NCM", "CFOP", "uCom", "qCom", "vUnCom", "indRegra" }, Filhos(prod));
+                Assert.Equal("2.0000", (string)prod.Element("qCom"));
+                Assert.Equal("10.50", (string)prod.Element("vUnCom"));
+                Assert.Equal("0.50", (string)det[1].Element("prod").Element("vDesc"));
+
+                XElement imposto = det[0].Element("imposto");
+                Assert.Equal(new[] { "ICMS", "PIS", "COFINS" }, Filhos(imposto));
+                XElement icms00 = imposto.Element("ICMS").Element("ICMS00");
+                Assert.Equal(new[] { "Orig", "CST", "pICMS" }, Filhos(icms00));
+                Assert.Equal("18.00", (string)icms00.Element("pICMS"));
+                Assert.Equal(new[] { "CST", "vBC", "pPIS" }, Filhos(imposto.Element("PIS").Element("PISAliq")));
+                Assert.Equal("0.0165", (string)imposto.Element("PIS").Element("PISAliq").Element("pPIS"));
+                Assert.Equal(new[] { "CST", "vBC", "pCOFINS" }, Filhos(imposto.Element("COFINS").Element("COFINSAliq")));
+                Assert.Equal("40", (string)det[1].Element("imposto").Element("ICMS").Element("ICMS40").Element("CST"));
+                Assert.Equal("04", (string)det[1].Element("imposto").Element("PIS").Element("PISNT").Element("CST"));
+
+                XElement total = inf.Element("total");
+                Assert.Equal(new[] { "DescAcrEntr" }, Filhos(total));
+                Assert.Equal("1.25", (string)total.Element("DescAcrEntr").Element("vDescSubtot"));
+
+                XElement[] mp = inf.Element("pgto").Elements("MP").ToArray();
+                Assert.Equal(new[] { "MP", "MP" }, Filhos(inf.Element("pgto")));
+                Assert.Equal(new[] { "cMP", "vMP" }, Filhos(mp[0]));
+                Assert.Equal("01", (string)mp[0].Element("cMP"));
+                Assert.Equal("20.00", (string)mp[0].Element("vMP"));
+                Assert.Equal("999", (string)mp[1].Element("cAdmC"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cultura;
+            }
+        }
+
+        [Fact]
+        public void CancelamentoMontadoDoXmlDaVenda()
+        {
+            var bll = new BllVendaSat();
+            var dll = DllSatTeste.Instalar(bll, "123456789");
+            Assert.True(bll.IniciarVenda());
+            Assert.True(bll.DefinirVersaoDadosAC(0.07));
+            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123457, "07000", CFeSat.Cancelamento, "CFe35240108723218000186599000040190000251234561"));
+            string xmlCancelamento = null;
+
+            Assert.True(bll.CancelarVenda(123457, CFeSat.Venda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
+
+            Assert.Equal(CFeSat.Cancelamento, xmlCancelamento);
+            Assert.Equal(CFeSat.Chave, dll.ChaveRecebida);
+            XElement raiz = XElement.Parse(dll.XmlRecebido);
+            Assert.Equal("CFeCanc", raiz.Name.LocalName);
+            XElement inf = raiz.Element("infCFe");
+            Assert.Equal(new[] { "chCanc" }, inf.Attributes().Select(a => a.Name.LocalName).ToArray());
+            Assert.Equal(CFeSat.Chave, (string)inf.Attribute("chCanc"));
+            Assert.Equal(new[] { "ide", "emit", "dest", "total" }, Filhos(inf));
+            Assert.Equal(new[] { "CNPJ", "signAC", "numeroCaixa" }, Filhos(inf.Element("ide")));
+            Assert.Equal("16716114000172", (string)inf.Element("ide").Element("CNPJ"));
+            Assert.Equal("001", (string)inf.Element("ide").Element("numeroCaixa"));
+            // leiaute 0.07: o destinatário do cancelamento é preenchido pelo SAT
+            Assert.Empty(inf.Element("dest").Nodes());
+            Assert.Empty(inf.Element("emit").Nodes());
+            Assert.Empty(inf.Element("total").Nodes());
+
+            // leiaute 0.06: o AC repete o CPF do consumidor da venda
+            Assert.True(bll.DefinirVersaoDadosAC(0.06));
+            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123458, "07000", CFeSat.Cancelamento, "CFe35240108723218000186599000040190000251234561"));
+            Assert.True(bll.CancelarVenda(123458, CFeSat.Venda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
+            Assert.Equal("12345678909", (string)XElement.Parse(dll.XmlRecebido).Element("infCFe").Element("dest").Element("CPF"));
+        }
+
+        [Fact]
+        public void VendaComSatOcupadoBuscaAUltimaSessaoFiscal()
+        {
+            var bll = VendaDoisItens();
+            var dll = DllSatTeste.Instalar(bll, "123456789");
+            dll.Respostas.Enqueue("123456|06098|1099|SAT em processamento. Tente novamente.||");
+            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
+            string cfe = null;
+
+            Assert.True(bll.FinalizarVenda(123456, ref cfe), string.Join("\n", bll.MensagensErro));
+
+            Assert.Equal(new[] { "EnviarDadosVenda", "ConsultarUltimaSessaoFiscal" }, dll.Chamadas.ToArray());
+            Assert.Equal(CFeSat.Venda, cfe);
+        }
+
+        [Fact]
+        public void RetornosDeVendaECancelamento()
+        {
+            var sucesso = (SatRetornoVendaCancelamento)FactorySatRetorno.getInstanciaRetorno(
+                CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
+            Assert.False(sucesso.DeuErroSat);
+            Assert.Equal(SatRetornoEnum.EnviarDadosVenda, sucesso.TipoRetorno);
+            Assert.Equal(123456, sucesso.NumeroSessao);
+            Assert.Equal(CFeSat.Venda, sucesso.XmlCfe);
+            Assert.Equal("35240108723218000186599000040190000241234567", sucesso.ChaveConsulta);
+            Assert.Equal(new System.DateTime(2024, 1, 15, 10, 30, 0), sucesso.DataVenda);
+            Assert.Equal(14.00, sucesso.ValorTotal);
+            Assert.Equal("12345678909", sucesso.CPF_CNPJ);
+            Assert.Equal(344, sucesso.AssinaturaQrCode.Length);
+
+            var erro = (SatRetornoVendaCancelamento)FactorySatRetorno.getInstanciaRetorno(
+                "123457|07001|1001|Código de ativação inválido|0000|Rejeição");
+            Assert.True(erro.DeuErroSat);
+            Assert.Equal(SatRetornoEnum.CancelarUltimaVenda, erro.TipoRetorno);
+            Assert.Equal("1001", erro.CodigoCCCC);
+            Assert.Equal("Código de ativação inválido", erro.MensagemRetorno);
+            Assert.Null(erro.XmlCfe);
+        }
+
+        [Fact]
+        public void RetornosDeStatusOperacionalELogs()
+        {
+            string status = "123456|10000|Resposta com Sucesso|0000||900004019|DHCP|192.168.0.2|00:11:22:33:44:55|255.255.255.0|" +
+                            "192.168.0.1|8.8.8.8|8.8.4.4|CONECTADO|ALTO|2 GB|30 MB|20240115103000|01.00.00|00.07|" +
+                            "35240108723218000186599000040190000241234567|35240108723218000186599000040190000011234561|" +
+                            "35240108723218000186599000040190000241234567|20240115102000|20240115101500|20200101|20300101|0";
+            var ok = (SatRetornoConsultarStatusOperacional)FactorySatRetorno.getInstanciaRetorno(status);
+            Assert.False(ok.DeuErroSat);
+            Assert.Equal("900004019", ok.NumeroSerie);
+            Assert.Equal(new System.DateTime(2024, 1, 15, 10, 30, 0), ok.Dh_Atual);
+            Assert.Equal(new System.DateTime(2024, 1, 15, 10, 15, 0), ok.Dh_Ultima);
+            Assert.Equal(new System.DateTime(2030, 1, 1), ok.Cert_Vencimento);
+            Assert.Equal("0", ok.Estado_Operacao);
+            Assert.Equal(eEstadoOperacao.desbloqueado, (eEstadoOperacao)int.Parse(ok.Estado_Operacao));
+
+            var falhaStatus = (SatRetornoConsultarStatusOperacional)FactorySatRetorno.getInstanciaRetorno(
+                "123456|10001|Código de ativação inválido||");
+            Assert.True(falhaStatus.DeuErroSat);
+            Assert.Null(falhaStatus.NumeroSerie);
+
+            var logs = (SatRetornoExtrairLogs)FactorySatRetorno.getInstanciaRetorno(
+                "123457|15000|Transferência completa||" + "|" + DllSatTeste.Base64("20240115 SAT ligado"));
+            Assert.False(logs.DeuErroSat);
+            Assert.Equal("20240115 SAT ligado", logs.ArquivoLogDecodificado);
+
+            var falhaLogs = (SatRetornoExtrairLogs)FactorySatRetorno.getInstanciaRetorno("123457|15002|Falha na transferência||");
+            Assert.True(falhaLogs.DeuErroSat);
+            Assert.Null(falhaLogs.ArquivoLogDecodificado);
+        }
+
+        [Fact]
+        public void RetornosGenericoTimeoutENaoDocumentado()
+        {
+            SatRetornoBase consulta = FactorySatRetorno.getInstanciaRetorno("123456|08000|SAT em operação||");
+            Assert.Equal(typeof(SatRetornoBase), consulta.GetType());
+            Assert.False(consulta.DeuErroSat);
+            Assert.Equal(SatRetornoEnum.ConsultarSat, consulta.TipoRetorno);
+
+            SatRetornoBase bloqueio = FactorySatRetorno.getInstanciaRetorno("123457|16097|Número de sessão inválido|0000|");
+            Assert.True(bloqueio.DeuErroSat);
+            Assert.True(bloqueio.NumeroSessaoInvalido);
+            Assert.Equal("0000", bloqueio.CodigoSEFAZ);
+
+            SatRetornoBase timeout = FactorySatRetorno.getInstanciaRetorno("TIMEOUT na comunicação com o SAT");
+            Assert.IsType<SatRetornoTimeout>(timeout);
+            Assert.True(timeout.DeuErroSat);
+            Assert.Equal(SatRetornoEnum.Timeout, timeout.TipoRetorno);
+
+            SatRetornoBase naoDocumentado = FactorySatRetorno.getInstanciaRetorno("123458|Falha na leitura da porta");
+            Assert.IsType<SatRetornoNaoDocumentado>(naoDocumentado);
+            Assert.True(naoDocumentado.DeuErroSat);
+            Assert.Equal(SatRetornoEnum.RetornoInvalido, naoDocumentado.TipoRetorno);
+        }
+    }
+}
