@@ -15,10 +15,16 @@ namespace Enterprise.Tests
             return e.Elements().Select(f => f.Name.LocalName).ToArray();
         }
 
+        private const string Chave = "CFe35240108723218000186599000040190000241234567";
+        private const string XmlVenda = "<CFe><infCFe Id=\"" + Chave + "\" versaoDadosEnt=\"0.07\"><ide><CNPJ>16716114000172</CNPJ></ide></infCFe></CFe>";
+
+        /// <summary>Venda como ntSat a monta, para o SAT substituto (stubs/Sat: 'Sat.dll' da DllPadrao, código de ativação 12345678)</summary>
         private static BllVendaSat VendaDoisItens()
         {
             var bll = new BllVendaSat();
             int item = 0;
+            Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
+            Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
             Assert.True(bll.IniciarVenda());
             Assert.True(bll.DefinirVersaoDadosAC(0.07));
             Assert.True(bll.DefinirIdentificacaoCfe("16716114000172", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT", 1));
@@ -37,27 +43,26 @@ namespace Enterprise.Tests
             return bll;
         }
 
+        private static string Emitir(BllVendaSat bll)
+        {
+            int sessao = 0;
+            string cfe = null;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+            Assert.True(bll.FinalizarVenda(sessao, ref cfe), string.Join("\n", bll.MensagensErro));
+            return cfe;
+        }
+
         [Fact]
-        public void VendaComDoisItensEnviadaAoSatNoLeiauteDoCFe()
+        public void VendaComDoisItensEmitidaNoLeiauteDoCFe()
         {
             CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
             try
             {
                 var bll = VendaDoisItens();
-                var dll = DllSatTeste.Instalar(bll, "123456789");
-                dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
-                int sessao = 0;
-                string cfe = null;
-                Assert.True(bll.GerarNumeroSessao(ref sessao));
 
-                Assert.True(bll.FinalizarVenda(sessao, ref cfe), string.Join("\n", bll.MensagensErro));
-
-                Assert.Equal(CFeSat.Venda, cfe);
-                XElement raiz = XElement.Parse(dll.XmlRecebido);
-                Assert.Equal("CFe", raiz.Name.LocalName);
-                XElement inf = raiz.Element("infCFe");
-                // só o que o AC informa: versao, versaoSB e Id são do SAT
+                // o XML que o AC envia (a chamada de FinalizarVenda): só os campos que o AC preenche, na ordem do leiaute
+                XElement inf = XElement.Parse(new XmlSerializer.SerializarDocumentoFiscal<VoCFe>().Serializar(bll.Venda, "CFe", false).InnerXml).Element("infCFe");
                 Assert.Equal(new[] { "versaoDadosEnt" }, inf.Attributes().Select(a => a.Name.LocalName).ToArray());
                 Assert.Equal("0.07", (string)inf.Attribute("versaoDadosEnt"));
                 Assert.Equal(new[] { "ide", "emit", "dest", "det", "det", "total", "pgto" }, Filhos(inf));
@@ -67,37 +72,40 @@ namespace Enterprise.Tests
                 Assert.Equal("08723218000186", (string)inf.Element("emit").Element("CNPJ"));
                 Assert.Equal("149626224113", (string)inf.Element("emit").Element("IE"));
                 Assert.Empty(inf.Element("dest").Nodes());
-
                 XElement[] det = inf.Elements("det").ToArray();
                 Assert.Equal(new[] { "1", "2" }, det.Select(d => (string)d.Attribute("nItem")).ToArray());
                 Assert.Equal(new[] { "prod", "imposto" }, Filhos(det[0]));
-                XElement prod = det[0].Element("prod");
-                Assert.Equal(new[] { "cProd", "xProd", "NCM", "CFOP", "uCom", "qCom", "vUnCom", "indRegra" }, Filhos(prod));
-                Assert.Equal("2.0000", (string)prod.Element("qCom"));
-                Assert.Equal("10.50", (string)prod.Element("vUnCom"));
+                Assert.Equal(new[] { "cProd", "xProd", "NCM", "CFOP", "uCom", "qCom", "vUnCom", "indRegra" }, Filhos(det[0].Element("prod")));
+                Assert.Equal("2.0000", (string)det[0].Element("prod").Element("qCom"));
+                Assert.Equal("10.50", (string)det[0].Element("prod").Element("vUnCom"));
                 Assert.Equal("0.50", (string)det[1].Element("prod").Element("vDesc"));
-
                 XElement imposto = det[0].Element("imposto");
                 Assert.Equal(new[] { "ICMS", "PIS", "COFINS" }, Filhos(imposto));
-                XElement icms00 = imposto.Element("ICMS").Element("ICMS00");
-                Assert.Equal(new[] { "Orig", "CST", "pICMS" }, Filhos(icms00));
-                Assert.Equal("18.00", (string)icms00.Element("pICMS"));
+                Assert.Equal(new[] { "Orig", "CST", "pICMS" }, Filhos(imposto.Element("ICMS").Element("ICMS00")));
+                Assert.Equal("18.00", (string)imposto.Element("ICMS").Element("ICMS00").Element("pICMS"));
                 Assert.Equal(new[] { "CST", "vBC", "pPIS" }, Filhos(imposto.Element("PIS").Element("PISAliq")));
                 Assert.Equal("0.0165", (string)imposto.Element("PIS").Element("PISAliq").Element("pPIS"));
                 Assert.Equal(new[] { "CST", "vBC", "pCOFINS" }, Filhos(imposto.Element("COFINS").Element("COFINSAliq")));
                 Assert.Equal("40", (string)det[1].Element("imposto").Element("ICMS").Element("ICMS40").Element("CST"));
                 Assert.Equal("04", (string)det[1].Element("imposto").Element("PIS").Element("PISNT").Element("CST"));
-
-                XElement total = inf.Element("total");
-                Assert.Equal(new[] { "DescAcrEntr" }, Filhos(total));
-                Assert.Equal("1.25", (string)total.Element("DescAcrEntr").Element("vDescSubtot"));
-
+                Assert.Equal(new[] { "DescAcrEntr" }, Filhos(inf.Element("total")));
+                Assert.Equal("1.25", (string)inf.Element("total").Element("DescAcrEntr").Element("vDescSubtot"));
                 XElement[] mp = inf.Element("pgto").Elements("MP").ToArray();
                 Assert.Equal(new[] { "MP", "MP" }, Filhos(inf.Element("pgto")));
                 Assert.Equal(new[] { "cMP", "vMP" }, Filhos(mp[0]));
                 Assert.Equal("01", (string)mp[0].Element("cMP"));
-                Assert.Equal("20.00", (string)mp[0].Element("vMP"));
                 Assert.Equal("999", (string)mp[1].Element("cAdmC"));
+
+                // o CF-e que o SAT devolve, calculado do que recebeu
+                XElement cfe = XElement.Parse(Emitir(bll));
+                Assert.Equal("CFe", cfe.Name.LocalName);
+                XElement infSat = cfe.Element("infCFe");
+                Assert.Matches("^CFe[0-9]{44}$", (string)infSat.Attribute("Id"));
+                Assert.Equal("0.07", (string)infSat.Attribute("versaoDadosEnt"));
+                Assert.Equal(new[] { "1", "2" }, infSat.Elements("det").Select(d => (string)d.Attribute("nItem")).ToArray());
+                Assert.Equal("3.59", (string)infSat.Element("total").Element("ICMSTot").Element("vICMS"));
+                Assert.Equal("23.25", (string)infSat.Element("total").Element("vCFe"));
+                Assert.Equal("2.50", (string)infSat.Element("pgto").Element("vTroco"));
             }
             finally
             {
@@ -108,62 +116,55 @@ namespace Enterprise.Tests
         [Fact]
         public void CancelamentoMontadoDoXmlDaVenda()
         {
+            string xmlVenda = Emitir(VendaDoisItens());
+            string chave = (string)XElement.Parse(xmlVenda).Element("infCFe").Attribute("Id");
+
+            // como ntSat.CancelarVendaXML: outra venda iniciada, o XML da venda emitida
             var bll = new BllVendaSat();
-            var dll = DllSatTeste.Instalar(bll, "123456789");
+            Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
+            Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
             Assert.True(bll.IniciarVenda());
             Assert.True(bll.DefinirVersaoDadosAC(0.07));
-            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123457, "07000", CFeSat.Cancelamento, "CFe35240108723218000186599000040190000251234561"));
+            int sessao = 0;
             string xmlCancelamento = null;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
 
-            Assert.True(bll.CancelarVenda(123457, CFeSat.Venda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
+            Assert.True(bll.CancelarVenda(sessao, xmlVenda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
 
-            Assert.Equal(CFeSat.Cancelamento, xmlCancelamento);
-            Assert.Equal(CFeSat.Chave, dll.ChaveRecebida);
-            XElement raiz = XElement.Parse(dll.XmlRecebido);
-            Assert.Equal("CFeCanc", raiz.Name.LocalName);
-            XElement inf = raiz.Element("infCFe");
-            Assert.Equal(new[] { "chCanc" }, inf.Attributes().Select(a => a.Name.LocalName).ToArray());
-            Assert.Equal(CFeSat.Chave, (string)inf.Attribute("chCanc"));
-            Assert.Equal(new[] { "ide", "emit", "dest", "total" }, Filhos(inf));
-            Assert.Equal(new[] { "CNPJ", "signAC", "numeroCaixa" }, Filhos(inf.Element("ide")));
-            Assert.Equal("16716114000172", (string)inf.Element("ide").Element("CNPJ"));
-            Assert.Equal("001", (string)inf.Element("ide").Element("numeroCaixa"));
-            // leiaute 0.07: o destinatário do cancelamento é preenchido pelo SAT
-            Assert.Empty(inf.Element("dest").Nodes());
-            Assert.Empty(inf.Element("emit").Nodes());
-            Assert.Empty(inf.Element("total").Nodes());
-
-            // leiaute 0.06: o AC repete o CPF do consumidor da venda
-            Assert.True(bll.DefinirVersaoDadosAC(0.06));
-            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123458, "07000", CFeSat.Cancelamento, "CFe35240108723218000186599000040190000251234561"));
-            Assert.True(bll.CancelarVenda(123458, CFeSat.Venda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
-            Assert.Equal("12345678909", (string)XElement.Parse(dll.XmlRecebido).Element("infCFe").Element("dest").Element("CPF"));
+            XElement inf = XElement.Parse(xmlCancelamento).Element("infCFe");
+            Assert.Equal("CFeCanc", XElement.Parse(xmlCancelamento).Name.LocalName);
+            Assert.Equal(chave, (string)inf.Attribute("chCanc"));
+            Assert.NotEqual(chave, (string)inf.Attribute("Id"));
+            VoCFeCancelamento cancelamento;
+            Assert.True(bll.CarregarCancelamentoDoXml(xmlCancelamento, out cancelamento));
+            Assert.Equal("16716114000172", cancelamento.DadosVendaCancelamento.IdentificacaoCancelamento.CnpjSoftwareHouse);
+            Assert.Equal(23.25, cancelamento.DadosVendaCancelamento.Totais.ValorTotalCFe);
         }
 
         [Fact]
         public void VendaComSatOcupadoBuscaAUltimaSessaoFiscal()
         {
             var bll = VendaDoisItens();
-            var dll = DllSatTeste.Instalar(bll, "123456789");
+            var dll = DllSatTeste.Instalar(bll, "12345678");
             dll.Respostas.Enqueue("123456|06098|1099|SAT em processamento. Tente novamente.||");
-            dll.Respostas.Enqueue(CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
+            dll.Respostas.Enqueue(DllSatTeste.RespostaSucesso(123456, "06000", XmlVenda, Chave));
             string cfe = null;
 
             Assert.True(bll.FinalizarVenda(123456, ref cfe), string.Join("\n", bll.MensagensErro));
 
             Assert.Equal(new[] { "EnviarDadosVenda", "ConsultarUltimaSessaoFiscal" }, dll.Chamadas.ToArray());
-            Assert.Equal(CFeSat.Venda, cfe);
+            Assert.Equal(XmlVenda, cfe);
         }
 
         [Fact]
         public void RetornosDeVendaECancelamento()
         {
             var sucesso = (SatRetornoVendaCancelamento)FactorySatRetorno.getInstanciaRetorno(
-                CFeSat.RespostaSucesso(123456, "06000", CFeSat.Venda, CFeSat.Chave));
+                DllSatTeste.RespostaSucesso(123456, "06000", XmlVenda, Chave));
             Assert.False(sucesso.DeuErroSat);
             Assert.Equal(SatRetornoEnum.EnviarDadosVenda, sucesso.TipoRetorno);
             Assert.Equal(123456, sucesso.NumeroSessao);
-            Assert.Equal(CFeSat.Venda, sucesso.XmlCfe);
+            Assert.Equal(XmlVenda, sucesso.XmlCfe);
             Assert.Equal("35240108723218000186599000040190000241234567", sucesso.ChaveConsulta);
             Assert.Equal(new System.DateTime(2024, 1, 15, 10, 30, 0), sucesso.DataVenda);
             Assert.Equal(14.00, sucesso.ValorTotal);

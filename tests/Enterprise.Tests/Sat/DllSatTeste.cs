@@ -8,14 +8,13 @@ using SyroRo.Infra;
 namespace Enterprise.Tests.Sat
 {
     /// <summary>
-    /// IDllSat dos testes: guarda o que BllVendaSat envia ao SAT e responde com as respostas enfileiradas pelo teste.
+    /// IDllSat dos testes, para as respostas que o SAT substituto (stubs/Sat) não dá, como "SAT ocupado" (xx098):
+    /// guarda as funções chamadas e responde com as respostas enfileiradas pelo teste.
     /// </summary>
     public class DllSatTeste : IDllSat
     {
         public readonly Queue<string> Respostas = new Queue<string>();
         public readonly List<string> Chamadas = new List<string>();
-        public string XmlRecebido;
-        public string ChaveRecebida;
 
         /// <summary>BllVendaSat só cria a comunicação com as DLLs nativas (DefinirDllFabricante): o teste põe esta no lugar</summary>
         public static DllSatTeste Instalar(BllVendaSat bll, string codigoAtivacao)
@@ -32,6 +31,13 @@ namespace Enterprise.Tests.Sat
             return Convert.ToBase64String(Encoding.Default.GetBytes(xml));
         }
 
+        /// <summary>Resposta de sucesso (12 campos) de EnviarDadosVenda ou CancelarUltimaVenda, como o SAT a dá</summary>
+        public static string RespostaSucesso(int sessao, string codigo, string xml, string chave)
+        {
+            return string.Format("{0}|{1}|0000|Emitido com sucesso|||{2}|20240115103000|{3}|14.00|12345678909|{4}",
+                sessao, codigo, Base64(xml), chave, new string('Q', 344));
+        }
+
         private string Responder(string funcao)
         {
             Chamadas.Add(funcao);
@@ -40,15 +46,7 @@ namespace Enterprise.Tests.Sat
 
         public string EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
         {
-            XmlRecebido = dadosVenda;
             return Responder("EnviarDadosVenda");
-        }
-
-        public string CancelarUltimaVenda(int numeroSessao, string codigoDeAtivacao, string chave, string dadosCancelamento)
-        {
-            ChaveRecebida = chave;
-            XmlRecebido = dadosCancelamento;
-            return Responder("CancelarUltimaVenda");
         }
 
         public string ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao)
@@ -56,6 +54,7 @@ namespace Enterprise.Tests.Sat
             return Responder("ConsultarUltimaSessaoFiscal");
         }
 
+        public string CancelarUltimaVenda(int numeroSessao, string codigoDeAtivacao, string chave, string dadosCancelamento) { throw new NotSupportedException(); }
         public string ConsultarSAT(int numeroSessao) { throw new NotSupportedException(); }
         public string TesteFimAFim(int numeroSessao, string codigoDeAtivacao, string dadosVenda) { throw new NotSupportedException(); }
         public string ConsultarStatusOperacional(int numeroSessao, string codigoDeAtivacao) { throw new NotSupportedException(); }
