@@ -5,63 +5,22 @@ using LorviRex.Fiscal.Serializacao;
 namespace XmlSerializer.Atributos
 {
     /// <summary>
-    /// Informação do leiaute do CF-e SAT de uma propriedade de classe Vo*Sat, lida pelo serializador fiscal
-    /// (LorviRex.Fiscal.Serializacao) através de IInformacaoFiscal.
+    /// Informação do leiaute do CF-e SAT de uma propriedade de classe Vo*Sat: o atributo do serializador fiscal
+    /// (LorviRex.Fiscal.Serializacao) com o vocabulário de enums do 008 no lugar do do 007.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class InformacaoFiscalAttribute : Attribute, IInformacaoFiscal
+    public class InformacaoFiscalAttribute : LorviRex.Fiscal.Serializacao.InformacaoFiscalAttribute, IInformacaoFiscal
     {
-        public InformacaoFiscalAttribute()
+        public new TipoElementoXml TipoElemento { get; set; }
+
+        public new TipoPropriedadeXml TipoPropriedade { get; set; }
+
+        public new OrigemElemento Origem { get; set; }
+
+        public new CampoFiscal ObterCampo(PropertyInfo propriedade)
         {
-            this.ValorMinimo = double.NaN;
-            this.ValorMaximo = double.NaN;
-        }
-
-        public TipoElementoXml TipoElemento { get; set; }
-
-        public TipoPropriedadeXml TipoPropriedade { get; set; }
-
-        public OrigemElemento Origem { get; set; }
-
-        public string Nome { get; set; }
-
-        public string Id { get; set; }
-
-        public string IdPai { get; set; }
-
-        public string Formato { get; set; }
-
-        public string ListaPermitida { get; set; }
-
-        public int MinimoOcorrencias { get; set; }
-
-        public int MaximoOcorrencias { get; set; }
-
-        public int ComprimentoMinimo { get; set; }
-
-        public int ComprimentoMaximo { get; set; }
-
-        public double ValorMinimo { get; set; }
-
-        public double ValorMaximo { get; set; }
-
-        public CampoFiscal ObterCampo(PropertyInfo propriedade)
-        {
-            CampoFiscal campo = new CampoFiscal
-            {
-                Nome = this.Nome,
-                Id = this.Id,
-                IdPai = this.IdPai,
-                Formato = this.Formato,
-                ListaPermitida = this.ListaPermitida,
-                MinimoOcorrencias = this.MinimoOcorrencias,
-                MaximoOcorrencias = this.MaximoOcorrencias,
-                ComprimentoMinimo = this.ComprimentoMinimo,
-                ComprimentoMaximo = this.ComprimentoMaximo,
-                ValorMinimo = double.IsNaN(this.ValorMinimo) ? (double?)null : this.ValorMinimo,
-                ValorMaximo = double.IsNaN(this.ValorMaximo) ? (double?)null : this.ValorMaximo,
-                PreenchidoPeloSat = this.Origem == OrigemElemento.Dll
-            };
+            CampoFiscal campo = base.ObterCampo(propriedade);
+            campo.PreenchidoPeloSat = this.Origem == OrigemElemento.Dll;
 
             switch (this.TipoElemento)
             {
