@@ -1,8 +1,13 @@
+using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 using Enterprise.Tests.Sat;
+using ImpressaoNaoFiscal;
+using iTextSharp.text.pdf;
 using SyroRo.Infra;
 using Xunit;
 
@@ -19,11 +24,11 @@ namespace Enterprise.Tests
         private const string XmlVenda = "<CFe><infCFe Id=\"" + Chave + "\" versaoDadosEnt=\"0.07\"><ide><CNPJ>16716114000172</CNPJ></ide></infCFe></CFe>";
 
         /// <summary>Venda como ntSat a monta, para o SAT substituto (stubs/Sat: 'Sat.dll' da DllPadrao, código de ativação 12345678)</summary>
-        private static BllVendaSat VendaDoisItens()
+        private static BllVendaSat VendaDoisItens(string codigoAtivacao = "12345678")
         {
             var bll = new BllVendaSat();
             int item = 0;
-            Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
+            Assert.True(bll.InformarCodigoAtivacaoSat(codigoAtivacao));
             Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
             Assert.True(bll.IniciarVenda());
             Assert.True(bll.DefinirVersaoDadosAC(0.07));
@@ -41,6 +46,17 @@ namespace Enterprise.Tests
             Assert.True(bll.RegistrarPagamento("01", 20.0));
             Assert.True(bll.RegistrarPagamento("03", 5.75, "999"));
             return bll;
+        }
+
+        private static string Id(string xmlCfe)
+        {
+            return (string)XElement.Parse(xmlCfe).Element("infCFe").Attribute("Id");
+        }
+
+        /// <summary>Os 44 dígitos da chave em grupos de 4, como no rodapé do extrato</summary>
+        private static string EmGrupos(string id)
+        {
+            return string.Join(" ", Enumerable.Range(0, 11).Select(i => id.Substring(3 + i * 4, 4)));
         }
 
         private static string Emitir(BllVendaSat bll)
@@ -97,15 +113,30 @@ namespace Enterprise.Tests
                 Assert.Equal("999", (string)mp[1].Element("cAdmC"));
 
                 // o CF-e que o SAT devolve, calculado do que recebeu
-                XElement cfe = XElement.Parse(Emitir(bll));
+                string xmlCfe = Emitir(bll);
+                XElement cfe = XElement.Parse(xmlCfe);
                 Assert.Equal("CFe", cfe.Name.LocalName);
                 XElement infSat = cfe.Element("infCFe");
-                Assert.Matches("^CFe[0-9]{44}$", (string)infSat.Attribute("Id"));
+                string id = (string)infSat.Attribute("Id");
+                Assert.Matches("^CFe[0-9]{44}$", id);
                 Assert.Equal("0.07", (string)infSat.Attribute("versaoDadosEnt"));
                 Assert.Equal(new[] { "1", "2" }, infSat.Elements("det").Select(d => (string)d.Attribute("nItem")).ToArray());
                 Assert.Equal("3.59", (string)infSat.Element("total").Element("ICMSTot").Element("vICMS"));
                 Assert.Equal("23.25", (string)infSat.Element("total").Element("vCFe"));
                 Assert.Equal("2.50", (string)infSat.Element("pgto").Element("vTroco"));
+
+                // lido de volta como ntSat.SalvarSQL o guarda: chave, número, série do SAT e valor
+                VoCFe lida;
+                Assert.True(bll.CarregarVendaDoXml(xmlCfe, out lida), string.Join("\n", bll.MensagensErro));
+                VoIdentificacaoDocumentoSat ide = lida.DadosVenda.IdentificacaoDocumento;
+                Assert.Equal(id, lida.DadosVenda.IdentificadorTagAssinada);
+                Assert.Equal("08723218000186", id.Substring(9, 14));
+                Assert.Equal(id.Substring(25, 9), ide.NumeroSerieEquipamento);
+                Assert.Equal(id.Substring(34, 6), ide.NumeroDocumento.ToString("000000"));
+                Assert.True(ide.NumeroDocumento > 0);
+                XElement ideSat = infSat.Element("ide");
+                Assert.Equal(DateTime.ParseExact((string)ideSat.Element("dEmi") + (string)ideSat.Element("hEmi"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture), ide.DataEmissao);
+                Assert.Equal(23.25, lida.DadosVenda.Totais.ValorTotal);
             }
             finally
             {
@@ -113,14 +144,9 @@ namespace Enterprise.Tests
             }
         }
 
-        [Fact]
-        public void CancelamentoMontadoDoXmlDaVenda()
+        /// <summary>Como ntSat.CancelarVendaXML: outra venda iniciada, o XML da venda emitida</summary>
+        private static string Cancelar(BllVendaSat bll, string xmlVenda)
         {
-            string xmlVenda = Emitir(VendaDoisItens());
-            string chave = (string)XElement.Parse(xmlVenda).Element("infCFe").Attribute("Id");
-
-            // como ntSat.CancelarVendaXML: outra venda iniciada, o XML da venda emitida
-            var bll = new BllVendaSat();
             Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
             Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
             Assert.True(bll.IniciarVenda());
@@ -128,8 +154,18 @@ namespace Enterprise.Tests
             int sessao = 0;
             string xmlCancelamento = null;
             Assert.True(bll.GerarNumeroSessao(ref sessao));
-
             Assert.True(bll.CancelarVenda(sessao, xmlVenda, ref xmlCancelamento), string.Join("\n", bll.MensagensErro));
+            return xmlCancelamento;
+        }
+
+        [Fact]
+        public void CancelamentoMontadoDoXmlDaVenda()
+        {
+            string xmlVenda = Emitir(VendaDoisItens());
+            string chave = Id(xmlVenda);
+            var bll = new BllVendaSat();
+
+            string xmlCancelamento = Cancelar(bll, xmlVenda);
 
             XElement inf = XElement.Parse(xmlCancelamento).Element("infCFe");
             Assert.Equal("CFeCanc", XElement.Parse(xmlCancelamento).Name.LocalName);
@@ -139,6 +175,128 @@ namespace Enterprise.Tests
             Assert.True(bll.CarregarCancelamentoDoXml(xmlCancelamento, out cancelamento));
             Assert.Equal("16716114000172", cancelamento.DadosVendaCancelamento.IdentificacaoCancelamento.CnpjSoftwareHouse);
             Assert.Equal(23.25, cancelamento.DadosVendaCancelamento.Totais.ValorTotalCFe);
+        }
+
+        [Fact]
+        public void VendaRecusadaPorCodigoDeAtivacaoErrado()
+        {
+            var bll = VendaDoisItens("00000000");
+            int sessao = 0;
+            string cfe = null;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+
+            Assert.False(bll.FinalizarVenda(sessao, ref cfe));
+
+            Assert.Null(cfe);
+            Assert.False(bll.RetornoInvalido || bll.ErroTimout);
+            Assert.Equal(new[] { "Erro na emissão da venda: Código de ativação inválido." }, bll.MensagensErro.ToArray());
+        }
+
+        /// <summary>Como ntSat.EmissorAtivo e ConsultarStatus, depois de uma venda</summary>
+        [Fact]
+        public void ConsultaStatusOperacionalELogsDoSat()
+        {
+            string chave = Id(Emitir(VendaDoisItens()));
+            var bll = new BllVendaSat();
+            Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
+            Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
+            int sessao = 0;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+            Assert.True(bll.ConsultarSat(sessao), string.Join("\n", bll.MensagensErro));
+
+            string serie, tipoLan, ip, mac, mascara, gw, dns1, dns2, statusLan, bateria, mtTotal, mtUsada, verSb, verLayout, ultimo, listaInicial, listaFinal, estado;
+            DateTime dhAtual, dhCfe, dhUltima, certEmissao, certVencimento;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+            Assert.True(bll.ConsultarStatusOperacional(sessao, out serie, out tipoLan, out ip, out mac, out mascara, out gw, out dns1, out dns2,
+                out statusLan, out bateria, out mtTotal, out mtUsada, out dhAtual, out verSb, out verLayout, out ultimo, out listaInicial,
+                out listaFinal, out dhCfe, out dhUltima, out certEmissao, out certVencimento, out estado), string.Join("\n", bll.MensagensErro));
+            Assert.Equal(chave.Substring(25, 9), serie);
+            Assert.Equal(chave.Substring(3), ultimo);
+            Assert.InRange((DateTime.Now - dhAtual).TotalMinutes, -1, 1);
+            Assert.InRange(dhUltima, dhAtual.AddMinutes(-1), dhAtual);
+            Assert.True(certVencimento > dhAtual);
+            Assert.Equal(eEstadoOperacao.desbloqueado, (eEstadoOperacao)int.Parse(estado));
+
+            string logs;
+            int sessaoStatus = sessao;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+            Assert.True(bll.ExtrairLogs(sessao, out logs), string.Join("\n", bll.MensagensErro));
+            Assert.Contains(string.Format("|{0:000000}|ConsultarStatusOperacional|10000", sessaoStatus), logs);
+        }
+
+        /// <summary>Como ntSat.Imprimir e CancelarVendaXML: extratos em modo texto numa impressora da família Epson (stubs/Impressoras)</summary>
+        [Fact]
+        public void ExtratosDaVendaEDoCancelamentoNaImpressoraEpson()
+        {
+            string impressora = "SAT " + Guid.NewGuid().ToString("N");
+            string fila = Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR") ?? "/tmp/winspool", impressora + ".prn");
+            ModoGraficoPDF.Settings.Ativo = false;
+            try
+            {
+                var bll = VendaDoisItens();
+                Assert.True(bll.DefinirImpressoraNaoFiscal("EPSON", impressora, false));
+                string xmlVenda = Emitir(bll);
+                string chave = Id(xmlVenda);
+                string numero = "Extrato No." + chave.Substring(34, 6);
+                string chaveEmGrupos = EmGrupos(chave);
+
+                Assert.True(bll.ImprimirExtratoSimplificado(xmlVenda), string.Join("\n", bll.MensagensErro));
+                string simplificado = File.ReadAllText(fila, Encoding.GetEncoding(1252));
+                Assert.Contains(numero, simplificado);
+                Assert.Contains("CNPJ 08.723.218/0001-86 IE 149.626.224.113", simplificado);
+                Assert.Contains("TOTAL R$ 23,25", simplificado);
+                Assert.Contains(chaveEmGrupos, simplificado);
+                Assert.DoesNotContain("ARROZ", simplificado);
+
+                Assert.True(bll.ImprimirExtratoCompleto(xmlVenda), string.Join("\n", bll.MensagensErro));
+                string completo = File.ReadAllText(fila, Encoding.GetEncoding(1252)).Substring(simplificado.Length);
+                Assert.Contains("001 1 ARROZ", completo);
+                Assert.Contains("002 2 FEIJAO", completo);
+                Assert.Contains("Dinheiro", completo);
+                Assert.Contains(chaveEmGrupos, completo);
+
+                string xmlCancelamento = Cancelar(bll, xmlVenda);
+                string chaveCancelamento = Id(xmlCancelamento);
+                Assert.True(bll.ImprimirExtratoCancelamento(xmlVenda, xmlCancelamento), string.Join("\n", bll.MensagensErro));
+                string cancelamento = File.ReadAllText(fila, Encoding.GetEncoding(1252)).Substring(simplificado.Length + completo.Length);
+                Assert.Contains("CANCELAMENTO", cancelamento);
+                Assert.Contains("Extrato No." + chaveCancelamento.Substring(34, 6), cancelamento);
+                Assert.Contains(chaveEmGrupos, cancelamento);
+                Assert.Contains(EmGrupos(chaveCancelamento), cancelamento);
+            }
+            finally
+            {
+                ModoGraficoPDF.Settings.Ativo = true;
+                File.Delete(fila);
+            }
+        }
+
+        /// <summary>Extrato em PDF (modo gráfico, impressora "SALVAR PDF"), salvo como Form_ReimpressaoCupom o pede</summary>
+        [Fact]
+        public void ExtratoCompletoEmPdf()
+        {
+            string arquivo = Path.Combine(Path.GetTempPath(), "sat-" + Guid.NewGuid().ToString("N") + ".pdf");
+            try
+            {
+                var bll = VendaDoisItens();
+                Assert.True(bll.DefinirImpressoraNaoFiscal("SALVAR PDF", "", false));
+                string xmlVenda = Emitir(bll);
+                string chave = Id(xmlVenda);
+                ModoGraficoPDF.Settings.SalvarComo = arquivo;
+
+                Assert.True(bll.ImprimirExtratoCompleto(xmlVenda), string.Join("\n", bll.MensagensErro));
+
+                var pdf = new PdfReader(arquivo);
+                string texto = Encoding.GetEncoding("ISO-8859-1").GetString(pdf.GetPageContent(1));
+                Assert.Contains("Extrato No." + chave.Substring(34, 6), texto);
+                Assert.Contains("ARROZ", texto);
+                Assert.Contains("23,25", texto);
+                Assert.Equal(2, pdf.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject).Size);  // Code128 e QR Code
+            }
+            finally
+            {
+                File.Delete(arquivo);
+            }
         }
 
         [Fact]
