@@ -4,6 +4,18 @@ namespace Nfe
 {
     public static class UtilUrls
     {
+        /// <summary>
+        /// Com a variável de ambiente SEFAZ_SERVIDOR (ex.: http://127.0.0.1:8085) os web services da SEFAZ são chamados
+        /// nesse servidor, no mesmo caminho da url; sem ela, a própria url
+        /// </summary>
+        internal static string ApontarServidorSefaz(string url)
+        {
+            string servidor = Environment.GetEnvironmentVariable("SEFAZ_SERVIDOR");
+            if (string.IsNullOrEmpty(servidor))
+                return url;
+            return servidor.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+
         internal static string ObterUrlConsultaNfceQrCode(UfHomologada uf, TipoAmbiente tipoAmbiente)
         {
             string url = "";

@@ -382,7 +382,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlRecepcaoLote(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlRecepcaoLote(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -416,7 +416,7 @@ namespace Nfe
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
                 //HOMOLOGAÇÂO
-                servico.Url = "https://homnfce.sefaz.am.gov.br/nfce-services-nac/services/NfeAutorizacao";
+                servico.Url = UtilUrls.ApontarServidorSefaz("https://homnfce.sefaz.am.gov.br/nfce-services-nac/services/NfeAutorizacao");
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -449,7 +449,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlRecepcaoLote(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlRecepcaoLote(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -563,7 +563,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "1.00";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlRecepcaoEvento(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlRecepcaoEvento(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -596,7 +596,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlInutilizacao(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlInutilizacao(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -629,7 +629,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlConsultaStatusServico(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlConsultaStatusServico(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -662,7 +662,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlConsultaStatusNfe(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlConsultaStatusNfe(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -694,7 +694,7 @@ namespace Nfe
                 cabec.cUF = ObterCodigoUf(uf);
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
-                servico.Url = UtilUrls.ObterUrlConsultaStatusNfe(tipoAmbiente, uf);
+                servico.Url = UtilUrls.ApontarServidorSefaz(UtilUrls.ObterUrlConsultaStatusNfe(tipoAmbiente, uf));
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
