@@ -26,23 +26,32 @@ namespace Enterprise.Tests.SqlServer
         {
             BaseDados = baseDados;
             PastaDados = Path.Combine(Path.GetTempPath(), "sqlserver-" + Guid.NewGuid().ToString("N"));
-            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet",
-                $"\"{Dll()}\" --port 0 --data \"{PastaDados}\" --schema \"{Path.GetFullPath(arquivoSchema)}\" --database {baseDados}")
+            processo = IniciarProcesso("SqlServer", $"--port 0 --data \"{PastaDados}\" --schema \"{Path.GetFullPath(arquivoSchema)}\" --database {baseDados}", log, out int porta);
+            Porta = porta;
+        }
+
+        /// <summary>Starts the net10.0 stand-in stubs/nome (built with the solution) with --port 0 among its arguments and
+        /// returns once it tells the port it listens on; its error output goes to log. Also used by the SEFAZ stand-in's fixture.</summary>
+        internal static Process IniciarProcesso(string nome, string argumentos, StringBuilder log, out int porta)
+        {
+            var inicio = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", $"\"{Dll(nome)}\" {argumentos}")
             { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            processo = Process.Start(inicio);
+            var processo = Process.Start(inicio);
             processo.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
             processo.BeginErrorReadLine();
+            porta = 0;
             string linha;
             while ((linha = processo.StandardOutput.ReadLine()) != null)
             {
                 var m = Regex.Match(linha, @"Ouvindo em 127\.0\.0\.1:(\d+)");
-                if (m.Success) { Porta = int.Parse(m.Groups[1].Value); break; }
+                if (m.Success) { porta = int.Parse(m.Groups[1].Value); break; }
             }
-            if (Porta == 0)
+            if (porta == 0)
             {
                 processo.WaitForExit(5000);
-                throw new InvalidOperationException("O stand-in do SQL Server não iniciou: " + Log);
+                lock (log) throw new InvalidOperationException($"O stand-in {nome} não iniciou: " + log);
             }
+            return processo;
         }
 
         /// <summary>The plain SqlClient connection string (what Parconex.AdoStringConnection() gives the programs).</summary>
@@ -59,12 +68,12 @@ namespace Enterprise.Tests.SqlServer
             return d?.FullName ?? throw new InvalidOperationException("Enterprise.sln não encontrado acima de " + AppDomain.CurrentDomain.BaseDirectory);
         }
 
-        static string Dll()
+        static string Dll(string nome)
         {
             var dll = new[] { "Debug", "Release" }
-                .Select(c => new FileInfo(Path.Combine(RaizRepositorio(), "stubs", "SqlServer", "bin", c, "net10.0", "SqlServer.dll")))
+                .Select(c => new FileInfo(Path.Combine(RaizRepositorio(), "stubs", nome, "bin", c, "net10.0", nome + ".dll")))
                 .Where(f => f.Exists).OrderByDescending(f => f.LastWriteTimeUtc).FirstOrDefault();
-            return dll?.FullName ?? throw new InvalidOperationException("stubs/SqlServer não compilado: dotnet build stubs/SqlServer/SqlServer.csproj");
+            return dll?.FullName ?? throw new InvalidOperationException($"stubs/{nome} não compilado: dotnet build stubs/{nome}/{nome}.csproj");
         }
 
         public void Dispose()
