@@ -18,8 +18,15 @@ namespace Enterprise.Tests
 
         private const string Senha = "1234";
 
+        // test classes run in parallel, each with its fixture: the certificate leaves the store when the last one ends
+        private static readonly object Trava = new object();
+
+        private static int usos;
+
         public CertificadoTeste()
         {
+            lock (Trava)
+                usos++;
             string arquivo = ArquivoPfx();
             this.Certificado = new X509Certificate2(arquivo, Senha, X509KeyStorageFlags.PersistKeySet | X509KeyStorageFlags.UserKeySet | X509KeyStorageFlags.Exportable);
 
@@ -45,7 +52,9 @@ namespace Enterprise.Tests
 
         public void Dispose()
         {
-            AbrirRepositorio(r => r.Remove(this.Certificado));
+            lock (Trava)
+                if (--usos == 0)
+                    AbrirRepositorio(r => r.Remove(this.Certificado));
         }
 
         private static void AbrirRepositorio(Action<X509Store> acao)
