@@ -18,7 +18,7 @@ namespace Enterprise.Tests
 
         private readonly CertificadoTeste certificado;
 
-        private readonly ServidorSefaz sefaz = new ServidorSefaz();
+        private readonly ServidorSefaz sefaz;
 
         private readonly string raiz;
 
@@ -29,11 +29,12 @@ namespace Enterprise.Tests
         public SefazTests(CertificadoTeste certificado)
         {
             this.certificado = certificado;
+            this.nfce = NovoProxy();
             // CriarLoteNfe joins the folder and the batch name with "\": under Mono that file lands beside the folder
             this.raiz = Path.Combine(Path.GetTempPath(), "sefaz-testes-" + Guid.NewGuid().ToString("N"));
             this.diretorio = Path.Combine(this.raiz, "nfe");
             Directory.CreateDirectory(this.diretorio);
-            this.nfce = NovoProxy();
+            this.sefaz = new ServidorSefaz();
         }
 
         public void Dispose()
@@ -226,7 +227,7 @@ namespace Enterprise.Tests
         {
             string erro = "";
             proxy.ObterUltimoErro(ref erro);
-            return erro + Environment.NewLine + this.sefaz.Log;
+            return erro + Environment.NewLine + this.sefaz?.Log;
         }
 
         private class Autorizacao
