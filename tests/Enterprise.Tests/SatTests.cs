@@ -253,6 +253,7 @@ namespace Enterprise.Tests
                 Assert.Contains("001 1 ARROZ", completo);
                 Assert.Contains("002 2 FEIJAO", completo);
                 Assert.Contains("Dinheiro", completo);
+                Assert.Matches(@"Descontos +-1,75", completo);
                 Assert.Contains(chaveEmGrupos, completo);
 
                 string xmlCancelamento = Cancelar(bll, xmlVenda);
