@@ -12,6 +12,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     // Part 004: receipts on a raw ESC/POS printer (through the spooler stand-in, stubs/Impressoras) and as PDF.
+    [Collection("Impressora")]
     public class ImpressaoTests : IDisposable
     {
         const string ESC = "\u001b", GS = "\u001d";

@@ -321,15 +321,16 @@ namespace Enterprise.Tests
 {
     using System.Linq;
 
-    [CollectionDefinition("NfeDanfe", DisableParallelization = true)]
+    [CollectionDefinition("Impressora", DisableParallelization = true)]
     public class NfeDanfeColecao
     {
     }
 
     /// <summary>
-    /// DANFE NFC-e on the Daruma printer stand-in (stubs/Impressoras): alone, as WINSPOOL_DIR is one per process.
+    /// DANFE NFC-e on the Daruma printer stand-in (stubs/Impressoras). Collection "Impressora": the tests that print run
+    /// alone, as WINSPOOL_DIR and ModoGraficoPDF.Settings are one per process.
     /// </summary>
-    [Collection("NfeDanfe")]
+    [Collection("Impressora")]
     public class NfeDanfeTests
     {
         [Fact]

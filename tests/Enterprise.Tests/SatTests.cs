@@ -13,6 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests
 {
+    [Collection("Impressora")]
     public class SatTests
     {
         private static string[] Filhos(XElement e)

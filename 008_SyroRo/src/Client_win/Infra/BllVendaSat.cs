@@ -2973,13 +2973,13 @@ namespace SyroRo.Infra
                 if (venda.Totais.ValorDescontoAcrescimoSubtotal != null)
                 {
                     if (venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.HasValue)
-                        descontoAcre = venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.Value;
+                        descontoAcre += venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.Value;
                 }
 
                 if (venda.Totais.ValorDescontoAcrescimoSubtotal != null)
                 {
                     if (venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.HasValue)
-                        acresAcre = venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.Value;
+                        acresAcre += venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.Value;
                 }
 
                 if (descontoAcre != 0)
