@@ -8,14 +8,12 @@ namespace JetLojaVenda.Class
     using NtClass;
     using NtClass.Code;
     using NtClass.Controls;
-    using NtClass.Controls.ntGrid;
     using ntClass.Forms;
     using SyroRo;
     using System;
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Forms;
-    using Vinco.iContNFe.NFeIntegratorInterOpCOMLess;
 
     public partial class boVenda : INotifyPropertyChanged
     {

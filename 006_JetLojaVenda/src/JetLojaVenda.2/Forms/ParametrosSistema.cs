@@ -1,13 +1,10 @@
 using JalbeRix;
 using JetLojaVenda.Class;
-using JetLojaVenda.Class.BaixarPDV;
 using JetLojaVenda.Class.ParametrosSQL;
-using NFe.Auxiliares;
 using ntClass.Forms;
 using NtClass;
 using NtClass.Controls;
 using NtClass.Forms;
-using ROLib;
 using SyroRo;
 using SyroRo.Infra;
 using System;
@@ -20,7 +17,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Windows.Forms;
-using Vinco.iContNFe.NFeIntegratorInterOpCOMLess;
 
 namespace JetLojaVenda.Forms
 {

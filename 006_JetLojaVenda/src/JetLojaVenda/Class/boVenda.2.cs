@@ -12,27 +12,15 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Util = NtClass.Code.Util;
+using Orcamento = JalbeRix.Orcamento;
 
 namespace JetLojaVenda.Class
 {
     public partial class boVenda : INotifyPropertyChanged
     {
         #region classes
-        public class ItemPagamento
+        public partial class ItemPagamento
         {
-            public int CodigoMeioPagamento { get; set; }
-            public string NomeMeioPagamento { get; set; }
-            public bool CadastrarCheque { get; set; }
-            public bool ConsultarCheque { get; set; }
-            public bool ContraVale { get; set; }
-            public bool Divida { get; set; }
-            public bool Troca { get; set; }
-            public daoFormasPgto.TipoFormaPagamento TipoPagamento { get; set; }
-            public bool Tef { get; set; }
-            public int CodAdmCDC { get; set; }
-            public string BandeiraCartao { get; set; }
-            public string InstituicaoPgCnpj { get; set; }
-            public string InstituicaoPgUf { get; set; }
             public bool CarregarItemPagamento(JalbeRix.FormasPgto pgtoSelecionado)
             {
                 CodigoMeioPagamento = pgtoSelecionado.CodForma;
@@ -487,6 +475,10 @@ namespace JetLojaVenda.Class
                     return NtClass.Login.Poder;
                 }
             }
+
+            public static void Log(string mensagem, string origem = "") => NtClass.Login.Log(mensagem, origem);
+
+            public static bool Permitir(string chavePermissao) => NtClass.Login.Permitir(chavePermissao);
 
             private static DateTime DataTurnoFinal { get; set; }
 

@@ -21,6 +21,7 @@ namespace JetLojaVenda.Forms
             Urano_USE_CB2 = 5,
             Toledo_Prt2 = 6,
             Toledo_Prt3 = 7,
+            DigitoVerificador = 8,
         }
 
         private System.IO.Ports.SerialPort serialPort1;

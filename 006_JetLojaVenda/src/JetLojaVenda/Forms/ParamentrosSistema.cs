@@ -2,7 +2,6 @@ using JalbeRix;
 using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JetLojaVenda.Class.CFe;
-using JetLojaVenda.Class.SAT;
 using Microsoft.VisualBasic.FileIO;
 using NtClass;
 using ntClass.Criptografia;
@@ -36,14 +35,14 @@ namespace JetLojaVenda.Forms
 
                 if (!PulaTesteInatividade)
                 { 
-                msg += "Série: " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).numeroSerieSat + "\n";
-                msg += "\nStatus LAN: " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Status_Lan + "\n";
-                msg += "Status IP: (" + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Tipo_Lan + ")" + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Lan_Ip + "\n";
+                msg += "Série: " + ((DadosEquipamento)SAT.DadosEquipamento).numeroSerieSat + "\n";
+                msg += "\nStatus LAN: " + ((DadosEquipamento)SAT.DadosEquipamento).Status_Lan + "\n";
+                msg += "Status IP: (" + ((DadosEquipamento)SAT.DadosEquipamento).Tipo_Lan + ")" + ((DadosEquipamento)SAT.DadosEquipamento).Lan_Ip + "\n";
 
-                msg += "\nLayout: " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Ver_Layout + "\n";
-                msg += "Versão SB: " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Ver_Sb + "\n";
+                msg += "\nLayout: " + ((DadosEquipamento)SAT.DadosEquipamento).Ver_Layout + "\n";
+                msg += "Versão SB: " + ((DadosEquipamento)SAT.DadosEquipamento).Ver_Sb + "\n";
                 int estado;
-                if (!int.TryParse(((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Estado_Operacao, out estado))
+                if (!int.TryParse(((DadosEquipamento)SAT.DadosEquipamento).Estado_Operacao, out estado))
                     estado = 0;
                 string strstatus = "";
                 switch (estado)
@@ -64,21 +63,21 @@ namespace JetLojaVenda.Forms
                         strstatus = "Bloqueio para desativação";
                         break;
                     default:
-                        strstatus = ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Estado_Operacao;
+                        strstatus = ((DadosEquipamento)SAT.DadosEquipamento).Estado_Operacao;
                         break;
                 }
                 
                 msg += "\nEstado Operação: " + strstatus + "\n";
-                if (!string.IsNullOrWhiteSpace(((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Lista_Inicial.Replace("0", "")))
+                if (!string.IsNullOrWhiteSpace(((DadosEquipamento)SAT.DadosEquipamento).Lista_Inicial.Replace("0", "")))
                     msg += "\nExiste cupons pendentes em memória\n";
                 else
                     msg += "\nNão há cupons pendentes em memória\n";
                 
-                var dt_ultima = ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Dh_Ultima;
-                msg += "Última comunicação com a Sefaz: " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Dh_Ultima.ToString("dd/MM/yyyy") + "\n";
-                var dtVencimento = ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Cert_Vencimento;
-                if (((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Cert_Vencimento <= DateTime.Now)
-                    msg += "\nCERTIFICADO VENCIDO ( " + ((clsSAT.Dados_Equipamento_EX3)SAT.DadosEquipamento).Cert_Vencimento.ToString("dd/MM/yyyy") + " ) \nReinicie o equipamento SAT. \nA internet precisa estar ativa para o SAT efetuar a renovação do certificado\n";
+                var dt_ultima = ((DadosEquipamento)SAT.DadosEquipamento).Dh_Ultima;
+                msg += "Última comunicação com a Sefaz: " + ((DadosEquipamento)SAT.DadosEquipamento).Dh_Ultima.ToString("dd/MM/yyyy") + "\n";
+                var dtVencimento = ((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento;
+                if (((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento <= DateTime.Now)
+                    msg += "\nCERTIFICADO VENCIDO ( " + ((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento.ToString("dd/MM/yyyy") + " ) \nReinicie o equipamento SAT. \nA internet precisa estar ativa para o SAT efetuar a renovação do certificado\n";
                 }
             }
             Message_Box.Aviso(msg, "Teste SAT");

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Drawing.Printing;
 using System.IO.Ports;
 using System.Windows.Forms;
-using Balanca;
+using static JetLojaVenda.Forms.Balanca;
 using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JalbeRix.PosControle;

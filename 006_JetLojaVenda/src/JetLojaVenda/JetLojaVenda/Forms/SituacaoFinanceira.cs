@@ -8,11 +8,9 @@ using System.Linq;
 using System.Windows.Forms;
 using NtClass.Forms;
 using NtClass.Controls;
-using NtClass.Utilitarios;
 using ImpressaoNaoFiscal.Infra;
 using JetLojaVenda.Class;
 using ImpressaoNaoFiscal;
-using ImpressaoNaoFiscal.Implementations;
 
 namespace JetLojaVenda.Forms
 {

@@ -4,15 +4,15 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using JalbeRix;
-using JalbeRix.DAL.daoFormasPgto;
+using static JalbeRix.DAL.daoFormasPgto;
 using System.Windows.Forms;
 using System.Globalization;
 using NtClass.Code;
-using JalbeRix.DAL.daoRetaguarda;
+using static JalbeRix.DAL.daoRetaguarda;
 
 namespace JetLojaVenda.Class.TEF {
     public class ClientSiTef : baseTef {
-        private string DiretorioGerenciador;
+        protected string DiretorioGerenciador;
 
         private GerenciadorTEF Gerenciador;
 
@@ -149,6 +149,11 @@ namespace JetLojaVenda.Class.TEF {
             GravarArquivo(sb, "IntPos.001");
 
             return ProcessarArquivoRetorno();
+        }
+
+        public override bool PreAutorizacao() {
+            MensagemErro = "Pré-autorização não faz parte da troca de arquivos do gerenciador";
+            return false;
         }
 
         public override bool Cancelamento() {

@@ -3,6 +3,7 @@ using JalbeRix;
 using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using QuanoNex;
+using DAL = JalbeRix.DAL;
 using System;
 using System.Data.Entity;
 using System.Globalization;

@@ -10,8 +10,6 @@ using JalbeRix;
 using JalbeRix.DAL;
 using JalbeRix.Forms;
 using JetLojaVenda.Properties;
-using JetLojaVenda.Class.Fiscal.CFe;
-using JalbeRix.Class;
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -13,49 +13,15 @@ using System.Data.Entity;
 
 using JalbeRix;
 using JetLojaVenda.Class.CFe;
-using JetLojaVenda.Class.ClasseBO;
 using ImpressaoNaoFiscal;
-using NFCe;
-using NfeVinco;
 
-using NFe.Classes.Informacoes;
-using NFe.Classes.Informacoes.Emitente;
-using NFe.Classes.Informacoes.Destinatario;
-using NFe.Classes.Informacoes.Detalhe;
-using NFe.Classes.Informacoes.Detalhe.Tributacao.Estadual;
-using NFe.Classes.Informacoes.Detalhe.Tributacao.Fed;
-using NFe.Classes.Informacoes.Detalhe.Tributacao.Estadual.ICMS;
-using NFe.Classes.Informacoes.Detalhe.Tributacao.Estadual.ST;
-using NFe.Classes.Informacoes.Total;
-using NFe.Classes.Informacoes.Cobranca;
-using NFe.Classes.Informacoes.Cobranca.Pags;
-using NFe.Classes.Informacoes.Identificacao;
-using NFe.Classes.Informacoes.Identificacao.Tipos;
-using NFe.Classes.Informacoes.Pagamento;
-using NFe.Classes.Informacoes.Pagamento.Tipos;
-using NFe.Classes.Informacoes.Transporte;
-using NFe.Service;
-using NFe.Classes.Informacoes.Transporte.Tipos;
-using NFe.Classes.Protocolo;
-using NFe.Danfe.Base;
-using NFe.Danfce;
-using NFe.Utils;
 using NtClass.Code;
 using System.Windows.Forms.VisualStyles;
 using System.Xml.Serialization;
 using System.Xml;
-using ntClass.Enum;
 using ntClass.Extensions;
-using ntClass.Services;
-using ntClass.Characteres;
-using NtClass.Services;
-using JetLojaVenda.Class.NFeIntegrator;
 using ntClass.Forms;
-using EmissorFiscal;
-using cfe_ns;
-using ntClass.Xml;
 using NumeracaoNfe = JalbeRix.SequenciaNFe;
-using ntClass.Winforms;
 
 namespace JetLojaVenda.Class.CFe
 {
@@ -72,7 +38,7 @@ namespace JetLojaVenda.Class.CFe
         public JalbeRix.DAL.CodigoModeloDocumento codigoModeloDocumento
         { get; set; } = JalbeRix.DAL.CodigoModeloDocumento.Modelo65_NFCe;
 
-        public NfeVinco.DadosEquipamento DadosEquipamento { get; set; } = new NfeVinco.DadosEquipamento();
+        public DadosEquipamento DadosEquipamento { get; set; } = new DadosEquipamento();
         private int serieDocumento = 0;
         private int numeroDocumento = 0;
         public string identificador

@@ -4,8 +4,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using NtClass;
 using NtClass.Code;
-using NtClass.Forms.Controls;
-using NtClass.XML.NFe;
 using ntClass.Extensions;
 using System;
 using System.Collections.Generic;
@@ -14,9 +12,9 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using static JalbeRix.DAL.daoFormasPgto;
-using static JalbeRix.VendaItem;
-using static JalbeRix.VendaItem.IpiBase;
-using static JetLojaVenda.Class.TEF;
+using JetLojaVenda.Class.TEF;
+using DAL = JalbeRix.DAL;
+using Orcamento = JalbeRix.Orcamento;
 
 namespace JetLojaVenda.Class
 {
@@ -528,8 +526,8 @@ namespace JetLojaVenda.Class
 			{
 				if (this.SiglaUnidadeMedida.Trim().ToUpper() == "KG")
 				{
-					if (ParametrosSQL.BalancaSerial.Modelo.Valor == (int)Forms.Balanca.BalancaModelo.Nenhum ||
-						ParametrosSQL.BalancaSerial.Modelo.Valor == (int)Forms.Balanca.BalancaModelo.DigitoVerificador)
+					if (ParametrosSQL.BalancaSerial.Modelo.Valor == (int)Forms.Balanca.ModeloBalanca.Nenhuma ||
+						ParametrosSQL.BalancaSerial.Modelo.Valor == (int)Forms.Balanca.ModeloBalanca.DigitoVerificador)
 						return false;
 
 					var fm = new Forms.Balanca();

@@ -1,0 +1,409 @@
+// Stand-in for the Vinco iContNFe integrator (Vinco.iContNFe.NFeIntegratorInterOpCOMLess.dll), a vendor library that no
+// registry serves. It does the integrator's work on the sale it is given: the sale is read from the "Retaguarda" data
+// source (the ODBC connection string it receives, opened here with SqlClient), the NFC-e is built with its access key and
+// filed under EnderecoAutorizada; it is sent to the authorising service at URLBaseWebService (POST of the XML, the reply
+// read for cStat/nProt/xMotivo), or, in contingency, issued offline. The SAT calls need the SAT manufacturer's library
+// (DllPathSAT): without it they answer with the SAT's "library not found" message. Only the members 006 calls.
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Vinco.iContNFe.NFeIntegratorInterOp.Interface;
+
+namespace Vinco.iContNFe.NFeIntegratorInterOp.Interface
+{
+    public interface IRetornoAutorizar
+    {
+        int cStat { get; }
+        string xMotivo { get; }
+        string ChaveNFe { get; }
+        string Protocolo { get; }
+        string DataRecebimento { get; }
+        string XMLProc { get; }
+        string XMLRetorno { get; }
+        string ErrorEnvioEmail { get; }
+        string EnderecoArquivoNFCeOffLine { get; }
+        string Base64NFCeOffLine { get; }
+        string SATCCCC { get; }
+        string SATNumeroCFe { get; }
+        string SATmensagem { get; }
+        string SATmensagemSEFAZ { get; }
+        string SATchaveConsulta { get; }
+        string SATtimeStamp { get; }
+    }
+
+    public interface IRetornoEvento
+    {
+        string cStat { get; }
+        string xMotivo { get; }
+        string Id { get; }
+        string nProt { get; }
+        string ProcEventoNFe { get; }
+        string SATEEEEE { get; }
+        string SATmensagem { get; }
+        string SATmensagemSEFAZ { get; }
+        string SATchaveConsulta { get; }
+    }
+
+    public interface IErroXSD
+    {
+        string Titulo { get; }
+        string Descricao { get; }
+    }
+}
+
+namespace Vinco.iContNFe.NFeIntegratorInterOp
+{
+    public class Retorno : IRetornoAutorizar, IRetornoEvento
+    {
+        public int cStat { get; set; }
+        public string xMotivo { get; set; }
+        public string ChaveNFe { get; set; }
+        public string Protocolo { get; set; }
+        public string DataRecebimento { get; set; }
+        public string XMLProc { get; set; }
+        public string XMLRetorno { get; set; }
+        public string ErrorEnvioEmail { get; set; }
+        public string EnderecoArquivoNFCeOffLine { get; set; }
+        public string Base64NFCeOffLine { get; set; }
+        public string SATCCCC { get; set; }
+        public string SATNumeroCFe { get; set; }
+        public string SATmensagem { get; set; }
+        public string SATmensagemSEFAZ { get; set; }
+        public string SATchaveConsulta { get; set; }
+        public string SATtimeStamp { get; set; }
+        public string Id { get; set; }
+        public string nProt { get; set; }
+        public string ProcEventoNFe { get; set; }
+        public string SATEEEEE { get; set; }
+        public string SATConteudoRetorno { get; set; }
+        string IRetornoEvento.cStat => cStat.ToString();
+    }
+
+    public class ErroXSD : IErroXSD
+    {
+        public string Titulo { get; set; }
+        public string Descricao { get; set; }
+    }
+
+    public class NFeIntegrator
+    {
+        public string CacheFolder { get; set; }
+        public bool DebugLog { get; set; }
+        public bool Contingencia { get; set; }
+        public bool Throwable { get; set; }
+        public bool Expect100Continue { get; set; }
+        public string URLBaseWebService { get; set; } = "";
+        public string IdKeyEmpresa { get; set; }
+        public string EnderecoAutorizada { get; set; } = "";
+        public string EnderecoCancelada { get; set; } = "";
+        public string EnderecoInutilizada { get; set; } = "";
+        public string EnderecoEvento { get; set; } = "";
+        public bool PrintToDefaultPrinter { get; set; }
+        public string CodigoDeAtivacaoSAT { get; set; }
+        public string VendorSAT { get; set; }
+        public string DllPathSAT { get; set; }
+
+        private readonly Dictionary<string, string> fontes = new Dictionary<string, string>();
+        private readonly List<string> parametros = new List<string>();
+        private readonly List<ErroXSD> erros = new List<ErroXSD>();
+        private int ambiente = 2, tipoEmissao = 1, copias = 1, tipoNota = 1;
+        private string idKeySistema = "";
+        private bool iniciado;
+
+        public void Start()
+        {
+            if (!string.IsNullOrWhiteSpace(CacheFolder))
+                Directory.CreateDirectory(CacheFolder);
+            iniciado = true;
+        }
+
+        public void AlterarStringDeConexaoDaFonteDeDados(string fonte, string conexaoOdbc) => fontes[fonte] = conexaoOdbc;
+        public void SetIdKeySistema(string id) => idKeySistema = id ?? "";
+        public void SetEnvironment(int ambiente, int versao, int modelo, int tipoEmissao) { this.ambiente = ambiente; this.tipoEmissao = tipoEmissao; }
+        public void SetTipoNota(int tipo) => tipoNota = tipo;
+        public void SetNumeroCopias(int n) => copias = n;
+        public void ClearParams() => parametros.Clear();
+        public void AddParams(string valor) => parametros.Add(valor ?? "");
+        public IErroXSD[] GetErroXSD() => erros.ToArray();
+
+        /// <summary>Emite o documento da venda do último parâmetro (id_Venda da NFC-e ou id_SAT do cupom)</summary>
+        public IRetornoAutorizar Autorizar()
+        {
+            erros.Clear();
+            VerificarIniciado();
+            if (idKeySistema.Contains("VENDA"))
+                return SemSat();
+            Nota nota = LerNota(int.Parse(parametros.Last()));
+            if (nota == null)
+                return new Retorno { cStat = 217, xMotivo = "Rejeição: venda não consta na base de dados" };
+            if (nota.Itens.Count == 0)
+                erros.Add(new ErroXSD { Titulo = "det", Descricao = "A nota não tem itens" });
+            if (Math.Abs(nota.Itens.Sum(i => i.Valor) - nota.Total) > 0.01M)
+                erros.Add(new ErroXSD { Titulo = "vNF", Descricao = "Total da nota difere da soma dos itens" });
+            if (erros.Count > 0)
+                return new Retorno { cStat = 225, xMotivo = "Rejeição: Falha no Schema XML da NFC-e" };
+
+            string chave = Chave(nota, Contingencia ? 9 : tipoEmissao);
+            string xml = XmlNota(nota, chave);
+            Directory.CreateDirectory(EnderecoAutorizada);
+            if (Contingencia)
+            {
+                string arquivo = Path.Combine(EnderecoAutorizada, chave + "-nfce.xmlvco");
+                File.WriteAllText(arquivo, xml);
+                return new Retorno { cStat = 0, ChaveNFe = chave, EnderecoArquivoNFCeOffLine = arquivo, Base64NFCeOffLine = Convert.ToBase64String(Encoding.UTF8.GetBytes(xml)) };
+            }
+            return Enviar("NFeAutorizacao", xml, chave, EnderecoAutorizada, "-procNFe.xml");
+        }
+
+        /// <summary>Consulta no serviço a nota da venda do último parâmetro</summary>
+        public IRetornoAutorizar Verificar()
+        {
+            erros.Clear();
+            VerificarIniciado();
+            Nota nota = LerNota(int.Parse(parametros.Last()));
+            if (nota == null)
+                return new Retorno { cStat = 217, xMotivo = "Rejeição: NF-e não consta na base de dados da SEFAZ" };
+            string chave = string.IsNullOrWhiteSpace(nota.Chave) ? Chave(nota, tipoEmissao) : nota.Chave;
+            return Enviar("NFeConsultaProtocolo", "<consSitNFe><chNFe>" + chave + "</chNFe></consSitNFe>", chave, EnderecoAutorizada, "-procNFe.xml");
+        }
+
+        /// <summary>Transmite uma NFC-e emitida em contingência (o XML em base64 guardado na emissão)</summary>
+        public IRetornoAutorizar AutorizarNFCeOffLine(string base64)
+        {
+            erros.Clear();
+            VerificarIniciado();
+            string xml = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
+            string chave = Tag(xml, "chNFe");
+            return Enviar("NFeAutorizacao", xml, chave, EnderecoAutorizada, "-procNFe.xml");
+        }
+
+        public IRetornoEvento CancelarPorEvento(string justificativa)
+        {
+            erros.Clear();
+            VerificarIniciado();
+            if (idKeySistema.Contains("CANCELAMENTO"))
+                return SemSat();
+            Nota nota = LerNota(int.Parse(parametros.Last()));
+            if (nota == null || string.IsNullOrWhiteSpace(nota.Chave))
+                return new Retorno { cStat = 217, xMotivo = "Rejeição: NF-e não consta na base de dados da SEFAZ" };
+            string evento = "<evento><tpEvento>110111</tpEvento><chNFe>" + nota.Chave + "</chNFe><nProt>" + nota.Protocolo + "</nProt><xJust>"
+                + WebUtility.HtmlEncode(justificativa) + "</xJust></evento>";
+            Retorno r = Enviar("RecepcaoEvento", evento, nota.Chave, string.IsNullOrWhiteSpace(EnderecoCancelada) ? EnderecoEvento : EnderecoCancelada, "-procEventoNFe.xml");
+            r.Id = "ID110111" + nota.Chave + "01";
+            r.nProt = r.Protocolo;
+            r.ProcEventoNFe = r.XMLProc;
+            return r;
+        }
+
+        public IRetornoAutorizar InutilizarSemIntegracao(string motivo, string cnpj, string cUF, int ano, int serie, int numeroInicial, int numeroFinal)
+        {
+            erros.Clear();
+            VerificarIniciado();
+            string id = "ID" + cUF + (ano % 100).ToString("00") + cnpj + "65" + serie.ToString("000") + numeroInicial.ToString("000000000") + numeroFinal.ToString("000000000");
+            string xml = "<inutNFe><infInut Id=\"" + id + "\"><tpAmb>" + ambiente + "</tpAmb><xServ>INUTILIZAR</xServ><cUF>" + cUF + "</cUF><ano>" + (ano % 100).ToString("00")
+                + "</ano><CNPJ>" + cnpj + "</CNPJ><mod>65</mod><serie>" + serie + "</serie><nNFIni>" + numeroInicial + "</nNFIni><nNFFin>" + numeroFinal
+                + "</nNFFin><xJust>" + WebUtility.HtmlEncode(motivo) + "</xJust></infInut></inutNFe>";
+            Retorno r = Enviar("NFeInutilizacao", xml, id, EnderecoInutilizada, "-procInutNFe.xml");
+            r.XMLRetorno = r.XMLProc;
+            return r;
+        }
+
+        /// <summary>O portal do iContNFe responde (porta do serviço configurado aberta)</summary>
+        public bool VerificaPortaliContNFe()
+        {
+            Uri uri;
+            if (!Uri.TryCreate(URLBaseWebService, UriKind.Absolute, out uri))
+                return false;
+            try
+            {
+                using (TcpClient tcp = new TcpClient())
+                {
+                    tcp.Connect(uri.Host, uri.Port);
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void AtualizaCadeiaDeCertificados(string arquivoZip)
+        {
+            string destino = Path.Combine(CacheFolder ?? ".", "Certificados");
+            Directory.CreateDirectory(destino);
+            File.Copy(arquivoZip, Path.Combine(destino, Path.GetFileName(arquivoZip)), true);
+        }
+
+        public Retorno ConsultarSAT() => SemSat();
+        public Retorno ConsultarStatusOperacional() => SemSat();
+
+        private Retorno SemSat()
+        {
+            string dll = DllPathSAT ?? "";
+            string mensagem = File.Exists(dll) ? "Biblioteca do SAT " + dll + " não pode ser carregada pelo integrador" : "Biblioteca do SAT não encontrada: " + dll;
+            erros.Add(new ErroXSD { Titulo = "SAT", Descricao = mensagem });
+            return new Retorno { SATCCCC = "-1", SATEEEEE = "-1", SATNumeroCFe = "", SATmensagem = mensagem, SATmensagemSEFAZ = "", SATchaveConsulta = "", SATConteudoRetorno = "" };
+        }
+
+        private void VerificarIniciado()
+        {
+            if (!iniciado)
+                throw new ApplicationException("NFeIntegrator não iniciado (Start)");
+        }
+
+        #region Envio ao serviço autorizador
+        private Retorno Enviar(string servico, string xml, string chave, string pasta, string sufixo)
+        {
+            if (string.IsNullOrWhiteSpace(URLBaseWebService))
+                throw new ApplicationException("URLBaseWebService do iContNFe não configurada");
+            string resposta;
+            using (WebClient cliente = new WebClient())
+            {
+                cliente.Headers[HttpRequestHeader.ContentType] = "application/xml; charset=utf-8";
+                resposta = cliente.UploadString(URLBaseWebService.TrimEnd('/') + "/" + servico + "?tpAmb=" + ambiente, xml);
+            }
+            Retorno r = new Retorno
+            {
+                cStat = int.Parse("0" + Tag(resposta, "cStat")),
+                xMotivo = Tag(resposta, "xMotivo"),
+                Protocolo = Tag(resposta, "nProt"),
+                ChaveNFe = chave,
+                XMLRetorno = resposta
+            };
+            DateTime recebimento;
+            if (DateTime.TryParse(Tag(resposta, "dhRecbto"), CultureInfo.InvariantCulture, DateTimeStyles.None, out recebimento))
+                r.DataRecebimento = recebimento.ToString("dd/MM/yyyy HH:mm:ss");
+            if (r.cStat == 100 || r.cStat == 150 || r.cStat == 135 || r.cStat == 102)
+            {
+                r.XMLProc = "<nfeProc>" + xml + resposta + "</nfeProc>";
+                if (!string.IsNullOrWhiteSpace(pasta))
+                {
+                    Directory.CreateDirectory(pasta);
+                    File.WriteAllText(Path.Combine(pasta, chave + sufixo), r.XMLProc);
+                }
+            }
+            return r;
+        }
+
+        private static string Tag(string xml, string tag)
+        {
+            int i = xml.IndexOf("<" + tag + ">", StringComparison.Ordinal);
+            if (i < 0) return "";
+            i += tag.Length + 2;
+            int f = xml.IndexOf("</" + tag + ">", i, StringComparison.Ordinal);
+            return f < 0 ? "" : xml.Substring(i, f - i);
+        }
+        #endregion
+
+        #region A venda na base de dados
+        private class Nota
+        {
+            public int Id, Numero, CNF;
+            public string Serie = "", Chave = "", Protocolo = "", Cnpj = "", Uf = "35";
+            public DateTime Data;
+            public decimal Total;
+            public List<(string Codigo, string Descricao, decimal Qtd, decimal Unitario, decimal Valor)> Itens = new List<(string, string, decimal, decimal, decimal)>();
+            public List<(string Forma, decimal Valor)> Pagamentos = new List<(string, decimal)>();
+        }
+
+        /// <summary>Converte a string ODBC (Driver={SQL Server};Server=;Database=;Uid=;Pwd=) para o SqlClient</summary>
+        private string ConexaoSql()
+        {
+            string odbc;
+            if (!fontes.TryGetValue("Retaguarda", out odbc))
+                throw new ApplicationException("Fonte de dados Retaguarda não informada");
+            SqlConnectionStringBuilder sb = new SqlConnectionStringBuilder { Encrypt = false };
+            foreach (string parte in odbc.Split(';'))
+            {
+                int igual = parte.IndexOf('=');
+                if (igual < 0) continue;
+                string valor = parte.Substring(igual + 1).Trim();
+                switch (parte.Substring(0, igual).Trim().ToUpperInvariant())
+                {
+                    case "SERVER": sb.DataSource = valor; break;
+                    case "DATABASE": sb.InitialCatalog = valor; break;
+                    case "UID": sb.UserID = valor; break;
+                    case "PWD": sb.Password = valor; break;
+                    case "TRUSTED_CONNECTION": sb.IntegratedSecurity = valor.ToUpperInvariant() == "YES"; break;
+                }
+            }
+            return sb.ConnectionString;
+        }
+
+        private Nota LerNota(int idVenda)
+        {
+            Nota nota = null;
+            using (SqlConnection con = new SqlConnection(ConexaoSql()))
+            {
+                con.Open();
+                SqlCommand cmd = new SqlCommand("SELECT Numero, Serie, ISNULL(dt_nota, dt_recebimento), ISNULL(TotalLiquido, 0), ISNULL(CHV_NFE, ''), ISNULL(ProtocoloAutorizacao, ''), ISNULL(cNF, 0) FROM Vendas WHERE id_Venda = @id", con);
+                cmd.Parameters.AddWithValue("@id", idVenda);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                {
+                    if (!r.Read()) return null;
+                    nota = new Nota { Id = idVenda, Numero = r.GetInt32(0), Serie = r.IsDBNull(1) ? "1" : r.GetString(1).Trim(), Data = r.GetDateTime(2), Total = r.GetDecimal(3), Chave = r.GetString(4).Trim(), Protocolo = r.GetString(5).Trim(), CNF = r.GetInt32(6) };
+                }
+                cmd = new SqlCommand("SELECT codbar, Descricao, quantidade, ISNULL(ValorUnitario, 0), SubTotal FROM VendaItens WHERE id_Venda = @id AND Kit <= 0 AND CanceladoItem = 0 ORDER BY seq_item", con);
+                cmd.Parameters.AddWithValue("@id", idVenda);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read())
+                        nota.Itens.Add((r.GetString(0).Trim(), r.GetString(1).Trim(), r.GetDecimal(2), r.GetDecimal(3), r.GetDecimal(4)));
+                cmd = new SqlCommand("SELECT CodForma, Valor FROM VendaPag WHERE id_Venda = @id", con);
+                cmd.Parameters.AddWithValue("@id", idVenda);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read())
+                        nota.Pagamentos.Add((r.GetString(0).Trim(), r.GetDecimal(1)));
+                cmd = new SqlCommand("SELECT NomeParametro, ValorParam FROM Param_Geral WHERE NomeParametro IN ('ESTABELECIMENTO.CNPJ', 'ESTABELECIMENTO.COD_MUNIC_IBGE')", con);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read())
+                    {
+                        string valor = new string(r.GetString(1).Where(char.IsDigit).ToArray());
+                        if (r.GetString(0).EndsWith("CNPJ")) nota.Cnpj = valor;
+                        else if (valor.Length >= 2) nota.Uf = valor.Substring(0, 2);
+                    }
+            }
+            return nota;
+        }
+
+        /// <summary>Chave de acesso: cUF AAMM CNPJ mod série número tpEmis cNF e o dígito (módulo 11)</summary>
+        private static string Chave(Nota nota, int tipoEmissao)
+        {
+            int cnf = nota.CNF != 0 ? nota.CNF : (nota.Id * 7919 + nota.Numero) % 100000000;
+            string semDv = nota.Uf.PadLeft(2, '0') + nota.Data.ToString("yyMM") + nota.Cnpj.PadLeft(14, '0') + "65" + int.Parse("0" + nota.Serie).ToString("000")
+                + nota.Numero.ToString("000000000") + tipoEmissao + cnf.ToString("00000000");
+            int soma = 0, peso = 2;
+            for (int i = semDv.Length - 1; i >= 0; i--)
+            {
+                soma += (semDv[i] - '0') * peso;
+                peso = peso == 9 ? 2 : peso + 1;
+            }
+            int dv = 11 - soma % 11;
+            return semDv + (dv >= 10 ? 0 : dv);
+        }
+
+        private string XmlNota(Nota nota, string chave)
+        {
+            CultureInfo ci = CultureInfo.InvariantCulture;
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<NFe><infNFe Id=\"NFe" + chave + "\" versao=\"4.00\"><ide><cUF>" + nota.Uf + "</cUF><mod>65</mod><serie>" + nota.Serie + "</serie><nNF>" + nota.Numero
+                + "</nNF><dhEmi>" + nota.Data.ToString("yyyy-MM-ddTHH:mm:ss", ci) + "</dhEmi><tpEmis>" + chave[34] + "</tpEmis><tpAmb>" + ambiente + "</tpAmb></ide><emit><CNPJ>" + nota.Cnpj + "</CNPJ></emit>");
+            int n = 0;
+            foreach (var item in nota.Itens)
+                sb.Append("<det nItem=\"" + (++n) + "\"><prod><cProd>" + WebUtility.HtmlEncode(item.Codigo) + "</cProd><xProd>" + WebUtility.HtmlEncode(item.Descricao) + "</xProd><qCom>"
+                    + item.Qtd.ToString("0.0000", ci) + "</qCom><vUnCom>" + item.Unitario.ToString("0.00########", ci) + "</vUnCom><vProd>" + item.Valor.ToString("0.00", ci) + "</vProd></prod></det>");
+            sb.Append("<total><ICMSTot><vNF>" + nota.Total.ToString("0.00", ci) + "</vNF></ICMSTot></total><pag>");
+            foreach (var pag in nota.Pagamentos)
+                sb.Append("<detPag><tPag>" + pag.Forma + "</tPag><vPag>" + pag.Valor.ToString("0.00", ci) + "</vPag></detPag>");
+            sb.Append("</pag></infNFe><chNFe>" + chave + "</chNFe></NFe>");
+            return sb.ToString();
+        }
+        #endregion
+    }
+}
