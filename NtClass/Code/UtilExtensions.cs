@@ -17,5 +17,15 @@ namespace NtClass.Code
         {
             return string.Format(formato, args);
         }
+
+        public static bool IsNullOrEmpty(this string texto)
+        {
+            return string.IsNullOrEmpty(texto);
+        }
+
+        public static bool IsNullOrWhiteSpace(this string texto)
+        {
+            return string.IsNullOrWhiteSpace(texto);
+        }
     }
 }

@@ -415,7 +415,7 @@ namespace JetLojaVenda.Class
             public void Clear()
             {
                 valor = 0M;
-                Taxa = (decimal)ParametrosSQL.Gorjeta.Taxa.Valor;
+                Taxa = (decimal)JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor;
                 CalculoAutomatico = Taxa > 0M;
                 GorjetaLancada = false;
             }
@@ -427,7 +427,7 @@ namespace JetLojaVenda.Class
                     return 0M;
 
                 taxa /= 100M;
-                List<string> codigosGorjeta = ParametrosSQL.Gorjeta.CodigosGorjeta();
+                List<string> codigosGorjeta = JalbeRix.ParametrosSQL.Gorjeta.CodigosGorjeta();
                 decimal totalItens = oVenda.listaItens.Where(i => i.Kit <= 0 && !codigosGorjeta.Contains(i.Codbar)).Sum(s => s.subTotal);
                 return decimal.Round((totalItens + oVenda.Acrescimo - oVenda.Desconto) * taxa, 2);
             }
@@ -457,7 +457,7 @@ namespace JetLojaVenda.Class
 
                 if (valorGorjeta > 0M)
                 {
-                    string codigo = ParametrosSQL.Gorjeta.Codigo.Valor;
+                    string codigo = JalbeRix.ParametrosSQL.Gorjeta.Codigo.Valor;
                     if (!string.IsNullOrWhiteSpace(codigo))
                     {
                         try
@@ -477,7 +477,7 @@ namespace JetLojaVenda.Class
 
                 if (excedente > 0M)
                 {
-                    string codigoExcedente = ParametrosSQL.Gorjeta.CodExced.Valor;
+                    string codigoExcedente = JalbeRix.ParametrosSQL.Gorjeta.CodExced.Valor;
                     if (!string.IsNullOrWhiteSpace(codigoExcedente))
                     {
                         try
@@ -509,7 +509,7 @@ namespace JetLojaVenda.Class
                 if (Taxa < 0M)
                     return valorRemovido;
 
-                List<string> codigosGorjeta = ParametrosSQL.Gorjeta.CodigosGorjeta();
+                List<string> codigosGorjeta = JalbeRix.ParametrosSQL.Gorjeta.CodigosGorjeta();
                 List<ItemVenda> itensGorjeta = oVenda.listaItens.Where(i => codigosGorjeta.Contains(i.Codbar)).ToList();
 
                 foreach (ItemVenda item in itensGorjeta)
@@ -559,27 +559,27 @@ namespace JetLojaVenda.Class
 
             public void Carregar()
             {
-                CNPJ = ParametrosSQL.Emitente.Cnpj.Valor;
-                IE = ParametrosSQL.Emitente.IE.Valor;
-                IM = ParametrosSQL.Emitente.IM.Valor;
-                RazaoSocial = ParametrosSQL.Emitente.Razao.Valor;
-                NomeFantasia = ParametrosSQL.Emitente.Fantasia.Valor;
-                RegimeTributario = ParametrosSQL.Emitente.CRT.Valor.ToString();
-                RatioDescontoIISSQN = ParametrosSQL.Emitente.RATITE_ISSQN.Valor == 1 ? "S" : "N";
-                CNAE = ParametrosSQL.Emitente.CNAE.Valor;
-                if (ParametrosSQL.Emitente.REGIME_ISSQN.Valor > 0)
-                    RegimeEspecialISSQN = ParametrosSQL.Emitente.REGIME_ISSQN.Valor.ToString();
+                CNPJ = JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor;
+                IE = JalbeRix.ParametrosSQL.Emitente.IE.Valor;
+                IM = JalbeRix.ParametrosSQL.Emitente.IM.Valor;
+                RazaoSocial = JalbeRix.ParametrosSQL.Emitente.Razao.Valor;
+                NomeFantasia = JalbeRix.ParametrosSQL.Emitente.Fantasia.Valor;
+                RegimeTributario = JalbeRix.ParametrosSQL.Emitente.CRT.Valor.ToString();
+                RatioDescontoIISSQN = JalbeRix.ParametrosSQL.Emitente.RATITE_ISSQN.Valor == 1 ? "S" : "N";
+                CNAE = JalbeRix.ParametrosSQL.Emitente.CNAE.Valor;
+                if (JalbeRix.ParametrosSQL.Emitente.REGIME_ISSQN.Valor > 0)
+                    RegimeEspecialISSQN = JalbeRix.ParametrosSQL.Emitente.REGIME_ISSQN.Valor.ToString();
                 else
                     RegimeEspecialISSQN = "";
-                Endereco = ParametrosSQL.Emitente.Endereco.Valor;
-                Numero = ParametrosSQL.Emitente.Numero.Valor;
-                Complemento = ParametrosSQL.Emitente.Complemento.Valor;
-                Bairro = ParametrosSQL.Emitente.Bairro.Valor;
-                CodigoMunicipio = ParametrosSQL.Emitente.Cod_IBGE.Valor;
-                Municipio = ParametrosSQL.Emitente.Municipio.Valor;
-                UF = ParametrosSQL.Emitente.UF.Valor;
-                CEP = ParametrosSQL.Emitente.CEP.Valor;
-                Telefone = ParametrosSQL.Emitente.Telefone.Valor;
+                Endereco = JalbeRix.ParametrosSQL.Emitente.Endereco.Valor;
+                Numero = JalbeRix.ParametrosSQL.Emitente.Numero.Valor;
+                Complemento = JalbeRix.ParametrosSQL.Emitente.Complemento.Valor;
+                Bairro = JalbeRix.ParametrosSQL.Emitente.Bairro.Valor;
+                CodigoMunicipio = JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor;
+                Municipio = JalbeRix.ParametrosSQL.Emitente.Municipio.Valor;
+                UF = JalbeRix.ParametrosSQL.Emitente.UF.Valor;
+                CEP = JalbeRix.ParametrosSQL.Emitente.CEP.Valor;
+                Telefone = JalbeRix.ParametrosSQL.Emitente.Telefone.Valor;
 
                 string arquivo = Path.Combine(Application.StartupPath, Environment.MachineName + "_DadosEstabelecimento.json");
                 if (File.Exists(arquivo))

@@ -109,7 +109,7 @@ namespace ImpressaoNaoFiscal.Infra
             _BufferLinha.Append(caracter, QuantidadeColunas - TamanhoLinha());
         }
 
-        public void pularLinha(int qtdLinhas)
+        public void pularLinha(int qtdLinhas = 1)
         {
             zerarBuffer();
             _ConteudoCompleto.Append('\n', Math.Max(0, qtdLinhas));

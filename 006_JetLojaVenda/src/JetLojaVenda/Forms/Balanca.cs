@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.Globalization;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

@@ -6,6 +6,7 @@ using JetLojaVenda.Class;
 using JalbeRix.DAL;
 using JalbeRix;
 using ImpressaoNaoFiscal.Infra;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms {
     public partial class FundoDeCaixa : NtClass.Forms.ntFormBase {

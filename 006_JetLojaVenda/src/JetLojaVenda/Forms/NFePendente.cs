@@ -8,6 +8,7 @@ using System.Data.Entity;
 using ntClass.Forms;
 using JetLojaVenda.Class;
 using SyroRo;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

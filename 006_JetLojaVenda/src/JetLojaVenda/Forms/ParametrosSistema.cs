@@ -10,6 +10,7 @@ using static JetLojaVenda.Forms.Balanca;
 using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JalbeRix.PosControle;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

@@ -1,4 +1,5 @@
 using JalbeRix;
+using DAL = JalbeRix.DAL;
 using JetLojaVenda.Class;
 using NtClass;
 using NtClass.Controls;
@@ -11,6 +12,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

@@ -11,6 +11,7 @@ using NtClass.Controls;
 using ImpressaoNaoFiscal.Infra;
 using JetLojaVenda.Class;
 using ImpressaoNaoFiscal;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

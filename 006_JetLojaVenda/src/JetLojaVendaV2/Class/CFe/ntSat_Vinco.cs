@@ -172,15 +172,15 @@ namespace JetLojaVenda.Class.CFe
             string dllName = "";
             switch (fabricante)
             {
-                case SatFabricante.Fabricante_Nenhum: dllName = "Sat.dll"; break;
-                case SatFabricante.Fabricante_Bematech: dllName = "Bematech\\BemaSAT.dll"; break;
-                case SatFabricante.Fabricante_ControlID: dllName = "ControlId\\libsatid.dll"; break;
-                case SatFabricante.Fabricante_Dimep: dllName = "Dimep_Elgin\\dllsat.dll"; break;
-                case SatFabricante.Fabricante_Elgin: dllName = "Dimep_Elgin\\dllsat.dll"; break;
-                case SatFabricante.Fabricante_Gertec: dllName = "Gertec\\GERSAT.dll"; break;
-                case SatFabricante.Fabricante_Sweda: dllName = "Sweda\\SATDLL.dll"; break;
-                case SatFabricante.Fabricante_Tanca: dllName = "Tanca\\Sat.dll"; break;
-                case SatFabricante.Fabricante_Daruma: dllName = "Daruma\\dllsat.dll"; break;
+                case SatFabricante.Padrao: dllName = "Sat.dll"; break;
+                case SatFabricante.Bematech: dllName = "Bematech\\BemaSAT.dll"; break;
+                case SatFabricante.ControlId: dllName = "ControlId\\libsatid.dll"; break;
+                case SatFabricante.Dimep: dllName = "Dimep_Elgin\\dllsat.dll"; break;
+                case SatFabricante.Elgin: dllName = "Dimep_Elgin\\dllsat.dll"; break;
+                case SatFabricante.Gertec: dllName = "Gertec\\GERSAT.dll"; break;
+                case SatFabricante.Sweda: dllName = "Sweda\\SATDLL.dll"; break;
+                case SatFabricante.Tanca: dllName = "Tanca\\Sat.dll"; break;
+                case SatFabricante.Daruma: dllName = "Daruma\\dllsat.dll"; break;
                 default: dllName = "Sat.dll"; break;
             }
             return Path.GetFullPath(dllName);

@@ -81,7 +81,7 @@ namespace JetLojaVenda.Class.TEF
                     Rede = pgto.TEFRede;
                     Operacao = pgto.TEFType;
                     Administradora = pgto.TEFRedeStr.PadRight(12).Substring(0, 12);
-                    IdTermPag = ParametrosSQL.PosControle.NumSerialPOS.Valor;
+                    IdTermPag = JalbeRix.ParametrosSQL.PosControle.NumSerialPOS.Valor;
                 }
                  
                 return true;

@@ -37,7 +37,7 @@ namespace JetLojaVenda.Class.TEF {
 
             this.Gerenciador = gerenciador;
 
-            string cnpj = ParametrosSQL.Emitente.Cnpj.Valor.ChrTran(" /\\-.,", "");
+            string cnpj = JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor.ChrTran(" /\\-.,", "");
 
             if (cnpj == "11111111111111") {
                 cnpj = "12345678000100";
@@ -119,7 +119,7 @@ namespace JetLojaVenda.Class.TEF {
 
             if (new int[] { 35, 54, 55 }.Contains(this.TipoTransacao)) {
                 if (!string.IsNullOrWhiteSpace(campo025_000) && campo026_000 != null) {
-                    TefVenda.CancelamentoFuncaoADM(campo025_000, campo026_000.Value);
+                    JalbeRix.DAL.daoRetaguarda.TefVenda.CancelamentoFuncaoADM(campo025_000, campo026_000.Value);
                 }
             }
             return true;

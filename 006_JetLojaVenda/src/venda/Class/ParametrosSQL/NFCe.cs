@@ -10,6 +10,21 @@ namespace JetLojaVenda.Class.ParametrosSQL
         public static ParametroSQL_bool Expect100Continue;
         public static ParametroSQL_string Vinco_URLBaseWebService;
 
+        static NFCe()
+        {
+            NomeCertificado = new ParametroSQL_string("NFCe.NomeCertificado", true, "");
+            CscTOKEN = new ParametroSQL_string("NFCe.CscTOKEN", false, "");
+            IdToken = new ParametroSQL_string("NFCe.IdToken", false, "");
+            Expect100Continue = new ParametroSQL_bool("NFCe.Vinco_Expect100Continue", false, false);
+            Vinco_URLBaseWebService = new ParametroSQL_string("NFCe.Vinco_URLBaseWebService", false, "");
+            PermitirContingencia = new ParametroSQL_bool("NFCe.PermitirContingencia", false, false);
+            ContingenciaData = new ParametroSQL_string("NFCe.ContingenciaData", false, "");
+            ContingenciaHora = new ParametroSQL_string("NFCe.ContingenciaHora", false, "");
+            ContingenciaJustificativa = new ParametroSQL_string("NFCe.ContingenciaJustificativa", false, "");
+            ContingenciaPcResp = new ParametroSQL_string("NFCe.ContingenciaPcResp", false, "");
+            ContingenciaLastTry = new ParametroSQL_string("NFCe.ContingenciaLastTry", false, "");
+        }
+
         /// <summary>
         /// TRUE quando nao foi possivel geral XMLs online
         /// </summary>

@@ -12,6 +12,7 @@ using System.Globalization;
 using System.Data.Entity;
 
 using JalbeRix;
+using JalbeRix.DAL;
 using JetLojaVenda.Class.CFe;
 using ImpressaoNaoFiscal;
 
