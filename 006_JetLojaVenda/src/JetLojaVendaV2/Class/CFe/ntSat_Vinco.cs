@@ -359,7 +359,7 @@ namespace JetLojaVenda.Class.CFe
                 VendaSQL.DtRef = boVenda.Login.DtRef_Movimento();
                 VendaSQL.VL_ACRES = this.oVenda.Acrescimo;
                 VendaSQL.VL_DESC = 0;
-                VendaSQL.SAT_XML = "<infCpl>" + this.oVenda.mensagemPromocional.ToString().Replace("\n", "; ") + "</infCpl>";
+                VendaSQL.SAT_XML = "<infCpl>" + this.oVenda.mensagemPromocional.ToString(null).Replace("\n", "; ") + "</infCpl>";
 
                 int SAT_Item_Seq = 1;
                 foreach (var itemVenda in this.oVenda.ListaItens)

@@ -605,7 +605,7 @@ namespace JetLojaVenda.Class.CFe
                 pedido.indPres_B25b = 1;
                 pedido.idDest_B11a = 1;
                 pedido.infAdFisco = "";
-                pedido.infCpl = oVenda.mensagemPromocional.ToString().Replace("\n", "; ");
+                pedido.infCpl = oVenda.mensagemPromocional.ToString(null).Replace("\n", "; ");
 
                 pedido.id_turno = boVenda.Login.Turno;
                 pedido.Operator = boVenda.Login.Operador;
