@@ -568,7 +568,8 @@ namespace JetLojaVenda.Class
 
         #region Venda gravada
         /// <summary>
-        /// Carrega na venda um documento gravado (controle interno ou NFC-e) com itens, pagamentos e cliente
+        /// Carrega na venda aberta um documento gravado (controle interno ou NFC-e) com itens, pagamentos e cliente
+        /// ("Carregar Venda" do cancelamento; Fabrica marca depois se o documento está cancelado)
         /// </summary>
         public void LoadFromSQL(Vendas pedido)
         {
@@ -589,7 +590,6 @@ namespace JetLojaVenda.Class
             desconto = pedido.Desconto ?? 0;
             acrescimo = pedido.Acrescimo ?? pedido.Despesas;
             DataHoraEmissao = pedido.dt_nota ?? pedido.dt_recebimento;
-            Cancelado = (pedido.cod_sit ?? 0) == 101 || (pedido.VendasCancelamento != null && pedido.VendasCancelamento.Count > 0);
             Xml = string.IsNullOrWhiteSpace(pedido.Xml_Autorizacao) ? (pedido.NFe_XML ?? "") : pedido.Xml_Autorizacao;
             if (modelo == CodigoModeloDocumento.NFe)
                 IdVenda = "NFe_" + pedido.id_Venda.ToString().PadLeft(9, '0');
@@ -620,7 +620,6 @@ namespace JetLojaVenda.Class
             desconto = pedido.VL_DESC ?? 0;
             acrescimo = pedido.VL_ACRES ?? 0;
             DataHoraEmissao = pedido.DT_DOC;
-            Cancelado = pedido.COD_SIT == 2;
             Xml = pedido.SAT_XML ?? "";
             IdVenda = "SAT_" + (pedido.NR_SAT ?? "").Trim() + "_" + (pedido.NUM_CFE ?? "").Trim();
             RecalcularTotal();
@@ -739,6 +738,8 @@ namespace JetLojaVenda.Class
                 venda.IniciarVenda(dto.CFe);
             if (string.IsNullOrWhiteSpace(venda.Xml))
                 venda.Xml = dto.Xml;
+            venda.Cancelado = dto.Cancelado;
+            venda.JustificativaCancelamento = dto.JustificativaCancelamento;
             return venda;
         }
         #endregion
