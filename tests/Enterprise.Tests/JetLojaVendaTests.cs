@@ -1,6 +1,12 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Enterprise.Tests.BancoLoja;
+using JalbeRix.DAL;
+using JetLojaVenda.Forms;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -43,6 +49,75 @@ namespace Enterprise.Tests
             {
                 Directory.Delete(pasta, true);
             }
+        }
+    }
+
+    [Collection("BancoLoja")]
+    public class JetLojaVendaBancoTests
+    {
+        public JetLojaVendaBancoTests(BancoDaLoja banco)
+        {
+        }
+
+        static void Digitar(TextBox campo, string texto)
+        {
+            campo.Text = texto;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(campo, new object[] { new KeyEventArgs(Keys.Return) });
+        }
+
+        static void CadastrarMercadorias()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000017", "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000024", "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
+        }
+
+        [Fact]
+        public void TelaDeVenda_VendeDoisItensPeloCodigo_TotalESomaDosDois()
+        {
+            CadastrarMercadorias();
+
+            using (TelaPrincipal principal = new TelaPrincipal())
+            {
+                principal.Show();
+                Application.DoEvents();
+                TelaVenda venda = principal.frmVenda;
+                Assert.True(venda.post_it.Visible);
+
+                Digitar(venda.txtCodigo, "7896000000017");
+                Digitar(venda.txtCodigo, "7896000000024");
+                Application.DoEvents();
+
+                Assert.Equal(new[] { "ARROZ TIPO 1 5KG", "FEIJAO CARIOCA 1KG" }, new[] { venda.ntGrid1.Rows[0].Cells[1].Value, venda.ntGrid1.Rows[1].Cells[1].Value });
+                Assert.Equal(30.35m, venda.oVenda.Total);
+                Assert.Equal("Total R$ " + 30.35m.ToString("N2", CultureInfo.GetCultureInfo("pt-BR")), venda.lblTotal.Text);
+                Assert.False(venda.post_it.Visible);
+                Assert.Equal("", venda.txtCodigo.Text);
+
+                principal.Close();
+            }
+        }
+
+        [Fact]
+        public void DescontoEAcrescimoDaVenda_PorcentagemERateioNosItens()
+        {
+            CadastrarMercadorias();
+            var venda = new JetLojaVenda.Class.boVenda();
+            Assert.True(venda.VenderItem(new JetLojaVenda.Class.boVenda.ItemVenda(venda, "7896000000017", 1m)));
+            Assert.True(venda.VenderItem(new JetLojaVenda.Class.boVenda.ItemVenda(venda, "7896000000024", 2m)));
+            Assert.Equal(38.80m, venda.Total);
+
+            venda.Desconto = 3.88m;
+            Assert.Equal(10m, venda.DescontoPorcentagem);
+            venda.AcrescimoPorcentagem = 5m;
+            Assert.Equal(1.94m, venda.Acrescimo);
+            Assert.Equal(36.86m, venda.Total);
+
+            // O desconto da venda passa para os itens, proporcional a cada um; o total não muda
+            venda.RatearDesconto(true);
+            Assert.Equal(0m, venda.Desconto);
+            Assert.Equal(new[] { 2.19m, 1.69m }, new[] { venda.ListaItens[0].DescontoRateio, venda.ListaItens[1].DescontoRateio });
+            Assert.Equal(1.94m, venda.ListaItens[0].AcrescimoRateio + venda.ListaItens[1].AcrescimoRateio);
+            Assert.Equal(36.86m, venda.Total);
         }
     }
 }
