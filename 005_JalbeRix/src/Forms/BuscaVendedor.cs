@@ -12,7 +12,7 @@ namespace JalbeRix.Forms
     /// </summary>
     public class BuscaVendedor : ntFormBase
     {
-        public int codigo = 0;
+        public int codigo { get; private set; }
 
         private readonly ntText txtNome = new ntText { Dock = DockStyle.Top };
         private readonly ntGrid ntGrid1 = new ntGrid { Dock = DockStyle.Fill, ReadOnly = true, AutoGenerateColumns = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
