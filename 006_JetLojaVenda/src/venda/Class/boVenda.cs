@@ -218,11 +218,6 @@ namespace JetLojaVenda.Class
                 return false;
             if (!isVendaAberta && !IniciarVenda())
                 return false;
-            if (item.ValorUnitario > ParametrosSQL.Venda.ValorMaximoPrecoUnitario.Valor)
-            {
-                MessageBox.Show("Valor máximo unitário do produto é de:" + ParametrosSQL.Venda.ValorMaximoPrecoUnitario.Valor.ToString("C"), "Venda");
-                return false;
-            }
             item.Venda = this;
 
             List<ItemVenda> componentes = new List<ItemVenda>();
@@ -375,11 +370,6 @@ namespace JetLojaVenda.Class
                 return false;
             if (pagamento.ValorPago <= 0 && !pagamento.Troca && !pagamento.ContraVale)
                 return false;
-            if ((pagamento.Tef || pagamento.Divida) && pagamento.ValorPago > Total - ValorPago)
-            {
-                MessageBox.Show("Valor maior que o restante da venda", "Pagamento", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return false;
-            }
             pagamento.Venda = this;
             listaPagamentos.Add(pagamento);
             if (transacaoTef && pagamento.Tef && TEF != null && TEF.PermiteMultiCartoes)
@@ -451,22 +441,13 @@ namespace JetLojaVenda.Class
         }
 
         /// <summary>
-        /// Fecha a venda: confere trocas, dívida e pagamento, emite o documento no emissor, grava, imprime e limpa a venda
+        /// Fecha a venda: confere trocas e dívida, lança a gorjeta, passa os cartões, emite o documento no emissor (que confere
+        /// itens e pagamento), grava, imprime e limpa a venda
         /// </summary>
         public bool FinalizarVenda()
         {
             if (!isVendaAberta || OCFe == null)
                 return false;
-            if (listaItens.Count == 0 && ListaTrocas.Count == 0)
-            {
-                MessageBox.Show("Nenhum item na venda", "Erro ao finalizar", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
-            }
-            if (ValorPago < Total)
-            {
-                MessageBox.Show("Valor pago insuficiente", "Erro ao finalizar", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
-            }
             if (!VerificarTrocas() || !VerificarFiado())
                 return false;
 
