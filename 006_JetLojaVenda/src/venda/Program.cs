@@ -64,6 +64,9 @@ namespace JetLojaVenda
                 Message_Box.Error("Falha de conexão com o servidor SQL Server\n" + JetLojaSQL.TestarConexão_MensagemErro, "JetLoja Venda", true);
                 return;
             }
+            // Níveis de acesso das permissões (Nta11) e o turno do caixa: o primeiro turno da loja, sem tela de login
+            JalbeRix.DAL.daoNta.DefinirNta11();
+            Class.boVenda.Login.Turno = 1;
 
             frm = new Forms.TelaPrincipal();
             Application.Run(frm);

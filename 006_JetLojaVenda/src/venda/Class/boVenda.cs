@@ -91,6 +91,7 @@ namespace JetLojaVenda.Class
         {
             listaItens.ListChanged += (s, e) => RecalcularTotal();
             listaPagamentos.ListChanged += (s, e) => RecalcularValorPago();
+            ListaTrocas.ListChanged += (s, e) => AtualizarPagamentoTroca();
             mensagemPromocional = new MensagemPromocional(this);
             CarregarParametros();
             Clear();
@@ -381,6 +382,24 @@ namespace JetLojaVenda.Class
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// As mercadorias devolvidas pagam parte da venda: o pagamento na forma TROCA vale o total delas
+        /// (criado como VerificarTrocas o cria para os itens devolvidos)
+        /// </summary>
+        private void AtualizarPagamentoTroca()
+        {
+            ItemPagamento pagamentoTroca = listaPagamentos.FirstOrDefault(p => p.Troca);
+            FormasPgto formaTroca = FormasPagamento.FirstOrDefault(f => f.troca && !f.Inativa);
+            if (pagamentoTroca == null && ListaTrocas.Count > 0 && formaTroca != null)
+            {
+                pagamentoTroca = new ItemPagamento { Venda = this };
+                pagamentoTroca.CarregarItemPagamento(formaTroca);
+                listaPagamentos.Add(pagamentoTroca);
+            }
+            if (pagamentoTroca != null)
+                pagamentoTroca.ValorPago = decimal.Round(ListaTrocas.Sum(t => t.SubTotal), 2);
         }
 
         public bool CancelarPagamento(ItemPagamento pagamento)

@@ -1,3 +1,4 @@
+using ImpressaoNaoFiscal.Infra;
 using JetLojaVenda.Class;
 using JetLojaVenda.Class.TEF;
 using NtClass.Forms;
@@ -39,6 +40,7 @@ namespace JetLojaVenda.Forms
             Item(caixa, "S&uprimento", Keys.Control | Keys.U, (s, e) => new FundoDeCaixa(FundoDeCaixa.FundoCaixa.Suprimento).ShowDialog(this));
             Item(caixa, "&NFC-e pendentes", Keys.Control | Keys.N, (s, e) => NFePendente.ShowAsDialog(NFePendente.modoVerificacao.Forçado));
             Item(caixa, "Salvar XML de &vendas", Keys.None, (s, e) => new SalvarXmlVenda().ShowDialog(this));
+            Item(caixa, "Relatório de &fechamento", Keys.None, (s, e) => ImprimirFechamento());
             ToolStripMenuItem tef = new ToolStripMenuItem("&TEF");
             Item(tef, "&Funções administrativas", Keys.None, (s, e) => FuncaoAdministrativaTef());
             Item(tef, "&Cancelar transação", Keys.None, (s, e) => new frmCancelaTEF().ShowDialog(this));
@@ -81,6 +83,20 @@ namespace JetLojaVenda.Forms
                 return;
             new TelaTroca(frmVenda.oVenda).ShowDialog(this);
             frmVenda.AtualizarTela();
+        }
+
+        /// <summary>
+        /// Relatório de conferência do caixa: vendas, fundos e pagamentos do operador no turno, na impressora do cupom
+        /// </summary>
+        private void ImprimirFechamento()
+        {
+            NaoFiscalBase impressora;
+            if (!Class.ParametrosSQL.Impressora.GetImpressoraNaoFiscal(out impressora) || impressora == null)
+            {
+                MessageBox.Show("Nenhuma impressora de cupom configurada", "Relatório de fechamento");
+                return;
+            }
+            new RelatorioFechamento { DataMovimento = boVenda.Login.DtRef_Movimento(), Operador = boVenda.Login.Operador, Turno = boVenda.Login.Turno, ImprimirDetalhesFundoCaixa = true, ImpressoraNaoFiscal = impressora }.printReport();
         }
 
         private void FuncaoAdministrativaTef()

@@ -1,0 +1,105 @@
+// O caixa dos testes das telas de 006: um banco da loja só para eles (stand-in do SQL Server), a fila do spooler
+// (WINSPOOL_DIR) e o estado do SAT substituto (SAT_DIRETORIO) numa pasta temporária, a impressora do cupom nos
+// parâmetros, e o operador, os níveis de acesso e o turno como o início do programa (Program.Main) os define.
+// As telas abrem pelo menu da janela principal; as modais são respondidas por Janelas.AoAbrir.
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Enterprise.Tests.BancoLoja;
+using JalbeRix.DAL;
+using JetLojaVenda.Class;
+using JetLojaVenda.Forms;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
+using Xunit;
+
+namespace Enterprise.Tests.JetLojaVendaTelas
+{
+    public sealed class Caixa : IDisposable
+    {
+        public readonly BancoDaLoja Banco = new BancoDaLoja();
+        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jetloja-telas-" + Guid.NewGuid().ToString("N"));
+        readonly string spoolAnterior = Environment.GetEnvironmentVariable("WINSPOOL_DIR");
+        readonly string satAnterior = Environment.GetEnvironmentVariable("SAT_DIRETORIO");
+
+        public Caixa()
+        {
+            Directory.CreateDirectory(Pasta);
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", Pasta);
+            Environment.SetEnvironmentVariable("SAT_DIRETORIO", Pasta);
+            ParametrosSQL.Impressora.Fabricante.Valor = "EPSON";
+            ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
+            NtClass.Login.Operador = "CAIXA1";
+            boVenda.Login.Turno = 1;
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Arroz, "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Feijao, "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
+        }
+
+        public const string Arroz = "7896000000017", Feijao = "7896000000024";
+
+        /// <summary>O que a impressora do cupom recebeu desde o início (a fila do spooler substituto)</summary>
+        public string Impresso => File.Exists(Path.Combine(Pasta, "CUPOM.prn")) ? File.ReadAllText(Path.Combine(Pasta, "CUPOM.prn"), System.Text.Encoding.GetEncoding(1252)) : "";
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", spoolAnterior);
+            Environment.SetEnvironmentVariable("SAT_DIRETORIO", satAnterior);
+            Banco.Dispose();
+            Directory.Delete(Pasta, true);
+        }
+
+        /// <summary>A janela principal do caixa aberta (Program.frm), como o programa a abre</summary>
+        public static TelaPrincipal Abrir()
+        {
+            TelaPrincipal principal = new TelaPrincipal();
+            JetLojaVenda.Program.frm = principal;
+            principal.Show();
+            Application.DoEvents();
+            return principal;
+        }
+
+        /// <summary>Digita o código na tela de venda e tecla Enter</summary>
+        public static void Vender(TelaPrincipal principal, string codigo)
+        {
+            principal.frmVenda.txtCodigo.Text = codigo;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(principal.frmVenda.txtCodigo, new object[] { new KeyEventArgs(Keys.Return) });
+        }
+
+        /// <summary>Clica no item do menu da janela principal pelo texto (sem o &amp;)</summary>
+        public static void Menu(TelaPrincipal principal, string texto)
+        {
+            ToolStripMenuItem item = principal.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+                .Single(i => i.Text.Replace("&", "") == texto);
+            item.PerformClick();
+            Application.DoEvents();
+        }
+
+        public static T Controle<T>(Control tela, string nome) where T : Control => (T)tela.Controls.Find(nome, true).Single();
+
+        public static object Chamar(object tela, string metodo, params object[] argumentos) =>
+            tela.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(tela, argumentos);
+
+        /// <summary>Entra no campo, digita e sai dele com Tab (a saída valida o campo)</summary>
+        public static void Digitar(Form tela, string campo, string texto)
+        {
+            TextBox caixa = Controle<TextBox>(tela, campo);
+            for (int i = 0; i < 3 && !caixa.Focused; i++)
+                caixa.Focus(); // a validação do campo anterior pode levar o foco a outro
+            caixa.Text = texto;
+            tela.SelectNextControl(caixa, true, true, true, true);
+            Application.DoEvents();
+        }
+
+        /// <summary>Responde a caixa de mensagem (MessageBox) clicando no botão do texto dado; devolve o texto da mensagem</summary>
+        public static string Responder(Form caixa, string botao = "OK")
+        {
+            FieldInfo texto = caixa.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            string mensagem = texto == null ? caixa.Text : (string)texto.GetValue(caixa);
+            caixa.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == botao).PerformClick();
+            return mensagem;
+        }
+    }
+}
