@@ -28,13 +28,14 @@ namespace Enterprise.Tests
         public JetLojaVendaTelasTests(Caixa caixa)
         {
             this.caixa = caixa;
+            NtClass.Login.Operador = "CAIXA1";
             Thread.CurrentThread.CurrentCulture = JetLojaVenda.Program.CultureInfoPtBr; // como Program.Main
         }
 
         public void Dispose() => Thread.CurrentThread.CurrentCulture = cultura;
 
         [Fact]
-        public void SangriaESuprimento_SoComPermissao_GravamEImprimemOComprovante()
+        public void SangriaESuprimento_SoComPermissaoENaoEmDivida_GravamEImprimemOComprovante()
         {
             Semear.Gravar(new Nta11 { C = "MOVIMENT-FUNDO_SANGRIA", D = "Sangria", N = "5" });
             daoNta.DefinirNta11();
@@ -44,21 +45,45 @@ namespace Enterprise.Tests
             using (Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm", f => mensagens.Add(Caixa.Responder(f))))
             using (Janelas.AoAbrir(f => f is FundoDeCaixa, f =>
             {
+                Caixa.Digitar(f, "txtCodigoMeioPagamento", f.Text == "Suprimento" ? "5" : "1");
                 Caixa.Digitar(f, "txtCodigoMeioPagamento", "1");
-                Caixa.Digitar(f, "txtValorPago", "50");
-                Caixa.Digitar(f, "txtOBS", "DEPOSITO NO BANCO");
+                Caixa.Digitar(f, "txtValorPago", f.Text == "Suprimento" ? "100" : "50");
+                Caixa.Digitar(f, "txtOBS", f.Text == "Suprimento" ? "TROCO INICIAL" : "DEPOSITO NO BANCO");
                 Caixa.Controle<Button>(f, "cmdOK").PerformClick();
                 NtClass.Login.Poder = 5;
                 Caixa.Controle<Button>(f, "cmdOK").PerformClick();
             }))
             {
                 Caixa.Menu(principal, "Sangria");
+                Caixa.Menu(principal, "Suprimento");
             }
-            Assert.Equal(new[] { "Não foi possivel inserir o Fundo de Caixa" }, mensagens);
-            Assert.Equal(-50m, daoFundoDeCaixa.ListarSangria(DateTime.Today).Single().Valor);
-            Assert.Contains("DEPOSITO NO BANCO", caixa.Impresso);
+            Assert.Equal(new[] { "Não foi possivel inserir o Fundo de Caixa", "Forma de pagamento DÍVIDA é inválida no Fundo de Caixa" }, mensagens);
+            Assert.Equal(("DINHEIRO", -50m, "DEPOSITO NO BANCO", "CAIXA1", 1), daoFundoDeCaixa.ListarSangria(DateTime.Today).Select(f => (f.DescForma, f.Valor, f.obs, f.@operator, f.id_turno)).Single());
+            Assert.Equal(100m, daoFundoDeCaixa.ListarSuprimento(DateTime.Today).Single().Valor);
+            Assert.Matches(@"Sangria\s+\d{6} - [\d/: ]+\s+-+\s+\u001bE2DINHEIRO\s+50,00\r?\nDEPOSITO NO BANCO", caixa.Impresso);
+            Assert.Matches(@"Suprimento\s+\d{6} - [\d/: ]+\s+-+\s+\u001bE2DINHEIRO\s+100,00\r?\nTROCO INICIAL", caixa.Impresso);
         }
-    
+
+        [Fact]
+        public void RelatorioDeFechamento_PeloMenu_ImprimeVendasFundosEPagamentosDoOperadorNoTurno()
+        {
+            NtClass.Login.Operador = "CAIXA2";
+            var sat = new SAT_Pedido { NR_SAT = "900001", NUM_CFE = "500", COD_SIT = 0, DT_DOC = DateTime.Now, DtRef = DateTime.Today, Operator = "CAIXA2", id_turno = 1, Total_Liquido = 30m };
+            sat.SAT_Pag.Add(new SAT_Pag { CodForma = "01", TipoFormaPagamento = 1, Valor = 30m });
+            var nfce = new Vendas { Modelo = "65", Serie = "1", Numero = 500, cod_sit = 100, TotalLiquido = 20m, dt_nota = DateTime.Now, dt_recebimento = DateTime.Now, DtRef = DateTime.Today, dtModify = DateTime.Now, Operator = "CAIXA2", id_turno = 1 };
+            nfce.VendaPag.Add(new VendaPag { CodForma = "03", TipoFormaPagamento = 3, Valor = 20m });
+            Semear.Gravar(sat, nfce);
+            Assert.True(daoFundoDeCaixa.InserirSuprimento(1, "DINHEIRO", 100m, DateTime.Now, "TROCO", 1, "CAIXA2", DateTime.Today));
+            Assert.True(daoFundoDeCaixa.InserirSangria(1, "DINHEIRO", 40m, DateTime.Now, "BANCO", 1, "CAIXA2", DateTime.Today));
+
+            using (TelaPrincipal principal = Caixa.Abrir())
+                Caixa.Menu(principal, "Relatório de fechamento");
+
+            string relatorio = caixa.Impresso.Substring(caixa.Impresso.LastIndexOf("RELATORIO DE CONFERENCIA DE CAIXA"));
+            foreach (string linha in new[] { @"Operador:\s+CAIXA2", @"Turno:\s+01", @"VENDAS \(NFc_e \+ SAT\)\s+50,00", @"SANGRIA\s+-40,00", @"SUPRIMENTO\s+100,00",
+                @"QTD. CUPONS EMITIDOS\s+2", @"VENDA \+ FUNDO CAIXA\s+110,00", @"CARTAO DE CREDITO\s+20,00", @"DINHEIRO\s+90,00", @"TROCO\s+DINHEIRO\s+100,00" })
+                Assert.Matches(linha, relatorio);
+        }
 
         [Fact]
         public void Troca_MercadoriaDevolvidaPagaParteDaVenda()
