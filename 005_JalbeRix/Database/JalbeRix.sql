@@ -1692,4 +1692,5 @@ INSERT INTO FormasPgto (CodForma, DescForma, TipoFormaPagamento, troca, divida, 
 INSERT INTO FormasPgto (CodForma, DescForma, TipoFormaPagamento, troca, divida, APrazo, operator) VALUES (17, 'PIX', 17, 0, 0, 0, 'Inicial')
 GO
 INSERT INTO Turno (id_turno, DescTurno, HoraInicio, HoraFim, operator) VALUES (1, 'TURNO UNICO', '00:00', '23:59', 'Inicial')
+INSERT INTO Turno (id_turno, DescTurno, HoraInicio, HoraFim, operator) VALUES (0, 'XML IMPORTADO', '00:00', '23:59', 'Inicial')
 GO

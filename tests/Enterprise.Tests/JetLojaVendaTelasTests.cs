@@ -156,5 +156,31 @@ namespace Enterprise.Tests
             Assert.Contains("Histórico de Pendências", caixa.Impresso);
             Assert.Contains("Total Devido: R$ 65,50", caixa.Impresso);
         }
+    
+
+        [Fact]
+        public void XmlDoSatQueOBancoNaoGravou_ImportadoNoInicioNoTurnoZero()
+        {
+            Caixa.ConfigurarSat();
+            string pasta = @"CopiaSeguranca\Xml_NaoSalvoBD\"; // a pasta de ntSat.CopiarVendaErroSQL, relativa à pasta atual
+            if (Directory.Exists(pasta))
+                Directory.Delete(pasta, true);
+            Directory.CreateDirectory(pasta);
+            string cfe = Caixa.EmitirSat(2m);
+            string chave = System.Xml.Linq.XElement.Parse(cfe).Element("infCFe").Attribute("Id").Value;
+            File.WriteAllText(Path.Combine(pasta, "SAT_1.xml"), cfe);
+            var mensagens = new List<string>();
+            using (Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm", f => mensagens.Add(Caixa.Responder(f))))
+                new SalvarXmlVenda().SalvarXmlNaoSalvo(pasta, new boVenda()); // como Program.Main no início
+            boVenda.Login.Turno = 1;
+
+            Assert.Equal(new[] { "Arquivos XML importados com sucesso" }, mensagens);
+            SAT_Pedido pedido = daoSAT_Pedido.BuscarPorData(DateTime.Today).Single(p => p.CHV_SAT == chave);
+            Assert.Equal((43.80m, 0, 0), (pedido.Total_Liquido, pedido.id_turno, pedido.COD_SIT));
+            Assert.Equal((Caixa.Arroz, 2m), daoSAT_Pedido.Buscar_Id_SAT(pedido.id_SAT).SAT_Item.Select(i => (i.codbar.Trim(), i.quantidade)).Single());
+            Assert.False(File.Exists(Path.Combine(pasta, "SAT_1.xml")));
+            Assert.Single(Directory.GetFiles(Path.Combine(pasta, "xmlImportado"), "SAT_1.xml *"));
+            Directory.Delete(pasta, true);
+        }
     }
 }

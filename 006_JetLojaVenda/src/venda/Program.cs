@@ -64,8 +64,10 @@ namespace JetLojaVenda
                 Message_Box.Error("Falha de conexão com o servidor SQL Server\n" + JetLojaSQL.TestarConexão_MensagemErro, "JetLoja Venda", true);
                 return;
             }
-            // Níveis de acesso das permissões (Nta11) e o turno do caixa: o primeiro turno da loja, sem tela de login
+            // Níveis de acesso das permissões (Nta11); os cupons SAT que o banco não gravou (ntSat.CopiarVendaErroSQL)
+            // entram no turno 0; depois o turno do caixa: o primeiro turno da loja, sem tela de login
             JalbeRix.DAL.daoNta.DefinirNta11();
+            new Forms.SalvarXmlVenda().SalvarXmlNaoSalvo(@"CopiaSeguranca\Xml_NaoSalvoBD\", new Class.boVenda());
             Class.boVenda.Login.Turno = 1;
 
             frm = new Forms.TelaPrincipal();

@@ -14,6 +14,7 @@ using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JetLojaVenda.Forms;
 using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
+using SyroRo.Infra;
 using Xunit;
 
 namespace Enterprise.Tests.JetLojaVendaTelas
@@ -49,6 +50,39 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             Environment.SetEnvironmentVariable("SAT_DIRETORIO", satAnterior);
             Banco.Dispose();
             Directory.Delete(Pasta, true);
+        }
+
+        /// <summary>O SAT do caixa (o substituto, código de ativação 12345678) e o emitente nos parâmetros</summary>
+        public static void ConfigurarSat()
+        {
+            JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor = "08723218000186";
+            JalbeRix.ParametrosSQL.Emitente.IE.Valor = "149626224113";
+            ParametrosSQL.SAT.CodigoAtivacao.Valor = "12345678";
+            ParametrosSQL.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
+            ParametrosSQL.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
+            ParametrosSQL.SAT.NumeroCaixa.Valor = 1;
+        }
+
+        /// <summary>Uma venda de arroz emitida no SAT substituto pela BllVendaSat, como o ntSat a monta; devolve o CF-e</summary>
+        public static string EmitirSat(decimal qtd)
+        {
+            var bll = new BllVendaSat();
+            int item = 0, sessao = 0;
+            string cfe = null;
+            Assert.True(bll.InformarCodigoAtivacaoSat("12345678"));
+            Assert.True(bll.DefinirDllFabricante(SatFabricante.Padrao.ToString()));
+            Assert.True(bll.IniciarVenda());
+            Assert.True(bll.DefinirVersaoDadosAC(0.08));
+            Assert.True(bll.DefinirIdentificacaoCfe("16716114000172", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT", 1));
+            Assert.True(bll.DefinirEmitente("08723218000186", "149626224113", "", "", "N"));
+            Assert.True(bll.AdicionarItem(Arroz, Arroz, "ARROZ TIPO 1 5KG", 21.90, (double)qtd, 0, "UN", 0, 0, "10063021", "", "5102", ref item));
+            Assert.True(bll.DefinirIcms(item, 0, "00", 7.0));
+            Assert.True(bll.DefinirPis(item, "04"));
+            Assert.True(bll.DefinirCofins(item, "04"));
+            Assert.True(bll.RegistrarPagamento("01", (double)(21.90m * qtd)));
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+            Assert.True(bll.FinalizarVenda(sessao, ref cfe), string.Join("\n", bll.MensagensErro));
+            return cfe;
         }
 
         /// <summary>A janela principal do caixa aberta (Program.frm), como o programa a abre</summary>
