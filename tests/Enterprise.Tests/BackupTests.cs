@@ -151,3 +151,128 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    using System.ComponentModel;
+    using System.Data.SqlClient;
+    using Enterprise.Tests.BancoLoja;
+    using JalbeRix.PlataformaDoContador;
+    using JalbeRix.ParametrosSQL;
+
+    /// <summary>The accountant-platform sync (PDC) as TelaBackupFiles calls it, on the shop's database.</summary>
+    [Collection("BancoLoja")]
+    public class PdcTests
+    {
+        private readonly BancoDaLoja banco;
+
+        public PdcTests(BancoDaLoja banco)
+        {
+            this.banco = banco;
+        }
+
+        private int Sql(string sql)
+        {
+            using (SqlConnection c = new SqlConnection(banco.Servidor.StringConexao()))
+            {
+                c.Open();
+                return Convert.ToInt32(new SqlCommand(sql, c).ExecuteScalar());
+            }
+        }
+
+        private static string[] Recebidos(string pasta)
+        {
+            return Directory.Exists(pasta) ? Directory.GetFiles(pasta, "*.xml").Select(File.ReadAllText).OrderBy(x => x).ToArray() : new string[0];
+        }
+
+        [Fact]
+        public void Sincronizacao_manda_os_xml_pendentes_do_periodo_e_os_marca_enviados()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), "pdc" + Guid.NewGuid().ToString("N"));
+            using (StandIn plataforma = new StandIn("Pdc", pasta))
+            {
+                PlataformaDoContador.EndPointUrl.Valor = "http://127.0.0.1:" + plataforma.Porta + "/";
+                int nfce = Sql("INSERT INTO Vendas (Modelo, Numero, dt_recebimento, Xml_Autorizacao) VALUES ('65', 7, '2019-03-10 09:00:00.000', '<nfeProc>nfce 7</nfeProc>'); SELECT SCOPE_IDENTITY()");
+                Sql("INSERT INTO VendasCancelamento (IdNotaCancelada, Modelo, XmlCancelamento) VALUES (" + nfce + ", '65', '<procEventoNFe>canc 7</procEventoNFe>'); SELECT 0");
+                Sql("INSERT INTO Vendas (Modelo, Numero, dt_recebimento, Xml_Autorizacao) VALUES ('65', 8, '2019-04-01 00:00:00.000', '<nfeProc>fora do periodo</nfeProc>'); SELECT 0");
+                int sat = Sql("INSERT INTO SAT_Pedido (COD_SIT, DT_DOC, Total_Liquido, SAT_XML) VALUES (0, '2019-03-31 20:00:00.000', 10, '<x><CFe>cfe 1</CFe></x>'); SELECT SCOPE_IDENTITY()");
+                int compra = Sql("INSERT INTO Compras (cod_sit, Modelo, dt_nota, NFe_XML) VALUES (0, '55', '2019-03-02 08:00:00.000', '<nfeProc>compra</nfeProc>'); SELECT SCOPE_IDENTITY()");
+
+                PDC pdc = new PDC();
+                List<bool> sincronizando = new List<bool>();
+                pdc.PropertyChanged += (s, e) => sincronizando.Add(pdc.estatistica.Sincronizando);
+                pdc.Sincronizar_SQL(new DateTime(2019, 3, 1), new DateTime(2019, 3, 31), false, true);
+
+                Assert.Equal(new[] { "<CFe>cfe 1</CFe>", "<nfeProc>compra</nfeProc>", "<nfeProc>nfce 7</nfeProc>", "<procEventoNFe>canc 7</procEventoNFe>" }, Recebidos(pasta));
+                Assert.Equal(4, pdc.estatistica.TotalProcessados);
+                Assert.Equal(0, pdc.estatistica.TotalErros);
+                Assert.False(sincronizando.Last());
+                Assert.Equal(4, Sql("SELECT (SELECT PDC_Sync FROM Vendas WHERE id_Venda = " + nfce + ") + (SELECT PDC_Sync FROM VendasCancelamento WHERE IdNotaCancelada = " + nfce + ")"
+                    + " + (SELECT PDC_Sync FROM SAT_Pedido WHERE id_SAT = " + sat + ") + (SELECT PDC_Sync FROM Compras WHERE id_compra = " + compra + ")"));
+                Assert.Equal(0, Sql("SELECT PDC_SyncCanc FROM SAT_Pedido WHERE id_SAT = " + sat));
+                Assert.True(PlataformaDoContador.UltimaSinc.Valor > DateTime.Now.AddMinutes(-1));
+
+                PDC outra = new PDC();
+                outra.Sincronizar_SQL(new DateTime(2019, 3, 1), new DateTime(2019, 3, 31), false, true);
+                Assert.Equal(0, outra.estatistica.TotalArquivos);
+                outra.Sincronizar_SQL(new DateTime(2019, 3, 1), new DateTime(2019, 3, 31), true, true);
+                Assert.Equal(4, outra.estatistica.TotalProcessados);
+                Assert.Equal(8, Recebidos(pasta).Length);
+            }
+            Directory.Delete(pasta, true);
+        }
+
+        [Fact]
+        public void Copias_de_seguranca_vao_as_novas_desde_a_ultima_sincronizacao_ou_todas_ao_reenviar()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), "pdc" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(PDC.DiretorioArquivos);
+            try
+            {
+                using (StandIn plataforma = new StandIn("Pdc", pasta))
+                {
+                    PlataformaDoContador.EndPointUrl.Valor = "http://127.0.0.1:" + plataforma.Porta + "/";
+                    PlataformaDoContador.UltimaSinc.Valor = new DateTime(2020, 1, 1);
+                    File.WriteAllText(Path.Combine(PDC.DiretorioArquivos, "novo.xml"), "<CFe>novo</CFe>");
+                    File.WriteAllText(Path.Combine(PDC.DiretorioArquivos, "velho.xml"), "<CFe>velho</CFe>");
+                    File.SetLastWriteTime(Path.Combine(PDC.DiretorioArquivos, "velho.xml"), new DateTime(2019, 12, 1));
+                    File.WriteAllText(Path.Combine(PDC.DiretorioArquivos, "mes_passado.xml"), "<CFe>mes passado</CFe>");
+                    File.SetLastWriteTime(Path.Combine(PDC.DiretorioArquivos, "mes_passado.xml"), new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddDays(-1));
+
+                    new PDC().Sincronizar_Arquivos(false, true);
+                    Assert.Equal(new[] { "<CFe>novo</CFe>" }, Recebidos(pasta));
+                    new PDC().Sincronizar_Arquivos(true, false);
+                    Assert.Equal(4, Recebidos(pasta).Length);
+                }
+            }
+            finally
+            {
+                Directory.Delete(PDC.DiretorioArquivos, true);
+                if (Directory.Exists(pasta))
+                    Directory.Delete(pasta, true);
+            }
+        }
+
+        [Fact]
+        public void Xml_recusado_pela_plataforma_fica_pendente_sem_mudar_a_ultima_sincronizacao()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), "pdc" + Guid.NewGuid().ToString("N"));
+            using (StandIn plataforma = new StandIn("Pdc", pasta))
+            {
+                PlataformaDoContador.EndPointUrl.Valor = "http://127.0.0.1:" + plataforma.Porta + "/";
+                PlataformaDoContador.UltimaSinc.Valor = new DateTime(2020, 1, 1);
+                int nfce = Sql("INSERT INTO Vendas (Modelo, Numero, dt_recebimento, Xml_Autorizacao) VALUES ('65', 9, '2019-06-10 09:00:00.000', '<nfeProc>sem fim'); SELECT SCOPE_IDENTITY()");
+
+                PDC pdc = new PDC();
+                pdc.Sincronizar_SQL(new DateTime(2019, 6, 1), new DateTime(2019, 6, 30), false, true);
+
+                Assert.Equal(1, pdc.estatistica.TotalErros);
+                Assert.Contains("400", pdc.estatistica.Erros);
+                Assert.Empty(Recebidos(pasta));
+                Assert.Equal(0, Sql("SELECT PDC_Sync FROM Vendas WHERE id_Venda = " + nfce));
+                Assert.Equal(new DateTime(2020, 1, 1), PlataformaDoContador.UltimaSinc.Valor);
+            }
+            Directory.Delete(pasta, true);
+        }
+    }
+}
