@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -82,6 +83,18 @@ namespace Enterprise.Tests
                 Assert.Contains(nomeZip, eml);
                 using (ZipArchive anexo = new ZipArchive(new MemoryStream(Anexo(eml))))
                     Assert.Equal(2, anexo.Entries.Count);
+            }
+        }
+
+        [Fact]
+        public void Programa_iniciado_como_o_usuario_o_inicia_para_na_licenca()
+        {
+            string exe = Path.Combine(SqlServer.ServidorSql.RaizRepositorio(), "001_C", "bin", "Debug", "net48", "TELREBEXBackup.exe");
+            using (Process programa = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, RedirectStandardError = true, WorkingDirectory = Path.GetDirectoryName(exe) }))
+            {
+                string erro = programa.StandardError.ReadToEnd();
+                Assert.True(programa.WaitForExit(60000));
+                Assert.Contains("Licença não encontrada para TELREBEX Backup", erro);
             }
         }
 

@@ -6,10 +6,11 @@ using System.ComponentModel;
 using System.Drawing.Printing;
 using System.IO.Ports;
 using System.Windows.Forms;
-using Balanca;
+using static JetLojaVenda.Forms.Balanca;
 using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JalbeRix.PosControle;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

@@ -8,6 +8,7 @@ using System.IO;
 using System.Windows.Forms;
 using JalbeRix;
 using JalbeRix.PlataformaDoContador;
+using ParametrosSQL = JalbeRix.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {
@@ -78,10 +79,11 @@ namespace JetLojaVenda.Forms
             txtPdcUsuario.Enabled = false;
             txtPdcSenha.Enabled = false;
             // Modo Automátco
+            string modoAutomatico = ntBackup.ModoAutomatico.ToString(); // a nova DataSource volta o combo (e, ao desfazer, o modo) ao primeiro
             cmbModoAutomatico.DataSource = Enum.GetValues(typeof(ntBackupFiles.tipoAutomatico));
             try
             {
-                cmbModoAutomatico.SelectedIndex = cmbModoAutomatico.FindStringExact(ntBackup.ModoAutomatico.ToString());
+                cmbModoAutomatico.SelectedIndex = cmbModoAutomatico.FindStringExact(modoAutomatico);
             }
             catch (Exception)
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using System.IO.Ports;
-using SyroRo.Impressao;
 using System.Globalization;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -15,9 +14,7 @@ using System.Drawing.Imaging;
 using SyroRo.ComunicacaoDll;
 using ImpressaoNaoFiscal;
 using ImpressaoNaoFiscal.ModoGrafico_PDF;
-using NtSat.Lib;
 using ImpressaoNaoFiscal.Infra;
-using SyroRo.Utilidades.Serializar;
 using Font = iTextSharp.text.Font;
 using Image = iTextSharp.text.Image;
 using Rectangle = iTextSharp.text.Rectangle;
@@ -2976,13 +2973,13 @@ namespace SyroRo.Infra
                 if (venda.Totais.ValorDescontoAcrescimoSubtotal != null)
                 {
                     if (venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.HasValue)
-                        descontoAcre = venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.Value;
+                        descontoAcre += venda.Totais.ValorDescontoAcrescimoSubtotal.ValorDesconto.Value;
                 }
 
                 if (venda.Totais.ValorDescontoAcrescimoSubtotal != null)
                 {
                     if (venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.HasValue)
-                        acresAcre = venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.Value;
+                        acresAcre += venda.Totais.ValorDescontoAcrescimoSubtotal.ValorAcrescimo.Value;
                 }
 
                 if (descontoAcre != 0)

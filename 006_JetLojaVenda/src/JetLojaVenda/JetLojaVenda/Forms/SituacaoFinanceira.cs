@@ -8,10 +8,10 @@ using System.Linq;
 using System.Windows.Forms;
 using NtClass.Forms;
 using NtClass.Controls;
-using NtClass.Utilitarios;
 using ImpressaoNaoFiscal.Infra;
 using JetLojaVenda.Class;
 using ImpressaoNaoFiscal;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {

@@ -4,15 +4,15 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using JalbeRix;
-using JalbeRix.DAL.daoFormasPgto;
+using static JalbeRix.DAL.daoFormasPgto;
 using System.Windows.Forms;
 using System.Globalization;
 using NtClass.Code;
-using JalbeRix.DAL.daoRetaguarda;
+using static JalbeRix.DAL.daoRetaguarda;
 
 namespace JetLojaVenda.Class.TEF {
     public class ClientSiTef : baseTef {
-        private string DiretorioGerenciador;
+        protected string DiretorioGerenciador;
 
         private GerenciadorTEF Gerenciador;
 
@@ -37,7 +37,7 @@ namespace JetLojaVenda.Class.TEF {
 
             this.Gerenciador = gerenciador;
 
-            string cnpj = ParametrosSQL.Emitente.Cnpj.Valor.ChrTran(" /\\-.,", "");
+            string cnpj = JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor.ChrTran(" /\\-.,", "");
 
             if (cnpj == "11111111111111") {
                 cnpj = "12345678000100";
@@ -119,7 +119,7 @@ namespace JetLojaVenda.Class.TEF {
 
             if (new int[] { 35, 54, 55 }.Contains(this.TipoTransacao)) {
                 if (!string.IsNullOrWhiteSpace(campo025_000) && campo026_000 != null) {
-                    TefVenda.CancelamentoFuncaoADM(campo025_000, campo026_000.Value);
+                    JalbeRix.DAL.daoRetaguarda.TefVenda.CancelamentoFuncaoADM(campo025_000, campo026_000.Value);
                 }
             }
             return true;
@@ -149,6 +149,11 @@ namespace JetLojaVenda.Class.TEF {
             GravarArquivo(sb, "IntPos.001");
 
             return ProcessarArquivoRetorno();
+        }
+
+        public override bool PreAutorizacao() {
+            MensagemErro = "Pré-autorização não faz parte da troca de arquivos do gerenciador";
+            return false;
         }
 
         public override bool Cancelamento() {
