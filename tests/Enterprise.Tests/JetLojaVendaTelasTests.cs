@@ -42,7 +42,7 @@ namespace Enterprise.Tests
             NtClass.Login.Poder = 4;
             var mensagens = new List<string>();
             using (TelaPrincipal principal = Caixa.Abrir())
-            using (Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm", f => mensagens.Add(Caixa.Responder(f))))
+            using (Caixa.Responder(mensagens))
             using (Janelas.AoAbrir(f => f is FundoDeCaixa, f =>
             {
                 Caixa.Digitar(f, "txtCodigoMeioPagamento", f.Text == "Suprimento" ? "5" : "1");
@@ -127,7 +127,7 @@ namespace Enterprise.Tests
             var mensagens = new List<string>();
             var nomes = new List<string>();
             using (TelaPrincipal principal = Caixa.Abrir())
-            using (Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm", f => mensagens.Add(Caixa.Responder(f))))
+            using (Caixa.Responder(mensagens))
             using (Janelas.AoAbrir(f => f is SituacaoFinanceira, f =>
             {
                 Assert.Equal(65.50m, Caixa.Controle<NtClass.Controls.ntTextNumber>(f, "txtValorDevido").getValor());
@@ -170,7 +170,7 @@ namespace Enterprise.Tests
             string chave = System.Xml.Linq.XElement.Parse(cfe).Element("infCFe").Attribute("Id").Value;
             File.WriteAllText(Path.Combine(pasta, "SAT_1.xml"), cfe);
             var mensagens = new List<string>();
-            using (Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm", f => mensagens.Add(Caixa.Responder(f))))
+            using (Caixa.Responder(mensagens))
                 new SalvarXmlVenda().SalvarXmlNaoSalvo(pasta, new boVenda()); // como Program.Main no início
             boVenda.Login.Turno = 1;
 
@@ -181,6 +181,69 @@ namespace Enterprise.Tests
             Assert.False(File.Exists(Path.Combine(pasta, "SAT_1.xml")));
             Assert.Single(Directory.GetFiles(Path.Combine(pasta, "xmlImportado"), "SAT_1.xml *"));
             Directory.Delete(pasta, true);
+        }
+    
+
+        /// <summary>Preenche os campos da aba (texto, marca, item da lista, número) e clica no botão de gravar dela</summary>
+        static void Gravar(Form tela, string aba, string botao, params (string campo, object valor)[] campos)
+        {
+            TabControl abas = Caixa.Controle<TabControl>(tela, "tbControlParametros");
+            abas.SelectedTab = Caixa.Controle<TabPage>(tela, aba);
+            foreach (var (campo, valor) in campos)
+            {
+                Control c = Caixa.Controle<Control>(tela, campo);
+                if (c is CheckBox) ((CheckBox)c).Checked = (bool)valor;
+                else if (c is NumericUpDown) ((NumericUpDown)c).Value = (int)valor;
+                else if (c is ComboBox && ((ComboBox)c).Items.Contains(valor)) ((ComboBox)c).SelectedItem = valor;
+                else c.Text = valor.ToString();
+            }
+            Caixa.Controle<Button>(tela, botao).PerformClick();
+        }
+
+        static readonly (string aba, string botao, (string, object)[] campos)[] Abas =
+        {
+            ("tabPage2", "btnSalvarCfgSat", new (string, object)[] { ("txtCnpjSH", "16716114000172"), ("txtNumCaixa", "3"), ("txtAssinaturaAC", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT"),
+                ("txtCodigoAtivacaoSat", "12345678"), ("cmbFabricanteSat", SyroRo.Infra.SatFabricante.Padrao), ("chkExtratoResumido", true) }),
+            ("tabPage4", "btnSalvarNFce", new (string, object)[] { ("txtNomeCertificado", "CN=LOJA DE TESTE"), ("txtCscToken", "CSC-TESTE"), ("txtIdToken", "000001") }),
+            ("tabPage3", "btnSalvarCfgImpressora", new (string, object)[] { ("cmbFabricante", "EPSON"), ("chkGaveta", true), ("txtLinhasFinalCupom", "005") }),
+            ("tabPage5", "btnSalvarCfgOrcamento", new (string, object)[] { ("txtOrcNcmPadrao", "21069090"), ("txtDirImport", "/tmp/orc/in"), ("txtDirExport", "/tmp/orc/out"), ("txtDaysToDeadFile", "15") }),
+            ("tabPage9", "btnSalvarCatraca", new (string, object)[] { ("txtCatracaAS_Diretorio", "/tmp/catraca"), ("txtCatracaAS_Tamanho", "6") }),
+            ("tabPage6", "btnSalvarTeclasProgramadas", new (string, object)[] { ("txtCodigoMeioPagamento1", "1"), ("txtCodigoMeioPagamento2", "3"), ("txtCodigoMeioPagamento3", "4"), ("txtCodigoMeioPagamento4", "17"), ("txtCodigoMeioPagamentoPadrao", "1") }),
+            ("tabPage7", "btnSalvarImpProducao", new (string, object)[] { ("chkGuilhotinaProducao", true), ("spnQtdVias", 2) }),
+            ("tabPage8", "btnSalvarBalanca", new (string, object)[] { ("cbBalancaModelo", JetLojaVenda.Forms.Balanca.ModeloBalanca.Toledo_Prt2), ("cbBalancaVelocidade", 4800), ("cbBalancaParidade", System.IO.Ports.Parity.Even) }),
+        };
+
+        [Fact]
+        public void Parametros_CadaAbaGravadaELidaDeNovo_TesteDoSat()
+        {
+            var mensagens = new List<string>();
+            var lidos = new List<string>();
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Caixa.Responder(mensagens))
+            {
+                using (Janelas.AoAbrir(f => f is ParametrosSistema, f =>
+                {
+                    foreach (var aba in Abas)
+                        Gravar(f, aba.aba, aba.botao, aba.campos);
+                    Caixa.Controle<TabControl>(f, "tbControlParametros").SelectedTab = Caixa.Controle<TabPage>(f, "tabPage2");
+                    Caixa.Controle<Button>(f, "cmdTesteSat").PerformClick();
+                    f.Close();
+                }))
+                    Caixa.Menu(principal, "Parâmetros do sistema");
+                using (Janelas.AoAbrir(f => f is ParametrosSistema, f =>
+                {
+                    lidos.AddRange(Abas.SelectMany(a => a.campos).Select(c => Caixa.Controle<Control>(f, c.Item1)).Select(c => c is CheckBox ? ((CheckBox)c).Checked.ToString() : c is ComboBox && ((ComboBox)c).SelectedItem != null ? ((ComboBox)c).SelectedItem.ToString() : c.Text));
+                    f.Close();
+                }))
+                    Caixa.Menu(principal, "Parâmetros do sistema");
+            }
+            string testeSat = Assert.Single(mensagens);
+            Assert.Contains("Emissor Comunicando: OK\nSérie: 900000001\n", testeSat);
+            Assert.Contains("Estado Operação: Desbloqueado", testeSat);
+            Assert.Equal(Abas.SelectMany(a => a.campos).Select(c => c.Item2.ToString()), lidos);
+            // A impressora do cupom é escolhida entre as instaladas (sob Mono, nenhuma): a aba de impressão a gravou vazia
+            JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
+            Assert.Equal(new object[] { "C12345678", "C3", "N4800" }, new[] { "SAT.CodigoAtivacao", "TeclaProgramada.F8", "BALANCACAIXA.VELOCIDADE" }.Select(n => Semear.Sql("SELECT ValorParam FROM Param_Geral WHERE NomeParametro = @p0", n)));
         }
     }
 }

@@ -3,6 +3,7 @@
 // parâmetros, e o operador, os níveis de acesso e o turno como o início do programa (Program.Main) os define.
 // As telas abrem pelo menu da janela principal; as modais são respondidas por Janelas.AoAbrir.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -127,13 +128,18 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             Application.DoEvents();
         }
 
-        /// <summary>Responde a caixa de mensagem (MessageBox) clicando no botão do texto dado; devolve o texto da mensagem</summary>
-        public static string Responder(Form caixa, string botao = "OK")
+        /// <summary>Enquanto não descartado, responde cada caixa de mensagem (MessageBox ou Message_Box) com o primeiro botão
+        /// (ou o de texto dado) e guarda o texto dela</summary>
+        public static IDisposable Responder(List<string> mensagens, string botao = null)
         {
-            FieldInfo texto = caixa.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-            string mensagem = texto == null ? caixa.Text : (string)texto.GetValue(caixa);
-            caixa.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == botao).PerformClick();
-            return mensagem;
+            return Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm" || (f.GetType() == typeof(Form) && Todos(f).OfType<Button>().Any()), f =>
+            {
+                FieldInfo texto = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                mensagens.Add(texto == null ? Todos(f).OfType<Label>().First().Text : (string)texto.GetValue(f));
+                Todos(f).OfType<Button>().First(b => botao == null || b.Text.Replace("&", "") == botao).PerformClick();
+            });
         }
+
+        static IEnumerable<Control> Todos(Control c) => c.Controls.Cast<Control>().SelectMany(f => new[] { f }.Concat(Todos(f)));
     }
 }
