@@ -11,6 +11,7 @@ using JalbeRix.DAL;
 using JetLojaVenda.Class;
 using JetLojaVenda.Forms;
 using FundoDeCaixa = JetLojaVenda.Forms.FundoDeCaixa;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -242,8 +243,70 @@ namespace Enterprise.Tests
             Assert.Contains("Estado Operação: Desbloqueado", testeSat);
             Assert.Equal(Abas.SelectMany(a => a.campos).Select(c => c.Item2.ToString()), lidos);
             // A impressora do cupom é escolhida entre as instaladas (sob Mono, nenhuma): a aba de impressão a gravou vazia
-            JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
+            ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
             Assert.Equal(new object[] { "C12345678", "C3", "N4800" }, new[] { "SAT.CodigoAtivacao", "TeclaProgramada.F8", "BALANCACAIXA.VELOCIDADE" }.Select(n => Semear.Sql("SELECT ValorParam FROM Param_Geral WHERE NomeParametro = @p0", n)));
+        }
+    
+
+        [Fact]
+        public void Cancelamento_CupomSatDoDiaComJustificativa_CarregadoDeVoltaNaVenda()
+        {
+            Caixa.ConfigurarSat();
+            ParametrosSQL.Venda.JustificarCancelamento.Valor = true;
+            string chave = System.Xml.Linq.XElement.Parse(Caixa.VendaSat(3m)).Element("infCFe").Attribute("Id").Value;
+            var mensagens = new List<string>();
+            var previa = new List<string>();
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Caixa.Responder(mensagens))
+            using (Janelas.AoAbrir(f => f is TelaCancelamentoJustificativa, f =>
+            {
+                Caixa.Controle<TextBox>(f, "ntText1").Text = "CLIENTE DESISTIU";
+                Caixa.Controle<Button>(f, "btnOK").PerformClick();
+            }))
+            {
+                using (Janelas.AoAbrir(f => f is TelaCancelamento, f =>
+                {
+                    DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
+                    DataGridViewRow linha = grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == chave);
+                    grade.CurrentCell = linha.Cells[0];
+                    for (int i = 0; i < 100 && !Caixa.Controle<RichTextBox>(f, "richText_CupomPreview").Text.Contains("TOTAL"); i++, Thread.Sleep(20))
+                        Application.DoEvents();
+                    previa.Add(Caixa.Controle<RichTextBox>(f, "richText_CupomPreview").Text);
+                    Caixa.Controle<Button>(f, "btnCancelar").PerformClick();
+                    Caixa.Controle<Button>(f, "cmdReload").PerformClick();
+                }))
+                    Caixa.Menu(principal, "Cancelamento");
+
+                Assert.Equal(new[] { "Tem certeza que deseja cancelar esta venda?" }, mensagens);
+                Assert.Contains("ARROZ TIPO 1 5KG", previa.Single());
+                SAT_Pedido pedido = daoSAT_Pedido.BuscarPorData(DateTime.Today).Single(p => p.CHV_SAT == chave);
+                Assert.Equal((2, "CLIENTE DESISTIU"), (pedido.COD_SIT, pedido.Justificativa));
+                Assert.Contains("<CFeCanc>", pedido.SAT_XML);
+                Assert.Equal((Caixa.Arroz, 3m), principal.frmVenda.oVenda.ListaItens.Select(i => (i.Codbar, i.Qtd)).Single());
+                Assert.False(principal.frmVenda.post_it.Visible);
+                principal.Close();
+            }
+        }
+
+        [Fact]
+        public void CancelamentoPeloXml_CupomSatColado()
+        {
+            Caixa.ConfigurarSat();
+            string cfe = Caixa.VendaSat(1m);
+            var mensagens = new List<string>();
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Caixa.Responder(mensagens))
+            using (Janelas.AoAbrir(f => f is TelaCancelamentoXML, f =>
+            {
+                Caixa.Controle<TextBox>(f, "textBox1").Text = cfe;
+                Caixa.Controle<Button>(f, "button1").PerformClick();
+                f.Close();
+            }))
+                Caixa.Menu(principal, "Cancelamento pelo XML");
+
+            Assert.Equal(new[] { "Venda cancelada com sucesso" }, mensagens);
+            string chave = System.Xml.Linq.XElement.Parse(cfe).Element("infCFe").Attribute("Id").Value;
+            Assert.Equal(2, daoSAT_Pedido.BuscarPorData(DateTime.Today).Single(p => p.CHV_SAT == chave).COD_SIT);
         }
     }
 }

@@ -86,6 +86,14 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             return cfe;
         }
 
+        /// <summary>Uma venda de arroz emitida no SAT e gravada no banco pelo ntSat (como o caixa a grava); devolve o CF-e</summary>
+        public static string VendaSat(decimal qtd)
+        {
+            string cfe = EmitirSat(qtd);
+            Assert.True(new boVenda().ImportarXmlSat(cfe.Substring(cfe.IndexOf("<infCFe")).Replace("</CFe>", "")));
+            return cfe;
+        }
+
         /// <summary>A janela principal do caixa aberta (Program.frm), como o programa a abre</summary>
         public static TelaPrincipal Abrir()
         {

@@ -243,7 +243,7 @@ namespace JalbeRix.DAL
                     else if (!String.IsNullOrWhiteSpace(itm.SAT_Cliente.nome_razao)) dto.Cliente = itm.SAT_Cliente.nome_razao.Trim();
                 }
 
-                dto.TabelaSQL = itm;
+                // TabelaSQL fica para CarregarTabelaSQL (Buscar_Id_SAT): este pedido vem sem os itens e os pagamentos
                 dto.CFe = CodigoModeloDocumento.SAT;
 
                 retorno.Add(dto);
