@@ -3,7 +3,9 @@ namespace NtClass.Code
     /// <summary>As mesmas funções de Util na forma de extensão de string.</summary>
     public static class UtilExtensions
     {
-        public static string StrExtract(this string texto, string inicio, string fim, int ocorrencia = 1, bool ignorarCaixa = false, bool incluirDelimitadores = false)
+        /// <summary>Na forma de extensão os delimitadores vêm junto, a menos que se diga o contrário: ntSat extrai assim o
+        /// &lt;CFe&gt;...&lt;/CFe&gt; que lê como XML</summary>
+        public static string StrExtract(this string texto, string inicio, string fim, int ocorrencia = 1, bool ignorarCaixa = false, bool incluirDelimitadores = true)
         {
             return Util.StrExtract(texto, inicio, fim, ocorrencia, ignorarCaixa, incluirDelimitadores);
         }

@@ -308,5 +308,38 @@ namespace Enterprise.Tests
             string chave = System.Xml.Linq.XElement.Parse(cfe).Element("infCFe").Attribute("Id").Value;
             Assert.Equal(2, daoSAT_Pedido.BuscarPorData(DateTime.Today).Single(p => p.CHV_SAT == chave).COD_SIT);
         }
+    
+
+        [Fact]
+        public void Reimpressao_CupomSatNaImpressoraEmPdfEEmArquivos()
+        {
+            Caixa.ConfigurarSat();
+            string cfe = Caixa.VendaSat(2m);
+            string chave = System.Xml.Linq.XElement.Parse(cfe).Element("infCFe").Attribute("Id").Value;
+            string impressoAntes = caixa.Impresso;
+            string segundaVia = @"C:\NtDir\SegundaViaPDF\" + DateTime.Now.ToString("yyyyMM"); // sob Mono, nomes de arquivo com '\'
+            Func<int> segundasVias = () => Directory.GetFiles(".").Count(a => Path.GetFileName(a).StartsWith(segundaVia));
+            int segundasViasAntes = segundasVias();
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Janelas.AoAbrir(f => f is ReimpressaoCupom, f =>
+            {
+                DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
+                grade.CurrentCell = grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == chave).Cells[0];
+                foreach (string botao in new[] { "btnCancelar", "cmdVisualizar", "cmdArquivos" })
+                    try { Caixa.Controle<Button>(f, botao).PerformClick(); }
+                    catch (System.ComponentModel.Win32Exception) { } // sob Mono nenhum programa abre a pasta dos arquivos
+                f.Close();
+            }))
+                Caixa.Menu(principal, "Reimpressão");
+
+            string reimpresso = caixa.Impresso.Substring(impressoAntes.Length);
+            Assert.Contains("Extrato No.", reimpresso);
+            Assert.Contains("001 " + Caixa.Arroz + " ARROZ TIPO 1 5KG    2 UN X 21,90", reimpresso);
+            Assert.Equal(segundasViasAntes + 1, segundasVias());
+            string pasta = @"C:\NtDir\" + CodigoModeloDocumento.SAT + @"\SAT_" + chave.Substring(25, 9) + "_" + int.Parse(chave.Substring(34, 6)) + @"\";
+            Assert.Equal(cfe.Substring(cfe.IndexOf("<CFe>")), File.ReadAllText(pasta + chave + ".xml", System.Text.Encoding.GetEncoding("ISO-8859-1")));
+            foreach (string pdf in new[] { pasta + chave + ".pdf", pasta + "Espelho SAT_" + chave.Substring(25, 9) + "_" + int.Parse(chave.Substring(34, 6)) + ".PDF" })
+                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+        }
     }
 }

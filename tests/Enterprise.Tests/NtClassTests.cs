@@ -21,8 +21,8 @@ namespace Enterprise.Tests
             Assert.Equal("dois", Util.StrExtract(xml, "<cfe>", "</cfe>", 2, true, false));
             Assert.Equal("", Util.StrExtract(xml, "<cfe>", "</cfe>", 1, false, false));
             Assert.Equal("", Util.StrExtract("<x>sem fim", "<x>", "</x>", 1, false, false));
-            Assert.Equal("Id=\"CFe123\"", "<infCFe Id=\"CFe123\">".StrExtract("<infCFe ", ">"));
-            Assert.Equal("123", "<infCFe Id=\"CFe123\">".StrExtract("CFe", "\"", 2));
+            Assert.Equal("<infCFe Id=\"CFe123\">", "<infCFe Id=\"CFe123\">".StrExtract("<infCFe ", ">"));
+            Assert.Equal("123", "<infCFe Id=\"CFe123\">".StrExtract("CFe", "\"", 2, false, false));
 
             Assert.Equal("12345678000195", Util.ChrTran("12.345.678/0001-95", " .,-/", ""));
             Assert.Equal("a-b-c", Util.ChrTran("a b_c", " _", "--"));

@@ -36,6 +36,7 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
             NtClass.Login.Operador = "CAIXA1";
             boVenda.Login.Turno = 1;
+            ParametrosSQL.SAT.AtualizarConfiguracoes();
             Assert.True(daoMercadorias.CadastrarNovaMercadoria(Arroz, "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
             Assert.True(daoMercadorias.CadastrarNovaMercadoria(Feijao, "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
         }
