@@ -69,7 +69,6 @@ namespace JetLojaVenda
             JalbeRix.DAL.daoNta.DefinirNta11();
             new Forms.SalvarXmlVenda().SalvarXmlNaoSalvo(@"CopiaSeguranca\Xml_NaoSalvoBD\", new Class.boVenda());
             Class.boVenda.Login.Turno = 1;
-            Class.ParametrosSQL.SAT.AtualizarConfiguracoes(); // extrato em modo gráfico (PDF) só se configurado
 
             frm = new Forms.TelaPrincipal();
             Application.Run(frm);
