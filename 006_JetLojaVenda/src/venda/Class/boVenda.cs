@@ -116,6 +116,7 @@ namespace JetLojaVenda.Class
             DividaTexto = TextoDivida.Valor;
             DividaQtdVias = ViasDivida.Valor;
             estabelecimento.Carregar();
+            ParametrosSQL.SAT.AtualizarConfiguracoes(); // modo gráfico (PDF) ou texto dos extratos, como configurado
             oOrcamento = JalbeRix.ParametrosSQL.Orcamento.FabricaOrcamento();
         }
         #endregion

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Enterprise.Tests.BancoLoja;
+using JalbeRix;
+using JalbeRix.DAL;
+using JetLojaVenda.Class;
+using JetLojaVenda.Forms;
+using Xunit;
+using JalbeRix.ParametrosSQL;
+using Parametros = JetLojaVenda.Class.ParametrosSQL;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// A venda do caixa (006) de ponta a ponta, pelas janelas e classes do programa, atrás da licença, nos substitutos:
+    /// banco (stubs/SqlServer), SAT (stubs/Sat), SEFAZ (stubs/Sefaz), integrador Vinco (stubs/Vinco) e spooler
+    /// (stubs/Impressoras). Coleção "Impressora": corre sozinha, pois WINSPOOL_DIR, SAT_DIRETORIO, SEFAZ_SERVIDOR e a
+    /// cultura são um por processo; o banco é só desta classe.
+    /// </summary>
+    [Collection("Impressora")]
+    public class JetLojaVendaFiscalTests : IClassFixture<BancoDaLoja>, IClassFixture<CertificadoTeste>, IDisposable
+    {
+        const string Impressora = "CAIXA-VENDA";
+        const string Cpf = "12345678909";
+        readonly string pasta = Path.Combine(Path.GetTempPath(), "vendafiscal-" + Guid.NewGuid().ToString("N"));
+        readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
+
+        public JetLojaVendaFiscalTests(BancoDaLoja banco, CertificadoTeste certificado)
+        {
+            Directory.CreateDirectory(pasta);
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", pasta);
+            Environment.SetEnvironmentVariable("SAT_DIRETORIO", pasta);
+            // o caixa roda em pt-BR (Program.Main)
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = JetLojaVenda.Program.CultureInfoPtBr;
+
+            JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor = "11222333000181";
+            JalbeRix.ParametrosSQL.Emitente.IE.Valor = "111111111111";
+            JalbeRix.ParametrosSQL.Emitente.Razao.Valor = "EMPRESA TESTE LTDA";
+            JalbeRix.ParametrosSQL.Emitente.Fantasia.Valor = "LOJA TESTE";
+            JalbeRix.ParametrosSQL.Emitente.Endereco.Valor = "RUA DAS FLORES";
+            JalbeRix.ParametrosSQL.Emitente.Numero.Valor = "100";
+            JalbeRix.ParametrosSQL.Emitente.Bairro.Valor = "CENTRO";
+            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = "3106200";
+            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = "BELO HORIZONTE";
+            JalbeRix.ParametrosSQL.Emitente.UF.Valor = "MG";
+            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = "30110000";
+            JalbeRix.ParametrosSQL.Emitente.Telefone.Valor = "3133334444";
+            Parametros.Impressora.Fabricante.Valor = "EPSON";
+            Parametros.Impressora.NomeImpressora.Valor = Impressora;
+            Parametros.SAT.ModoGrafico.Valor = false;
+            Parametros.SAT.CodigoAtivacao.Valor = "";
+            Parametros.NFCe.CscTOKEN.Valor = "";
+            Parametros.NFCe.Vinco_URLBaseWebService.Valor = "";
+            Parametros.Producao.NomeImpressora.Valor = "";
+            JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor = -1;
+            ParametroDaVenda<ParametroSQL_string>("CstPis").Valor = "01";
+            ParametroDaVenda<ParametroSQL_decimal>("AliquotaPis").Valor = 1.65m;
+            ParametroDaVenda<ParametroSQL_string>("CstCofins").Valor = "01";
+            ParametroDaVenda<ParametroSQL_decimal>("AliquotaCofins").Valor = 7.6m;
+        }
+
+        public void Dispose()
+        {
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = cultura;
+            NtClass.Login.Poder = 0;
+            Environment.SetEnvironmentVariable("WINSPOOL_DIR", null);
+            Environment.SetEnvironmentVariable("SAT_DIRETORIO", null);
+            try { Directory.Delete(pasta, true); } catch (IOException) { }
+        }
+
+        /// <summary>Os parâmetros que a boVenda lê (ECF.*) são campos privados dela</summary>
+        static T ParametroDaVenda<T>(string campo) =>
+            (T)typeof(boVenda).GetField(campo, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        readonly List<string> mensagens = new List<string>();
+
+        /// <summary>
+        /// Responde as caixas de mensagem (MessageBox, que no Mono é um Form, e Message_Box) e guarda os textos
+        /// </summary>
+        IDisposable Responder(Func<string, DialogResult> resposta)
+        {
+            return Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm" || f.GetType() == typeof(Form), f =>
+            {
+                FieldInfo texto = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                string mensagem = texto != null ? (string)texto.GetValue(f) : f.Controls[0].Controls[0].Text;
+                mensagens.Add(mensagem);
+                f.DialogResult = resposta(mensagem);
+            });
+        }
+
+        static T Campo<T>(Control tela, string nome) where T : Control => (T)tela.Controls.Find(nome, true)[0];
+
+        /// <summary>O evento que o WinForms levantaria no controle (OnKeyDown, OnValidating, ...)</summary>
+        static void Evento(Control controle, string metodo, EventArgs e)
+        {
+            typeof(Control).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(controle, new object[] { e });
+        }
+
+        static void Digitar(TextBox campo, string texto)
+        {
+            campo.Text = texto;
+            Evento(campo, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            Application.DoEvents();
+        }
+
+        /// <summary>Um pagamento na tela como o operador o digita: código da forma, Enter no valor</summary>
+        static void Pagar(TelaPagamento tela, string forma, string valor)
+        {
+            var codigo = Campo<TextBox>(tela, "txtCodigoMeioPagamento");
+            codigo.Text = forma;
+            Evento(codigo, "OnValidating", new CancelEventArgs());
+            Digitar(Campo<TextBox>(tela, "txtValorPago"), valor);
+        }
+
+        static string Impresso() => File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Impressora + ".prn"), System.Text.Encoding.GetEncoding(850));
+
+        [Fact]
+        public void VendaComDesconto_DentroDoLimiteDoVendedorEAlemDele()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000017", "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 18m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000024", "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 18m, "00", "07133399"));
+            Semear.Gravar(new Funcionario { Id_Funcionario = 7, Nome_Funcionario = "ANA", Max_Desconto = 10, DtModify = DateTime.Now });
+            NtClass.Login.DefinirNivelAcesso("MOVIMENT-VENDA-DESC_MAIOR_PERM", "", "5", "");
+            NtClass.Login.Poder = 9;
+            var venda = new boVenda();
+
+            using (Responder(m => m.Contains("ARROZ") ? DialogResult.Yes : DialogResult.No))
+            using (var tela = new TelaVendaComDesconto(venda, "7"))
+            {
+                tela.Show();
+                Application.DoEvents();
+                foreach (var (codigo, desconto) in new[] { ("7896000000017", "2,00"), ("7896000000024", "2,00"), ("7896000000017", "5,00") })
+                {
+                    Digitar(Campo<TextBox>(tela, "txtDigitacao"), codigo);
+                    var campo = Campo<TextBox>(tela, "txtDesconto");
+                    campo.Focus();
+                    campo.Text = desconto;
+                    Evento(campo, "OnValidating", new CancelEventArgs());
+                    Campo<TextBox>(tela, "txtSubTotal").Focus();
+                    Evento(Campo<TextBox>(tela, "txtSubTotal"), "OnKeyDown", new KeyEventArgs(Keys.Return));
+                }
+            }
+
+            // 9,1% passa; 23,7% sem autorização fica em 10% - 0,03; 22,8% autorizado fica
+            Assert.Equal(new[] { 2m, 0.84m, 5m }, venda.ListaItens.Select(i => i.Desconto).ToArray());
+            Assert.Equal(new[] { 7, 7, 7 }, venda.ListaItens.Select(i => i.Vendedor.Id_Funcionario).ToArray());
+            Assert.Equal(2, mensagens.Count);
+            Assert.StartsWith("Desconto máximo permitido para esse vendedor é de 10", mensagens[0]);
+        }
+
+        [Fact]
+        public void VendaSat_PelaTela_ItensPagamentosCupomGravadoEImpresso()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000017", "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 18m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("456", "BISCOITO", 4.50m, "0", "UN", 18m, "00", "19053100"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("123", "PICANHA", 59.90m, "0", "KG", 18m, "00", "02013000"));
+            ParametroDaVenda<ParametroSQL_string>("LayOutBalanca").Valor = "2CCCCCVVVVVVD";
+            Parametros.SAT.CodigoAtivacao.Valor = "12345678";
+            Parametros.SAT.Fabricante.Valor = 0;
+            Parametros.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
+            Parametros.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
+            Parametros.SAT.VersaoDadosAC.Valor = "0.07";
+            Parametros.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.SAT;
+
+            using (Responder(m => DialogResult.OK))
+            using (var principal = new TelaPrincipal())
+            using (Janelas.AoAbrir(f => f is BuscaCliente, f =>
+            {
+                Campo<TextBox>(f, "txtCpfCnpj").Text = Cpf;
+                Evento(Campo<TextBox>(f, "txtCpfCnpj"), "OnValidating", new CancelEventArgs());
+                Campo<Button>(f, "cmdConfirmar").PerformClick();
+            }))
+            {
+                principal.Show();
+                TelaVenda venda = principal.frmVenda;
+                Digitar(venda.txtCodigo, "2*7896000000017"); // código de barras, quantidade 2
+                Digitar(venda.txtCodigo, "456");             // código interno
+                Digitar(venda.txtCodigo, "2001230017970");   // etiqueta da balança: código 123, R$ 17,97
+                Assert.Equal(new[] { 2m, 1m, 0.3m }, venda.oVenda.ListaItens.Select(i => i.Qtd).ToArray());
+                Assert.Equal(66.27m, venda.oVenda.Total);
+
+                var tela = new TelaPagamento { oVenda = venda.oVenda };
+                tela.Show();
+                Application.DoEvents();
+                Evento(tela, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Left)); // acréscimo/desconto em %
+                var acrescimo = Campo<TextBox>(tela, "txtAcrescimo");
+                acrescimo.Text = "10";
+                Evento(acrescimo, "OnValidating", new CancelEventArgs());
+                Assert.Equal(72.90m, venda.oVenda.Total);
+                Pagar(tela, "03", "30,00");
+                Pagar(tela, "01", "50,00");
+                Assert.Equal("7,10", Campo<TextBox>(tela, "txtTroco").Text);
+                Campo<Button>(tela, "cmdFecharCupom").PerformClick();
+                Application.DoEvents();
+                Assert.Equal(DialogResult.Yes, tela.DialogResult);
+                Assert.False(venda.oVenda.IsVendaAberta);
+            }
+
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                SAT_Pedido pedido = db.SAT_Pedido.Include("SAT_Item").Include("SAT_Pag").Include("SAT_Cliente").Single();
+                Assert.Matches("^CFe[0-9]{44}$", pedido.CHV_SAT);
+                Assert.Contains("Id=\"" + pedido.CHV_SAT + "\"", pedido.SAT_XML);
+                Assert.Contains("<CPF>" + Cpf + "</CPF>", pedido.SAT_XML);
+                Assert.Equal(72.90m, pedido.Total_Liquido);
+                Assert.Equal(new[] { "7896000000017", "456", "123" }, pedido.SAT_Item.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
+                Assert.Equal(new[] { -7.10m, 30m, 50m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
+                Assert.Equal(Cpf, pedido.SAT_Cliente.cpf_cnpj);
+                string chave = pedido.CHV_SAT.Substring(3);
+                Assert.Contains(string.Join(" ", Enumerable.Range(0, 11).Select(i => chave.Substring(i * 4, 4))), Impresso());
+            }
+        }
+    }
+}
