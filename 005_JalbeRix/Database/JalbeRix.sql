@@ -1610,6 +1610,9 @@ BEGIN
         RETURN
     END
     UPDATE SequenciaNFe SET ProximoNumeroNota = ProximoNumeroNota + 1 WHERE modelo = @pModeloNota
+    -- um documento fiscal (modelo > 0) reserva a sua linha em Vendas, que a emissão preenche (ntNFCe.SalvarSQL a procura)
+    IF @pModeloNota > 0
+        INSERT INTO Vendas (Modelo, Serie, Numero, Operator) VALUES (CONVERT(nvarchar(2), @pModeloNota), CONVERT(nvarchar(3), @numSerie), @numNota, @pOperator)
     SELECT @numNota AS numNota, @numSerie AS numSerie
 END
 GO

@@ -47,11 +47,11 @@ namespace Enterprise.Tests
             JalbeRix.ParametrosSQL.Emitente.Endereco.Valor = "RUA DAS FLORES";
             JalbeRix.ParametrosSQL.Emitente.Numero.Valor = "100";
             JalbeRix.ParametrosSQL.Emitente.Bairro.Valor = "CENTRO";
-            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = "3106200";
-            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = "BELO HORIZONTE";
-            JalbeRix.ParametrosSQL.Emitente.UF.Valor = "MG";
-            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = "30110000";
-            JalbeRix.ParametrosSQL.Emitente.Telefone.Valor = "3133334444";
+            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = "4314902";
+            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = "PORTO ALEGRE";
+            JalbeRix.ParametrosSQL.Emitente.UF.Valor = "RS";
+            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = "90010000";
+            JalbeRix.ParametrosSQL.Emitente.Telefone.Valor = "5133334444";
             Parametros.Impressora.Fabricante.Valor = "EPSON";
             Parametros.Impressora.NomeImpressora.Valor = Impressora;
             Parametros.SAT.ModoGrafico.Valor = false;
@@ -119,6 +119,40 @@ namespace Enterprise.Tests
             Digitar(Campo<TextBox>(tela, "txtValorPago"), valor);
         }
 
+        static Button Botao(Control tela, string texto) =>
+            tela.Controls.Cast<Control>().Select(c => c as Button ?? (c.HasChildren ? Botao(c, texto) : null)).FirstOrDefault(b => b != null && b.Text == texto);
+
+        /// <summary>Uma venda como a TelaPagamento a fecha: itens, o cliente, pagamentos; FinalizarVenda no modelo escolhido</summary>
+        static boVenda Venda(params (string codigo, decimal qtd)[] itens)
+        {
+            var venda = new boVenda();
+            foreach (var (codigo, qtd) in itens)
+                Assert.True(venda.VenderItem(new boVenda.ItemVenda(venda, codigo, qtd, true, false)));
+            venda.oDadosCliente.CpfCnpj = Cpf;
+            return venda;
+        }
+
+        static void Pagamento(boVenda venda, int forma, decimal valor)
+        {
+            var pagamento = new boVenda.ItemPagamento();
+            Assert.True(pagamento.CarregarItemPagamento(forma));
+            pagamento.ValorPago = valor;
+            Assert.True(venda.AdicionarPagamento(pagamento, true));
+        }
+
+        static void CadastrarMercadorias()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000017", "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 18m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000024", "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 18m, "00", "07133399"));
+        }
+
+        /// <summary>Os 44 dígitos da chave de acesso em grupos de 4, como os extratos e DANFEs a imprimem</summary>
+        static string EmGrupos(string chave)
+        {
+            chave = chave.Substring(chave.Length - 44);
+            return string.Join(" ", Enumerable.Range(0, 11).Select(i => chave.Substring(i * 4, 4)));
+        }
+
         static string Impresso() => File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Impressora + ".prn"), System.Text.Encoding.GetEncoding(850));
 
         [Fact]
@@ -153,6 +187,66 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { 7, 7, 7 }, venda.ListaItens.Select(i => i.Vendedor.Id_Funcionario).ToArray());
             Assert.Equal(2, mensagens.Count);
             Assert.StartsWith("Desconto máximo permitido para esse vendedor é de 10", mensagens[0]);
+        }
+
+        [Fact]
+        public void VendaNfce_AutorizadaNaSefazEComOServicoForaEmContingencia()
+        {
+            CadastrarMercadorias();
+            Parametros.NFCe.NomeCertificado.Valor = CertificadoTeste.Nome;
+            Parametros.NFCe.IdToken.Valor = "000001";
+            Parametros.NFCe.CscTOKEN.Valor = "0123456789ABCDEF0123456789ABCDEF";
+            // o esquema que o ntNFCe nomeia com "\" (no Mono, um arquivo com esse nome na pasta atual)
+            File.Copy(Path.Combine("Schemas", "NFe", "nfe_v3.10.xsd"), @"Schemas\NFe\nfe_v3.10.xsd", true);
+            File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
+
+            Vendas autorizada, contingencia;
+            using (new Sefaz.ServidorSefaz())
+            using (Responder(m => DialogResult.OK))
+            {
+                var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
+                Pagamento(venda, 1, 50m);
+                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                autorizada = daoNFe.SelecionarNFesPendentes().FirstOrDefault();
+            }
+            Assert.Empty(mensagens);
+            Assert.Null(autorizada);
+
+            // o serviço fora: a venda entra em contingência off-line com a justificativa que o operador dá
+            Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1");
+            using (Responder(m => DialogResult.OK))
+            using (Janelas.AoAbrir(f => f is NfeJustificativaContingencia, f =>
+            {
+                f.Controls.OfType<TextBox>().First().Text = "SEFAZ FORA DO AR NO MOMENTO";
+                Botao(f, "Entrar em contingência").PerformClick();
+            }))
+            {
+                var venda = Venda(("7896000000024", 2));
+                Pagamento(venda, 1, 20m);
+                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                contingencia = daoNFe.SelecionarNFesPendentes().Single();
+            }
+            Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
+
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.Modelo == "65").OrderBy(v => v.Numero).ToList();
+                Assert.Equal(new int?[] { 100, -100 }, nfces.Select(v => v.cod_sit).ToArray());
+                Assert.Matches("^[0-9]{15}$", nfces[0].ProtocoloAutorizacao);
+                Assert.Contains("<nProt>" + nfces[0].ProtocoloAutorizacao + "</nProt>", nfces[0].Xml_Autorizacao);
+                Assert.Contains("vNF=30.35&", nfces[0].NFe_XML);
+                Assert.Equal(new[] { 2, 1 }, nfces.Select(v => v.VendaItens.Count).ToArray());
+                Assert.Equal(new[] { 50m, -19.65m }, nfces[0].VendaPag.Select(p => p.Valor).ToArray());
+                Assert.Equal(Cpf, nfces[0].VendaCliente.cpf_cnpj);
+                Assert.Contains("<tpEmis>9</tpEmis>", nfces[1].NFe_XML);
+                Assert.Contains("SEFAZ FORA DO AR", nfces[1].NFe_XML);
+                // os dois DANFEs, o segundo em contingência
+                string[] danfes = Impresso().Split(new[] { "CONSUMIDOR" }, StringSplitOptions.None);
+                Assert.Contains(EmGrupos(nfces[0].CHV_NFE), danfes[0]);
+                Assert.Contains("CPF: " + Cpf, danfes[1]);
+                Assert.Contains("EMITIDA EM CONTING", danfes[1]);
+                Assert.Contains(EmGrupos(nfces[1].CHV_NFE), danfes[1]);
+            }
         }
 
         [Fact]
@@ -213,8 +307,7 @@ namespace Enterprise.Tests
                 Assert.Equal(new[] { "7896000000017", "456", "123" }, pedido.SAT_Item.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
                 Assert.Equal(new[] { -7.10m, 30m, 50m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
                 Assert.Equal(Cpf, pedido.SAT_Cliente.cpf_cnpj);
-                string chave = pedido.CHV_SAT.Substring(3);
-                Assert.Contains(string.Join(" ", Enumerable.Range(0, 11).Select(i => chave.Substring(i * 4, 4))), Impresso());
+                Assert.Contains(EmGrupos(pedido.CHV_SAT), Impresso());
             }
         }
     }

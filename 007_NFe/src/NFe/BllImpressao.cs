@@ -473,8 +473,8 @@ namespace Nfe
                 }
             }
             sb.Append("&dhEmi=" + dhEmiHex);
-            sb.Append("&vNF=" + string.Format("{0:0.00}", bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorTotalNfe));
-            sb.Append("&vICMS=" + string.Format("{0:0.00}", bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorIcms));
+            sb.Append("&vNF=" + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorTotalNfe));
+            sb.Append("&vICMS=" + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00}", bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorIcms));
             sb.Append("&digVal=" + digValHex);
             string idTokenParaModuloSeguranca = idToken;
             sb.Append("&cIdToken=" + idTokenParaModuloSeguranca);

@@ -143,7 +143,8 @@ namespace Nfe.Assinatura
             {
                 XmlDocument documento = new XmlDocument();
                 documento.XmlResolver = null;
-                documento.Load(arquivoOrigem);
+                using (var arquivo = System.IO.File.OpenRead(arquivoOrigem)) // pela mesma API (File) que o gravou; Load(string) lê um URI
+                    documento.Load(arquivo);
 
                 XmlNodeList nos = documento.GetElementsByTagName(uri);
 

@@ -5323,7 +5323,8 @@ namespace Nfe
 
             try
             {
-                vArquivoXmlNfe.Load(arquivoNfe);
+                using (var arquivo = File.OpenRead(arquivoNfe)) // pela mesma API (File) que o gravou; Load(string) lê um URI
+                    vArquivoXmlNfe.Load(arquivo);
             }
             catch (Exception vErro)
             {

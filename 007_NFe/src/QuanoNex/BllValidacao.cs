@@ -22,7 +22,8 @@ namespace Nfe
                 configuracao.ValidationEventHandler += (origem, evento) =>
                     erros.Add(string.Format("Linha {0}, coluna {1}: {2}", evento.Exception.LineNumber, evento.Exception.LinePosition, evento.Message));
 
-                using (XmlReader leitor = XmlReader.Create(arquivoXml, configuracao))
+                using (var arquivo = System.IO.File.OpenRead(arquivoXml)) // pela mesma API (File) que o gravou
+                using (XmlReader leitor = XmlReader.Create(arquivo, configuracao))
                 {
                     while (leitor.Read())
                     {

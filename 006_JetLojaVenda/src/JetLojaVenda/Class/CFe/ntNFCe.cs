@@ -848,7 +848,10 @@ namespace JetLojaVenda.Class.CFe
                 if (ModeloDocumento == CodigoModeloDocumento.NFCe)
                 {
                     string NFserie = serieDocumento.ToString();
-                    pedido = ctx.Vendas.Where(nf => nf.Modelo == "65" && nf.Serie == NFserie && nf.Numero == numeroDocumento).FirstOrDefault();
+                    pedido = ctx.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(nf => nf.Modelo == "65" && nf.Serie == NFserie && nf.Numero == numeroDocumento).FirstOrDefault();
+                    // o número já gravado por um envio que falhou (nfceErrorEnvio, antes da contingência) é regravado inteiro
+                    ctx.VendaItens.RemoveRange(pedido.VendaItens);
+                    ctx.VendaPag.RemoveRange(pedido.VendaPag);
                 }
                 else
                 {
@@ -941,7 +944,7 @@ namespace JetLojaVenda.Class.CFe
                     if (_cliente == null)
                         _cliente = new Cliente { Cpf_Cnpj = NtClass.Code.Util.ChrTran(oVenda.oDadosCliente.CpfCnpj, "/*-.,", ""), Nome_Razao = oVenda.oDadosCliente.Nome, DtModify = DateTime.Now, Operator = boVenda.Login.Operador };
 
-                    VendaCliente _vendaCliente = new VendaCliente();
+                    VendaCliente _vendaCliente = pedido.VendaCliente ?? new VendaCliente();
                     _vendaCliente.cpf_cnpj = NtClass.Code.Util.ChrTran(oVenda.oDadosCliente.CpfCnpj, "/*-.,", "");
                     _vendaCliente.nome_razao = oVenda.oDadosCliente.Nome.Trim().PadRight(40, ' ').Substring(0, 40);
                     pedido.VendaCliente = _vendaCliente;

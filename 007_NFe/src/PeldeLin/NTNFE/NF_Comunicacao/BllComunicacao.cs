@@ -196,7 +196,8 @@ namespace Nfe
             try
             {
                 var lote = new XmlDocument();
-                lote.Load(nomeArquivoLote);
+                using (var arquivo = File.OpenRead(nomeArquivoLote)) // pela mesma API (File) com que CriarLoteNfe o gravou
+                    lote.Load(arquivo);
                 xmlLote = lote;
 
                 var nfe = lote.GetElementsByTagName("NFe");
@@ -227,7 +228,7 @@ namespace Nfe
 
             xmlReciboTransmissao = retornoTransmissao.InnerXml;
             var fiLote = new FileInfo(nomeArquivoLote);
-            string caminhoReciboTransmissao = nomeArquivoLote.ToLower().Replace("-lote.xml", "-rec.xml");
+            string caminhoReciboTransmissao = System.Text.RegularExpressions.Regex.Replace(nomeArquivoLote, "-lote\\.xml$", "-rec.xml", System.Text.RegularExpressions.RegexOptions.IgnoreCase); // só o sufixo: a pasta mantém as maiúsculas
             File.WriteAllText(caminhoReciboTransmissao, retornoTransmissao.InnerXml, Encoding.UTF8);
 
             DateTime dataTransmissao = new DateTime();
