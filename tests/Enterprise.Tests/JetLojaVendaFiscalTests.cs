@@ -153,7 +153,8 @@ namespace Enterprise.Tests
             return string.Join(" ", Enumerable.Range(0, 11).Select(i => chave.Substring(i * 4, 4)));
         }
 
-        static string Impresso() => File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), Impressora + ".prn"), System.Text.Encoding.GetEncoding(850));
+        static string Impresso(string impressora = Impressora) => File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("WINSPOOL_DIR"), impressora + ".prn"), System.Text.Encoding.GetEncoding(850));
+
 
         [Fact]
         public void VendaComDesconto_DentroDoLimiteDoVendedorEAlemDele()
@@ -246,6 +247,52 @@ namespace Enterprise.Tests
                 Assert.Contains("CPF: " + Cpf, danfes[1]);
                 Assert.Contains("EMITIDA EM CONTING", danfes[1]);
                 Assert.Contains(EmGrupos(nfces[1].CHV_NFE), danfes[1]);
+            }
+        }
+
+        [Fact]
+        public void ControleInterno55_PagamentoCurtoCreditoDaLojaGorjetaEProducao()
+        {
+            CadastrarMercadorias();
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("999", "GORJETA", 0m, "0", "UN", 0m, "40", "00"));
+            var cliente = Semear.Gravar(new Cliente { Cpf_Cnpj = Cpf, Nome_Razao = "JOSE DA SILVA", Fisica_Juridica = 1, Limite_Credito = 10, DtModify = DateTime.Now });
+            JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor = 10;
+            JalbeRix.ParametrosSQL.Gorjeta.Codigo.Valor = "999";
+            ParametroDaVenda<ParametroSQL_string>("TextoDivida").Valor = "RECONHECO A DIVIDA DE R$ <<VALORDIVIDA>>";
+            Parametros.Producao.NomeImpressora.Valor = "COZINHA";
+            Parametros.Producao.Fabricante.Valor = "EPSON";
+            Parametros.Producao.QtdVias.Valor = 1;
+
+            var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
+            Assert.Equal(3.04m, venda.gorjeta.Valor);
+            Assert.Equal(33.39m, venda.Total);
+            using (Responder(m => DialogResult.OK))
+            {
+                Pagamento(venda, 1, 20m);
+                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFe));   // pago menos que o total
+                Pagamento(venda, 5, 13.39m);
+                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFe));   // a dívida passa do limite de crédito
+                Semear.Sql("UPDATE Cliente SET Limite_Credito = 50 WHERE Id_Cliente = @p0", cliente.Id_Cliente);
+                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFe));
+            }
+            Assert.Equal(new[] { "Valor pago insuficiente", "Valor total que ficará à pagar supera o Limite de Crédito" }, mensagens);
+
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                Vendas pedido = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Single(v => v.Modelo == "55");
+                Assert.Equal(-1, pedido.cod_sit);
+                Assert.Equal(33.39m, pedido.TotalLiquido);
+                Assert.Equal(new[] { "7896000000017", "7896000000024", "999" }, pedido.VendaItens.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
+                Assert.Equal(3.04m, pedido.VendaItens.Single(i => i.codbar.Trim() == "999").SubTotal);
+                Assert.Equal(new[] { false, true }, pedido.VendaPag.OrderBy(p => p.CodForma).Select(p => p.Divida).ToArray());
+                Assert.Equal(Cpf, pedido.VendaCliente.cpf_cnpj);
+                Assert.Equal(13.39m, daoClientes.DividaAtiva(cliente.Id_Cliente));
+                string numero = pedido.id_Venda.ToString("000000000");
+                Assert.Contains("CONTROLE INTERNO", Impresso());
+                Assert.Contains("GORJETA", Impresso());
+                Assert.Contains("RECONHECO A DIVIDA DE R$ 13,39", Impresso());
+                Assert.Contains("PEDIDO: " + numero.Substring(6), Impresso("COZINHA"));
+                Assert.Contains("7896000000024-FEIJAO CARIOCA 1KG", Impresso("COZINHA"));
             }
         }
 

@@ -15,7 +15,8 @@ namespace JalbeRix.DAL {
                     .Select(p => new { p.id_SAT, p.SAT_Pedido.DT_DOC, p.Valor }).ToList()
                     .Select(p => new pocoClienteFinanceiro { Data = p.DT_DOC, Fonte = "SAT", ID = p.id_SAT, Valor = p.Valor }));
 
-                lista.AddRange(context.VendaPag.Where(p => p.Divida && (p.Vendas.cod_sit == (int)COD_SIT.AutorizadoUsodaNFe || p.Vendas.cod_sit == (int)COD_SIT.EmitidaEmContingenciOffLine)
+                lista.AddRange(context.VendaPag.Where(p => p.Divida && (p.Vendas.cod_sit == (int)COD_SIT.AutorizadoUsodaNFe || p.Vendas.cod_sit == (int)COD_SIT.EmitidaEmContingenciOffLine
+                                                          || p.Vendas.cod_sit == (int)COD_SIT.ControleInterno)
                                                           && !p.Vendas.VendasCancelamento.Any() && p.Vendas.VendaCliente.id_cliente == id_cliente)
                     .Select(p => new { p.id_Venda, p.Vendas.Modelo, Data = p.Vendas.dt_nota ?? p.Vendas.dt_recebimento, p.Valor }).ToList()
                     .Select(p => new pocoClienteFinanceiro { Data = p.Data, Fonte = p.Modelo == "55" ? "NFE" : "NFCE", ID = p.id_Venda, Valor = p.Valor }));
