@@ -2,8 +2,10 @@
 // registry serves. It does the integrator's work on the sale it is given: the sale is read from the "Retaguarda" data
 // source (the ODBC connection string it receives, opened here with SqlClient), the NFC-e is built with its access key and
 // filed under EnderecoAutorizada; it is sent to the authorising service at URLBaseWebService (POST of the XML, the reply
-// read for cStat/nProt/xMotivo), or, in contingency, issued offline. The SAT calls need the SAT manufacturer's library
-// (DllPathSAT): without it they answer with the SAT's "library not found" message. Only the members 006 calls.
+// read for cStat/nProt/xMotivo), or, in contingency, issued offline. The SAT side (SetIdKeySistema with VENDA or
+// CANCELAMENTO) reads the cupom (SAT_Pedido) the same way, writes the CF-e of the commercial application and calls the
+// SAT library: the standard "Sat.dll" (VendorSAT Padrao; under Mono the SAT stand-in libSat.so); the other makers'
+// libraries are not loaded and answer so. Only the members 006 calls.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -12,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Text;
 using Vinco.iContNFe.NFeIntegratorInterOp.Interface;
 
@@ -138,7 +141,7 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             erros.Clear();
             VerificarIniciado();
             if (idKeySistema.Contains("VENDA"))
-                return SemSat();
+                return Sat(s => EnviarDadosVenda(s, parametros[10], CFeDaVenda(int.Parse(parametros.Last()))));
             Nota nota = LerNota(int.Parse(parametros.Last()));
             if (nota == null)
                 return new Retorno { cStat = 217, xMotivo = "Rejeição: venda não consta na base de dados" };
@@ -188,7 +191,11 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             erros.Clear();
             VerificarIniciado();
             if (idKeySistema.Contains("CANCELAMENTO"))
-                return SemSat();
+            {
+                string chave = ChaveDoCupom(int.Parse(parametros.Last()));
+                return Sat(s => CancelarUltimaVenda(s, parametros[10], chave, "<CFeCanc><infCFe chCanc=\"" + chave + "\">" + IdeDoAC()
+                    + "<emit/><dest/><total/></infCFe></CFeCanc>"));
+            }
             Nota nota = LerNota(int.Parse(parametros.Last()));
             if (nota == null || string.IsNullOrWhiteSpace(nota.Chave))
                 return new Retorno { cStat = 217, xMotivo = "Rejeição: NF-e não consta na base de dados da SEFAZ" };
@@ -241,8 +248,131 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             File.Copy(arquivoZip, Path.Combine(destino, Path.GetFileName(arquivoZip)), true);
         }
 
-        public Retorno ConsultarSAT() => SemSat();
-        public Retorno ConsultarStatusOperacional() => SemSat();
+        public Retorno ConsultarSAT() => Sat(s => ConsultarSAT(s));
+        public Retorno ConsultarStatusOperacional() => Sat(s => ConsultarStatusOperacional(s, CodigoDeAtivacaoSAT));
+
+        #region SAT
+        [DllImport("Sat.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda);
+        [DllImport("Sat.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr CancelarUltimaVenda(int numeroSessao, string codigoDeAtivacao, string chave, string dadosCancelamento);
+        [DllImport("Sat.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarSAT(int numeroSessao);
+        [DllImport("Sat.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarStatusOperacional(int numeroSessao, string codigoDeAtivacao);
+
+        private static readonly Random sessoes = new Random();
+
+        /// <summary>
+        /// Chama a função do SAT e lê a resposta (sessão|EEEEE|CCCC|mensagem|cod|mensagemSEFAZ|base64|timeStamp|chave|...)
+        /// </summary>
+        private Retorno Sat(Func<int, IntPtr> funcao)
+        {
+            if (VendorSAT != "Padrao")
+                return SemSat();
+            string[] campos = (Marshal.PtrToStringAnsi(funcao(sessoes.Next(100000, 999999))) ?? "").Split('|');
+            string Campo(int i) => i < campos.Length ? campos[i] : "";
+            Retorno r = new Retorno { SATEEEEE = Campo(1), SATmensagem = Campo(3), SATmensagemSEFAZ = Campo(5), SATConteudoRetorno = string.Join("|", campos.Skip(2)) };
+            bool documento = campos.Length > 8 && (r.SATEEEEE == "06000" || r.SATEEEEE == "07000");
+            r.SATCCCC = documento ? Campo(2) : "-1";
+            if (documento)
+            {
+                r.XMLProc = Encoding.UTF8.GetString(Convert.FromBase64String(Campo(6)));
+                r.SATNumeroCFe = Tag(r.XMLProc, "nCFe");
+                DateTime momento;
+                if (DateTime.TryParseExact(Campo(7), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out momento))
+                    r.SATtimeStamp = momento.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                r.SATchaveConsulta = Campo(8);
+            }
+            return r;
+        }
+
+        /// <summary>ide do CF-e do AC: CNPJ e assinatura da software house, número do caixa (parâmetros de SetVinco)</summary>
+        private string IdeDoAC() => "<ide><CNPJ>" + parametros[6] + "</CNPJ><signAC>" + WebUtility.HtmlEncode(parametros[8]) + "</signAC><numeroCaixa>"
+            + int.Parse("0" + parametros[9]).ToString("000") + "</numeroCaixa></ide>";
+
+        private string ChaveDoCupom(int idSat)
+        {
+            using (SqlConnection con = new SqlConnection(ConexaoSql()))
+            {
+                con.Open();
+                SqlCommand cmd = new SqlCommand("SELECT CHV_SAT FROM SAT_Pedido WHERE id_SAT = @id", con);
+                cmd.Parameters.AddWithValue("@id", idSat);
+                return Convert.ToString(cmd.ExecuteScalar()).Trim();
+            }
+        }
+
+        /// <summary>O CF-e que o AC envia ao SAT, do cupom gravado (SAT_Pedido, itens, pagamentos, consumidor)</summary>
+        /// <summary>Os números como o SQL os devolve (decimal, inteiro ou real, conforme a expressão)</summary>
+        private static decimal Numero(SqlDataReader r, int i) => Convert.ToDecimal(r.GetValue(i), CultureInfo.InvariantCulture);
+
+        private string CFeDaVenda(int idSat)
+        {
+            CultureInfo ci = CultureInfo.InvariantCulture;
+            string cnpj = new string(parametros[0].Where(char.IsDigit).ToArray()), ie = new string(parametros[1].Where(char.IsDigit).ToArray());
+            StringBuilder sb = new StringBuilder("<CFe><infCFe versaoDadosEnt=\"" + parametros[7] + "\">" + IdeDoAC() + "<emit><CNPJ>" + cnpj + "</CNPJ><IE>" + ie
+                + "</IE>" + (parametros[2].Trim().Length > 0 ? "<IM>" + parametros[2].Trim() + "</IM>" : "") + "<indRatISSQN>" + parametros[5] + "</indRatISSQN></emit>");
+            using (SqlConnection con = new SqlConnection(ConexaoSql()))
+            {
+                con.Open();
+                SqlCommand cmd = new SqlCommand("SELECT cpf_cnpj, nome_razao FROM SAT_Cliente WHERE id_SAT = @id", con);
+                cmd.Parameters.AddWithValue("@id", idSat);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                {
+                    string doc = r.Read() && !r.IsDBNull(0) ? r.GetString(0).Trim() : "";
+                    sb.Append(doc.Length == 11 ? "<dest><CPF>" + doc + "</CPF></dest>" : doc.Length == 14 ? "<dest><CNPJ>" + doc + "</CNPJ></dest>" : "<dest/>");
+                }
+                cmd = new SqlCommand("SELECT codbar, Descricao, quantidade, ValorUnitario, ISNULL(Desconto, 0) + DescontoRateio, ISNULL(Acrescimo, 0) + AcrescimoRateio, "
+                    + "ISNULL(CFOP, '5102'), ISNULL(sigla_unid, 'UN'), ISNULL(ICMS_CST, '000'), ISNULL(ICMS_Aliq, 0), ISNULL(PIS_CST, '49'), ISNULL(PIS_Aliq, 0), "
+                    + "ISNULL(COFINS_CST, '49'), ISNULL(COFINS_Aliq, 0) FROM SAT_Item WHERE id_SAT = @id AND Kit <= 0 AND Cancelado = 0 ORDER BY seq_item", con);
+                cmd.Parameters.AddWithValue("@id", idSat);
+                int n = 0;
+                using (SqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read())
+                    {
+                        decimal qtd = Numero(r, 2), unitario = Numero(r, 3), desconto = Numero(r, 4), acrescimo = Numero(r, 5);
+                        decimal baseCalculo = decimal.Round(qtd * unitario - desconto + acrescimo, 2);
+                        string icms = r.GetString(8).Trim(), orig = icms.Substring(0, 1), cst = icms.Substring(1);
+                        sb.Append("<det nItem=\"" + (++n) + "\"><prod><cProd>" + WebUtility.HtmlEncode(r.GetString(0).Trim()) + "</cProd><xProd>" + WebUtility.HtmlEncode(r.GetString(1).Trim())
+                            + "</xProd><CFOP>" + r.GetString(6).Trim() + "</CFOP><uCom>" + r.GetString(7).Trim() + "</uCom><qCom>" + qtd.ToString("0.0000", ci) + "</qCom><vUnCom>"
+                            + unitario.ToString("0.00", ci) + "</vUnCom><indRegra>A</indRegra>" + (desconto > 0 ? "<vDesc>" + desconto.ToString("0.00", ci) + "</vDesc>" : "")
+                            + (acrescimo > 0 ? "<vOutro>" + acrescimo.ToString("0.00", ci) + "</vOutro>" : "") + "</prod><imposto><ICMS>");
+                        if (cst == "00" || cst == "20" || cst == "90")
+                            sb.Append("<ICMS00><Orig>" + orig + "</Orig><CST>" + cst + "</CST><pICMS>" + Numero(r, 9).ToString("0.00", ci) + "</pICMS></ICMS00>");
+                        else if (cst.Length == 2)
+                            sb.Append("<ICMS40><Orig>" + orig + "</Orig><CST>" + cst + "</CST></ICMS40>");
+                        else
+                            sb.Append("<ICMSSN102><Orig>" + orig + "</Orig><CSOSN>" + cst + "</CSOSN></ICMSSN102>");
+                        sb.Append("</ICMS>" + Contribuicao("PIS", r.GetString(10).Trim(), Numero(r, 11), baseCalculo) + Contribuicao("COFINS", r.GetString(12).Trim(), Numero(r, 13), baseCalculo)
+                            + "</imposto></det>");
+                    }
+                cmd = new SqlCommand("SELECT ISNULL(VL_DESC, 0), ISNULL(VL_ACRES, 0) FROM SAT_Pedido WHERE id_SAT = @id", con);
+                cmd.Parameters.AddWithValue("@id", idSat);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                {
+                    r.Read();
+                    sb.Append("<total>" + (Numero(r, 0) > 0 || Numero(r, 1) > 0 ? "<DescAcrEntr>" + (Numero(r, 0) > 0 ? "<vDescSubtot>" + Numero(r, 0).ToString("0.00", ci) + "</vDescSubtot>"
+                        : "<vAcresSubtot>" + Numero(r, 1).ToString("0.00", ci) + "</vAcresSubtot>") + "</DescAcrEntr>" : "") + "</total><pgto>");
+                }
+                cmd = new SqlCommand("SELECT TipoFormaPagamento, Valor, ISNULL(CodAdmCDC, 0) FROM SAT_Pag WHERE id_SAT = @id AND Valor > 0", con);
+                cmd.Parameters.AddWithValue("@id", idSat);
+                using (SqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read())
+                        sb.Append("<MP><cMP>" + ((int)Numero(r, 0)).ToString("00") + "</cMP><vMP>" + Numero(r, 1).ToString("0.00", ci) + "</vMP>"
+                            + (Numero(r, 2) > 0 ? "<cAdmC>" + ((int)Numero(r, 2)).ToString("000") + "</cAdmC>" : "") + "</MP>");
+            }
+            return sb.Append("</pgto></infCFe></CFe>").ToString();
+        }
+
+        /// <summary>PIS ou COFINS do item: alíquota (CST 01, 02), não tributado (04 a 09) ou outras (as demais)</summary>
+        private static string Contribuicao(string imposto, string cst, decimal aliquota, decimal baseCalculo)
+        {
+            CultureInfo ci = CultureInfo.InvariantCulture;
+            string grupo = cst == "01" || cst == "02" ? "Aliq" : string.CompareOrdinal(cst, "04") >= 0 && string.CompareOrdinal(cst, "09") <= 0 ? "NT" : "Outr";
+            string valores = grupo == "NT" ? "" : "<vBC>" + baseCalculo.ToString("0.00", ci) + "</vBC><p" + imposto + ">" + (aliquota / 100).ToString("0.0000", ci) + "</p" + imposto + ">";
+            return "<" + imposto + "><" + imposto + grupo + "><CST>" + cst + "</CST>" + valores + "</" + imposto + grupo + "></" + imposto + ">";
+        }
+        #endregion
 
         private Retorno SemSat()
         {

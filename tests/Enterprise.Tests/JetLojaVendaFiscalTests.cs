@@ -25,14 +25,14 @@ namespace Enterprise.Tests
     /// cultura são um por processo; o banco é só desta classe.
     /// </summary>
     [Collection("Impressora")]
-    public class JetLojaVendaFiscalTests : IClassFixture<BancoDaLoja>, IClassFixture<CertificadoTeste>, IDisposable
+    public class JetLojaVendaFiscalTests : IClassFixture<BancoDaLoja>, IDisposable
     {
         const string Impressora = "CAIXA-VENDA";
         const string Cpf = "12345678909";
         readonly string pasta = Path.Combine(Path.GetTempPath(), "vendafiscal-" + Guid.NewGuid().ToString("N"));
         readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
 
-        public JetLojaVendaFiscalTests(BancoDaLoja banco, CertificadoTeste certificado)
+        public JetLojaVendaFiscalTests(BancoDaLoja banco)
         {
             Directory.CreateDirectory(pasta);
             Environment.SetEnvironmentVariable("WINSPOOL_DIR", pasta);
@@ -86,7 +86,7 @@ namespace Enterprise.Tests
         /// </summary>
         IDisposable Responder(Func<string, DialogResult> resposta)
         {
-            return Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm" || f.GetType() == typeof(Form), f =>
+            return Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm" || (f.GetType() == typeof(Form) && f.AcceptButton != null), f =>
             {
                 FieldInfo texto = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 string mensagem = texto != null ? (string)texto.GetValue(f) : f.Controls[0].Controls[0].Text;
@@ -202,32 +202,36 @@ namespace Enterprise.Tests
             File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
 
             Vendas autorizada, contingencia;
-            using (new Sefaz.ServidorSefaz())
-            using (Responder(m => DialogResult.OK))
+            // o certificado entra no repositório do usuário só durante a emissão (o repositório é de todos os processos)
+            using (new CertificadoTeste())
             {
-                var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
-                Pagamento(venda, 1, 50m);
-                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
-                autorizada = daoNFe.SelecionarNFesPendentes().FirstOrDefault();
-            }
-            Assert.Empty(mensagens);
-            Assert.Null(autorizada);
+                using (new Sefaz.ServidorSefaz())
+                using (Responder(m => DialogResult.OK))
+                {
+                    var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
+                    Pagamento(venda, 1, 50m);
+                    Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                    autorizada = daoNFe.SelecionarNFesPendentes().FirstOrDefault();
+                }
+                Assert.Empty(mensagens);
+                Assert.Null(autorizada);
 
-            // o serviço fora: a venda entra em contingência off-line com a justificativa que o operador dá
-            Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1");
-            using (Responder(m => DialogResult.OK))
-            using (Janelas.AoAbrir(f => f is NfeJustificativaContingencia, f =>
-            {
-                f.Controls.OfType<TextBox>().First().Text = "SEFAZ FORA DO AR NO MOMENTO";
-                Botao(f, "Entrar em contingência").PerformClick();
-            }))
-            {
-                var venda = Venda(("7896000000024", 2));
-                Pagamento(venda, 1, 20m);
-                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
-                contingencia = daoNFe.SelecionarNFesPendentes().Single();
+                // o serviço fora: a venda entra em contingência off-line com a justificativa que o operador dá
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1");
+                using (Responder(m => DialogResult.OK))
+                using (Janelas.AoAbrir(f => f is NfeJustificativaContingencia, f =>
+                {
+                    f.Controls.OfType<TextBox>().First().Text = "SEFAZ FORA DO AR NO MOMENTO";
+                    Botao(f, "Entrar em contingência").PerformClick();
+                }))
+                {
+                    var venda = Venda(("7896000000024", 2));
+                    Pagamento(venda, 1, 20m);
+                    Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                    contingencia = daoNFe.SelecionarNFesPendentes().Single();
+                }
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
             }
-            Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
@@ -296,6 +300,44 @@ namespace Enterprise.Tests
             }
         }
 
+        static void ConfigurarSat(string vincoUrl)
+        {
+            Parametros.SAT.CodigoAtivacao.Valor = "12345678";
+            Parametros.SAT.Fabricante.Valor = 0;
+            Parametros.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
+            Parametros.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
+            Parametros.SAT.VersaoDadosAC.Valor = "0.07";
+            Parametros.NFCe.Vinco_URLBaseWebService.Valor = vincoUrl;
+        }
+
+        [Fact]
+        public void VendaSatPeloIntegradorVinco_CupomDoSatGravado()
+        {
+            CadastrarMercadorias();
+            ConfigurarSat("http://127.0.0.1:1/iContNFe");
+            Parametros.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.SAT;
+            var venda = Venda(("7896000000017", 2), ("7896000000024", 1));
+            // o emissor da venda aberta inicia o integrador em segundo plano; o caixa segue quando ele está pronto
+            Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.Class.CFe.ntSat_Vinco.vincoSAT != null, 30000));
+            venda.AcrescimoPorcentagem = 10;
+            Pagamento(venda, 1, 60m);
+            using (Responder(m => DialogResult.OK))
+                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.SAT), string.Join("\n", mensagens));
+
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                SAT_Pedido pedido = db.SAT_Pedido.Include("SAT_Item").Include("SAT_Pag").Include("SAT_Cliente").OrderByDescending(p => p.id_SAT).First();
+                Assert.Matches("^CFe[0-9]{44}$", pedido.CHV_SAT);
+                Assert.Contains("Id=\"" + pedido.CHV_SAT + "\"", pedido.SAT_XML);
+                Assert.Contains("<CPF>" + Cpf + "</CPF>", pedido.SAT_XML);
+                Assert.Contains("<vCFe>57.47</vCFe>", pedido.SAT_XML);
+                Assert.Contains("<vTroco>2.53</vTroco>", pedido.SAT_XML);
+                Assert.Equal(pedido.CHV_SAT.Substring(34, 6), pedido.NUM_CFE.PadLeft(6, '0'));
+                Assert.Equal(new[] { -2.53m, 60m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
+                Assert.Equal(2, pedido.SAT_Item.Count);
+            }
+        }
+
         [Fact]
         public void VendaSat_PelaTela_ItensPagamentosCupomGravadoEImpresso()
         {
@@ -303,11 +345,7 @@ namespace Enterprise.Tests
             Assert.True(daoMercadorias.CadastrarNovaMercadoria("456", "BISCOITO", 4.50m, "0", "UN", 18m, "00", "19053100"));
             Assert.True(daoMercadorias.CadastrarNovaMercadoria("123", "PICANHA", 59.90m, "0", "KG", 18m, "00", "02013000"));
             ParametroDaVenda<ParametroSQL_string>("LayOutBalanca").Valor = "2CCCCCVVVVVVD";
-            Parametros.SAT.CodigoAtivacao.Valor = "12345678";
-            Parametros.SAT.Fabricante.Valor = 0;
-            Parametros.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
-            Parametros.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
-            Parametros.SAT.VersaoDadosAC.Valor = "0.07";
+            ConfigurarSat("");
             Parametros.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.SAT;
 
             using (Responder(m => DialogResult.OK))
@@ -346,7 +384,7 @@ namespace Enterprise.Tests
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
-                SAT_Pedido pedido = db.SAT_Pedido.Include("SAT_Item").Include("SAT_Pag").Include("SAT_Cliente").Single();
+                SAT_Pedido pedido = db.SAT_Pedido.Include("SAT_Item").Include("SAT_Pag").Include("SAT_Cliente").OrderByDescending(p => p.id_SAT).First();
                 Assert.Matches("^CFe[0-9]{44}$", pedido.CHV_SAT);
                 Assert.Contains("Id=\"" + pedido.CHV_SAT + "\"", pedido.SAT_XML);
                 Assert.Contains("<CPF>" + Cpf + "</CPF>", pedido.SAT_XML);
