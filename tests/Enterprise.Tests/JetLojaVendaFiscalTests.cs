@@ -217,6 +217,7 @@ namespace Enterprise.Tests
                 Assert.Null(autorizada);
 
                 // o serviço fora: a venda entra em contingência off-line com a justificativa que o operador dá
+                Thread.Sleep(1000); // o lote (CriarLoteNfe) tem o segundo da emissão no nome
                 Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1");
                 using (Responder(m => DialogResult.OK))
                 using (Janelas.AoAbrir(f => f is NfeJustificativaContingencia, f =>
