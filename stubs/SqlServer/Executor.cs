@@ -201,6 +201,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
         switch (k)
         {
             case "SELECT": case "WITH": Selecionar(t); break;
+            case "INSERT" when t.Count > 2 && t[1].E("BULK"): { int b = 2; s.TabelaBulk = TSql.NomeObjeto(t, ref b); Saida?.Done(0xFD, 0, 0, 0); break; }
             case "INSERT": case "UPDATE": case "DELETE": case "MERGE": Dml(t); break;
             case "TRUNCATE": Dml([new Token(TK.Palavra, "DELETE"), new Token(TK.Palavra, "FROM"), .. t.Skip(2)]); break;
             case "DECLARE": Declarar(t); break;
@@ -241,6 +242,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
         if (t[1].Tipo != TK.Variavel)
         {
             if (t[1].E("NOCOUNT")) nocount = t[2].E("ON");
+            if (t[1].E("FMTONLY")) s.FmtOnly = t[2].E("ON");
             return;   // session options (ANSI_NULLS, XACT_ABORT, IDENTITY_INSERT, TRANSACTION ISOLATION LEVEL...) have no effect here
         }
         var expr = t.Skip(3).ToList();
@@ -288,22 +290,24 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
         var linhas = new List<object[]>();
         var colunas = new List<(string nome, TipoSql tipo)>();
         var dicas = Dicas(t);
-        Consultar(sql, st =>
+        int nc = 0;
+        Consultar(sql, s.FmtOnly ? null : st =>
         {
-            int n = raw.sqlite3_column_count(st);
-            if (colunas.Count == 0)
-                for (int c = 0; c < n; c++)
-                {
-                    string nome = raw.sqlite3_column_name(st, c).utf8_to_string();
-                    var tipo = Cat.TipoColuna(raw.sqlite3_column_table_name(st, c).utf8_to_string(), raw.sqlite3_column_origin_name(st, c).utf8_to_string())
-                        ?? TipoSql.De(raw.sqlite3_column_decltype(st, c).utf8_to_string())
-                        ?? dicas.GetValueOrDefault(nome)
-                        ?? Cat.TipoColunaQualquer(nome, tabelas);
-                    colunas.Add((Regex.IsMatch(nome, @"^[\p{L}_#@$][\p{L}\d_#@$]*$") ? nome : "", tipo));
-                }
-            var linha = new object[n];
-            for (int c = 0; c < n; c++) linha[c] = Coluna(st, c);
+            var linha = new object[nc];
+            for (int c = 0; c < nc; c++) linha[c] = Coluna(st, c);
             linhas.Add(linha);
+        }, st =>
+        {   // the columns, known once prepared (also when no row comes)
+            nc = raw.sqlite3_column_count(st);
+            for (int c = 0; c < nc; c++)
+            {
+                string nome = raw.sqlite3_column_name(st, c).utf8_to_string();
+                var tipo = Cat.TipoColuna(raw.sqlite3_column_table_name(st, c).utf8_to_string(), raw.sqlite3_column_origin_name(st, c).utf8_to_string())
+                    ?? TipoSql.De(raw.sqlite3_column_decltype(st, c).utf8_to_string())
+                    ?? dicas.GetValueOrDefault(nome)
+                    ?? Cat.TipoColunaQualquer(nome, tabelas);
+                colunas.Add((Regex.IsMatch(nome, @"^[\p{L}_#@$][\p{L}\d_#@$]*$") ? nome : "", tipo));
+            }
         });
         s.Rowcount = linhas.Count;
         if (Saida == null) return;
@@ -534,7 +538,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
     // ---- SQLite ----
 
     /// <summary>Prepares sql with the variables bound by name, steps it and calls porLinha for each row.</summary>
-    public void Consultar(string sql, Action<sqlite3_stmt> porLinha)
+    public void Consultar(string sql, Action<sqlite3_stmt> porLinha, Action<sqlite3_stmt> preparado = null)
     {
         int rc = raw.sqlite3_prepare_v2(Db, sql, out sqlite3_stmt st);
         if (rc != raw.SQLITE_OK) throw ErroSqlite(sql);
@@ -558,6 +562,7 @@ sealed class Executor(Sessao s, bool emProcedimento, bool comSaida = true)
                     default: raw.sqlite3_bind_text(st, p, Conv.Texto(v)); break;
                 }
             }
+            preparado?.Invoke(st);
             while ((rc = raw.sqlite3_step(st)) == raw.SQLITE_ROW) porLinha?.Invoke(st);
             if (rc != raw.SQLITE_DONE) throw ErroSqlite(sql);
         }

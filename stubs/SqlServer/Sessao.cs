@@ -1,4 +1,4 @@
-// Stand-in for SQL Server (see Program.cs): one client connection: PRELOGIN, LOGIN7, SQL batches, RPC, transactions.
+// Stand-in for SQL Server (see Program.cs): one client connection: PRELOGIN, LOGIN7, SQL batches, RPC, transactions, bulk load.
 using Microsoft.Data.Sqlite;
 using SQLitePCL;
 
@@ -20,6 +20,8 @@ sealed class Sessao(Stream rede, Servidor srv)
     public long Rowcount;
     public readonly Escritor Saida = new();
     public ErroSql ErroPendente;
+    public bool FmtOnly;          // SET FMTONLY ON: a SELECT answers its columns only
+    public string TabelaBulk;     // INSERT BULK t (...): the table of the bulk load message that follows
 
     public void Atender()
     {
@@ -39,6 +41,7 @@ sealed class Sessao(Stream rede, Servidor srv)
                     case 0x10: Login(dados); break;
                     case 0x01: Responder(0xFD, () => { var l = new Leitor(dados); l.PularCabecalhos(); ExecutarLote(l.Ucs2((dados.Length - l.Pos) / 2)); Saida.Done(0xFD, 0, 0, 0); }); break;
                     case 0x03: Responder(0xFE, () => Rpc(dados)); break;
+                    case 0x07: Responder(0xFD, () => CargaEmMassa(dados)); break;
                     case 0x0E: Responder(0xFD, () => { Transacao(dados); Saida.Done(0xFD, 0, 0, 0); }); break;
                     case 0x06: Saida.Done(0xFD, 0x20, 0, 0); Saida.Enviar(rede, pacote); break;
                 }
@@ -156,6 +159,7 @@ sealed class Sessao(Stream rede, Servidor srv)
 
     public (object retorno, Dictionary<int, object> saidas) Chamar(string proc, List<(string nome, object valor)> args)
     {
+        if (proc.Equals("sp_tablecollations_100", StringComparison.OrdinalIgnoreCase)) { Colacoes(Conv.Texto(args[0].valor)); return (0L, []); }
         var r = Catalogo.Procedimento(proc) ?? throw new ErroSql(2812, 16, $"Could not find stored procedure '{proc}'.");
         return new Executor(this, true).Rotina(r, args);
     }
@@ -164,6 +168,69 @@ sealed class Sessao(Stream rede, Servidor srv)
     {
         try { return new Executor(this, true, comSaida: false).Rotina(r, args.Select(x => ((string)null, x is DBNull ? null : x)).ToList()).retorno; }
         catch (ErroSql e) { ErroPendente = e; throw; }
+    }
+
+    /// <summary>sp_tablecollations_100 N'schema.table' (SqlBulkCopy asks it before INSERT BULK): one row per column, in order.</summary>
+    void Colacoes(string objeto)
+    {
+        string tabela = objeto[(objeto.LastIndexOf('.') + 1)..].Trim('[', ']');
+        var colunas = new List<(string nome, TipoSql tipo)> { ("colid", TipoSql.Novo("int")), ("name", TipoSql.Novo("nvarchar", 128)),
+            ("tds_collation", TipoSql.Novo("varbinary", 5)), ("collation_name", TipoSql.Novo("nvarchar", 128)) };
+        Saida.ColMetadata(colunas);
+        using var cmd = Conexao.CreateCommand();
+        cmd.CommandText = "SELECT cid + 1, name FROM pragma_table_info($t)";
+        cmd.Parameters.AddWithValue("$t", tabela);
+        long n = 0;
+        using (var r = cmd.ExecuteReader())
+            for (; r.Read(); n++) Saida.Linha(colunas, [r.GetInt64(0), r.GetString(1), Colacao.Padrao, "SQL_Latin1_General_CP1_CI_AS"]);
+        Saida.Done(0xFF, 0x11, 0xC1, n);
+    }
+
+    /// <summary>The bulk load message after INSERT BULK: COLMETADATA, then a ROW token per row, then DONE; the rows go into the table.</summary>
+    void CargaEmMassa(byte[] dados)
+    {
+        var l = new Leitor(dados);
+        string tabela = TabelaBulk;
+        TabelaBulk = null;
+        if (tabela == null || l.Byte() != 0x81) throw new ErroSql(4804, 16, "The bulk load data was not preceded by INSERT BULK.");
+        int n = l.UShort();
+        var tipos = new Leitor[n];
+        var nomes = new string[n];
+        for (int c = 0; c < n; c++)
+        {
+            l.Int(); l.UShort();   // user type, flags
+            tipos[c] = new Leitor(dados) { Pos = l.Pos };
+            byte t = dados[l.Pos];
+            l.Valor(out _, soTipo: true);
+            if (t is 0x22 or 0x23 or 0x63) l.UsVarchar();   // text, ntext, image: table name
+            nomes[c] = l.BVarchar();
+        }
+        var inicios = tipos.Select(x => x.Pos).ToArray();
+        using var cmd = Conexao.CreateCommand();
+        cmd.CommandText = $"INSERT INTO [{tabela}] ({string.Join(", ", nomes.Select(x => $"[{x}]"))}) VALUES ({string.Join(", ", nomes.Select((_, c) => $"$p{c}"))})";
+        for (int c = 0; c < n; c++) cmd.Parameters.Add(new SqliteParameter($"$p{c}", null));
+        bool propria = Trancount == 0;
+        if (propria) Sql("BEGIN");
+        long linhas = 0;
+        try
+        {
+            for (byte token = l.Byte(); token == 0xD1; token = l.Byte(), linhas++)
+            {
+                for (int c = 0; c < n; c++)
+                {
+                    tipos[c].Pos = inicios[c];
+                    cmd.Parameters[c].Value = l.Valor(out _, tipos[c]) ?? DBNull.Value;
+                }
+                cmd.ExecuteNonQuery();
+            }
+            if (propria) Sql("COMMIT");
+        }
+        catch (SqliteException e)
+        {
+            if (propria) Sql("ROLLBACK");
+            throw new ErroSql(e.SqliteExtendedErrorCode is raw.SQLITE_CONSTRAINT_PRIMARYKEY or raw.SQLITE_CONSTRAINT_UNIQUE ? 2627 : 4815, 16, $"Bulk load into {tabela} failed: {e.Message}");
+        }
+        Saida.Done(0xFD, 0x10, 0, linhas);
     }
 
     // ---- databases ----

@@ -153,23 +153,25 @@ sealed class Leitor(byte[] dados)
         return ms.ToArray();
     }
 
-    /// <summary>Reads a TYPE_INFO and the value after it (an RPC parameter); returns the value as SQLite stores it.</summary>
-    public object Valor(out TipoSql tipo)
+    /// <summary>Reads a TYPE_INFO and the value after it (an RPC parameter); returns the value as SQLite stores it.
+    /// tipoDe: the TYPE_INFO is read there instead (a bulk load row, whose types came in its COLMETADATA); soTipo: the TYPE_INFO only.</summary>
+    public object Valor(out TipoSql tipo, Leitor tipoDe = null, bool soTipo = false)
     {
-        byte t = Byte();
+        var ti = tipoDe ?? this;
+        byte t = ti.Byte();
         Encoding cod = Encoding.Unicode;
         switch (t)
         {
-            case 0x30: tipo = TipoSql.Novo("tinyint"); return (long)Byte();
-            case 0x32: tipo = TipoSql.Novo("bit"); return (long)Byte();
-            case 0x34: tipo = TipoSql.Novo("smallint"); return (long)(short)UShort();
-            case 0x38: tipo = TipoSql.Novo("int"); return (long)Int();
-            case 0x7F: tipo = TipoSql.Novo("bigint"); return Long();
-            case 0x3E: tipo = TipoSql.Novo("float"); Pos += 8; return BitConverter.ToDouble(Dados, Pos - 8);
-            case 0x3D: tipo = TipoSql.Novo("datetime"); return DataHora(Bytes(8));
+            case 0x30: tipo = TipoSql.Novo("tinyint"); return soTipo ? null : (long)Byte();
+            case 0x32: tipo = TipoSql.Novo("bit"); return soTipo ? null : (long)Byte();
+            case 0x34: tipo = TipoSql.Novo("smallint"); return soTipo ? null : (long)(short)UShort();
+            case 0x38: tipo = TipoSql.Novo("int"); return soTipo ? null : (long)Int();
+            case 0x7F: tipo = TipoSql.Novo("bigint"); return soTipo ? null : Long();
+            case 0x3E: tipo = TipoSql.Novo("float"); if (soTipo) return null; Pos += 8; return BitConverter.ToDouble(Dados, Pos - 8);
+            case 0x3D: tipo = TipoSql.Novo("datetime"); return soTipo ? null : DataHora(Bytes(8));
             case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:
             {
-                byte max = Byte();
+                byte max = ti.Byte();
                 tipo = t switch
                 {
                     0x26 => TipoSql.Novo(max switch { 1 => "tinyint", 2 => "smallint", 8 => "bigint", _ => "int" }),
@@ -179,6 +181,7 @@ sealed class Leitor(byte[] dados)
                     0x6F => TipoSql.Novo("datetime"),
                     _ => TipoSql.Novo("uniqueidentifier")
                 };
+                if (soTipo) return null;
                 byte n = Byte();
                 if (n == 0) return null;
                 byte[] b = Bytes(n);
@@ -194,8 +197,9 @@ sealed class Leitor(byte[] dados)
             }
             case 0x6A: case 0x6C:
             {
-                Byte(); byte p = Byte(), s = Byte();
+                ti.Byte(); byte p = ti.Byte(), s = ti.Byte();
                 tipo = TipoSql.Novo("decimal", -1, p, s);
+                if (soTipo) return null;
                 byte n = Byte();
                 if (n == 0) return null;
                 byte sinal = Byte();
@@ -205,8 +209,9 @@ sealed class Leitor(byte[] dados)
             }
             case 0x28: case 0x29: case 0x2A: case 0x2B:
             {
-                byte escala = t == 0x28 ? (byte)0 : Byte();
+                byte escala = t == 0x28 ? (byte)0 : ti.Byte();
                 tipo = TipoSql.Novo(t switch { 0x28 => "date", 0x29 => "time", _ => "datetime2" });
+                if (soTipo) return null;
                 byte n = Byte();
                 if (n == 0) return null;
                 byte[] b = Bytes(n);
@@ -222,10 +227,11 @@ sealed class Leitor(byte[] dados)
             }
             case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:
             {
-                ushort max = UShort();
+                ushort max = ti.UShort();
                 bool ehTexto = t is 0xA7 or 0xAF or 0xE7 or 0xEF;
-                if (ehTexto) { byte[] col = Bytes(5); if (t is 0xA7 or 0xAF) cod = Colacao.Codificacao(col); }
+                if (ehTexto) { byte[] col = ti.Bytes(5); if (t is 0xA7 or 0xAF) cod = Colacao.Codificacao(col); }
                 tipo = ehTexto ? TipoSql.Novo("nvarchar", max == 0xFFFF ? -1 : (t is 0xE7 or 0xEF ? max / 2 : max)) : TipoSql.Novo("varbinary", max == 0xFFFF ? -1 : max);
+                if (soTipo) return null;
                 byte[] b;
                 if (max == 0xFFFF) b = Plp();
                 else { ushort n = UShort(); b = n == 0xFFFF ? null : Bytes(n); }
@@ -234,9 +240,11 @@ sealed class Leitor(byte[] dados)
             }
             case 0x23: case 0x63: case 0x22: case 0xF1:
             {
-                if (t == 0xF1) Byte(); else Int();
-                if (t == 0x23 || t == 0x63) { byte[] col = Bytes(5); if (t == 0x23) cod = Colacao.Codificacao(col); }
+                if (t == 0xF1) ti.Byte(); else ti.Int();
+                if (t == 0x23 || t == 0x63) { byte[] col = ti.Bytes(5); if (t == 0x23) cod = Colacao.Codificacao(col); }
                 tipo = t == 0x22 ? TipoSql.Novo("varbinary") : TipoSql.Novo("nvarchar");
+                if (soTipo) return null;
+                if (tipoDe != null && t != 0xF1) { byte ptr = Byte(); if (ptr == 0) return null; Pos += ptr + 8; }   // bulk row: text pointer and timestamp
                 byte[] b;
                 if (t == 0xF1) b = Plp();
                 else { int n = Int(); b = n == -1 ? null : Bytes(n); }

@@ -30,8 +30,9 @@ namespace ntClass.Forms
         }
 
         /// <summary>
-        /// Executa o processo mostrando a mensagem. Com timeoutMs > 0 o processo roda em segundo plano e, se passar
-        /// do tempo (ou o operador cancelar, quando permitirCancelar), retorna default(T).
+        /// Executa o processo mostrando a mensagem. Com timeoutMs > 0 o processo roda em segundo plano e é repetido (a cada
+        /// segundo) enquanto retornar default(T), ex. false; se passar do tempo (ou o operador cancelar, quando permitirCancelar),
+        /// retorna default(T).
         /// </summary>
         public static T WaitProcess<T>(Func<T> processo, string mensagem, int timeoutMs = 0, bool permitirCancelar = false)
         {
@@ -48,8 +49,14 @@ namespace ntClass.Forms
                     cancelar.Click += (s, e) => cancelado = true;
                     janela.Controls.Add(cancelar);
                 }
-                Task<T> tarefa = Task.Run(processo);
                 DateTime limite = DateTime.Now.AddMilliseconds(timeoutMs);
+                Task<T> tarefa = Task.Run(() =>
+                {
+                    T resultado;
+                    while (EqualityComparer<T>.Default.Equals(resultado = processo(), default(T)) && !cancelado && DateTime.Now.AddSeconds(1) < limite)
+                        Thread.Sleep(1000);
+                    return resultado;
+                });
                 while (!tarefa.IsCompleted && !cancelado && DateTime.Now < limite)
                 {
                     Application.DoEvents();

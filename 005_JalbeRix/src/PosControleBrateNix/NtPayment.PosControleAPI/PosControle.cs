@@ -29,7 +29,7 @@ namespace JalbeRix.PosControle
         }
         public static bool Authentication(string userName, string passWord)
         {
-            endpoint = endpoint.Trim().TrimEnd('/');
+            endpoint = ParametrosSQL.PosControle.EndPoint.Valor.Trim().TrimEnd('/');
             try
             {
                 using (var client = new HttpClient())

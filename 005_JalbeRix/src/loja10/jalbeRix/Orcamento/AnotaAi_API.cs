@@ -14,7 +14,7 @@ namespace JalbeRix.Orcamento
 {
     public class AnotaAi_API : BaseOrcamento
     {
-        internal string urlBase = "https://api-parceiros.anota.ai/partnerauth";
+        internal string urlBase = ParametrosSQL.AnotaAI.UrlBase.Valor;
 
         public override ParametrosSQL.Orcamento.TipoOrcamento TipoOrcamento { get; set; } = ParametrosSQL.Orcamento.TipoOrcamento.AnotaAI;
 

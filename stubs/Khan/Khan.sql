@@ -1,0 +1,124 @@
+-- Stand-in for the database of the KHAN ERP (its "Newness" integration), which the point of sale reaches through
+-- JalbeRix.Orcamento.KhanSQL (KHAN orders loaded as quotes, the receipt written back) and KhanSQL_Exporta (each sale sent as an
+-- e-commerce order), with the settings KHAN.SqlServer, SqlPorta, SqlDataBase, SqlUser, SqlPass. Only what the point of sale names:
+-- the order tables behind the two views it reads, the views, and the procedures it calls with the tables they write.
+-- Run it with the SQL Server stand-in, e.g.:
+--   dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 1434 --data data --schema stubs/Khan/Khan.sql --database KHAN
+
+-- Pedidos de venda do KHAN e os seus itens
+CREATE TABLE ARFAT (
+    NUMPED int NOT NULL, SEQPED int NOT NULL, DATPED datetime NULL, NOMCAD varchar(60) NULL,
+    NUMDOC1 varchar(15) NULL, TOTPED float NULL, TOTDES float NULL, FLAGCAN bit NOT NULL DEFAULT (0),
+    NUMNF varchar(15) NULL, CODEMPRESA varchar(5) NULL, DATA_ULT_ALTER datetime NULL, USUARIO_ULT_ALTER varchar(30) NULL,
+    numped_int int NULL, seqped_int int NULL, NFE_XML text NULL, NFE_IDNOTA varchar(60) NULL,
+    DATA_CANCELAMENTO datetime NULL, NFE_XML_CANCELADO text NULL, OBS_CANCELAMENTO varchar(255) NULL,
+    CONSTRAINT PK_ARFAT PRIMARY KEY (NUMPED, SEQPED)
+)
+GO
+CREATE TABLE ARFAT_ITENS (
+    NUMPED int NOT NULL, SEQPED int NOT NULL, SEQ int NOT NULL, CODPRO varchar(24) NOT NULL,
+    NOMPRO varchar(120) NULL, UNIPRO varchar(6) NULL, COD_CEST varchar(7) NULL, CODCLASS varchar(10) NULL,
+    PICMS float NULL, CSOSN varchar(3) NULL, SITTRIB varchar(3) NULL, PPIS float NULL,
+    SITTRIB_PIS varchar(2) NULL, PCOFINS float NULL, SITTRIB_COFINS varchar(2) NULL, PRUNIT float NULL,
+    QTDPRO float NULL, VDESC float NULL,
+    CONSTRAINT PK_ARFAT_ITENS PRIMARY KEY (NUMPED, SEQPED, SEQ)
+)
+GO
+-- Pedidos para o caixa: nem faturados nem cancelados (a data em dd/mm/aaaa)
+CREATE VIEW vINT_ListaPedidos_Cupons_NewNess AS
+SELECT NUMPED AS numped, SEQPED AS seqped, CONVERT(varchar(10), DATPED, 103) AS datped, NUMDOC1 AS numdoc1, NOMCAD AS nomcad
+FROM ARFAT WHERE FLAGCAN = 0 AND NUMNF IS NULL
+GO
+CREATE VIEW vINT_ListaPedidos_Cupons_NewNess_Itens AS
+SELECT NUMPED AS numped, SEQPED AS seqped, CODPRO AS codpro, NOMPRO AS nompro, UNIPRO AS unipro, COD_CEST AS cod_cest,
+    CODCLASS AS codclass, PICMS AS picms, CSOSN AS csosn, SITTRIB AS sittrib, PPIS AS ppis, SITTRIB_PIS AS sittrib_pis,
+    PCOFINS AS pcofins, SITTRIB_COFINS AS sittrib_cofins, PRUNIT AS prunit, QTDPRO AS qtdpro, VDESC AS vdesc
+FROM ARFAT_ITENS
+GO
+-- O caixa emitiu o cupom do pedido: o número e o XML da nota ficam no pedido (que sai da lista do caixa)
+CREATE PROCEDURE vINT_AtualizaPedido_Newness
+    @NUMPED int, @SEQPED int, @NUMNF varchar(15), @NFE_XML text, @NFE_IDNOTA varchar(60)
+AS
+UPDATE ARFAT SET NUMNF = @NUMNF, NFE_XML = @NFE_XML, NFE_IDNOTA = @NFE_IDNOTA, DATA_ULT_ALTER = GETDATE(), USUARIO_ULT_ALTER = 'NEWNESS'
+WHERE NUMPED = @NUMPED AND SEQPED = @SEQPED
+GO
+-- O cupom do pedido foi cancelado no caixa
+CREATE PROCEDURE vINT_CancelaPedido_Newness
+    @NUMPED int, @SEQPED int, @DATA_CANCELAMENTO datetime, @NFE_XML_CANCELADO text, @OBS_CANCELAMENTO varchar(255)
+AS
+UPDATE ARFAT SET FLAGCAN = 1, DATA_CANCELAMENTO = @DATA_CANCELAMENTO, NFE_XML_CANCELADO = @NFE_XML_CANCELADO,
+    OBS_CANCELAMENTO = @OBS_CANCELAMENTO, DATA_ULT_ALTER = GETDATE(), USUARIO_ULT_ALTER = 'NEWNESS'
+WHERE NUMPED = @NUMPED AND SEQPED = @SEQPED
+GO
+
+-- Vendas do caixa recebidas como pedidos de e-commerce (KhanSQL_Exporta): cabeçalho, itens e parcelas, que o KHAN processa depois
+CREATE TABLE vINT_Ecommerce_Pedidos (
+    NUMPED_INT int NOT NULL, SEQPED_INT int NOT NULL, DATPED datetime NULL, NUMPEDC varchar(50) NULL,
+    CODCAD int NULL, NOMCAD varchar(60) NULL, TIPOS varchar(60) NULL, TIPODOC1 int NULL,
+    NUMDOC1 varchar(15) NULL, TIPODOC2 int NULL, NUMDOC2 varchar(15) NULL, CEPFAT varchar(9) NULL,
+    ENDFAT varchar(60) NULL, ENDFAT_NUM varchar(10) NULL, ENDFAT_COMPLEMENTO varchar(30) NULL, BAIFAT varchar(30) NULL,
+    CIDFAT varchar(30) NULL, ESTFAT varchar(2) NULL, CEPENT varchar(9) NULL, ENDENT varchar(60) NULL,
+    ENDENT_NUM varchar(10) NULL, ENDENT_COMPLEMENTO varchar(30) NULL, BAIENT varchar(30) NULL, CIDENT varchar(30) NULL,
+    ESTENT varchar(2) NULL, TIPPAG int NULL, TIPPAG_OBSV varchar(200) NULL, NUMPAR int NULL,
+    OBSVINT text NULL, STATUSW varchar(50) NULL, FLAGPROCESSADO bit NULL, DATPROCESSADO datetime NULL,
+    NUMPED int NULL, SEQPED int NULL, CODEMPRESA varchar(5) NULL, EMAIL varchar(50) NULL,
+    FONEDDD varchar(8) NULL, FONENUM varchar(25) NULL, CODVEN int NULL, AUTORIZ_COMERCIAL varchar(30) NULL,
+    CONTRATO varchar(40) NULL, NUMNF varchar(15) NULL, SERIE varchar(15) NULL, FLAGCAN bit NULL,
+    CONSTRAINT PK_vINT_Ecommerce_Pedidos PRIMARY KEY (NUMPED_INT, SEQPED_INT)
+)
+GO
+CREATE TABLE vINT_Ecommerce_Pedidos_Itens (
+    NUMPED_INT int NOT NULL, SEQPED_INT int NOT NULL, SEQ_INT int NOT NULL, CODPRO varchar(24) NULL,
+    QTDPRO float NULL, PRUNIT float NULL, LOTE varchar(24) NULL, OBSVINT text NULL,
+    FLAGPROCESSADO bit NULL, DATPROCESSADO datetime NULL, NUMPED int NULL, SEQPED int NULL,
+    CODEMPRESA varchar(5) NULL,
+    CONSTRAINT PK_vINT_Ecommerce_Pedidos_Itens PRIMARY KEY (NUMPED_INT, SEQPED_INT, SEQ_INT)
+)
+GO
+CREATE TABLE vINT_Ecommerce_Pedidos_Parcelas (
+    NUMPED_INT int NOT NULL, SEQPED_INT int NOT NULL, SEQDCO_INT int NOT NULL, DATVENC datetime NULL,
+    TRANSACAO varchar(32) NULL, DATATRANSACAO datetime NULL, TIPOPAGAMENTO varchar(30) NULL, STATUSTRANSACAO varchar(30) NULL,
+    PARCELAS int NULL, VALOR float NULL, FLAGPROCESSADO bit NULL, DATPROCESSADO datetime NULL,
+    NUMPED int NULL, SEQPED int NULL,
+    CONSTRAINT PK_vINT_Ecommerce_Pedidos_Parcelas PRIMARY KEY (NUMPED_INT, SEQPED_INT, SEQDCO_INT)
+)
+GO
+-- Um pedido que já veio (a mesma venda cancelada: @V_FLAGCAN = 1) só muda de situação
+CREATE PROCEDURE KhanPc_vINT_Ecommerce_Pedidos
+    @V_NUMPED_INT int, @V_SEQPED_INT int, @V_DATPED datetime, @V_NUMPEDC varchar(50),
+    @V_CODCAD int, @V_NOMCAD varchar(60), @V_TIPOS varchar(60), @V_TIPODOC1 int,
+    @V_NUMDOC1 varchar(15), @V_TIPODOC2 int, @V_NUMDOC2 varchar(15), @V_CEPFAT varchar(9),
+    @V_ENDFAT varchar(60), @V_ENDFAT_NUM varchar(10), @V_ENDFAT_COMPLEMENTO varchar(30), @V_BAIFAT varchar(30),
+    @V_CIDFAT varchar(30), @V_ESTFAT varchar(2), @V_CEPENT varchar(9), @V_ENDENT varchar(60),
+    @V_ENDENT_NUM varchar(10), @V_ENDENT_COMPLEMENTO varchar(30), @V_BAIENT varchar(30), @V_CIDENT varchar(30),
+    @V_ESTENT varchar(2), @V_TIPPAG int, @V_TIPPAG_OBSV varchar(200), @V_NUMPAR int,
+    @V_OBSVINT text, @V_STATUSW varchar(50), @V_FLAGPROCESSADO bit, @V_DATPROCESSADO datetime,
+    @V_NUMPED int, @V_SEQPED int, @V_CODEMPRESA varchar(5), @V_EMAIL varchar(50),
+    @V_FONEDDD varchar(8), @V_FONENUM varchar(25), @V_CODVEN int, @V_AUTORIZ_COMERCIAL varchar(30),
+    @V_CONTRATO varchar(40), @V_NUMNF varchar(15), @V_SERIE varchar(15), @V_FLAGCAN bit
+AS
+IF EXISTS (SELECT 1 FROM vINT_Ecommerce_Pedidos WHERE NUMPED_INT = @V_NUMPED_INT AND SEQPED_INT = @V_SEQPED_INT)
+    UPDATE vINT_Ecommerce_Pedidos SET FLAGCAN = @V_FLAGCAN, STATUSW = @V_STATUSW, FLAGPROCESSADO = @V_FLAGPROCESSADO
+    WHERE NUMPED_INT = @V_NUMPED_INT AND SEQPED_INT = @V_SEQPED_INT
+ELSE
+    INSERT INTO vINT_Ecommerce_Pedidos (NUMPED_INT, SEQPED_INT, DATPED, NUMPEDC, CODCAD, NOMCAD, TIPOS, TIPODOC1, NUMDOC1, TIPODOC2, NUMDOC2, CEPFAT, ENDFAT, ENDFAT_NUM, ENDFAT_COMPLEMENTO, BAIFAT, CIDFAT, ESTFAT, CEPENT, ENDENT, ENDENT_NUM, ENDENT_COMPLEMENTO, BAIENT, CIDENT, ESTENT, TIPPAG, TIPPAG_OBSV, NUMPAR, OBSVINT, STATUSW, FLAGPROCESSADO, DATPROCESSADO, NUMPED, SEQPED, CODEMPRESA, EMAIL, FONEDDD, FONENUM, CODVEN, AUTORIZ_COMERCIAL, CONTRATO, NUMNF, SERIE, FLAGCAN)
+    VALUES (@V_NUMPED_INT, @V_SEQPED_INT, @V_DATPED, @V_NUMPEDC, @V_CODCAD, @V_NOMCAD, @V_TIPOS, @V_TIPODOC1, @V_NUMDOC1, @V_TIPODOC2, @V_NUMDOC2, @V_CEPFAT, @V_ENDFAT, @V_ENDFAT_NUM, @V_ENDFAT_COMPLEMENTO, @V_BAIFAT, @V_CIDFAT, @V_ESTFAT, @V_CEPENT, @V_ENDENT, @V_ENDENT_NUM, @V_ENDENT_COMPLEMENTO, @V_BAIENT, @V_CIDENT, @V_ESTENT, @V_TIPPAG, @V_TIPPAG_OBSV, @V_NUMPAR, @V_OBSVINT, @V_STATUSW, @V_FLAGPROCESSADO, @V_DATPROCESSADO, @V_NUMPED, @V_SEQPED, @V_CODEMPRESA, @V_EMAIL, @V_FONEDDD, @V_FONENUM, @V_CODVEN, @V_AUTORIZ_COMERCIAL, @V_CONTRATO, @V_NUMNF, @V_SERIE, @V_FLAGCAN)
+GO
+CREATE PROCEDURE KhanPc_vINT_Ecommerce_Pedidos_Itens
+    @V_NUMPED_INT int, @V_SEQPED_INT int, @V_SEQ_INT int, @V_CODPRO varchar(24),
+    @V_QTDPRO float, @V_PRUNIT float, @V_LOTE varchar(24), @V_OBSVINT text,
+    @V_FLAGPROCESSADO bit, @V_DATPROCESSADO datetime, @V_NUMPED int, @V_SEQPED int,
+    @V_CODEMPRESA varchar(5)
+AS
+INSERT INTO vINT_Ecommerce_Pedidos_Itens (NUMPED_INT, SEQPED_INT, SEQ_INT, CODPRO, QTDPRO, PRUNIT, LOTE, OBSVINT, FLAGPROCESSADO, DATPROCESSADO, NUMPED, SEQPED, CODEMPRESA)
+VALUES (@V_NUMPED_INT, @V_SEQPED_INT, @V_SEQ_INT, @V_CODPRO, @V_QTDPRO, @V_PRUNIT, @V_LOTE, @V_OBSVINT, @V_FLAGPROCESSADO, @V_DATPROCESSADO, @V_NUMPED, @V_SEQPED, @V_CODEMPRESA)
+GO
+CREATE PROCEDURE KhanPc_vINT_Ecommerce_Pedidos_Parcelas
+    @V_NUMPED_INT int, @V_SEQPED_INT int, @V_SEQDCO_INT int, @V_DATVENC datetime,
+    @V_TRANSACAO varchar(32), @V_DATATRANSACAO datetime, @V_TIPOPAGAMENTO varchar(30), @V_STATUSTRANSACAO varchar(30),
+    @V_PARCELAS int, @V_VALOR float, @V_FLAGPROCESSADO bit, @V_DATPROCESSADO datetime,
+    @V_NUMPED int, @V_SEQPED int
+AS
+INSERT INTO vINT_Ecommerce_Pedidos_Parcelas (NUMPED_INT, SEQPED_INT, SEQDCO_INT, DATVENC, TRANSACAO, DATATRANSACAO, TIPOPAGAMENTO, STATUSTRANSACAO, PARCELAS, VALOR, FLAGPROCESSADO, DATPROCESSADO, NUMPED, SEQPED)
+VALUES (@V_NUMPED_INT, @V_SEQPED_INT, @V_SEQDCO_INT, @V_DATVENC, @V_TRANSACAO, @V_DATATRANSACAO, @V_TIPOPAGAMENTO, @V_STATUSTRANSACAO, @V_PARCELAS, @V_VALOR, @V_FLAGPROCESSADO, @V_DATPROCESSADO, @V_NUMPED, @V_SEQPED)
+GO
