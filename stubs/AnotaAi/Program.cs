@@ -5,7 +5,7 @@
 // "shortReference", "check": 0 in analysis, 1 in production, 2 ready, 3 finalized, ...). Every request must carry the header
 // "Authorization: <token>". GET /ping/list[?inProduction=true][&inFinished=true] lists the orders in production and/or ready
 // (both when neither is asked); POST /order/ready/<id> and /order/finalize/<id> store the new check in the order's file.
-// --port 0 takes a free port; the line "Ouvindo em http://127.0.0.1:<port>/" tells which.
+// --port 0 takes a free port; the line "Ouvindo em 127.0.0.1:<port>" tells which.
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -31,7 +31,7 @@ if (porta == 0)
 var ouvinte = new HttpListener();
 ouvinte.Prefixes.Add($"http://127.0.0.1:{porta}/");
 ouvinte.Start();
-Console.WriteLine($"Ouvindo em http://127.0.0.1:{porta}/");
+Console.WriteLine($"Ouvindo em 127.0.0.1:{porta}");
 while (true)
 {
     var ctx = ouvinte.GetContext();

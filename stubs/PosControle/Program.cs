@@ -7,7 +7,7 @@
 //        -> the charge, status "1" (waiting at the terminal), kept as <folder>/cobrancas/<comandaHDID>.json
 //   POST /v3/pedidos/lstitem {chaveTransacao: comandaHDID}      -> the charge, its status ("2": paid) and payments
 // The terminal: POST /pos/<NumSerialPOS>/pagar[?tipo=credito|debito] pays the oldest charge waiting on that terminal.
-// --port 0 takes a free port; the line "Ouvindo em http://127.0.0.1:<port>/" tells which.
+// --port 0 takes a free port; the line "Ouvindo em 127.0.0.1:<port>" tells which.
 using System.Globalization;
 using System.Net;
 using System.Text;
@@ -37,7 +37,7 @@ if (porta == 0)
 var ouvinte = new HttpListener();
 ouvinte.Prefixes.Add($"http://127.0.0.1:{porta}/");
 ouvinte.Start();
-Console.WriteLine($"Ouvindo em http://127.0.0.1:{porta}/");
+Console.WriteLine($"Ouvindo em 127.0.0.1:{porta}");
 while (true)
 {
     var ctx = ouvinte.GetContext();

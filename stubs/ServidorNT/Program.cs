@@ -2,7 +2,7 @@
 // download the tax tables of DeOlhoNoImposto (http://<ServidorNT>/ibpt/NCM_Completo.CSV, /ibpt/TabelaIBPTax<UF>.csv). Not part of the program.
 //   dotnet ServidorNT.dll [--port 0] [--data <folder>]
 // GET /<path> answers the file <folder>/<path> (the query string, e.g. ?cache=..., is ignored), 404 when there is none;
-// each request is appended to <folder>/acessos.log. --port 0 takes a free port; the line "Ouvindo em http://127.0.0.1:<port>/" tells which.
+// each request is appended to <folder>/acessos.log. --port 0 takes a free port; the line "Ouvindo em 127.0.0.1:<port>" tells which.
 using System.Net;
 
 string pasta = "data";
@@ -25,7 +25,7 @@ if (porta == 0)
 var ouvinte = new HttpListener();
 ouvinte.Prefixes.Add($"http://127.0.0.1:{porta}/");
 ouvinte.Start();
-Console.WriteLine($"Ouvindo em http://127.0.0.1:{porta}/");
+Console.WriteLine($"Ouvindo em 127.0.0.1:{porta}");
 while (true)
 {
     var ctx = ouvinte.GetContext();

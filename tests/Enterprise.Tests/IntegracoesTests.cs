@@ -1,12 +1,12 @@
 using System;
 using System.Data.SqlClient;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using Enterprise.Tests.BancoLoja;
 using Enterprise.Tests.Integracoes;
 using Enterprise.Tests.SqlServer;
@@ -328,38 +328,32 @@ namespace Enterprise.Tests
                 Semear.Sql("DELETE FROM NCM_NBS");
                 Emitente.UF.Valor = "SP";
 
-                // o programa, com "ServidorNT" (NTWeb.getUrlServidorNT) apontando para o stand-in no seu .config
-                var config = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
-                config.Root.Add(new XElement("appSettings", new XElement("add", new XAttribute("key", "ServidorNT"), new XAttribute("value", servidorNT.Url.Substring(7)))));
-                config.Save(pasta + "programa.config");
-                var cultura = Thread.CurrentThread.CurrentCulture;
-                var programa = AppDomain.CreateDomain("DeOlhoNoImposto", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = pasta + "programa.config" });
-                try
+                // o programa, num processo seu, com "ServidorNT" (NTWeb.getUrlServidorNT) no seu .config: o shell C# do Mono copiado
+                // como programa.exe roda o trabalho (num AppDomain novo o Mono troca esse .config pelo da web se há System.Web carregado)
+                string bin = AppDomain.CurrentDomain.BaseDirectory, programa = pasta + "programa.exe";
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "csharp.exe"), programa);
+                File.WriteAllText(programa + ".config", "<configuration><appSettings><add key=\"ServidorNT\" value=\"" + servidorNT.Url.Substring(7) + "\"/></appSettings></configuration>");
+                File.WriteAllText(pasta + "trabalho.cs", "System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(\"pt-BR\");\n" +
+                    "JalbeRix.JetLojaSQL.LerParconex();\nJalbeRix.DeOlhoNoImposto.VerificarValidadeTabelaSQL(\"" + pasta + "\");\n");
+                var inicio = new ProcessStartInfo("mono", $"\"{programa}\" -r:\"{Path.Combine(bin, "JalbeRix.dll")}\" -r:\"{Path.Combine(bin, "NtClass.dll")}\" \"{pasta}trabalho.cs\"")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Environment.CurrentDirectory };
+                inicio.EnvironmentVariables["MONO_PATH"] = bin;
+                string saida;
+                using (var processo = Process.Start(inicio))
                 {
-                    programa.SetData("pasta", pasta);
-                    programa.DoCallBack(AtualizarTabelaIBPT);
+                    var erros = processo.StandardError.ReadToEndAsync();
+                    saida = processo.StandardOutput.ReadToEnd() + erros.Result;
+                    processo.WaitForExit();
                 }
-                finally
-                {
-                    AppDomain.Unload(programa);
-                    Thread.CurrentThread.CurrentCulture = cultura;
-                    Directory.Delete(pasta, true);
-                }
+                Directory.Delete(pasta, true);
 
-                Assert.Equal(2, Semear.Sql("SELECT COUNT(*) FROM NCM_NBS"));
+                Assert.True(2.Equals(Semear.Sql("SELECT COUNT(*) FROM NCM_NBS")), saida);
                 var cerveja = DeOlhoNoImposto.BuscarNCM_SQL("22030000", "");
                 Assert.Equal(new[] { 13.45m, 15.45m, 18m }, new[] { cerveja.NacionalFederal, cerveja.ImportadosFederal, cerveja.Estadual });
                 Assert.Equal(DateTime.Today.AddMonths(2), cerveja.ValidadeIBPT);
                 Assert.Equal("22030000-Cervejas de malte", cerveja.Descricao);
                 Assert.Contains("GET /ibpt/TabelaIBPTaxSP.csv?cache=", File.ReadAllText(Path.Combine(servidorNT.PastaDados, "acessos.log")));
             }
-        }
-
-        static void AtualizarTabelaIBPT()
-        {
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
-            JetLojaSQL.LerParconex();
-            DeOlhoNoImposto.VerificarValidadeTabelaSQL((string)AppDomain.CurrentDomain.GetData("pasta"));
         }
     }
 }

@@ -3,7 +3,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text.RegularExpressions;
+using System.Text;
+using System.Threading.Tasks;
 using Enterprise.Tests.SqlServer;
 
 namespace Enterprise.Tests.Integracoes
@@ -18,18 +19,9 @@ namespace Enterprise.Tests.Integracoes
 
         public ServidorHttp(string nome, string argumentos = "")
         {
-            string dll = Path.Combine(ServidorSql.RaizRepositorio(), "stubs", nome, "bin", "Debug", "net10.0", nome + ".dll");
-            if (!File.Exists(dll)) throw new InvalidOperationException("stubs/" + nome + " não compilado: dotnet build stubs/" + nome);
-            processo = Process.Start(new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet",
-                $"\"{dll}\" --port 0 --data \"{PastaDados}\" {argumentos}") { UseShellExecute = false, RedirectStandardOutput = true });
-            string linha;
-            while ((linha = processo.StandardOutput.ReadLine()) != null)
-            {
-                var m = Regex.Match(linha, @"Ouvindo em (http://127\.0\.0\.1:\d+)/");
-                if (m.Success) { Url = m.Groups[1].Value; break; }
-            }
-            if (Url == null) throw new InvalidOperationException("O stand-in " + nome + " não iniciou");
-            System.Threading.Tasks.Task.Run(() => processo.StandardOutput.ReadToEnd());
+            processo = ServidorSql.IniciarProcesso(nome, $"--port 0 --data \"{PastaDados}\" {argumentos}", new StringBuilder(), out int porta);
+            Task.Run(() => processo.StandardOutput.ReadToEnd());   // os pedidos que ele anota
+            Url = "http://127.0.0.1:" + porta;
         }
 
         public void Dispose()
