@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.Globalization;
+using ParametrosSQL = JetLojaVenda.Class.ParametrosSQL;
 
 namespace JetLojaVenda.Forms
 {
@@ -21,6 +22,7 @@ namespace JetLojaVenda.Forms
             Urano_USE_CB2 = 5,
             Toledo_Prt2 = 6,
             Toledo_Prt3 = 7,
+            DigitoVerificador = 8,
         }
 
         private System.IO.Ports.SerialPort serialPort1;
