@@ -11,6 +11,7 @@ using Enterprise.Tests.BancoLoja;
 using Enterprise.Tests.Integracoes;
 using Enterprise.Tests.SqlServer;
 using JalbeRix;
+using JalbeRix.DAL;
 using JalbeRix.Orcamento;
 using JalbeRix.ParametrosSQL;
 using JalbeRix.PosControle;
@@ -76,6 +77,42 @@ namespace Enterprise.Tests
                 Assert.Equal("NFCE_1_77", (string)JObject.Parse(File.ReadAllText(Path.Combine(exportacao, "0042.FIN")))["IdentificacaoCupom"]);
                 Assert.True(File.Exists(Path.Combine(importacao, "ArquivoMorto", "0042.ORC")));
                 Assert.Empty(Directory.GetFiles(importacao));
+            }
+            finally
+            {
+                Fontes();
+                Directory.Delete(importacao, true);
+                Directory.Delete(exportacao, true);
+            }
+        }
+
+        [Fact]
+        public void Orcamento_levado_para_a_venda_do_caixa_e_devolvido_com_o_que_ela_vendeu()
+        {
+            string importacao = Pasta(), exportacao = Pasta();
+            try
+            {
+                Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000048", "OLEO DE SOJA 900ML", 6.99m, "0", "UN", 18m, "00", "15079011"));
+                File.WriteAllText(Path.Combine(importacao, "0051.ORC"), "{\"ListaItens\":[{\"CodBar\":\"7896000000048\",\"Descricao\":\"OLEO DE SOJA 900ML\",\"Qtd\":3,\"ValorUnitario\":7.49}]," +
+                    "\"ListaPagamento\":[{\"Codigo\":1,\"CodigoInterno\":1,\"ValorPago\":22.47}]}");
+                Fontes(importacao, exportacao);
+
+                var venda = new JetLojaVenda.Class.boVenda();
+                venda.oOrcamento.CarregarListaOrcamentos();
+                Assert.True(venda.oOrcamento.CarregarOrcamento("0051"));
+                Assert.True(venda.EmitirOrcamento());
+
+                var item = Assert.Single(venda.ListaItens);
+                Assert.Equal(new object[] { "7896000000048", 3m, 7.49m }, new object[] { item.Codbar, item.Qtd, item.ValorUnitario });   // o preço do orçamento
+                Assert.Equal(22.47m, venda.Total);
+                Assert.Equal(22.47m, Assert.Single(venda.ListaPagamentos).ValorPago);
+                Assert.True(File.Exists(Path.Combine(importacao, "0051.LCK")));
+
+                venda.oOrcamento.VendaFinalizada(true, venda.gerarDadosOrcamento());   // o que a venda finalizada (e a reimpressão) devolve
+
+                var fin = JObject.Parse(File.ReadAllText(Path.Combine(exportacao, "0051.FIN")));
+                Assert.Equal(new object[] { "7896000000048", 22.47m, 22.47m },
+                    new object[] { (string)fin["ListaItens"][0]["CodBar"], (decimal)fin["ListaItens"][0]["SubTotal"], (decimal)fin["ListaPagamento"][0]["ValorPago"] });
             }
             finally
             {
