@@ -114,14 +114,23 @@ namespace Enterprise.Tests
             string pasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
             File.WriteAllText(Path.Combine(pasta, "JETLOJA.NTX"), "Plena;2099-12-31");
-            ProtNt.DiretorioLogs = Path.Combine(pasta, "Log");
 
             ProtNt.CarregarNTX(pasta);
             Assert.NotEqual(ProtNt.TipoLicenca.Plena, ProtNt.dadosProtecao.Tipo);
             Assert.NotEqual(ProtNt.TipoLicenca.AvalMensal, ProtNt.dadosProtecao.Tipo);
             Assert.False(string.IsNullOrEmpty(ProtNt.dadosProtecao.NumeroHD));
-            Assert.False(ProtNt.Inic(new ProtNt.DadosSistema { CodigoSistema = 10, NomeSistema = "Teste" }, pasta));
-            Assert.Contains("Licença não encontrada", File.ReadAllText(Directory.GetFiles(ProtNt.DiretorioLogs)[0]));
+            TextWriter erro = Console.Error;
+            StringWriter mensagem = new StringWriter();
+            Console.SetError(mensagem);
+            try
+            {
+                Assert.False(ProtNt.Inic(new ProtNt.DadosSistema { CodigoSistema = 10, NomeSistema = "Teste" }, pasta));
+            }
+            finally
+            {
+                Console.SetError(erro);
+            }
+            Assert.Contains("Licença não encontrada para Teste", mensagem.ToString());
         }
 
         /// <summary>Escreve um arquivo dBase III com campos caractere; o registro "excluido" fica marcado como apagado.</summary>
