@@ -108,31 +108,6 @@ namespace Enterprise.Tests
             Assert.NotEqual("", semArquivo.TestarConexão_MensagemErro);
         }
 
-        [Fact]
-        public void ProtNt_recusa_sem_licenca_do_fabricante()
-        {
-            string pasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(pasta);
-            File.WriteAllText(Path.Combine(pasta, "JETLOJA.NTX"), "Plena;2099-12-31");
-
-            ProtNt.CarregarNTX(pasta);
-            Assert.NotEqual(ProtNt.TipoLicenca.Plena, ProtNt.dadosProtecao.Tipo);
-            Assert.NotEqual(ProtNt.TipoLicenca.AvalMensal, ProtNt.dadosProtecao.Tipo);
-            Assert.False(string.IsNullOrEmpty(ProtNt.dadosProtecao.NumeroHD));
-            TextWriter erro = Console.Error;
-            StringWriter mensagem = new StringWriter();
-            Console.SetError(mensagem);
-            try
-            {
-                Assert.False(ProtNt.Inic(new ProtNt.DadosSistema { CodigoSistema = 10, NomeSistema = "Teste" }, pasta));
-            }
-            finally
-            {
-                Console.SetError(erro);
-            }
-            Assert.Contains("Licença não encontrada para Teste", mensagem.ToString());
-        }
-
         /// <summary>Escreve um arquivo dBase III com campos caractere; o registro "excluido" fica marcado como apagado.</summary>
         internal static void EscreverDbf(string arquivo, string[] campos, int[] tamanhos, string[][] registros, int excluido = -1)
         {
@@ -161,6 +136,41 @@ namespace Enterprise.Tests
                 }
                 w.Write((byte)0x1A);
             }
+        }
+    }
+
+    [CollectionDefinition("Licenca", DisableParallelization = true)]
+    public class LicencaColecao
+    {
+    }
+
+    /// <summary>Alone: Inic shows its message box, which the window tests that watch the open dialogs would see.</summary>
+    [Collection("Licenca")]
+    public class ProtNtTests
+    {
+        [Fact]
+        public void ProtNt_recusa_sem_licenca_do_fabricante()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            File.WriteAllText(Path.Combine(pasta, "JETLOJA.NTX"), "Plena;2099-12-31");
+
+            ProtNt.CarregarNTX(pasta);
+            Assert.NotEqual(ProtNt.TipoLicenca.Plena, ProtNt.dadosProtecao.Tipo);
+            Assert.NotEqual(ProtNt.TipoLicenca.AvalMensal, ProtNt.dadosProtecao.Tipo);
+            Assert.False(string.IsNullOrEmpty(ProtNt.dadosProtecao.NumeroHD));
+            TextWriter erro = Console.Error;
+            StringWriter mensagem = new StringWriter();
+            Console.SetError(mensagem);
+            try
+            {
+                Assert.False(ProtNt.Inic(new ProtNt.DadosSistema { CodigoSistema = 10, NomeSistema = "Teste" }, pasta));
+            }
+            finally
+            {
+                Console.SetError(erro);
+            }
+            Assert.Contains("Licença não encontrada para Teste", mensagem.ToString());
         }
     }
 }
