@@ -40,36 +40,48 @@ namespace Enterprise.Tests
             // o caixa roda em pt-BR (Program.Main)
             Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = JetLojaVenda.Program.CultureInfoPtBr;
 
-            JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor = "11222333000181";
-            JalbeRix.ParametrosSQL.Emitente.IE.Valor = "111111111111";
-            JalbeRix.ParametrosSQL.Emitente.Razao.Valor = "EMPRESA TESTE LTDA";
-            JalbeRix.ParametrosSQL.Emitente.Fantasia.Valor = "LOJA TESTE";
-            JalbeRix.ParametrosSQL.Emitente.Endereco.Valor = "RUA DAS FLORES";
-            JalbeRix.ParametrosSQL.Emitente.Numero.Valor = "100";
-            JalbeRix.ParametrosSQL.Emitente.Bairro.Valor = "CENTRO";
-            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = "4314902";
-            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = "PORTO ALEGRE";
-            JalbeRix.ParametrosSQL.Emitente.UF.Valor = "RS";
-            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = "90010000";
-            JalbeRix.ParametrosSQL.Emitente.Telefone.Valor = "5133334444";
+            Configurar(true);
+        }
+
+        /// <summary>A loja e o caixa dos testes, ou os valores padrão dos parâmetros</summary>
+        static void Configurar(bool loja)
+        {
+            string[] emitente = loja ? new[] { "11222333000181", "111111111111", "EMPRESA TESTE LTDA", "LOJA TESTE", "RUA DAS FLORES", "100", "CENTRO", "4314902", "PORTO ALEGRE", "RS", "90010000", "5133334444" }
+                : new string[12].Select(v => "").ToArray();
+            JalbeRix.ParametrosSQL.Emitente.Cnpj.Valor = emitente[0];
+            JalbeRix.ParametrosSQL.Emitente.IE.Valor = emitente[1];
+            JalbeRix.ParametrosSQL.Emitente.Razao.Valor = emitente[2];
+            JalbeRix.ParametrosSQL.Emitente.Fantasia.Valor = emitente[3];
+            JalbeRix.ParametrosSQL.Emitente.Endereco.Valor = emitente[4];
+            JalbeRix.ParametrosSQL.Emitente.Numero.Valor = emitente[5];
+            JalbeRix.ParametrosSQL.Emitente.Bairro.Valor = emitente[6];
+            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = emitente[7];
+            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = emitente[8];
+            JalbeRix.ParametrosSQL.Emitente.UF.Valor = emitente[9];
+            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = emitente[10];
+            JalbeRix.ParametrosSQL.Emitente.Telefone.Valor = emitente[11];
             Parametros.Impressora.Fabricante.Valor = "EPSON";
-            Parametros.Impressora.NomeImpressora.Valor = Impressora;
+            Parametros.Impressora.NomeImpressora.Valor = loja ? Impressora : "";
+            Parametros.Impressora.SelectedCFe.Valor = 0;
             Parametros.SAT.ModoGrafico.Valor = false;
             Parametros.SAT.CodigoAtivacao.Valor = "";
             Parametros.NFCe.CscTOKEN.Valor = "";
             Parametros.NFCe.Vinco_URLBaseWebService.Valor = "";
             Parametros.Producao.NomeImpressora.Valor = "";
             JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor = -1;
-            ParametroDaVenda<ParametroSQL_string>("CstPis").Valor = "01";
-            ParametroDaVenda<ParametroSQL_decimal>("AliquotaPis").Valor = 1.65m;
-            ParametroDaVenda<ParametroSQL_string>("CstCofins").Valor = "01";
-            ParametroDaVenda<ParametroSQL_decimal>("AliquotaCofins").Valor = 7.6m;
+            ParametroDaVenda<ParametroSQL_string>("LayOutBalanca").Valor = "";
+            ParametroDaVenda<ParametroSQL_string>("CstPis").Valor = loja ? "01" : "";
+            ParametroDaVenda<ParametroSQL_decimal>("AliquotaPis").Valor = loja ? 1.65m : 0;
+            ParametroDaVenda<ParametroSQL_string>("CstCofins").Valor = loja ? "01" : "";
+            ParametroDaVenda<ParametroSQL_decimal>("AliquotaCofins").Valor = loja ? 7.6m : 0;
         }
 
         public void Dispose()
         {
             Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = cultura;
             NtClass.Login.Poder = 0;
+            Configurar(false); // os parâmetros ficam na memória (ParametroSQL) para os testes seguintes, de outros bancos
+            File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número de NFC-e reservado neste banco
             Environment.SetEnvironmentVariable("WINSPOOL_DIR", null);
             Environment.SetEnvironmentVariable("SAT_DIRETORIO", null);
             try { Directory.Delete(pasta, true); } catch (IOException) { }
@@ -201,7 +213,7 @@ namespace Enterprise.Tests
             File.Copy(Path.Combine("Schemas", "NFe", "nfe_v3.10.xsd"), @"Schemas\NFe\nfe_v3.10.xsd", true);
             File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
 
-            Vendas autorizada, contingencia;
+            int pendentes = daoNFe.SelecionarNFesPendentes().Count;
             // o certificado entra no repositório do usuário só durante a emissão (o repositório é de todos os processos)
             using (new CertificadoTeste())
             {
@@ -211,10 +223,9 @@ namespace Enterprise.Tests
                     var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
                     Pagamento(venda, 1, 50m);
                     Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
-                    autorizada = daoNFe.SelecionarNFesPendentes().FirstOrDefault();
+                    Assert.Equal(pendentes, daoNFe.SelecionarNFesPendentes().Count);
                 }
                 Assert.Empty(mensagens);
-                Assert.Null(autorizada);
 
                 // o serviço fora: a venda entra em contingência off-line com a justificativa que o operador dá
                 Thread.Sleep(1000); // o lote (CriarLoteNfe) tem o segundo da emissão no nome
@@ -229,14 +240,14 @@ namespace Enterprise.Tests
                     var venda = Venda(("7896000000024", 2));
                     Pagamento(venda, 1, 20m);
                     Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
-                    contingencia = daoNFe.SelecionarNFesPendentes().Single();
+                    Assert.Single(daoNFe.SelecionarNFesPendentes(), v => v.cod_sit == -100);
                 }
                 Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
             }
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
-                var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.Modelo == "65").OrderBy(v => v.Numero).ToList();
+                var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.Modelo == "65" && (v.cod_sit == 100 || v.cod_sit == -100)).OrderBy(v => v.Numero).ToList();
                 Assert.Equal(new int?[] { 100, -100 }, nfces.Select(v => v.cod_sit).ToArray());
                 Assert.Matches("^[0-9]{15}$", nfces[0].ProtocoloAutorizacao);
                 Assert.Contains("<nProt>" + nfces[0].ProtocoloAutorizacao + "</nProt>", nfces[0].Xml_Autorizacao);
@@ -336,6 +347,38 @@ namespace Enterprise.Tests
                 Assert.Equal(pedido.CHV_SAT.Substring(34, 6), pedido.NUM_CFE.PadLeft(6, '0'));
                 Assert.Equal(new[] { -2.53m, 60m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
                 Assert.Equal(2, pedido.SAT_Item.Count);
+            }
+        }
+
+        [Fact]
+        public void VendaNfcePeloIntegradorVinco_ComOServicoForaFicaPendente()
+        {
+            CadastrarMercadorias();
+            foreach (string ncm in new[] { "10063021", "07133399" })
+                Semear.Sql("INSERT INTO NCM_NBS (id_ncm_nbs, id_ncmex, id_tabela, Descricao, NacionalFederal, Estadual) VALUES (@p0, '', 0, 'NCM', 4.2, 12)", ncm);
+            Semear.Sql("UPDATE Mercadoria SET pFCP = 0"); // sem fundo de combate à pobreza
+            Parametros.NFCe.CscTOKEN.Valor = "0123456789ABCDEF0123456789ABCDEF";
+            Parametros.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o portal do iContNFe fora do ar
+            Parametros.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.NFCe;
+            File.Delete(@"c:\ntdir\numeracaoNfce.txt");
+            var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
+            Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.VincoNFCe.integrator != null, 30000));
+            Pagamento(venda, 1, 50m);
+
+            // o operador não tenta de novo: a venda fica gravada como não enviada, na lista das pendentes
+            using (Responder(m => m.Contains("tentar emitir novamente") ? DialogResult.No : DialogResult.Yes))
+                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
+            Assert.Contains("Deseja tentar emitir novamente", mensagens);
+
+            Vendas pendente = daoNFe.SelecionarNFesPendentes().Single(v => v.cod_sit == -101);
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                pendente = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Single(v => v.id_Venda == pendente.id_Venda);
+                Assert.Equal(-101, pendente.cod_sit);
+                Assert.Equal(30.35m, pendente.TotalLiquido);
+                Assert.Equal(new[] { "7896000000017", "7896000000024" }, pendente.VendaItens.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
+                Assert.Equal(50m, pendente.VendaPag.Max(p => p.Valor));
+                Assert.Equal(Cpf, pendente.VendaCliente.cpf_cnpj);
             }
         }
 
