@@ -168,8 +168,9 @@ static class Esquema
             resto.Add(d[k]);
         }
         string tipoSqlite = identidade ? "INTEGER PRIMARY KEY AUTOINCREMENT" : tipoTexto + (args.Contains("max", StringComparison.OrdinalIgnoreCase) ? "" : args);
-        bool texto = TipoSql.De(tipoTexto + args)?.Texto == true;
-        return $"{d[0]} {tipoSqlite} {new Reescritor(cat, _ => null).Reescrever(resto)}{(texto ? " COLLATE CI" : "")}";
+        TipoSql t = TipoSql.De(tipoTexto + args);
+        string colacao = t?.Texto == true ? " COLLATE CI" : t?.Data == true && t.Nome != "time" ? " COLLATE DT" : "";
+        return $"{d[0]} {tipoSqlite} {new Reescritor(cat, _ => null).Reescrever(resto)}{colacao}";
     }
 
     /// <summary>Drops what SQLite has no use for: CLUSTERED, index options WITH (...), filegroups ON [PRIMARY], NOT FOR REPLICATION.</summary>
@@ -231,6 +232,8 @@ static class FuncoesTSql
     public static void Registrar(SqliteConnection c)
     {
         c.CreateCollation("CI", (a, b) => string.Compare(a, b, CultureInfo.InvariantCulture, CompareOptions.IgnoreCase));
+        // date columns compare as dates: a literal '2019-04-01 00:00:00' equals the parameter stored as '...00:00:00.000'
+        c.CreateCollation("DT", (a, b) => string.CompareOrdinal(Conv.TentarData(a, out DateTime x) ? Conv.TextoData(x) : a, Conv.TentarData(b, out DateTime y) ? Conv.TextoData(y) : b));
         c.CreateFunction("getdate", () => Conv.TextoData(DateTime.Now));
         c.CreateFunction("sysdatetime", () => Conv.TextoData(DateTime.Now));
         c.CreateFunction("getutcdate", () => Conv.TextoData(DateTime.UtcNow));
