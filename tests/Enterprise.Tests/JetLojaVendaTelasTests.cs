@@ -268,9 +268,7 @@ namespace Enterprise.Tests
                 {
                     DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
                     DataGridViewRow linha = grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == chave);
-                    grade.CurrentCell = linha.Cells[0];
-                    for (int i = 0; i < 100 && !Caixa.Controle<RichTextBox>(f, "richText_CupomPreview").Text.Contains("TOTAL"); i++, Thread.Sleep(20))
-                        Application.DoEvents();
+                    Caixa.Selecionar(f, linha);
                     previa.Add(Caixa.Controle<RichTextBox>(f, "richText_CupomPreview").Text);
                     Caixa.Controle<Button>(f, "btnCancelar").PerformClick();
                     Caixa.Controle<Button>(f, "cmdReload").PerformClick();
@@ -324,7 +322,7 @@ namespace Enterprise.Tests
             using (Janelas.AoAbrir(f => f is ReimpressaoCupom, f =>
             {
                 DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
-                grade.CurrentCell = grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == chave).Cells[0];
+                Caixa.Selecionar(f, grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == chave));
                 foreach (string botao in new[] { "btnCancelar", "cmdVisualizar", "cmdArquivos" })
                     try { Caixa.Controle<Button>(f, botao).PerformClick(); }
                     catch (System.ComponentModel.Win32Exception) { } // sob Mono nenhum programa abre a pasta dos arquivos

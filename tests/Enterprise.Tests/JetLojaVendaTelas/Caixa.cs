@@ -1,6 +1,7 @@
 // O caixa dos testes das telas de 006: um banco da loja só para eles (stand-in do SQL Server), a fila do spooler
 // (WINSPOOL_DIR) e o estado do SAT substituto (SAT_DIRETORIO) numa pasta temporária, a impressora do cupom nos
-// parâmetros, e o operador, os níveis de acesso e o turno como o início do programa (Program.Main) os define.
+// parâmetros, e o operador, os níveis de acesso e o turno como o início do programa (Program.Main) os define. Os
+// parâmetros (ParametroSQL) ficam na memória do processo: no fim voltam ao que eram antes destes testes.
 // As telas abrem pelo menu da janela principal; as modais são respondidas por Janelas.AoAbrir.
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,9 @@ namespace Enterprise.Tests.JetLojaVendaTelas
         readonly string spoolAnterior = Environment.GetEnvironmentVariable("WINSPOOL_DIR");
         readonly string satAnterior = Environment.GetEnvironmentVariable("SAT_DIRETORIO");
 
+        readonly List<(object parametro, object valor, object leitura)> parametros = Parametros()
+            .Select(p => (p, Campo(p, "valueString").GetValue(p), Campo(p, "UltimaLeitura").GetValue(p))).ToList();
+
         public Caixa()
         {
             Directory.CreateDirectory(Pasta);
@@ -36,7 +40,6 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
             NtClass.Login.Operador = "CAIXA1";
             boVenda.Login.Turno = 1;
-            ParametrosSQL.SAT.AtualizarConfiguracoes();
             Assert.True(daoMercadorias.CadastrarNovaMercadoria(Arroz, "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
             Assert.True(daoMercadorias.CadastrarNovaMercadoria(Feijao, "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
         }
@@ -52,7 +55,20 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             Environment.SetEnvironmentVariable("SAT_DIRETORIO", satAnterior);
             Banco.Dispose();
             Directory.Delete(Pasta, true);
+            foreach (var (parametro, valor, leitura) in parametros)
+            {
+                Campo(parametro, "valueString").SetValue(parametro, valor);
+                Campo(parametro, "UltimaLeitura").SetValue(parametro, leitura);
+            }
         }
+
+        /// <summary>Os parâmetros do caixa e da retaguarda (campos estáticos ParametroSQL_*)</summary>
+        static IEnumerable<object> Parametros() => new[] { typeof(boVenda).Assembly, typeof(JalbeRix.ParametrosSQL.ParametroSQL_string).Assembly }
+            .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => typeof(JalbeRix.ParametrosSQL.ParametroSQL_string).IsAssignableFrom(f.FieldType)).Select(f => f.GetValue(null)).Where(p => p != null).ToList();
+
+        static FieldInfo Campo(object parametro, string nome) => typeof(JalbeRix.ParametrosSQL.ParametroSQL_string).GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>O SAT do caixa (o substituto, código de ativação 12345678) e o emitente nos parâmetros</summary>
         public static void ConfigurarSat()
@@ -119,6 +135,21 @@ namespace Enterprise.Tests.JetLojaVendaTelas
                 .Single(i => i.Text.Replace("&", "") == texto);
             item.PerformClick();
             Application.DoEvents();
+        }
+
+        /// <summary>Seleciona a venda na grade das telas de cancelamento e reimpressão, esperando a prévia do cupom (feita numa
+        /// thread, que também lê a venda do banco)</summary>
+        public static void Selecionar(Form tela, DataGridViewRow linha)
+        {
+            RichTextBox previa = Controle<RichTextBox>(tela, "richText_CupomPreview");
+            Action esperar = () =>
+            {
+                for (int i = 0; i < 250 && (previa.Text == "" || previa.Text == "Carregando..."); i++, Thread.Sleep(20))
+                    Application.DoEvents();
+            };
+            esperar();
+            linha.DataGridView.CurrentCell = linha.Cells[0];
+            esperar();
         }
 
         public static T Controle<T>(Control tela, string nome) where T : Control => (T)tela.Controls.Find(nome, true).Single();

@@ -226,7 +226,7 @@ namespace JetLojaVenda.Forms
 
             dtoVenda pedidoParaCancelar = (dtoVenda)ntGrid1.SelectedRows[0].DataBoundItem;
 
-            if (atualizandoPreview != null) atualizandoPreview.Abort();
+            // sem Abort: sob Mono abortar a thread no meio da consulta ou do Invoke derruba o processo; a prévia velha não é escrita
 
             atualizandoPreview = new Thread(() => Texto_PreviewCupom(pedidoParaCancelar));
             atualizandoPreview.Start();
@@ -239,7 +239,8 @@ namespace JetLojaVenda.Forms
         {
             string txt = pedidoParaCancelar.PreviewCupom();
 
-            WriteTextSafe_richText_CupomPreview(txt.ToString());
+            if (Thread.CurrentThread == atualizandoPreview)
+                WriteTextSafe_richText_CupomPreview(txt.ToString());
         }
 
         private delegate void SafeCallDelegate(string text);

@@ -106,8 +106,7 @@ namespace JetLojaVenda.Forms
             {
                 WriteTextSafe_richText_CupomPreview("Carregando...");
                 var pedidoParaCancelar = (dtoVenda)ntGrid1.SelectedRows[0].DataBoundItem;
-                if (atualizandoPreview != null)
-                    atualizandoPreview.Abort();
+                // sem Abort: sob Mono abortar a thread no meio da consulta ou do Invoke derruba o processo; a prévia velha não é escrita
                 atualizandoPreview = new Thread(() => Texto_PreviewCupom(pedidoParaCancelar));
                 atualizandoPreview.Start();
 
@@ -119,7 +118,8 @@ namespace JetLojaVenda.Forms
         private void Texto_PreviewCupom( dtoVenda pedidoParaCancelar)
         {
             var previewText = pedidoParaCancelar.PreviewCupom();
-            WriteTextSafe_richText_CupomPreview(previewText);
+            if (Thread.CurrentThread == atualizandoPreview)
+                WriteTextSafe_richText_CupomPreview(previewText);
         }
         private Thread atualizandoPreview = null;
         private delegate void SafeCallDelegate(string text);
