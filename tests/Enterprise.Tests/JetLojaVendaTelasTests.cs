@@ -287,6 +287,51 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Cancelamento_NfceAutorizadaNaSefaz()
+        {
+            Caixa.ConfigurarNfce();
+            var mensagens = new List<string>();
+            using (new CertificadoTeste())
+            using (new Sefaz.ServidorSefaz())
+            using (Caixa.Responder(mensagens))
+            {
+                var emitida = new boVenda(); // a venda como a TelaPagamento a fecha
+                Assert.True(emitida.VenderItem(new boVenda.ItemVenda(emitida, Caixa.Feijao, 2m)));
+                var pagamento = new boVenda.ItemPagamento();
+                Assert.True(pagamento.CarregarItemPagamento(1));
+                pagamento.ValorPago = 16.90m;
+                Assert.True(emitida.AdicionarPagamento(pagamento, false));
+                Assert.True(emitida.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                Vendas nfce = daoNFe.BuscarPorData(DateTime.Today).Where(v => v.Modelo == "65" && v.cod_sit == 100 && !string.IsNullOrEmpty(v.CHV_NFE)).OrderBy(v => v.id_Venda).Last();
+
+                using (TelaPrincipal principal = Caixa.Abrir())
+                using (Janelas.AoAbrir(f => f is TelaCancelamentoJustificativa, f =>
+                {
+                    Caixa.Controle<TextBox>(f, "ntText1").Text = "VALOR DIGITADO ERRADO";
+                    Caixa.Controle<Button>(f, "btnOK").PerformClick();
+                }))
+                using (Janelas.AoAbrir(f => f is TelaCancelamento, f =>
+                {
+                    DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
+                    Caixa.Selecionar(f, grade.Rows.Cast<DataGridViewRow>().Single(r => ((dtoVenda)r.DataBoundItem).Chave == nfce.CHV_NFE));
+                    Caixa.Controle<Button>(f, "btnCancelar").PerformClick();
+                    f.Close();
+                }))
+                    Caixa.Menu(principal, "Cancelamento");
+
+                Assert.Equal(new[] { "Tem certeza que deseja cancelar esta venda?" }, mensagens);
+                using (var db = new Entities(JetLojaSQL.StringConnection()))
+                {
+                    Vendas cancelada = db.Vendas.Include("VendasCancelamento").Single(v => v.id_Venda == nfce.id_Venda);
+                    Assert.Equal(135, cancelada.cod_sit);
+                    VendasCancelamento evento = cancelada.VendasCancelamento.Single();
+                    Assert.Equal(("VALOR DIGITADO ERRADO", "110111" + nfce.CHV_NFE + "01"), (evento.Justificativa, evento.IdCancelamento));
+                    Assert.Matches("^[0-9]{15}$", evento.Protocolo);
+                }
+            }
+        }
+
+        [Fact]
         public void CancelamentoPeloXml_CupomSatColado()
         {
             Caixa.ConfigurarSat();

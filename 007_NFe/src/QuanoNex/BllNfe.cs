@@ -5662,7 +5662,8 @@ namespace Nfe
 
             try
             {
-                vArquivoXmlNfe.Load(arquivoXmlCancelamento);
+                using (var arquivo = File.OpenRead(arquivoXmlCancelamento)) // pela mesma API (File) que o gravou; Load(string) lê um URI
+                    vArquivoXmlNfe.Load(arquivo);
             }
             catch (Exception vErro)
             {

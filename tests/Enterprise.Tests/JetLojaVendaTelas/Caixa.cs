@@ -40,8 +40,8 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
             NtClass.Login.Operador = "CAIXA1";
             boVenda.Login.Turno = 1;
-            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Arroz, "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
-            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Feijao, "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Arroz, "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 18m, "00", "10063021"));
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria(Feijao, "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 18m, "00", "07133399"));
         }
 
         public const string Arroz = "7896000000017", Feijao = "7896000000024";
@@ -81,6 +81,31 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.SAT.NumeroCaixa.Valor = 1;
         }
 
+        /// <summary>A NFC-e do caixa (ntNFCe, pelo ProxyNfe) e o emitente completo nos parâmetros; o certificado de teste e o
+        /// substituto da SEFAZ ficam com quem emite (CertificadoTeste, ServidorSefaz)</summary>
+        public static void ConfigurarNfce()
+        {
+            var emitente = JalbeRix.ParametrosSQL.Emitente.Cnpj; // CNPJ do certificado de teste
+            emitente.Valor = "11222333000181";
+            JalbeRix.ParametrosSQL.Emitente.IE.Valor = "111111111111";
+            JalbeRix.ParametrosSQL.Emitente.Razao.Valor = "EMPRESA TESTE LTDA";
+            JalbeRix.ParametrosSQL.Emitente.Fantasia.Valor = "LOJA TESTE";
+            JalbeRix.ParametrosSQL.Emitente.Endereco.Valor = "RUA DAS FLORES";
+            JalbeRix.ParametrosSQL.Emitente.Numero.Valor = "100";
+            JalbeRix.ParametrosSQL.Emitente.Bairro.Valor = "CENTRO";
+            JalbeRix.ParametrosSQL.Emitente.Cod_IBGE.Valor = "4314902";
+            JalbeRix.ParametrosSQL.Emitente.Municipio.Valor = "PORTO ALEGRE";
+            JalbeRix.ParametrosSQL.Emitente.UF.Valor = "RS";
+            JalbeRix.ParametrosSQL.Emitente.CEP.Valor = "90010000";
+            ParametrosSQL.NFCe.NomeCertificado.Valor = CertificadoTeste.Nome;
+            ParametrosSQL.NFCe.IdToken.Valor = "000001";
+            ParametrosSQL.NFCe.CscTOKEN.Valor = "0123456789ABCDEF0123456789ABCDEF";
+            ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = "";
+            // o esquema que o ntNFCe nomeia com "\" (no Mono, um arquivo com esse nome na pasta atual)
+            File.Copy(Path.Combine("Schemas", "NFe", "nfe_v3.10.xsd"), @"Schemas\NFe\nfe_v3.10.xsd", true);
+            File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
+        }
+
         /// <summary>Uma venda de arroz emitida no SAT substituto pela BllVendaSat, como o ntSat a monta; devolve o CF-e</summary>
         public static string EmitirSat(decimal qtd)
         {
@@ -94,7 +119,7 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             Assert.True(bll.DefinirIdentificacaoCfe("16716114000172", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT", 1));
             Assert.True(bll.DefinirEmitente("08723218000186", "149626224113", "", "", "N"));
             Assert.True(bll.AdicionarItem(Arroz, Arroz, "ARROZ TIPO 1 5KG", 21.90, (double)qtd, 0, "UN", 0, 0, "10063021", "", "5102", ref item));
-            Assert.True(bll.DefinirIcms(item, 0, "00", 7.0));
+            Assert.True(bll.DefinirIcms(item, 0, "00", 18.0));
             Assert.True(bll.DefinirPis(item, "04"));
             Assert.True(bll.DefinirCofins(item, "04"));
             Assert.True(bll.RegistrarPagamento("01", (double)(21.90m * qtd)));

@@ -488,7 +488,8 @@ namespace Nfe
             try
             {
                 var lote = new XmlDocument();
-                lote.Load(nomeArquivoLote);
+                using (var arquivo = File.OpenRead(nomeArquivoLote)) // pela mesma API (File) com que CriarXmlLoteCancelamento o gravou
+                    lote.Load(arquivo);
                 xmlLote = lote;
             }
             catch (Exception ex)
