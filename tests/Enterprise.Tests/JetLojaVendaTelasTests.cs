@@ -87,10 +87,17 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Troca_MercadoriaDevolvidaPagaParteDaVenda()
+        public void Troca_MercadoriaDevolvidaPagaParteDaVenda_ObservacaoNoCupom()
         {
             Semear.Gravar(new FormasPgto { CodForma = 9, DescForma = "TROCA", TipoFormaPagamento = 99, troca = true, dtmodify = DateTime.Now });
+            Caixa.ConfigurarSat();
+            ParametrosSQL.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.SAT;
+            ParametrosSQL.SAT.ExtratoResumido.Valor = false;
+            Caixa.ParametroDaVenda("MensagemCupom").Valor = "OBS: <<OBS>>"; // ECF.MENSAGEMPROMOCIONAL: a observação que a TelaOBS pede
+            string impressoAntes = caixa.Impresso;
+            var mensagens = new List<string>();
             using (TelaPrincipal principal = Caixa.Abrir())
+            using (Caixa.Responder(mensagens))
             {
                 Caixa.Vender(principal, Caixa.Arroz);
                 using (Janelas.AoAbrir(f => f is TelaTroca, f =>
@@ -108,8 +115,34 @@ namespace Enterprise.Tests
                 boVenda.ItemPagamento pagamento = Assert.Single(venda.ListaPagamentos);
                 Assert.Equal(("TROCA", 16.90m), (pagamento.NomeMeioPagamento, pagamento.ValorPago));
                 Assert.Equal(5.00m, venda.Total - venda.ValorPago);
-                Assert.True(venda.VerificarTrocas());
+
+                // o resto em dinheiro; ao fechar, sem cliente, a TelaOBS pede a observação da mensagem do cupom
+                using (Janelas.AoAbrir(f => f is BuscaCliente, f => Caixa.Controle<Button>(f, "cmdConfirmar").PerformClick()))
+                using (Janelas.AoAbrir(f => f is TelaOBS, f =>
+                {
+                    Caixa.Controle<TextBox>(f, "TxtOBS").Text = "ENTREGAR NA PORTARIA";
+                    Caixa.Controle<Button>(f, "cmdFecharTela").PerformClick();
+                }))
+                using (Janelas.AoAbrir(f => f is TelaPagamento, f =>
+                {
+                    Caixa.Digitar(f, "txtCodigoMeioPagamento", "1");
+                    Caixa.Controle<TextBox>(f, "txtValorPago").Text = "5,00";
+                    Caixa.Tecla(Caixa.Controle<TextBox>(f, "txtValorPago"), Keys.Return);
+                    Caixa.Controle<Button>(f, "cmdFecharCupom").PerformClick();
+                }))
+                    Caixa.Menu(principal, "Pagamento");
+                Assert.False(venda.IsVendaAberta, string.Join("\n", mensagens));
                 principal.Close();
+            }
+            string cupom = caixa.Impresso.Substring(impressoAntes.Length);
+            Assert.Matches(@"Outros\s+16,90\r?\nDinheiro\s+5,00", cupom);
+            Assert.Contains("OBSERVAÇÕES DO CONTRIBUINTE", cupom);
+            Assert.Contains("OBS: ENTREGAR NA PORTARIA", cupom);
+            Assert.Matches(@"TROCA DE MERCADORIAS[\s\S]*" + Caixa.Feijao + @"-FEIJAO CARIOCA 1KG\s+2,000 R\$ 16,90", cupom);
+            using (var db = new Entities(JetLojaSQL.StringConnection()))
+            {
+                SAT_Pedido pedido = db.SAT_Pedido.OrderByDescending(p => p.id_SAT).First();
+                Assert.Equal((Caixa.Feijao, 2m), db.AcertoItem.Where(i => i.id_Acertos == pedido.id_troca).Select(i => new { i.codbar, i.qtd }).AsEnumerable().Select(i => (i.codbar.Trim(), i.qtd)).Single());
             }
         }
 

@@ -79,7 +79,15 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
             ParametrosSQL.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
             ParametrosSQL.SAT.NumeroCaixa.Valor = 1;
+            ParametroDaVenda("CstPis").Valor = "01"; // PIS e COFINS dos itens sem os seus (ECF.CST_PIS, ECF.PIS, ...)
+            ParametroDaVenda("AliquotaPis").Valor = "1.65";
+            ParametroDaVenda("CstCofins").Valor = "01";
+            ParametroDaVenda("AliquotaCofins").Valor = "7.6";
         }
+
+        /// <summary>Os parâmetros que a boVenda lê (ECF.*) são campos privados dela</summary>
+        public static JalbeRix.ParametrosSQL.ParametroSQL_string ParametroDaVenda(string campo) =>
+            (JalbeRix.ParametrosSQL.ParametroSQL_string)typeof(boVenda).GetField(campo, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         /// <summary>A NFC-e do caixa (ntNFCe, pelo ProxyNfe) e o emitente completo nos parâmetros; o certificado de teste e o
         /// substituto da SEFAZ ficam com quem emite (CertificadoTeste, ServidorSefaz)</summary>
@@ -150,7 +158,14 @@ namespace Enterprise.Tests.JetLojaVendaTelas
         public static void Vender(TelaPrincipal principal, string codigo)
         {
             principal.frmVenda.txtCodigo.Text = codigo;
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(principal.frmVenda.txtCodigo, new object[] { new KeyEventArgs(Keys.Return) });
+            Tecla(principal.frmVenda.txtCodigo, Keys.Return);
+        }
+
+        /// <summary>A tecla como o controle a recebe (OnKeyDown)</summary>
+        public static void Tecla(Control controle, Keys tecla)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controle, new object[] { new KeyEventArgs(tecla) });
+            Application.DoEvents();
         }
 
         /// <summary>Clica no item do menu da janela principal pelo texto (sem o &amp;)</summary>
