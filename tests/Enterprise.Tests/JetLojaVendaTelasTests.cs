@@ -59,8 +59,8 @@ namespace Enterprise.Tests
                 Caixa.Menu(principal, "Suprimento");
             }
             Assert.Equal(new[] { "Não foi possivel inserir o Fundo de Caixa", "Forma de pagamento DÍVIDA é inválida no Fundo de Caixa" }, mensagens);
-            Assert.Equal(("DINHEIRO", -50m, "DEPOSITO NO BANCO", "CAIXA1", 1), daoFundoDeCaixa.ListarSangria(DateTime.Today).Select(f => (f.DescForma, f.Valor, f.obs, f.@operator, f.id_turno)).Single());
-            Assert.Equal(100m, daoFundoDeCaixa.ListarSuprimento(DateTime.Today).Single().Valor);
+            Assert.Equal(("DINHEIRO", -50m, "DEPOSITO NO BANCO", "CAIXA1", 1), daoFundoDeCaixa.ListarSangria(DateTime.Today).Where(f => f.@operator == "CAIXA1").Select(f => (f.DescForma, f.Valor, f.obs, f.@operator, f.id_turno)).Single());
+            Assert.Equal(100m, daoFundoDeCaixa.ListarSuprimento(DateTime.Today).Single(f => f.@operator == "CAIXA1").Valor);
             Assert.Matches(@"Sangria\s+\d{6} - [\d/: ]+\s+-+\s+\u001bE2DINHEIRO\s+50,00\r?\nDEPOSITO NO BANCO", caixa.Impresso);
             Assert.Matches(@"Suprimento\s+\d{6} - [\d/: ]+\s+-+\s+\u001bE2DINHEIRO\s+100,00\r?\nTROCO INICIAL", caixa.Impresso);
         }
@@ -92,7 +92,6 @@ namespace Enterprise.Tests
             Semear.Gravar(new FormasPgto { CodForma = 9, DescForma = "TROCA", TipoFormaPagamento = 99, troca = true, dtmodify = DateTime.Now });
             Caixa.ConfigurarSat();
             ParametrosSQL.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.SAT;
-            ParametrosSQL.SAT.ExtratoResumido.Valor = false;
             Caixa.ParametroDaVenda("MensagemCupom").Valor = "OBS: <<OBS>>"; // ECF.MENSAGEMPROMOCIONAL: a observação que a TelaOBS pede
             string impressoAntes = caixa.Impresso;
             var mensagens = new List<string>();
@@ -416,6 +415,49 @@ namespace Enterprise.Tests
             Assert.Equal(cfe.Substring(cfe.IndexOf("<CFe>")), File.ReadAllText(pasta + chave + ".xml", System.Text.Encoding.GetEncoding("ISO-8859-1")));
             foreach (string pdf in new[] { pasta + chave + ".pdf", pasta + "Espelho SAT_" + chave.Substring(25, 9) + "_" + int.Parse(chave.Substring(34, 6)) + ".PDF" })
                 Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+        }
+    
+
+        [Fact]
+        public void NfcePendente_VendaQueNaoChegouAoServicoTemONumeroInutilizado()
+        {
+            Caixa.ConfigurarNfce();
+            Semear.Sql("INSERT INTO NCM_NBS (id_ncm_nbs, id_ncmex, id_tabela, Descricao, NacionalFederal, Estadual) VALUES ('10063021', '', 0, 'NCM', 4.2, 12)");
+            Semear.Sql("UPDATE Mercadoria SET pFCP = 0"); // sem fundo de combate à pobreza
+            ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o serviço fora do ar
+            Caixa.ReiniciarVinco();
+            var mensagens = new List<string>();
+            var venda = new boVenda();
+            Assert.True(venda.VenderItem(new boVenda.ItemVenda(venda, Caixa.Arroz, 1m)));
+            var pagamento = new boVenda.ItemPagamento();
+            Assert.True(pagamento.CarregarItemPagamento(1));
+            pagamento.ValorPago = 21.90m;
+            Assert.True(venda.AdicionarPagamento(pagamento, false));
+            using (Caixa.Responder(mensagens, m => m.Contains("tentar emitir novamente") ? "Não" : null))
+                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
+            Vendas pendente = daoNFe.SelecionarNFesPendentes().Single(v => v.cod_sit == -101);
+            // a tela só tenta as que falharam há mais de 10 minutos
+            Semear.Sql("UPDATE Vendas SET dt_nota = @p0 WHERE id_Venda = @p1", DateTime.Now.AddMinutes(-11), pendente.id_Venda);
+
+            var listadas = new List<int>();
+            using (var servico = new ServidorIContNFe())
+            {
+                ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = servico.Url;
+                Caixa.ReiniciarVinco();
+                using (TelaPrincipal principal = Caixa.Abrir())
+                using (Janelas.AoAbrir(f => f is NFePendente, f =>
+                {
+                    listadas.AddRange(Caixa.Controle<DataGridView>(f, "ntGrid1").Rows.Cast<DataGridViewRow>().Select(r => ((Vendas)r.DataBoundItem).id_Venda));
+                    Caixa.Controle<Button>(f, "btnAtualizar").PerformClick();
+                    f.Close();
+                }))
+                    Caixa.Menu(principal, "NFC-e pendentes");
+                Assert.Contains("NFeInutilizacao?tpAmb=", servico.Log);
+                Assert.Contains(" 102 ", servico.Log);
+            }
+            Assert.Equal(new[] { pendente.id_Venda }, listadas);
+            Assert.Equal(102, Convert.ToInt32(Semear.Sql("SELECT cod_sit FROM Vendas WHERE id_Venda = @p0", pendente.id_Venda)));
+            Assert.DoesNotContain(daoNFe.SelecionarNFesPendentes(), v => v.id_Venda == pendente.id_Venda);
         }
     }
 }

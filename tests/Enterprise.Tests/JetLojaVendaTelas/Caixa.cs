@@ -79,6 +79,8 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             ParametrosSQL.SAT.CNPJ_SofwareHouse.Valor = "16716114000172";
             ParametrosSQL.SAT.AssinaturaAC.Valor = "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT";
             ParametrosSQL.SAT.NumeroCaixa.Valor = 1;
+            ParametrosSQL.SAT.ExtratoResumido.Valor = false;
+            ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = ""; // o SAT próprio (ntSat), não o do integrador Vinco
             ParametroDaVenda("CstPis").Valor = "01"; // PIS e COFINS dos itens sem os seus (ECF.CST_PIS, ECF.PIS, ...)
             ParametroDaVenda("AliquotaPis").Valor = "1.65";
             ParametroDaVenda("CstCofins").Valor = "01";
@@ -112,6 +114,16 @@ namespace Enterprise.Tests.JetLojaVendaTelas
             // o esquema que o ntNFCe nomeia com "\" (no Mono, um arquivo com esse nome na pasta atual)
             File.Copy(Path.Combine("Schemas", "NFe", "nfe_v3.10.xsd"), @"Schemas\NFe\nfe_v3.10.xsd", true);
             File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
+        }
+
+        /// <summary>O integrador Vinco criado de novo, como num caixa recém-iniciado, com a URL do serviço que está nos parâmetros
+        /// (os integradores ficam em campos estáticos, criados uma vez por processo)</summary>
+        public static void ReiniciarVinco()
+        {
+            JetLojaVenda.VincoNFCe.integrator = null;
+            typeof(JetLojaVenda.VincoNFCe).GetField("oNFeRetaguarda", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            JetLojaVenda.VincoNFCe.Start();
+            Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.VincoNFCe.integrator != null, 30000));
         }
 
         /// <summary>Uma venda de arroz emitida no SAT substituto pela BllVendaSat, como o ntSat a monta; devolve o CF-e</summary>
@@ -210,12 +222,17 @@ namespace Enterprise.Tests.JetLojaVendaTelas
 
         /// <summary>Enquanto não descartado, responde cada caixa de mensagem (MessageBox ou Message_Box) com o primeiro botão
         /// (ou o de texto dado) e guarda o texto dela</summary>
-        public static IDisposable Responder(List<string> mensagens, string botao = null)
+        public static IDisposable Responder(List<string> mensagens, string botao = null) => Responder(mensagens, m => botao);
+
+        /// <summary>Idem, com o botão escolhido pela mensagem</summary>
+        public static IDisposable Responder(List<string> mensagens, Func<string, string> escolha)
         {
             return Janelas.AoAbrir(f => f.GetType().Name == "MessageBoxForm" || (f.GetType() == typeof(Form) && Todos(f).OfType<Button>().Any()), f =>
             {
                 FieldInfo texto = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                mensagens.Add(texto == null ? Todos(f).OfType<Label>().First().Text : (string)texto.GetValue(f));
+                string mensagem = texto == null ? Todos(f).OfType<Label>().First().Text : (string)texto.GetValue(f);
+                string botao = escolha(mensagem);
+                mensagens.Add(mensagem);
                 Todos(f).OfType<Button>().First(b => botao == null || b.Text.Replace("&", "") == botao).PerformClick();
             });
         }
