@@ -244,7 +244,7 @@ namespace JetLojaVenda.Class.TEF {
             }
 
             if (!ImpressaoOK) {
-                Gerenciador.TransacoesTEF.Remove(this);
+                Gerenciador?.TransacoesTEF.Remove(this); // TefDial e os seus não têm gerenciador (uma transação por venda)
                 files = Directory.GetFiles(DiretorioGerenciador + "\\RESP\\", "AguardandoFinalizacao*.tmp");
                 foreach (string fileName in files) {
                     GerarArquivoConfirmacao(false, fileName);
