@@ -149,3 +149,60 @@ namespace Enterprise.Tests
         }
     }
 }
+
+namespace Enterprise.Tests
+{
+    /// <summary>The scale on a serial port (stubs/Balanca, a pseudo-terminal) weighs the item sold by the kilo.</summary>
+    [Collection("BancoLoja")]
+    public class JetLojaVendaBalancaTests
+    {
+        public JetLojaVendaBalancaTests(BancoDaLoja banco)
+        {
+        }
+
+        [Fact]
+        public void ItemPorQuilo_BalancaDeCadaProtocoloPesa_PesoVaiParaOItem()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("2000017", "TOMATE", 8.90m, "0", "KG", 0m, "00", "07020000"));
+            var balancas = new (Balanca.ModeloBalanca Modelo, string Protocolo, decimal Peso)[]
+            {
+                (Balanca.ModeloBalanca.Filizola_Pluris, "filizola-pluris", 1.250m),
+                (Balanca.ModeloBalanca.Filizola_Star, "filizola-star", 0.875m),
+                (Balanca.ModeloBalanca.Urano_USE_P2, "urano-p2", 2.340m),
+                (Balanca.ModeloBalanca.Urano_USE_CB2, "urano-cb2", 0.505m),
+                (Balanca.ModeloBalanca.Toledo_Prt2, "toledo-prt2", 3.100m),
+                (Balanca.ModeloBalanca.Toledo_Prt3, "toledo-prt3", 1.005m),
+            };
+            try
+            {
+                using (TelaPrincipal principal = new TelaPrincipal())
+                {
+                    principal.Show();
+                    foreach (var b in balancas)
+                        using (var balanca = new BalancaSerial(b.Protocolo, b.Peso))
+                        {
+                            JetLojaVenda.Class.ParametrosSQL.BalancaSerial.Modelo.Valor = (int)b.Modelo;
+                            JetLojaVenda.Class.ParametrosSQL.BalancaSerial.Porta.Valor = balanca.Porta;
+                            // o operador espera o peso aparecer e confirma a leitura
+                            using (Janelas.AoAbrir(f => f is Balanca, f =>
+                            {
+                                for (DateTime limite = DateTime.Now.AddSeconds(10); (decimal)f.GetType().GetField("peso", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) == 0 && DateTime.Now < limite;)
+                                {
+                                    Application.DoEvents();
+                                    Thread.Sleep(20);
+                                }
+                                ((Button)f.GetType().GetField("ntButton1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).PerformClick();
+                            }))
+                                JetLojaVendaBancoTests.Digitar(principal.frmVenda.txtCodigo, "2000017");
+                            Assert.Equal(b.Peso, principal.frmVenda.oVenda.ListaItens.Last().Qtd);
+                        }
+                    principal.Close();
+                }
+            }
+            finally
+            {
+                JetLojaVenda.Class.ParametrosSQL.BalancaSerial.Modelo.Valor = (int)Balanca.ModeloBalanca.Nenhuma;
+            }
+        }
+    }
+}

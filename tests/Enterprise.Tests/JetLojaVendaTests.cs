@@ -59,7 +59,7 @@ namespace Enterprise.Tests
         {
         }
 
-        static void Digitar(TextBox campo, string texto)
+        internal static void Digitar(TextBox campo, string texto)
         {
             campo.Text = texto;
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(campo, new object[] { new KeyEventArgs(Keys.Return) });

@@ -68,7 +68,7 @@ namespace Enterprise.Tests.SqlServer
             return d?.FullName ?? throw new InvalidOperationException("Enterprise.sln não encontrado acima de " + AppDomain.CurrentDomain.BaseDirectory);
         }
 
-        static string Dll(string nome)
+        internal static string Dll(string nome)
         {
             var dll = new[] { "Debug", "Release" }
                 .Select(c => new FileInfo(Path.Combine(RaizRepositorio(), "stubs", nome, "bin", c, "net10.0", nome + ".dll")))

@@ -230,6 +230,8 @@ namespace JetLojaVenda.Forms
        
         private void timer1_Tick(object sender, EventArgs e)
         {
+            if (Type.GetType("Mono.Runtime") != null && serialPort1.BytesToRead > 0)
+                serialPort1_DataReceived(serialPort1, null); // o Mono não dispara DataReceived: o timer lê o que chegou
             switch (Modelo_Balanca)
             {
                 case ModeloBalanca.Toledo_Prt2:
