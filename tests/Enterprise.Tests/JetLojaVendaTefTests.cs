@@ -152,13 +152,16 @@ namespace Enterprise.Tests
 
 namespace Enterprise.Tests
 {
-    /// <summary>The scale on a serial port (stubs/Balanca, a pseudo-terminal) weighs the item sold by the kilo.</summary>
-    [Collection("BancoLoja")]
-    public class JetLojaVendaBalancaTests
+    [CollectionDefinition("Balanca", DisableParallelization = true)]
+    public class ColecaoBalanca { }
+
+    /// <summary>
+    /// The scale on a serial port (stubs/Balanca, a pseudo-terminal) weighs the item sold by the kilo. Run alone, with its
+    /// own shop database: its windows stay open for seconds, and libgdiplus does not take windows drawn from two threads.
+    /// </summary>
+    [Collection("Balanca")]
+    public class JetLojaVendaBalancaTests : IClassFixture<BancoDaLoja>
     {
-        public JetLojaVendaBalancaTests(BancoDaLoja banco)
-        {
-        }
 
         [Fact]
         public void ItemPorQuilo_BalancaDeCadaProtocoloPesa_PesoVaiParaOItem()
