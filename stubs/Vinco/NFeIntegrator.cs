@@ -1,11 +1,14 @@
 // Stand-in for the Vinco iContNFe integrator (Vinco.iContNFe.NFeIntegratorInterOpCOMLess.dll), a vendor library that no
 // registry serves. It does the integrator's work on the sale it is given: the sale is read from the "Retaguarda" data
 // source (the ODBC connection string it receives, opened here with SqlClient), the NFC-e is built with its access key and
-// filed under EnderecoAutorizada; it is sent to the authorising service at URLBaseWebService (POST of the XML, the reply
-// read for cStat/nProt/xMotivo), or, in contingency, issued offline. The SAT side (SetIdKeySistema with VENDA or
-// CANCELAMENTO) reads the cupom (SAT_Pedido) the same way, writes the CF-e of the commercial application and calls the
-// SAT library: the standard "Sat.dll" (VendorSAT Padrao; under Mono the SAT stand-in libSat.so); the other makers'
-// libraries are not loaded and answer so. Only the members 006 calls.
+// signed with the emitter's certificate (CurrentUser\My, the one whose name carries the emitter's CNPJ); it is sent to
+// the SEFAZ through the project's own NF-e component (007, ProxyNfe: batch, SOAP clients, answer read for cStat/nProt,
+// procNFe filed under EnderecoAutorizada), or, in contingency, issued offline and sent later; status query, cancellation
+// and voiding go the same way. URLBaseWebService is the iContNFe portal, which is not rebuilt: VerificaPortaliContNFe
+// only checks that its port answers. The SAT side (the integrator that ntSat_Vinco gives a VendorSAT) reads the cupom
+// (SAT_Pedido) the same way, writes the CF-e of the commercial application and calls the SAT library: the standard
+// "Sat.dll" (VendorSAT Padrao; under Mono the SAT stand-in libSat.so); the other makers' libraries are not loaded and
+// answer so. Only the members 006 calls.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -16,6 +19,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
+using Nfe;
 using Vinco.iContNFe.NFeIntegratorInterOp.Interface;
 
 namespace Vinco.iContNFe.NFeIntegratorInterOp.Interface
@@ -153,18 +157,22 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
                 return new Retorno { cStat = 225, xMotivo = "Rejeição: Falha no Schema XML da NFC-e" };
 
             string chave = Chave(nota, Contingencia ? 9 : tipoEmissao);
-            string xml = XmlNota(nota, chave);
+            ProxyNfe nfe = Proxy(nota.Cnpj);
+            string arquivo = Path.Combine(PastaDeTrabalho(), chave + "-nfe.xml");
+            File.WriteAllText(arquivo, XmlNota(nota, chave));
+            Assinar(nfe, arquivo, "infNFe");
             Directory.CreateDirectory(EnderecoAutorizada);
             if (Contingencia)
             {
-                string arquivo = Path.Combine(EnderecoAutorizada, chave + "-nfce.xmlvco");
-                File.WriteAllText(arquivo, xml);
-                return new Retorno { cStat = 0, ChaveNFe = chave, EnderecoArquivoNFCeOffLine = arquivo, Base64NFCeOffLine = Convert.ToBase64String(Encoding.UTF8.GetBytes(xml)) };
+                string xml = File.ReadAllText(arquivo), offline = Path.Combine(EnderecoAutorizada, chave + "-nfce.xmlvco");
+                File.WriteAllText(offline, xml);
+                File.Delete(arquivo);
+                return new Retorno { cStat = 0, ChaveNFe = chave, EnderecoArquivoNFCeOffLine = offline, Base64NFCeOffLine = Convert.ToBase64String(Encoding.UTF8.GetBytes(xml)) };
             }
-            return Enviar("NFeAutorizacao", xml, chave, EnderecoAutorizada, "-procNFe.xml");
+            return Transmitir(nfe, nota.Uf, arquivo, chave);
         }
 
-        /// <summary>Consulta no serviço a nota da venda do último parâmetro</summary>
+        /// <summary>Consulta na SEFAZ a nota da venda do último parâmetro</summary>
         public IRetornoAutorizar Verificar()
         {
             erros.Clear();
@@ -173,38 +181,64 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             if (nota == null)
                 return new Retorno { cStat = 217, xMotivo = "Rejeição: NF-e não consta na base de dados da SEFAZ" };
             string chave = string.IsNullOrWhiteSpace(nota.Chave) ? Chave(nota, tipoEmissao) : nota.Chave;
-            return Enviar("NFeConsultaProtocolo", "<consSitNFe><chNFe>" + chave + "</chNFe></consSitNFe>", chave, EnderecoAutorizada, "-procNFe.xml");
+            ProxyNfe nfe = Proxy(nota.Cnpj);
+            int status = 0, amb = 0;
+            string motivo = "", versao = "", digest = "", protocolo = "", xmlProtocolo = "";
+            DateTime recebimento = DateTime.Now;
+            string arquivo = Path.Combine(PastaDeTrabalho(), chave + "-ped-sit.xml");
+            bool consultado = nfe.ConsultarStatusNfe(arquivo, ambiente, int.Parse(nota.Uf), chave, ref status, ref motivo, ref amb, ref versao, ref recebimento,
+                ref digest, ref protocolo, ref xmlProtocolo);
+            File.Delete(arquivo);
+            if (!consultado)
+                throw new WebException(Erro(nfe));
+            return new Retorno { cStat = status, xMotivo = motivo, ChaveNFe = chave, Protocolo = protocolo, DataRecebimento = Data(recebimento), XMLProc = xmlProtocolo, XMLRetorno = xmlProtocolo };
         }
 
-        /// <summary>Transmite uma NFC-e emitida em contingência (o XML em base64 guardado na emissão)</summary>
+        /// <summary>Transmite uma NFC-e emitida (e assinada) em contingência: o XML em base64 guardado na emissão</summary>
         public IRetornoAutorizar AutorizarNFCeOffLine(string base64)
         {
             erros.Clear();
             VerificarIniciado();
             string xml = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
-            string chave = Tag(xml, "chNFe");
-            return Enviar("NFeAutorizacao", xml, chave, EnderecoAutorizada, "-procNFe.xml");
+            string chave = xml.Substring(xml.IndexOf("Id=\"NFe", StringComparison.Ordinal) + 7, 44);
+            string arquivo = Path.Combine(PastaDeTrabalho(), chave + "-nfe.xml");
+            File.WriteAllText(arquivo, xml);
+            return Transmitir(Proxy(chave.Substring(6, 14)), chave.Substring(0, 2), arquivo, chave);
         }
 
         public IRetornoEvento CancelarPorEvento(string justificativa)
         {
             erros.Clear();
             VerificarIniciado();
-            if (idKeySistema.Contains("CANCELAMENTO"))
+            if (VendorSAT != null) // o integrador do SAT (ntSat_Vinco); o da NFC-e recebe o ID do cancelamento (VendasCancelamento)
             {
                 string chave = ChaveDoCupom(int.Parse(parametros.Last()));
                 return Sat(s => CancelarUltimaVenda(s, parametros[10], chave, "<CFeCanc><infCFe chCanc=\"" + chave + "\">" + IdeDoAC()
                     + "<emit/><dest/><total/></infCFe></CFeCanc>"));
             }
-            Nota nota = LerNota(int.Parse(parametros.Last()));
+            Nota nota = LerNota(Convert.ToInt32(Escalar("SELECT IdNotaCancelada FROM VendasCancelamento WHERE ID = @id", int.Parse(parametros.Last()))));
             if (nota == null || string.IsNullOrWhiteSpace(nota.Chave))
                 return new Retorno { cStat = 217, xMotivo = "Rejeição: NF-e não consta na base de dados da SEFAZ" };
-            string evento = "<evento><tpEvento>110111</tpEvento><chNFe>" + nota.Chave + "</chNFe><nProt>" + nota.Protocolo + "</nProt><xJust>"
-                + WebUtility.HtmlEncode(justificativa) + "</xJust></evento>";
-            Retorno r = Enviar("RecepcaoEvento", evento, nota.Chave, string.IsNullOrWhiteSpace(EnderecoCancelada) ? EnderecoEvento : EnderecoCancelada, "-procEventoNFe.xml");
-            r.Id = "ID110111" + nota.Chave + "01";
-            r.nProt = r.Protocolo;
-            r.ProcEventoNFe = r.XMLProc;
+            ProxyNfe nfe = Proxy(nota.Cnpj);
+            string id = "", arquivo = Path.Combine(PastaDeTrabalho(), "NFe" + nota.Chave + "-canc.xml"), lote = "";
+            if (!nfe.IniciarCancelamentoVenda() || !nfe.DefinirDadosCancelamento(nota.Chave, nota.Cnpj, (UfHomologada)int.Parse(nota.Uf), DateTime.Now, 1,
+                    (TipoAmbiente)ambiente, justificativa, nota.Protocolo) || !nfe.CalcularIdCancelamento(ref id) || !nfe.SerializarCancelamentoParaArquivo(arquivo))
+                throw new ApplicationException(Erro(nfe));
+            Assinar(nfe, arquivo, "infEvento");
+            if (!nfe.CriarXmlLoteCancelamento(arquivo, ref lote))
+                throw new ApplicationException(Erro(nfe));
+            string chaveRetorno = "", motivo = "", protocolo = "", codigo = "", nome = "", versao = "", xmlRecibo = "";
+            int status = 0, amb = 0, sequencia = 0;
+            DateTime recebimento = DateTime.Now;
+            bool enviado = nfe.EnviarLoteEventoDoArquivo(arquivo, (UfHomologada)int.Parse(nota.Uf), (TipoAmbiente)ambiente, ref chaveRetorno, ref status, ref motivo,
+                ref protocolo, ref amb, ref codigo, ref recebimento, ref nome, ref sequencia, ref versao, ref xmlRecibo);
+            File.Delete(arquivo);
+            if (!enviado)
+                throw new WebException(Erro(nfe));
+            Retorno r = new Retorno { cStat = status, xMotivo = motivo, ChaveNFe = nota.Chave, Id = "ID" + id, nProt = protocolo, Protocolo = protocolo, DataRecebimento = Data(recebimento),
+                ProcEventoNFe = xmlRecibo, XMLProc = xmlRecibo, XMLRetorno = xmlRecibo };
+            if (status == 135)
+                Arquivar(string.IsNullOrWhiteSpace(EnderecoCancelada) ? EnderecoEvento : EnderecoCancelada, nota.Chave + "-procEventoNFe.xml", xmlRecibo);
             return r;
         }
 
@@ -212,13 +246,22 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         {
             erros.Clear();
             VerificarIniciado();
-            string id = "ID" + cUF + (ano % 100).ToString("00") + cnpj + "65" + serie.ToString("000") + numeroInicial.ToString("000000000") + numeroFinal.ToString("000000000");
-            string xml = "<inutNFe><infInut Id=\"" + id + "\"><tpAmb>" + ambiente + "</tpAmb><xServ>INUTILIZAR</xServ><cUF>" + cUF + "</cUF><ano>" + (ano % 100).ToString("00")
-                + "</ano><CNPJ>" + cnpj + "</CNPJ><mod>65</mod><serie>" + serie + "</serie><nNFIni>" + numeroInicial + "</nNFIni><nNFFin>" + numeroFinal
-                + "</nNFFin><xJust>" + WebUtility.HtmlEncode(motivo) + "</xJust></infInut></inutNFe>";
-            Retorno r = Enviar("NFeInutilizacao", xml, id, EnderecoInutilizada, "-procInutNFe.xml");
-            r.XMLRetorno = r.XMLProc;
-            return r;
+            ProxyNfe nfe = Proxy(cnpj);
+            string arquivo = Path.Combine(PastaDeTrabalho(), cnpj + "-65-" + serie + "-" + numeroInicial + "-" + numeroFinal + "-ped-inu.xml");
+            if (!nfe.GravarXmlInutilizacao((TipoAmbiente)ambiente, (UfHomologada)int.Parse(cUF), ano % 100, cnpj, 65, serie, numeroInicial, numeroFinal, motivo, arquivo))
+                throw new ApplicationException(Erro(nfe));
+            Assinar(nfe, arquivo, "infInut");
+            int amb = 0, status = 0, anoRetorno = 0, modelo = 0, inicial = 0, final = 0;
+            string versao = "", xMotivo = "", ufRetorno = "", cnpjRetorno = "", protocolo = "", assinatura = "", xmlRecibo = "";
+            DateTime recebimento = DateTime.Now;
+            bool enviado = nfe.EnviarSolicitacaoInutilizacaoNumeroDoArquivo(arquivo, (UfHomologada)int.Parse(cUF), (TipoAmbiente)ambiente, ref amb, ref versao, ref status,
+                ref xMotivo, ref ufRetorno, ref anoRetorno, ref cnpjRetorno, ref modelo, ref inicial, ref final, ref recebimento, ref protocolo, ref assinatura, ref xmlRecibo);
+            File.Delete(arquivo);
+            if (!enviado)
+                throw new WebException(Erro(nfe));
+            if (status == 102)
+                Arquivar(EnderecoInutilizada, Path.GetFileName(arquivo).Replace("-ped-inu", "-procInutNFe"), xmlRecibo);
+            return new Retorno { cStat = status, xMotivo = xMotivo, Protocolo = protocolo, DataRecebimento = Data(recebimento), XMLProc = xmlRecibo, XMLRetorno = xmlRecibo };
         }
 
         /// <summary>O portal do iContNFe responde (porta do serviço configurado aberta)</summary>
@@ -291,14 +334,16 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         private string IdeDoAC() => "<ide><CNPJ>" + parametros[6] + "</CNPJ><signAC>" + WebUtility.HtmlEncode(parametros[8]) + "</signAC><numeroCaixa>"
             + int.Parse("0" + parametros[9]).ToString("000") + "</numeroCaixa></ide>";
 
-        private string ChaveDoCupom(int idSat)
+        private string ChaveDoCupom(int idSat) => Convert.ToString(Escalar("SELECT CHV_SAT FROM SAT_Pedido WHERE id_SAT = @id", idSat)).Trim();
+
+        private object Escalar(string sql, int id)
         {
             using (SqlConnection con = new SqlConnection(ConexaoSql()))
             {
                 con.Open();
-                SqlCommand cmd = new SqlCommand("SELECT CHV_SAT FROM SAT_Pedido WHERE id_SAT = @id", con);
-                cmd.Parameters.AddWithValue("@id", idSat);
-                return Convert.ToString(cmd.ExecuteScalar()).Trim();
+                SqlCommand cmd = new SqlCommand(sql, con);
+                cmd.Parameters.AddWithValue("@id", id);
+                return cmd.ExecuteScalar();
             }
         }
 
@@ -388,38 +433,72 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
                 throw new ApplicationException("NFeIntegrator não iniciado (Start)");
         }
 
-        #region Envio ao serviço autorizador
-        private Retorno Enviar(string servico, string xml, string chave, string pasta, string sufixo)
+        #region Envio à SEFAZ (pelo componente de NF-e 007: assinatura com o certificado do emitente, clientes SOAP)
+        /// <summary>O componente com o certificado do repositório do usuário (CurrentUser\My) cujo nome traz o CNPJ do emitente</summary>
+        private static ProxyNfe Proxy(string cnpj)
         {
-            if (string.IsNullOrWhiteSpace(URLBaseWebService))
-                throw new ApplicationException("URLBaseWebService do iContNFe não configurada");
-            string resposta;
-            using (WebClient cliente = new WebClient())
+            ProxyNfe nfe = new ProxyNfe();
+            if (!nfe.SelecionarCertificadoNome(cnpj))
+                throw new ApplicationException(Erro(nfe));
+            return nfe;
+        }
+
+        private static string Erro(ProxyNfe nfe)
+        {
+            string erro = "";
+            nfe.ObterUltimoErro(ref erro);
+            return erro;
+        }
+
+        /// <summary>
+        /// Os arquivos de trabalho (nota assinada, lote, recibo) ficam na pasta temporária: o componente lê alguns pelo nome
+        /// como URI, o que as pastas do programa com "\" não aceitam fora do Windows
+        /// </summary>
+        private static string PastaDeTrabalho() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "iContNFe")).FullName;
+
+        private static string Data(DateTime data) => data.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+
+        private static void Assinar(ProxyNfe nfe, string arquivo, string tag)
+        {
+            string assinatura = "", digest = "", certificado = "", valor = "", assinado = "";
+            if (!nfe.AssinarXml(arquivo, tag, ref assinatura, ref digest, ref certificado, ref valor, ref assinado, arquivo))
+                throw new ApplicationException(Erro(nfe));
+        }
+
+        /// <summary>Envia a NFC-e assinada em lote síncrono e lê o protocolo; a autorizada vai (procNFe) para EnderecoAutorizada</summary>
+        private Retorno Transmitir(ProxyNfe nfe, string uf, string arquivo, string chave)
+        {
+            string lote = "";
+            if (!nfe.CriarLoteNfe(arquivo, ref lote))
+                throw new ApplicationException(Erro(nfe));
+            int statusLote = 0, status = 0, amb = 0;
+            string motivoLote = "", recibo = "", motivo = "", chaveRetorno = "", protocolo = "", digest = "", versao = "", xmlNfe = "", xmlRecibo = "", xmlProtocolo = "";
+            DateTime recebimento = DateTime.Now;
+            bool enviado = nfe.EnviarLoteNfeDoArquivo(lote, (UfHomologada)int.Parse(uf), (TipoAmbiente)ambiente, ref statusLote, ref motivoLote, ref recibo, ref status,
+                ref motivo, ref amb, ref chaveRetorno, ref protocolo, ref digest, ref recebimento, ref versao, ref xmlNfe, ref xmlRecibo, ref xmlProtocolo);
+            File.Delete(lote);
+            File.Delete(lote.Replace("-lote.xml", "-rec.xml"));
+            File.Delete(arquivo);
+            if (!enviado)
+                throw new WebException(Erro(nfe));
+            Retorno r = new Retorno { cStat = status != 0 ? status : statusLote, xMotivo = status != 0 ? motivo : motivoLote, ChaveNFe = chave, Protocolo = protocolo,
+                DataRecebimento = Data(recebimento), XMLRetorno = xmlRecibo };
+            if (status == 100 || status == 150)
             {
-                cliente.Headers[HttpRequestHeader.ContentType] = "application/xml; charset=utf-8";
-                resposta = cliente.UploadString(URLBaseWebService.TrimEnd('/') + "/" + servico + "?tpAmb=" + ambiente, xml);
-            }
-            Retorno r = new Retorno
-            {
-                cStat = int.Parse("0" + Tag(resposta, "cStat")),
-                xMotivo = Tag(resposta, "xMotivo"),
-                Protocolo = Tag(resposta, "nProt"),
-                ChaveNFe = chave,
-                XMLRetorno = resposta
-            };
-            DateTime recebimento;
-            if (DateTime.TryParse(Tag(resposta, "dhRecbto"), CultureInfo.InvariantCulture, DateTimeStyles.None, out recebimento))
-                r.DataRecebimento = recebimento.ToString("dd/MM/yyyy HH:mm:ss");
-            if (r.cStat == 100 || r.cStat == 150 || r.cStat == 135 || r.cStat == 102)
-            {
-                r.XMLProc = "<nfeProc>" + xml + resposta + "</nfeProc>";
-                if (!string.IsNullOrWhiteSpace(pasta))
-                {
-                    Directory.CreateDirectory(pasta);
-                    File.WriteAllText(Path.Combine(pasta, chave + sufixo), r.XMLProc);
-                }
+                string proc = Path.Combine(EnderecoAutorizada, chave + "-procNFe.xml");
+                if (!nfe.GravarArquivoProcNfe(xmlNfe, xmlProtocolo, proc))
+                    throw new ApplicationException(Erro(nfe));
+                r.XMLProc = File.ReadAllText(proc);
             }
             return r;
+        }
+
+        private static void Arquivar(string pasta, string nome, string xml)
+        {
+            if (string.IsNullOrWhiteSpace(pasta))
+                return;
+            Directory.CreateDirectory(pasta);
+            File.WriteAllText(Path.Combine(pasta, nome), xml);
         }
 
         private static string Tag(string xml, string tag)
@@ -522,8 +601,9 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         {
             CultureInfo ci = CultureInfo.InvariantCulture;
             StringBuilder sb = new StringBuilder();
-            sb.Append("<NFe><infNFe Id=\"NFe" + chave + "\" versao=\"4.00\"><ide><cUF>" + nota.Uf + "</cUF><mod>65</mod><serie>" + nota.Serie + "</serie><nNF>" + nota.Numero
-                + "</nNF><dhEmi>" + nota.Data.ToString("yyyy-MM-ddTHH:mm:ss", ci) + "</dhEmi><tpEmis>" + chave[34] + "</tpEmis><tpAmb>" + ambiente + "</tpAmb></ide><emit><CNPJ>" + nota.Cnpj + "</CNPJ></emit>");
+            sb.Append("<NFe xmlns=\"http://www.portalfiscal.inf.br/nfe\"><infNFe Id=\"NFe" + chave + "\" versao=\"4.00\"><ide><cUF>" + nota.Uf + "</cUF><cNF>" + chave.Substring(35, 8)
+                + "</cNF><mod>65</mod><serie>" + nota.Serie + "</serie><nNF>" + nota.Numero + "</nNF><dhEmi>" + nota.Data.ToString("yyyy-MM-ddTHH:mm:ss", ci) + "</dhEmi><tpEmis>"
+                + chave[34] + "</tpEmis><cDV>" + chave[43] + "</cDV><tpAmb>" + ambiente + "</tpAmb></ide><emit><CNPJ>" + nota.Cnpj + "</CNPJ></emit>");
             int n = 0;
             foreach (var item in nota.Itens)
                 sb.Append("<det nItem=\"" + (++n) + "\"><prod><cProd>" + WebUtility.HtmlEncode(item.Codigo) + "</cProd><xProd>" + WebUtility.HtmlEncode(item.Descricao) + "</xProd><qCom>"
@@ -531,7 +611,7 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             sb.Append("<total><ICMSTot><vNF>" + nota.Total.ToString("0.00", ci) + "</vNF></ICMSTot></total><pag>");
             foreach (var pag in nota.Pagamentos)
                 sb.Append("<detPag><tPag>" + pag.Forma + "</tPag><vPag>" + pag.Valor.ToString("0.00", ci) + "</vPag></detPag>");
-            sb.Append("</pag></infNFe><chNFe>" + chave + "</chNFe></NFe>");
+            sb.Append("</pag></infNFe></NFe>");
             return sb.ToString();
         }
         #endregion

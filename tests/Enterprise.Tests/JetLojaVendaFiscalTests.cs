@@ -214,6 +214,7 @@ namespace Enterprise.Tests
             File.Delete(@"c:\ntdir\numeracaoNfce.txt"); // número reservado por outra execução, de outro banco
 
             int pendentes = daoNFe.SelecionarNFesPendentes().Count;
+            int ultima = Convert.ToInt32(Semear.Sql("SELECT ISNULL(MAX(id_Venda), 0) FROM Vendas")); // o banco é de todos os testes da classe
             // o certificado entra no repositório do usuário só durante a emissão (o repositório é de todos os processos)
             using (new CertificadoTeste())
             {
@@ -247,7 +248,7 @@ namespace Enterprise.Tests
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
-                var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.Modelo == "65" && (v.cod_sit == 100 || v.cod_sit == -100)).OrderBy(v => v.Numero).ToList();
+                var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.id_Venda > ultima && v.Modelo == "65" && (v.cod_sit == 100 || v.cod_sit == -100)).OrderBy(v => v.Numero).ToList();
                 Assert.Equal(new int?[] { 100, -100 }, nfces.Select(v => v.cod_sit).ToArray());
                 Assert.Matches("^[0-9]{15}$", nfces[0].ProtocoloAutorizacao);
                 Assert.Contains("<nProt>" + nfces[0].ProtocoloAutorizacao + "</nProt>", nfces[0].Xml_Autorizacao);
@@ -351,34 +352,53 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void VendaNfcePeloIntegradorVinco_ComOServicoForaFicaPendente()
+        public void VendaNfcePeloIntegradorVinco_AutorizadaNaSefazEComOServicoForaFicaPendente()
         {
             CadastrarMercadorias();
             foreach (string ncm in new[] { "10063021", "07133399" })
                 Semear.Sql("INSERT INTO NCM_NBS (id_ncm_nbs, id_ncmex, id_tabela, Descricao, NacionalFederal, Estadual) VALUES (@p0, '', 0, 'NCM', 4.2, 12)", ncm);
             Semear.Sql("UPDATE Mercadoria SET pFCP = 0"); // sem fundo de combate à pobreza
             Parametros.NFCe.CscTOKEN.Valor = "0123456789ABCDEF0123456789ABCDEF";
-            Parametros.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o portal do iContNFe fora do ar
+            Parametros.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o portal do iContNFe (fora do ar: a emissão não passa por ele)
             Parametros.Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.NFCe;
             File.Delete(@"c:\ntdir\numeracaoNfce.txt");
-            var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
-            Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.VincoNFCe.integrator != null, 30000));
-            Pagamento(venda, 1, 50m);
+            // o integrador assina com o certificado do emitente, no repositório do usuário só durante a emissão
+            using (new CertificadoTeste())
+            {
+                using (new Sefaz.ServidorSefaz())
+                using (Responder(m => DialogResult.OK))
+                {
+                    var venda = Venda(("7896000000017", 1), ("7896000000024", 1));
+                    Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.VincoNFCe.integrator != null, 30000));
+                    Pagamento(venda, 1, 50m);
+                    Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFCe), string.Join("\n", mensagens));
+                }
 
-            // o operador não tenta de novo: a venda fica gravada como não enviada, na lista das pendentes
-            using (Responder(m => m.Contains("tentar emitir novamente") ? DialogResult.No : DialogResult.Yes))
-                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
+                // a SEFAZ fora do ar; o operador não tenta de novo: a venda fica gravada como não enviada, na lista das pendentes
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1");
+                using (Responder(m => m.Contains("tentar emitir novamente") ? DialogResult.No : DialogResult.Yes))
+                {
+                    var venda = Venda(("7896000000024", 2));
+                    Pagamento(venda, 1, 20m);
+                    Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
+                }
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
+            }
             Assert.Contains("Deseja tentar emitir novamente", mensagens);
 
             Vendas pendente = daoNFe.SelecionarNFesPendentes().Single(v => v.cod_sit == -101);
+            Assert.Equal(16.90m, pendente.TotalLiquido);
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
-                pendente = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Single(v => v.id_Venda == pendente.id_Venda);
-                Assert.Equal(-101, pendente.cod_sit);
-                Assert.Equal(30.35m, pendente.TotalLiquido);
-                Assert.Equal(new[] { "7896000000017", "7896000000024" }, pendente.VendaItens.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
-                Assert.Equal(50m, pendente.VendaPag.Max(p => p.Valor));
-                Assert.Equal(Cpf, pendente.VendaCliente.cpf_cnpj);
+                Vendas nfce = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.Modelo == "65" && v.cod_sit == 100).OrderByDescending(v => v.id_Venda).First();
+                Assert.Matches("^[0-9]{44}$", nfce.CHV_NFE);
+                Assert.Matches("^[0-9]{15}$", nfce.ProtocoloAutorizacao);
+                Assert.Contains("<nProt>" + nfce.ProtocoloAutorizacao + "</nProt>", nfce.Xml_Autorizacao);
+                Assert.Contains("Id=\"NFe" + nfce.CHV_NFE + "\"", nfce.Xml_Autorizacao);
+                Assert.Equal(30.35m, nfce.TotalLiquido);
+                Assert.Equal(new[] { "7896000000017", "7896000000024" }, nfce.VendaItens.OrderBy(i => i.seq_item).Select(i => i.codbar.Trim()).ToArray());
+                Assert.Equal(50m, nfce.VendaPag.Max(p => p.Valor));
+                Assert.Equal(Cpf, nfce.VendaCliente.cpf_cnpj);
             }
         }
 
