@@ -107,7 +107,7 @@ while (true)
         c["Pagamentos"] = new JsonArray(new JsonObject
         {
             ["NameBase"] = "CARTAO", ["Name"] = credito ? "Cartão de Crédito" : "Cartão de Débito", ["PaidAmount"] = c["Amount"].DeepClone(),
-            ["TEFType"] = credito ? "CREDITO" : "DEBITO", ["TEFParcelas"] = parcelas == "" ? "1" : parcelas, ["TEFDataHora"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            ["TEFType"] = credito ? "02" : "01", ["TEFParcelas"] = parcelas == "" ? "1" : parcelas, ["TEFDataHora"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
             ["TEFAutorizacao"] = Path.GetFileNameWithoutExtension(arquivo)[^6..], ["TEFNSUHost"] = Path.GetFileNameWithoutExtension(arquivo)[^9..],
         });
         File.WriteAllText(arquivo, c.ToJsonString());

@@ -1,4 +1,4 @@
-// The card host behind the stand-in's TEF managers and PosControle API: it approves a purchase up to the card's limit
+// The card host behind the stand-in's TEF managers: it approves a purchase up to the card's limit
 // (declines above it), keeps each transaction (NSU, authorisation, value, date, instalments, receipt), confirms or undoes
 // it when the point of sale says so, and cancels a confirmed one found by NSU, value and date.
 using System.Globalization;
@@ -33,20 +33,20 @@ class Autorizador
     readonly List<Transacao> transacoes = new();
     int ultimoNsu;
 
-    public bool Credito { get; }
-    public int Parcelas { get; }
+    readonly bool credito;
+    readonly int parcelas;
 
     public Autorizador(long limiteCentavos, bool credito, int parcelas)
     {
         limite = limiteCentavos;
-        Credito = credito;
-        Parcelas = Math.Max(1, parcelas);
+        this.credito = credito;
+        this.parcelas = parcelas;
     }
 
     public static string Reais(long centavos) => (centavos / 100m).ToString("N2", ptBR);
 
-    /// <summary>Compra no cartão; null (com o motivo) quando recusada.</summary>
-    public Transacao Comprar(long centavos, bool credito, int parcelas, out string recusa)
+    /// <summary>Compra no cartão do cliente; null (com o motivo) quando recusada.</summary>
+    public Transacao Comprar(long centavos, out string recusa)
     {
         lock (transacoes)
         {

@@ -52,7 +52,7 @@ class GerenciadorArquivos
                 return;
             case "CRT":
                 {
-                    var t = autorizador.Comprar(Centavos(campos), autorizador.Credito, autorizador.Parcelas, out string recusa);
+                    var t = autorizador.Comprar(Centavos(campos), out string recusa);
                     if (t == null)
                         resposta = Recusa(campos, "51", recusa);
                     else

@@ -344,7 +344,7 @@ namespace Enterprise.Tests
                 terminal.Wait();
                 Assert.StartsWith("2", pdv.TransacaoPOS.ComandaStatus);
                 var pago = Assert.Single(pdv.TransacaoPOS.Pagamentos());
-                Assert.Equal(new object[] { 25.9m, "CREDITO", "1" }, new object[] { pago.PaidAmount, pago.TEFType, pago.TEFParcelas });
+                Assert.Equal(new object[] { 25.9m, "02", "1" }, new object[] { pago.PaidAmount, pago.TEFType, pago.TEFParcelas });
                 var cobranca = JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(pos.PastaDados, "cobrancas")).Single()));
                 Assert.Equal(new[] { "POS123", "2", "25.9" }, new[] { (string)cobranca["NumSerialPOS"], (string)cobranca["IDPagamento"], (string)cobranca["Amount"] });
             }

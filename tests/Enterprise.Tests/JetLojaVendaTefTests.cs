@@ -70,7 +70,9 @@ namespace Enterprise.Tests
             var nsus = new string[5];
             for (int tef = 1; tef <= 5; tef++)
             {
+                var terminal = tef == 5 ? caixa.PagarNoPos() : null;
                 Assert.Equal(DialogResult.Yes, PagarNaTela(NovaVenda(1), 10 + tef));
+                terminal?.Wait();
                 nsus[tef - 1] = daoRetaguarda.TefVenda.BuscaPorData(DateTime.Now).OrderBy(t => t.DtModify).Last().NSU;
             }
 
@@ -78,7 +80,7 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, transacoes.Select(t => t.id_gerenciador).ToArray());
             Assert.All(transacoes, t => Assert.Equal(21.90m, t.valor));
             Assert.All(transacoes, t => Assert.Equal("NFe", t.Origem));
-            Assert.All(nsus, nsu => Assert.Contains("CONFIRMADA NSU " + nsu, caixa.Log));
+            Assert.All(nsus.Take(4), nsu => Assert.Contains("CONFIRMADA NSU " + nsu, caixa.Log));
             // crédito em 2 parcelas pelos gerenciadores por arquivo; débito no POS
             Assert.Equal(new int?[] { 2, 2, 2, 2, 1 }, transacoes.Select(t => t.QtdParcelas).ToArray());
             Assert.Equal(((int)daoFormasPgto.TipoFormaPagamento.CartaoDebito).ToString(), transacoes[4].Operacao);

@@ -6,7 +6,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;
-using Enterprise.Tests.SqlServer;
+using System.Text;
 
 namespace Enterprise.Tests.Tef
 {
@@ -27,15 +27,7 @@ namespace Enterprise.Tests.Tef
 
         public BalancaSerial(string modelo, decimal peso)
         {
-            processo = Process.Start(new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet",
-                $"\"{ServidorSql.Dll("Balanca")}\" --modelo {modelo} --peso {peso.ToString(CultureInfo.InvariantCulture)}")
-            { UseShellExecute = false, RedirectStandardOutput = true });
-            string linha = processo.StandardOutput.ReadLine() ?? "";
-            if (!linha.StartsWith("Porta "))
-            {
-                Dispose();
-                throw new InvalidOperationException("A balança não iniciou: " + linha);
-            }
+            processo = StandIn.Iniciar("Balanca", $"--modelo {modelo} --peso {peso.ToString(CultureInfo.InvariantCulture)}", "Porta ", new StringBuilder(), out string linha);
             Porta = linha.Substring(6);
         }
 

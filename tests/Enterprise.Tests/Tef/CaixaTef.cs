@@ -1,18 +1,23 @@
-// The point of sale with card payments for the TEF tests: its own shop database (stand-in SQL Server), the card stand-in
-// (stubs/Tef) running in the working directory with the four file gateways' folders and the PosControle API, the
-// payment methods of each gateway, the receipt printer (spooler stand-in, WINSPOOL_DIR) and the PosControle settings
-// pointing at the stand-in. Dispose stops the stand-in and removes the files that the gateways' Windows paths left in
-// the working directory.
+// The point of sale with card payments for the TEF tests: its own shop database (stand-in SQL Server), the TEF managers'
+// stand-in (stubs/Tef) running in the working directory with the four file gateways' folders, the PosControle API
+// stand-in (stubs/PosControle) with the settings pointing at it, the payment methods of each gateway and the receipt
+// printer (spooler stand-in, WINSPOOL_DIR). Dispose stops the stand-ins and removes the files that the gateways'
+// Windows paths left in the working directory.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Enterprise.Tests.BancoLoja;
-using Enterprise.Tests.SqlServer;
+using Enterprise.Tests.Integracoes;
 using JalbeRix;
 using JalbeRix.DAL;
+using JalbeRix.PosControle;
 using Impressora = JetLojaVenda.Class.ParametrosSQL.Impressora;
+using PosControle = JalbeRix.ParametrosSQL.PosControle;
 
 namespace Enterprise.Tests.Tef
 {
@@ -21,14 +26,16 @@ namespace Enterprise.Tests.Tef
         /// <summary>As pastas dos gerenciadores por arquivos, na ordem dos ids 1 a 4 (TefDisc, TefDial, ClientSiTef, HiperCard).</summary>
         static readonly string[] Pastas = { @"C:\TEF_DISC\", @"C:\TEF_DIAL\", @"C:\CLIENT\", @"C:\HIPERTEF\" };
         public const decimal Limite = 500m;
+        public const string NomeImpressora = "CAIXA TEF";
+        const string SerialPos = "POS-0001";
 
         readonly BancoDaLoja banco;
         readonly Process processo;
+        readonly ServidorHttp pos;
         readonly StringBuilder log = new StringBuilder();
         readonly string filaAnterior = Environment.GetEnvironmentVariable("WINSPOOL_DIR");
 
         public string Fila { get; } = Path.Combine(Path.GetTempPath(), "tef-" + Guid.NewGuid().ToString("N"));
-        public const string NomeImpressora = "CAIXA TEF";
 
         public CaixaTef()
         {
@@ -45,13 +52,16 @@ namespace Enterprise.Tests.Tef
                 Impressora.Fabricante.Valor = "EPSON";
                 Impressora.NomeImpressora.Valor = NomeImpressora;
                 Impressora.SelectedCFe.Valor = (int)CodigoModeloDocumento.NFe;
-                JalbeRix.ParametrosSQL.PosControle.UserName.Valor = "loja";
-                JalbeRix.ParametrosSQL.PosControle.Password.Valor = "senha";
-                JalbeRix.ParametrosSQL.PosControle.NumSerialPOS.Valor = "POS-0001";
-                // o stand-in por último: uma preparação que falha não deixa processo para trás
-                string pastas = string.Concat(Pastas.Select(p => $" --pasta '{p}'"));
-                processo = ServidorSql.IniciarProcesso("Tef", $"--port 0 --limite {Limite} --parcelas 2" + pastas, log, out int porta);
-                JalbeRix.ParametrosSQL.PosControle.EndPointUrl.Valor = "http://127.0.0.1:" + porta;
+                // os stand-ins por último: uma preparação que falha não deixa processo para trás
+                processo = StandIn.Iniciar("Tef", $"--limite {Limite} --parcelas 2" + string.Concat(Pastas.Select(p => $" --pasta '{p}'")), "Atendendo", log, out _);
+                pos = new ServidorHttp("PosControle", "--key chave-loja --user loja --password senha");
+                PosControle.EndPoint.Valor = pos.Url;
+                PosControle.SubscriptionKey.Valor = "chave-loja";
+                PosControle.UserName.Valor = "loja";
+                PosControle.Password.Valor = "senha";
+                PosControle.NumSerialPOS.Valor = SerialPos;
+                // PdvMobi guarda o endereço e o token da API (um processo, uma API): o login os toma deste stand-in
+                Xunit.Assert.True(PdvMobi.Authentication("loja", "senha"));
             }
             catch
             {
@@ -62,7 +72,7 @@ namespace Enterprise.Tests.Tef
             Environment.SetEnvironmentVariable("WINSPOOL_DIR", Fila);
         }
 
-        /// <summary>O diário do stand-in (o que o autorizador e os gerenciadores fizeram).</summary>
+        /// <summary>O diário do stand-in dos gerenciadores (o que o autorizador e cada gerenciador fizeram).</summary>
         public string Log { get { lock (log) return log.ToString(); } }
 
         /// <summary>O que foi impresso no caixa até agora.</summary>
@@ -71,6 +81,18 @@ namespace Enterprise.Tests.Tef
             string arquivo = Path.Combine(Fila, NomeImpressora + ".prn");
             return File.Exists(arquivo) ? Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(arquivo)) : "";
         }
+
+        /// <summary>O cliente passa o cartão de débito no POS assim que a cobrança chega lá.</summary>
+        public Task PagarNoPos() => Task.Run(() =>
+        {
+            for (int i = 0; i < 300; i++, Thread.Sleep(100))
+                try
+                {
+                    using (var web = new WebClient()) web.UploadString(pos.Url + "/pos/" + SerialPos + "/pagar?tipo=debito", "");
+                    return;
+                }
+                catch (WebException) { } // nenhuma cobrança aguardando ainda
+        });
 
         /// <summary>Sob o Mono os caminhos Windows dos gerenciadores são nomes de arquivos na pasta atual.</summary>
         static void Limpar()
@@ -83,6 +105,7 @@ namespace Enterprise.Tests.Tef
         public void Dispose()
         {
             try { if (processo != null && !processo.HasExited) processo.Kill(); processo?.WaitForExit(5000); } catch (InvalidOperationException) { }
+            pos?.Dispose();
             Environment.SetEnvironmentVariable("WINSPOOL_DIR", filaAnterior);
             if (Directory.Exists(Fila)) Directory.Delete(Fila, true);
             Limpar();

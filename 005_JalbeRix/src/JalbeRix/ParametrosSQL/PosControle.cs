@@ -8,7 +8,6 @@ namespace JalbeRix.ParametrosSQL
         public static ParametroSQL_string UserName = new ParametroSQL_string("PosControle.UserName", true, "");
         public static ParametroSQL_string Password = new ParametroSQL_string("PosControle.Password", true, "");
         public static ParametroSQL_string NumSerialPOS = new ParametroSQL_string("PosControle.NumSerialPOS", true, "");
-        public static ParametroSQL_string EndPointUrl = new ParametroSQL_string("PosControle.EndPointUrl", false, "https://api.poscontrole.com.br");
 
     }
 }

@@ -14,7 +14,7 @@ namespace JalbeRix.PosControle
 {
     public class PdvMobi
     {
-        private static string endpoint = ParametrosSQL.PosControle.EndPointUrl.Valor;
+        private static string endpoint = "https://api.poscontrole.com.br";
         private static string _jwt { get; set; } = string.Empty;
         private static DateTime _jwtValidade { get; set; } = DateTime.Now.AddDays(-1);
         #region auth
