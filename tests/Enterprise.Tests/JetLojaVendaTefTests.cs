@@ -154,16 +154,13 @@ namespace Enterprise.Tests
 
 namespace Enterprise.Tests
 {
-    [CollectionDefinition("Balanca", DisableParallelization = true)]
-    public class ColecaoBalanca { }
-
-    /// <summary>
-    /// The scale on a serial port (stubs/Balanca, a pseudo-terminal) weighs the item sold by the kilo. Run alone, with its
-    /// own shop database: its windows stay open for seconds, and libgdiplus does not take windows drawn from two threads.
-    /// </summary>
-    [Collection("Balanca")]
-    public class JetLojaVendaBalancaTests : IClassFixture<BancoDaLoja>
+    /// <summary>The scale on a serial port (stubs/Balanca, a pseudo-terminal) weighs the item sold by the kilo.</summary>
+    [Collection("BancoLoja")]
+    public class JetLojaVendaBalancaTests
     {
+        public JetLojaVendaBalancaTests(BancoDaLoja banco)
+        {
+        }
 
         [Fact]
         public void ItemPorQuilo_BalancaDeCadaProtocoloPesa_PesoVaiParaOItem()
