@@ -424,40 +424,45 @@ namespace Enterprise.Tests
             Caixa.ConfigurarNfce();
             Semear.Sql("INSERT INTO NCM_NBS (id_ncm_nbs, id_ncmex, id_tabela, Descricao, NacionalFederal, Estadual) VALUES ('10063021', '', 0, 'NCM', 4.2, 12)");
             Semear.Sql("UPDATE Mercadoria SET pFCP = 0"); // sem fundo de combate à pobreza
-            ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o serviço fora do ar
+            ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = "http://127.0.0.1:1/iContNFe"; // o portal fora do ar
             Caixa.ReiniciarVinco();
             var mensagens = new List<string>();
-            var venda = new boVenda();
-            Assert.True(venda.VenderItem(new boVenda.ItemVenda(venda, Caixa.Arroz, 1m)));
-            var pagamento = new boVenda.ItemPagamento();
-            Assert.True(pagamento.CarregarItemPagamento(1));
-            pagamento.ValorPago = 21.90m;
-            Assert.True(venda.AdicionarPagamento(pagamento, false));
-            using (Caixa.Responder(mensagens, m => m.Contains("tentar emitir novamente") ? "Não" : null))
-                Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
-            Vendas pendente = daoNFe.SelecionarNFesPendentes().Single(v => v.cod_sit == -101);
-            // a tela só tenta as que falharam há mais de 10 minutos
-            Semear.Sql("UPDATE Vendas SET dt_nota = @p0 WHERE id_Venda = @p1", DateTime.Now.AddMinutes(-11), pendente.id_Venda);
-
             var listadas = new List<int>();
-            using (var servico = new ServidorIContNFe())
+            using (new CertificadoTeste())
             {
-                ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = servico.Url;
-                Caixa.ReiniciarVinco();
-                using (TelaPrincipal principal = Caixa.Abrir())
-                using (Janelas.AoAbrir(f => f is NFePendente, f =>
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", "http://127.0.0.1:1"); // a SEFAZ fora do ar
+                var venda = new boVenda();
+                Assert.True(venda.VenderItem(new boVenda.ItemVenda(venda, Caixa.Arroz, 1m)));
+                var pagamento = new boVenda.ItemPagamento();
+                Assert.True(pagamento.CarregarItemPagamento(1));
+                pagamento.ValorPago = 21.90m;
+                Assert.True(venda.AdicionarPagamento(pagamento, false));
+                using (Caixa.Responder(mensagens, m => m.Contains("tentar emitir novamente") ? "Não" : null))
+                    Assert.False(venda.FinalizarVenda(CodigoModeloDocumento.NFCe));
+                Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
+                Vendas pendente = daoNFe.SelecionarNFesPendentes().Single(v => v.cod_sit == -101);
+                // a tela só tenta as que falharam há mais de 10 minutos
+                Semear.Sql("UPDATE Vendas SET dt_nota = @p0 WHERE id_Venda = @p1", DateTime.Now.AddMinutes(-11), pendente.id_Venda);
+
+                using (var sefaz = new Sefaz.ServidorSefaz())
                 {
-                    listadas.AddRange(Caixa.Controle<DataGridView>(f, "ntGrid1").Rows.Cast<DataGridViewRow>().Select(r => ((Vendas)r.DataBoundItem).id_Venda));
-                    Caixa.Controle<Button>(f, "btnAtualizar").PerformClick();
-                    f.Close();
-                }))
-                    Caixa.Menu(principal, "NFC-e pendentes");
-                Assert.Contains("NFeInutilizacao?tpAmb=", servico.Log);
-                Assert.Contains(" 102 ", servico.Log);
+                    // o integrador só verifica que a porta do portal responde; a inutilização vai à SEFAZ
+                    ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = Environment.GetEnvironmentVariable("SEFAZ_SERVIDOR") + "/iContNFe";
+                    Caixa.ReiniciarVinco();
+                    using (TelaPrincipal principal = Caixa.Abrir())
+                    using (Janelas.AoAbrir(f => f is NFePendente, f =>
+                    {
+                        listadas.AddRange(Caixa.Controle<DataGridView>(f, "ntGrid1").Rows.Cast<DataGridViewRow>().Select(r => ((Vendas)r.DataBoundItem).id_Venda));
+                        Caixa.Controle<Button>(f, "btnAtualizar").PerformClick();
+                        f.Close();
+                    }))
+                        Caixa.Menu(principal, "NFC-e pendentes");
+                    Assert.Single(Directory.GetFiles(sefaz.PastaDados, "*-procInutNFe.xml"));
+                }
+                Assert.Equal(new[] { pendente.id_Venda }, listadas);
+                Assert.Equal(102, Convert.ToInt32(Semear.Sql("SELECT cod_sit FROM Vendas WHERE id_Venda = @p0", pendente.id_Venda)));
+                Assert.DoesNotContain(daoNFe.SelecionarNFesPendentes(), v => v.id_Venda == pendente.id_Venda);
             }
-            Assert.Equal(new[] { pendente.id_Venda }, listadas);
-            Assert.Equal(102, Convert.ToInt32(Semear.Sql("SELECT cod_sit FROM Vendas WHERE id_Venda = @p0", pendente.id_Venda)));
-            Assert.DoesNotContain(daoNFe.SelecionarNFesPendentes(), v => v.id_Venda == pendente.id_Venda);
         }
     }
 }
