@@ -115,7 +115,7 @@ namespace Enterprise.Tests
             typeof(Control).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(controle, new object[] { e });
         }
 
-        static void Digitar(TextBox campo, string texto)
+        internal static void Digitar(TextBox campo, string texto)
         {
             campo.Text = texto;
             Evento(campo, "OnKeyDown", new KeyEventArgs(Keys.Return));

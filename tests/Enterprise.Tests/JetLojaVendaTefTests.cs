@@ -195,7 +195,7 @@ namespace Enterprise.Tests
                                 }
                                 ((Button)f.GetType().GetField("ntButton1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).PerformClick();
                             }))
-                                JetLojaVendaBancoTests.Digitar(principal.frmVenda.txtCodigo, "2000017");
+                                JetLojaVendaFiscalTests.Digitar(principal.frmVenda.txtCodigo, "2000017");
                             Assert.Equal(b.Peso, principal.frmVenda.oVenda.ListaItens.Last().Qtd);
                         }
                     principal.Close();

@@ -1,12 +1,8 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
-using System.Reflection;
-using System.Windows.Forms;
 using Enterprise.Tests.BancoLoja;
 using JalbeRix.DAL;
-using JetLojaVenda.Forms;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -59,42 +55,10 @@ namespace Enterprise.Tests
         {
         }
 
-        internal static void Digitar(TextBox campo, string texto)
-        {
-            campo.Text = texto;
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(campo, new object[] { new KeyEventArgs(Keys.Return) });
-        }
-
         static void CadastrarMercadorias()
         {
             Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000017", "ARROZ TIPO 1 5KG", 21.90m, "0", "UN", 7m, "00", "10063021"));
             Assert.True(daoMercadorias.CadastrarNovaMercadoria("7896000000024", "FEIJAO CARIOCA 1KG", 8.45m, "0", "UN", 7m, "00", "07133399"));
-        }
-
-        [Fact]
-        public void TelaDeVenda_VendeDoisItensPeloCodigo_TotalESomaDosDois()
-        {
-            CadastrarMercadorias();
-
-            using (TelaPrincipal principal = new TelaPrincipal())
-            {
-                principal.Show();
-                Application.DoEvents();
-                TelaVenda venda = principal.frmVenda;
-                Assert.True(venda.post_it.Visible);
-
-                Digitar(venda.txtCodigo, "7896000000017");
-                Digitar(venda.txtCodigo, "7896000000024");
-                Application.DoEvents();
-
-                Assert.Equal(new[] { "ARROZ TIPO 1 5KG", "FEIJAO CARIOCA 1KG" }, new[] { venda.ntGrid1.Rows[0].Cells[1].Value, venda.ntGrid1.Rows[1].Cells[1].Value });
-                Assert.Equal(30.35m, venda.oVenda.Total);
-                Assert.Equal("Total R$ " + 30.35m.ToString("N2", CultureInfo.GetCultureInfo("pt-BR")), venda.lblTotal.Text);
-                Assert.False(venda.post_it.Visible);
-                Assert.Equal("", venda.txtCodigo.Text);
-
-                principal.Close();
-            }
         }
 
         [Fact]

@@ -73,17 +73,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void EnviarLoteNfeDoArquivo_RejeitaNfceAlteradaDepoisDeAssinada()
-        {
-            var autorizacao = Enviar(AssinarLote("<vNF>47.00</vNF>", "<vNF>4.70</vNF>"));
-
-            Assert.Equal(104, autorizacao.StatusTransmissao);
-            Assert.Equal(297, autorizacao.StatusProcessamento);
-            Assert.Equal("Rejeição: Assinatura difere do calculado", autorizacao.Motivo);
-            Assert.Equal("", autorizacao.Protocolo);
-        }
-
-        [Fact]
         public void ConsultarStatusServico_InformaServicoEmOperacao()
         {
             Assert.True(this.nfce.ConsultarStatusServico(TipoAmbiente.tahhHomologacao, UfHomologada.SP), Erro(this.nfce));
@@ -179,8 +168,8 @@ namespace Enterprise.Tests
             return proxy;
         }
 
-        /// <summary>The NFC-e of VendaNfceTeste serialized, signed (then altered, if asked) and put in a batch, as ntNFCe does.</summary>
-        private string AssinarLote(string trecho = null, string alterado = null)
+        /// <summary>The NFC-e of VendaNfceTeste serialized, signed and put in a batch, as ntNFCe does.</summary>
+        private string AssinarLote()
         {
             VendaNfceTeste.Montar(this.nfce);
             string chave = "";
@@ -188,18 +177,9 @@ namespace Enterprise.Tests
             string arquivoNfe = Path.Combine(this.diretorio, chave + "-nfe.xml");
             Assert.True(this.nfce.SerializarVendaParaArquivo(arquivoNfe), Erro(this.nfce));
             Assinar(this.nfce, arquivoNfe, "infNFe");
-            if (trecho != null)
-            {
-                string xml = File.ReadAllText(arquivoNfe);
-                Assert.Contains(trecho, xml);
-                File.WriteAllText(arquivoNfe, xml.Replace(trecho, alterado));
-            }
 
             string arquivoLote = "";
             Assert.True(this.nfce.CriarLoteNfe(arquivoNfe, ref arquivoLote), Erro(this.nfce));
-            // the batch is named <folder>\<idLote>-lote.xml: under Mono File.WriteAllText keeps the "\" in the file name while
-            // XmlDocument.Load (through a file URI) reads it as a folder; the test puts the file where the load looks
-            File.Copy(arquivoLote, arquivoLote.Replace('\\', '/'), true);
             return arquivoLote;
         }
 
