@@ -5,18 +5,7 @@ namespace NtClass.Controls
 {
     public class ntImage : PictureBox
     {
-        private Color transparencia = Color.Empty;
-
         /// <summary>Cor da imagem que fica transparente.</summary>
-        public Color Transparencia
-        {
-            get { return transparencia; }
-            set
-            {
-                transparencia = value;
-                if (!value.IsEmpty && Image is Bitmap)
-                    ((Bitmap)Image).MakeTransparent(value);
-            }
-        }
+        public Color Transparencia { get; set; } = Color.Empty;
     }
 }

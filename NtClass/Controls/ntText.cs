@@ -14,12 +14,6 @@ namespace NtClass.Controls
         /// <summary>Texto que o campo tinha ao receber o foco.</summary>
         public string TextAnterior { get; set; }
 
-        protected override void OnEnter(EventArgs e)
-        {
-            TextAnterior = Text;
-            base.OnEnter(e);
-        }
-
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);

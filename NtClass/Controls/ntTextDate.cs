@@ -10,12 +10,6 @@ namespace NtClass.Controls
 
         public string TextAnterior { get; set; }
 
-        protected override void OnEnter(EventArgs e)
-        {
-            TextAnterior = Text;
-            base.OnEnter(e);
-        }
-
         protected override void OnDropDown(EventArgs eventargs)
         {
             _calendarioAberto = true;

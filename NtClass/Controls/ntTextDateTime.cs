@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 
 namespace NtClass.Controls
@@ -6,11 +5,5 @@ namespace NtClass.Controls
     public class ntTextDateTime : DateTimePicker
     {
         public string TextAnterior { get; set; }
-
-        protected override void OnEnter(EventArgs e)
-        {
-            TextAnterior = Text;
-            base.OnEnter(e);
-        }
     }
 }

@@ -14,8 +14,6 @@ namespace NtClass.Controls
 
         public event NtKeyDownHandler NtKeyDown;
 
-        private Color corFundo;
-
         public ntTextNumber()
         {
             TextAlign = HorizontalAlignment.Right;
@@ -72,16 +70,11 @@ namespace NtClass.Controls
         protected override void OnEnter(EventArgs e)
         {
             TextAnterior = Text;
-            corFundo = BackColor;
-            if (!ColorOnFocus.IsEmpty)
-                BackColor = ColorOnFocus;
             base.OnEnter(e);
         }
 
         protected override void OnLeave(EventArgs e)
         {
-            if (!ColorOnFocus.IsEmpty)
-                BackColor = corFundo;
             Text = getValor().ToString("F" + QuantidadeCasasDecimais, CultureInfo.CurrentCulture);
             base.OnLeave(e);
         }

@@ -56,12 +56,6 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp.Interface
         string SATmensagemSEFAZ { get; }
         string SATchaveConsulta { get; }
     }
-
-    public interface IErroXSD
-    {
-        string Titulo { get; }
-        string Descricao { get; }
-    }
 }
 
 namespace Vinco.iContNFe.NFeIntegratorInterOp
@@ -92,7 +86,7 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         string IRetornoEvento.cStat => cStat.ToString();
     }
 
-    public class ErroXSD : IErroXSD
+    public class ErroXSD
     {
         public string Titulo { get; set; }
         public string Descricao { get; set; }
@@ -119,7 +113,7 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         private readonly Dictionary<string, string> fontes = new Dictionary<string, string>();
         private readonly List<string> parametros = new List<string>();
         private readonly List<ErroXSD> erros = new List<ErroXSD>();
-        private int ambiente = 2, tipoEmissao = 1, copias = 1, tipoNota = 1;
+        private int ambiente = 2, tipoEmissao = 1;
         private string idKeySistema = "";
         private bool iniciado;
 
@@ -133,11 +127,11 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
         public void AlterarStringDeConexaoDaFonteDeDados(string fonte, string conexaoOdbc) => fontes[fonte] = conexaoOdbc;
         public void SetIdKeySistema(string id) => idKeySistema = id ?? "";
         public void SetEnvironment(int ambiente, int versao, int modelo, int tipoEmissao) { this.ambiente = ambiente; this.tipoEmissao = tipoEmissao; }
-        public void SetTipoNota(int tipo) => tipoNota = tipo;
-        public void SetNumeroCopias(int n) => copias = n;
+        public void SetTipoNota(int tipo) { }
+        public void SetNumeroCopias(int n) { }
         public void ClearParams() => parametros.Clear();
         public void AddParams(string valor) => parametros.Add(valor ?? "");
-        public IErroXSD[] GetErroXSD() => erros.ToArray();
+        public ErroXSD[] GetErroXSD() => erros.ToArray();
 
         /// <summary>Emite o documento da venda do último parâmetro (id_Venda da NFC-e ou id_SAT do cupom)</summary>
         public IRetornoAutorizar Autorizar()
@@ -347,10 +341,10 @@ namespace Vinco.iContNFe.NFeIntegratorInterOp
             }
         }
 
-        /// <summary>O CF-e que o AC envia ao SAT, do cupom gravado (SAT_Pedido, itens, pagamentos, consumidor)</summary>
         /// <summary>Os números como o SQL os devolve (decimal, inteiro ou real, conforme a expressão)</summary>
         private static decimal Numero(SqlDataReader r, int i) => Convert.ToDecimal(r.GetValue(i), CultureInfo.InvariantCulture);
 
+        /// <summary>O CF-e que o AC envia ao SAT, do cupom gravado (SAT_Pedido, itens, pagamentos, consumidor)</summary>
         private string CFeDaVenda(int idSat)
         {
             CultureInfo ci = CultureInfo.InvariantCulture;

@@ -22,12 +22,12 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF
             /// </summary>
             public static iTextSharp.text.Image GetInstance(System.Drawing.Image imagem, BaseColor cor)
             {
-                using (Bitmap fundo = new Bitmap(imagem.Width, imagem.Height, cor == null ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb))
+                using (Bitmap fundo = new Bitmap(imagem.Width, imagem.Height, PixelFormat.Format24bppRgb))
                 using (MemoryStream png = new MemoryStream())
                 {
                     using (Graphics g = Graphics.FromImage(fundo))
                     {
-                        if (cor != null) g.Clear(Color.FromArgb(cor.R, cor.G, cor.B));
+                        g.Clear(Color.FromArgb(cor.R, cor.G, cor.B));
                         g.DrawImage(imagem, 0, 0, imagem.Width, imagem.Height);
                     }
                     fundo.Save(png, ImageFormat.Png);

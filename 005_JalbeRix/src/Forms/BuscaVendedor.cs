@@ -55,10 +55,7 @@ namespace JalbeRix.Forms
                 Escolher();
             }
             else if (e.KeyCode == Keys.Escape)
-            {
-                codigo = 0;
                 Close();
-            }
         }
     }
 }

@@ -13,13 +13,8 @@ namespace ImpressaoNaoFiscal.Bematech
             MP4200_TH = 3
         }
 
-        public int ModeloImpressora { get; }
-        public string Porta { get; }
-
         public BematechBase(int modelo, string porta)
         {
-            ModeloImpressora = modelo;
-            Porta = porta;
         }
     }
 }

@@ -11,11 +11,6 @@ namespace ImpressaoNaoFiscal.Daruma
         private const string HABILITA_NEGRITO = "\x11";   //DC1
         private const string DESABILITA_NEGRITO = "\x13"; //DC3
 
-        public DR_700()
-        {
-            QuantidadeColunas = 48;
-        }
-
         public override void adicionarQrCode(string texto, GrauCorrecaoQrCode grauQrCode)
         {
             zerarBuffer();

@@ -26,7 +26,7 @@ namespace JalbeRix.DAL
 
         // Grafias usadas pelo 006
         NFE_NFE = NFe, NotaConsumidor = NFe, // TelaPagamento: "remove NFe da lista de seleção se for cartão"
-        SAT_SAT = SAT, SAT_CFE = SAT, SAT_CF_e = SAT, CF_e_SAT = SAT, Cfe_59 = SAT, CFe = SAT, Item59 = SAT, NFCe_SAT = SAT,
+        SAT_SAT = SAT, SAT_CFE = SAT, SAT_CF_e = SAT, CF_e_SAT = SAT, CFe = SAT, Item59 = SAT, NFCe_SAT = SAT,
         SAT_NFCE = NFCe, NFC_e = NFCe, Modelo65_NFCe = NFCe, Item65 = NFCe
     }
 
