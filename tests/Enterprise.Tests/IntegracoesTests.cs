@@ -196,7 +196,7 @@ namespace Enterprise.Tests
 
                     Assert.True(multi.CarregarOrcamento("501-1"));
                     Assert.True(multi.EmitirOrcamento());
-                    multi.VendaFinalizada(true, Cupom("NFCE_77", multi.OrcamentoAtivo));
+                    multi.VendaFinalizada(true, Cupom("NFCe_1_77", multi.OrcamentoAtivo));   // como boVenda nomeia a NFC-e
 
                     Assert.Equal("77", SqlKhan(khan, "SELECT NUMNF FROM ARFAT WHERE NUMPED = 501 AND SEQPED = 1"));
                     Assert.Equal("35250312345678000195650010000000771000000770", SqlKhan(khan, "SELECT NFE_IDNOTA FROM ARFAT WHERE NUMPED = 501"));
@@ -217,7 +217,7 @@ namespace Enterprise.Tests
                     ConectarKhan(khan, "Exporta Venda");
                     var cupom = new BaseOrcamento.dadosCupom
                     {
-                        Id_VendaSQL = 12, IdentificacaoCupom = "SAT_000123", DataHoraEmissao = new DateTime(2025, 3, 11, 9, 30, 0),
+                        Id_VendaSQL = 12, IdentificacaoCupom = "NFCe_1_123", DataHoraEmissao = new DateTime(2025, 3, 11, 9, 30, 0),
                         Cliente = new BaseOrcamento.clienteOrc { CpfCnpj = "123.456.789-09", Nome = "MARIA", UF = "SP" },
                     };
                     cupom.ListaItens.Add(new BaseOrcamento.itensCupom { CodBar = "7891000100103", Qtd = 2, ValorUnitario = 3.5m, SubTotal = 7m, Cod_Vendedor = 4 });
@@ -232,16 +232,16 @@ namespace Enterprise.Tests
                         c.Open();
                         var r = new SqlCommand("SELECT NUMPED_INT, TIPPAG, TIPODOC1, NUMDOC1, CODVEN, NUMNF, ESTENT, CODEMPRESA, FLAGCAN FROM vINT_Ecommerce_Pedidos", c).ExecuteReader();
                         Assert.True(r.Read());
-                        Assert.Equal(new object[] { 121, 35, 2, "12345678909", 4, "000123", "SP", "01", false }, Enumerable.Range(0, 9).Select(r.GetValue));
+                        Assert.Equal(new object[] { 122, 35, 2, "12345678909", 4, "123", "SP", "01", false }, Enumerable.Range(0, 9).Select(r.GetValue));
                         Assert.False(r.Read());
                     }
-                    Assert.Equal("7891000100103", SqlKhan(khan, "SELECT CODPRO FROM vINT_Ecommerce_Pedidos_Itens WHERE NUMPED_INT = 121 AND SEQ_INT = 1"));
+                    Assert.Equal("7891000100103", SqlKhan(khan, "SELECT CODPRO FROM vINT_Ecommerce_Pedidos_Itens WHERE NUMPED_INT = 122 AND SEQ_INT = 1"));
                     Assert.Equal(1, SqlKhan(khan, "SELECT COUNT(*) FROM vINT_Ecommerce_Pedidos_Itens"));
-                    Assert.Equal(7.0, SqlKhan(khan, "SELECT VALOR FROM vINT_Ecommerce_Pedidos_Parcelas WHERE NUMPED_INT = 121"));
+                    Assert.Equal(7.0, SqlKhan(khan, "SELECT VALOR FROM vINT_Ecommerce_Pedidos_Parcelas WHERE NUMPED_INT = 122"));
 
                     multi.VendaCancelada(cupom);
 
-                    Assert.Equal(true, SqlKhan(khan, "SELECT FLAGCAN FROM vINT_Ecommerce_Pedidos WHERE NUMPED_INT = 121"));
+                    Assert.Equal(true, SqlKhan(khan, "SELECT FLAGCAN FROM vINT_Ecommerce_Pedidos WHERE NUMPED_INT = 122"));
                 }
                 finally { Fontes(); }
             }

@@ -193,6 +193,20 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { "Erro na emissão da venda: Código de ativação inválido." }, bll.MensagensErro.ToArray());
         }
 
+        [Fact]
+        public void TesteFimAFimComAVendaDeTeste()
+        {
+            var bll = VendaDoisItens();
+            int sessao = 0;
+            Assert.True(bll.GerarNumeroSessao(ref sessao));
+
+            Assert.True(bll.TestFimAFim(sessao), string.Join("\n", bll.MensagensErro));
+
+            // a resposta da sessão, como ComunicacaoSatLocal a guarda: o CF-e de teste que o SAT devolveu
+            string[] resposta = File.ReadAllText(Directory.GetFiles(".", "*Log_Sat*").Single(a => a.EndsWith(sessao.ToString("000000") + ".txt"))).Split('|');
+            Assert.Equal(new[] { "09000", "23.25" }, new[] { resposta[1], (string)XElement.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(resposta[5]))).Element("infCFe").Element("total").Element("vCFe") });
+        }
+
         /// <summary>Como ntSat.EmissorAtivo e ConsultarStatus, depois de uma venda</summary>
         [Fact]
         public void ConsultaStatusOperacionalELogsDoSat()

@@ -19,7 +19,7 @@ namespace SyroRo.Infra
 		{
 			var itens = retornoDll.Split('|');
 			int qtItens = itens.Count();
-			bool naoEhRetornoDocumentadoPelaNT2013_005 = !retornoDll.EndsWith("|") && qtItens != 5 && qtItens != 6 && qtItens != 12 &&  qtItens != 28;
+			bool naoEhRetornoDocumentadoPelaNT2013_005 = !retornoDll.EndsWith("|") && qtItens != 5 && qtItens != 6 && qtItens != 9 && qtItens != 12 &&  qtItens != 28;
 
 			if (retornoDll.ToUpper().Contains("TIMEOUT"))
 				return new SatRetornoTimeout(retornoDll);

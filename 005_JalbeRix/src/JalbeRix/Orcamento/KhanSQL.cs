@@ -303,7 +303,7 @@ namespace JalbeRix.Orcamento
                 }
 
                 string identificadorVenda = cupom.IdentificacaoCupom;
-                string numNFE = cupom.IdentificacaoCupom.ToUpper().Replace("SAT_", "").Replace("NFE_", "").Replace("NFCE_", "");
+                string numNFE = cupom.IdentificacaoCupom.Substring(cupom.IdentificacaoCupom.LastIndexOf('_') + 1);
                 string xmlVenda = cupom.XmlVenda;
                 string ChaveVenda = cupom.ChaveDeAcesso;
                 string sqlSelect_ARFAT = "";

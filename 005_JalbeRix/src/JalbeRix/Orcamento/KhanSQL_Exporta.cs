@@ -51,7 +51,7 @@ namespace JalbeRix.Orcamento
                 // 1 = SAT (Identificador '_1')
                 // 2 = NFCe (Identificador '_2')
                 if (cupom.IdentificacaoCupom.StartsWith("SAT_")) idNita = idNita * 10 + 1;
-                else if (cupom.IdentificacaoCupom.StartsWith("NFCE_")) idNita = idNita * 10 + 2;
+                else if (cupom.IdentificacaoCupom.ToUpper().StartsWith("NFCE_")) idNita = idNita * 10 + 2;
                 else
                 {
                     NtClass.Login.Log("IdentificacaoCupom incorreta: " + cupom.IdentificacaoCupom, "KhanSQL_Exporta.VendaFinalizada");
@@ -118,7 +118,7 @@ namespace JalbeRix.Orcamento
                 int codVen = cupom.ListaItens.Where(i => i.Cod_Vendedor != 0).Select(i => i.Cod_Vendedor).FirstOrDefault();
                 int numPed = 0;
                 int seqPed = 0;
-                string numNfce = cupom.IdentificacaoCupom.Replace("SAT_", "").Replace("NFE_", "").Replace("NFCE_", "");
+                string numNfce = cupom.IdentificacaoCupom.Substring(cupom.IdentificacaoCupom.LastIndexOf('_') + 1);
                 string xml = cupom.XmlVenda;
                 string chaveAcesso = cupom.ChaveDeAcesso;
                 #endregion
@@ -258,7 +258,7 @@ namespace JalbeRix.Orcamento
                 // 1 = SAT (Identificador '_1')
                 // 2 = NFCe (Identificador '_2')
                 if (cupom.IdentificacaoCupom.StartsWith("SAT_")) idNita = idNita * 10 + 1;
-                else if (cupom.IdentificacaoCupom.StartsWith("NFCE_")) idNita = idNita * 10 + 2;
+                else if (cupom.IdentificacaoCupom.ToUpper().StartsWith("NFCE_")) idNita = idNita * 10 + 2;
                 else
                 {
                     return;
@@ -324,7 +324,7 @@ namespace JalbeRix.Orcamento
                 int codVen = cupom.ListaItens.Where(i => i.Cod_Vendedor != 0).Select(i => i.Cod_Vendedor).FirstOrDefault();
                 int numPed = 0;
                 int seqPed = 0;
-                string numNfce = cupom.IdentificacaoCupom.Replace("SAT_", "").Replace("NFE_", "").Replace("NFCE_", "");
+                string numNfce = cupom.IdentificacaoCupom.Substring(cupom.IdentificacaoCupom.LastIndexOf('_') + 1);
                 string xml = cupom.XmlCancelamento;
                 string chaveAcesso = cupom.ChaveDeAcesso;
                 #endregion
