@@ -67,6 +67,7 @@ namespace Enterprise.Tests
             Parametros.SAT.CodigoAtivacao.Valor = "";
             Parametros.NFCe.CscTOKEN.Valor = "";
             Parametros.NFCe.Vinco_URLBaseWebService.Valor = "";
+            Parametros.NFCe.ContingenciaLastTry.Valor = ""; // a última tentativa da tela das pendentes
             Parametros.Producao.NomeImpressora.Valor = "";
             JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor = -1;
             ParametroDaVenda<ParametroSQL_string>("LayOutBalanca").Valor = "";
@@ -193,6 +194,11 @@ namespace Enterprise.Tests
                     Campo<TextBox>(tela, "txtSubTotal").Focus();
                     Evento(Campo<TextBox>(tela, "txtSubTotal"), "OnKeyDown", new KeyEventArgs(Keys.Return));
                 }
+                ThreadExceptionEventHandler erro = (o, e) => mensagens.Add(e.Exception.Message); // como Program.Main ("Erro na aplicação")
+                Application.ThreadException += erro;
+                Botao(tela, "Cancelar Operação").PerformClick(); // fecha a tela, validando cada campo; os itens vendidos ficam
+                Application.ThreadException -= erro;
+                Assert.False(tela.Visible, string.Join("\n", mensagens));
             }
 
             // 9,1% passa; 23,7% sem autorização fica em 10% - 0,03; 22,8% autorizado fica
@@ -244,13 +250,23 @@ namespace Enterprise.Tests
                     Assert.Single(daoNFe.SelecionarNFesPendentes(), v => v.cod_sit == -100);
                 }
                 Environment.SetEnvironmentVariable("SEFAZ_SERVIDOR", null);
+                Assert.Equal(JetLojaVenda.Program.CultureInfoPtBr, Thread.CurrentThread.CurrentCulture); // depois dos DANFEs
+
+                // a SEFAZ de volta: a tela das pendentes (Ctrl+N) envia a NFC-e de contingência pelo emissor da venda
+                using (new Sefaz.ServidorSefaz())
+                using (Janelas.AoAbrir(f => f is NFePendente, f =>
+                {
+                    Campo<Button>(f, "btnAtualizar").PerformClick();
+                    f.Close();
+                }))
+                    NFePendente.ShowAsDialog(NFePendente.modoVerificacao.Forçado);
             }
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))
             {
                 var nfces = db.Vendas.Include("VendaItens").Include("VendaPag").Include("VendaCliente").Where(v => v.id_Venda > ultima && v.Modelo == "65" && (v.cod_sit == 100 || v.cod_sit == -100)).OrderBy(v => v.Numero).ToList();
-                Assert.Equal(new int?[] { 100, -100 }, nfces.Select(v => v.cod_sit).ToArray());
-                Assert.Matches("^[0-9]{15}$", nfces[0].ProtocoloAutorizacao);
+                Assert.Equal(new int?[] { 100, 100 }, nfces.Select(v => v.cod_sit).ToArray());
+                Assert.All(nfces, v => Assert.Matches("^[0-9]{15}$", v.ProtocoloAutorizacao));
                 Assert.Contains("<nProt>" + nfces[0].ProtocoloAutorizacao + "</nProt>", nfces[0].Xml_Autorizacao);
                 Assert.Contains("vNF=30.35&", nfces[0].NFe_XML);
                 Assert.Equal(new[] { 2, 1 }, nfces.Select(v => v.VendaItens.Count).ToArray());

@@ -99,14 +99,17 @@ namespace Enterprise.Tests
             using (Caixa.Responder(mensagens))
             {
                 Caixa.Vender(principal, Caixa.Arroz);
+                Form telaTroca = null;
                 using (Janelas.AoAbrir(f => f is TelaTroca, f =>
                 {
+                    telaTroca = f;
                     Caixa.Digitar(f, "txtCodigo", Caixa.Feijao);
                     Caixa.Digitar(f, "txtQtd", "2");
                     Caixa.Controle<Button>(f, "cmdAdd").PerformClick();
                     f.Close();
                 }))
                     Caixa.Menu(principal, "Troca");
+                Assert.True(telaTroca.IsDisposed); // descartada ao fechar: no Mono, o finalizador dela falhava na saída do programa
 
                 boVenda venda = principal.frmVenda.oVenda;
                 boVenda.ItemTroca troca = Assert.Single(venda.ListaTrocas);
@@ -142,6 +145,27 @@ namespace Enterprise.Tests
             {
                 SAT_Pedido pedido = db.SAT_Pedido.OrderByDescending(p => p.id_SAT).First();
                 Assert.Equal((Caixa.Feijao, 2m), db.AcertoItem.Where(i => i.id_Acertos == pedido.id_troca).Select(i => new { i.codbar, i.qtd }).AsEnumerable().Select(i => (i.codbar.Trim(), i.qtd)).Single());
+            }
+        }
+
+        [Fact]
+        public void Venda_DelNaGradeCancelaSoOItemEscolhido()
+        {
+            var mensagens = new List<string>();
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Caixa.Responder(mensagens))
+            {
+                foreach (string codigo in new[] { Caixa.Arroz, Caixa.Feijao, Caixa.Arroz })
+                    Caixa.Vender(principal, codigo);
+                DataGridView grade = principal.frmVenda.ntGrid1;
+                grade.CurrentCell = grade.Rows[0].Cells[0];
+
+                Caixa.Tecla(grade, Keys.Delete);
+
+                boVenda venda = principal.frmVenda.oVenda;
+                Assert.Equal(new[] { Caixa.Feijao, Caixa.Arroz }, venda.ListaItens.Select(i => i.Codbar));
+                Assert.Equal(Caixa.Arroz, Assert.Single(venda.ListaItensCancelados).Codbar);
+                Assert.Single(mensagens);
             }
         }
 
@@ -214,6 +238,12 @@ namespace Enterprise.Tests
             Assert.False(File.Exists(Path.Combine(pasta, "SAT_1.xml")));
             Assert.Single(Directory.GetFiles(Path.Combine(pasta, "xmlImportado"), "SAT_1.xml *"));
             Directory.Delete(pasta, true);
+
+            // pelo menu, no meio do dia: o caixa segue no turno aberto
+            using (TelaPrincipal principal = Caixa.Abrir())
+            using (Janelas.AoAbrir(f => f is SalvarXmlVenda, f => f.Close()))
+                Caixa.Menu(principal, "Salvar XML de vendas");
+            Assert.Equal(1, boVenda.Login.Turno);
         }
     
 

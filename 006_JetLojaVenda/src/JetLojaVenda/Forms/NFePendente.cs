@@ -187,6 +187,7 @@ namespace JetLojaVenda.Forms
                     }
 
                     var nfce = new ntNFCe_Vinco();
+                    var nfceProprio = boVenda.FabricaCFe(JalbeRix.DAL.CodigoModeloDocumento.NFCe, new boVenda()) as ntNFCe; // sem o integrador Vinco, o emissor da venda
 
                     foreach (JalbeRix.Vendas vendaContingencia in listaNotas)
                     {
@@ -203,7 +204,9 @@ namespace JetLojaVenda.Forms
                         else
                         { continue; }
 
-                        if (vendaContingencia.cod_sit == -101 | vendaContingencia.cod_sit == 0 | vendaContingencia.cod_sit > 200)
+                        if (nfceProprio != null)
+                            nfceProprio.AtualizarStatusNFe(vendaContingencia); // reenvia a de contingência, consulta a que não chegou
+                        else if (vendaContingencia.cod_sit == -101 | vendaContingencia.cod_sit == 0 | vendaContingencia.cod_sit > 200)
                         {
                             bool foiInutilizada = false;
                             ntClass.Forms.WaitWindow.WaitProcess(() => foiInutilizada = nfce.InutilizarNFCe(vendaContingencia), "Inutilizando NFC-e " + vendaContingencia.Numero + "...aguarde");

@@ -351,6 +351,7 @@ namespace JetLojaVenda.Forms
 
         private void txtUnitario_Validating(object sender, CancelEventArgs e)
         {
+            if (_boVendaDesc == null) return;
             decimal _Valor = 0;
             decimal.TryParse(txtUnitario.Text, out _Valor);
             var _MaxUnitario = JetLojaVenda.Class.ParametrosSQL.Venda.ValorMaximoPrecoUnitario;
@@ -368,6 +369,7 @@ namespace JetLojaVenda.Forms
 
         private void txtDesconto_Validating(object sender, CancelEventArgs e)
         {
+            if (_boVendaDesc == null) return; // item já vendido: a tela fecha sem ele
             if (txtDesconto.Text != txtDesconto.TextAnterior)
             {
                 if (!NtClass.Login.Permitir("MOVIMENT-VENDA-DESCONTO"))
@@ -528,7 +530,7 @@ namespace JetLojaVenda.Forms
 
         private void txtDescricao_Validating(object sender, CancelEventArgs e)
         {
-            if (_boVendaDesc.DescricaoEdit)
+            if (_boVendaDesc != null && _boVendaDesc.DescricaoEdit)
             {
                 _boVendaDesc.Descricao = txtDescricao.Text.TrimEnd();
             }

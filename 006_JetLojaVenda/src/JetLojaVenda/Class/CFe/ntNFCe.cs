@@ -1186,26 +1186,34 @@ namespace JetLojaVenda.Class.CFe
                 oVenda.ImpressoraNaoFiscal = impressora;
 
 
+            System.Globalization.CultureInfo cultura = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-            if (!oVenda.VerificarImpressoraNaoFiscal())
-                return;
-
-            if (oVenda.ImpressoraNaoFiscal is ImpressaoNaoFiscal.Daruma.DR_700)
-                nfce.DefinirImpressoraNaoFiscal("DARUMA", oVenda.ImpressoraNaoFiscal.NomeImpressoraWindows, 57, "");
-
-            if (oVenda.ImpressoraNaoFiscal is ImpressaoNaoFiscal.Epson.EpsonBase)
-                nfce.DefinirImpressoraNaoFiscal("EPSON TM-20", oVenda.ImpressoraNaoFiscal.NomeImpressoraWindows, 57, "");
-
-
-            string nomeArquivoImpressao = "";
-
-
-            if (!nfce.MontarEspelhoDanfeNfce(false, IdToken, Token, ufServico, numeroProtocoloProcessamento, dataProcessamento, digestValue, ref nomeArquivoImpressao, false))
-                nfceError();
-            else
+            try
             {
-                if (!nfce.ImprimirDanfeNfce(nomeArquivoImpressao))
+                if (!oVenda.VerificarImpressoraNaoFiscal())
+                    return;
+
+                if (oVenda.ImpressoraNaoFiscal is ImpressaoNaoFiscal.Daruma.DR_700)
+                    nfce.DefinirImpressoraNaoFiscal("DARUMA", oVenda.ImpressoraNaoFiscal.NomeImpressoraWindows, 57, "");
+
+                if (oVenda.ImpressoraNaoFiscal is ImpressaoNaoFiscal.Epson.EpsonBase)
+                    nfce.DefinirImpressoraNaoFiscal("EPSON TM-20", oVenda.ImpressoraNaoFiscal.NomeImpressoraWindows, 57, "");
+
+
+                string nomeArquivoImpressao = "";
+
+
+                if (!nfce.MontarEspelhoDanfeNfce(false, IdToken, Token, ufServico, numeroProtocoloProcessamento, dataProcessamento, digestValue, ref nomeArquivoImpressao, false))
                     nfceError();
+                else
+                {
+                    if (!nfce.ImprimirDanfeNfce(nomeArquivoImpressao))
+                        nfceError();
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = cultura; // a cultura do caixa (pt-BR) volta depois do DANFE
             }
         }
 
@@ -1301,9 +1309,10 @@ namespace JetLojaVenda.Class.CFe
 
         internal void AtualizarStatusNFe(Vendas item)
         {
+            nfce.SelecionarCertificadoNome(NomeCertificado);
             if (item.cod_sit == (int)COD_SIT.EmitidaEmContingenciOffLine)
             {
-                string diretorioNfe = CriarStringDiretorio(item.dt_nota.Value, "Xml_Nfe");
+                string diretorioNfe = CriarStringDiretorio(item.dt_nota.Value, "Log_NFe"); // onde FinalizarVenda grava o -nfe.xml (DiretorioRetornoSessao)
 
                 string arquivoNfe = diretorioNfe + "NFe" + item.CHV_NFE + "-nfe.xml";
                 string lote = "";

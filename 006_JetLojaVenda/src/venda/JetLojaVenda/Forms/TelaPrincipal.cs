@@ -29,23 +29,23 @@ namespace JetLojaVenda.Forms
             menu = new MenuStrip();
             ToolStripMenuItem venda = new ToolStripMenuItem("&Venda");
             Item(venda, "&Pagamento", Keys.F2, (s, e) => AbrirPagamento());
-            Item(venda, "Venda com &desconto", Keys.F3, (s, e) => new TelaVendaComDesconto(frmVenda.oVenda, frmVenda.CodigoVendedor).ShowDialog(this));
-            Item(venda, "&Cliente", Keys.F4, (s, e) => new BuscaCliente { oVenda = frmVenda.oVenda }.ShowDialog(this));
+            Item(venda, "Venda com &desconto", Keys.F3, (s, e) => Abrir(new TelaVendaComDesconto(frmVenda.oVenda, frmVenda.CodigoVendedor)));
+            Item(venda, "&Cliente", Keys.F4, (s, e) => Abrir(new BuscaCliente { oVenda = frmVenda.oVenda }));
             Item(venda, "&Troca", Keys.F5, (s, e) => AbrirTroca());
             ToolStripMenuItem caixa = new ToolStripMenuItem("&Caixa");
-            Item(caixa, "&Cancelamento", Keys.F6, (s, e) => new TelaCancelamento().ShowDialog(this));
-            Item(caixa, "Cancelamento pelo &XML", Keys.Control | Keys.F6, (s, e) => new TelaCancelamentoXML().ShowDialog(this));
-            Item(caixa, "&Reimpressão", Keys.F12, (s, e) => new ReimpressaoCupom().ShowDialog(this));
-            Item(caixa, "&Sangria", Keys.Control | Keys.S, (s, e) => new FundoDeCaixa(FundoDeCaixa.FundoCaixa.Sangria).ShowDialog(this));
-            Item(caixa, "S&uprimento", Keys.Control | Keys.U, (s, e) => new FundoDeCaixa(FundoDeCaixa.FundoCaixa.Suprimento).ShowDialog(this));
+            Item(caixa, "&Cancelamento", Keys.F6, (s, e) => Abrir(new TelaCancelamento()));
+            Item(caixa, "Cancelamento pelo &XML", Keys.Control | Keys.F6, (s, e) => Abrir(new TelaCancelamentoXML()));
+            Item(caixa, "&Reimpressão", Keys.F12, (s, e) => Abrir(new ReimpressaoCupom()));
+            Item(caixa, "&Sangria", Keys.Control | Keys.S, (s, e) => Abrir(new FundoDeCaixa(FundoDeCaixa.FundoCaixa.Sangria)));
+            Item(caixa, "S&uprimento", Keys.Control | Keys.U, (s, e) => Abrir(new FundoDeCaixa(FundoDeCaixa.FundoCaixa.Suprimento)));
             Item(caixa, "&NFC-e pendentes", Keys.Control | Keys.N, (s, e) => NFePendente.ShowAsDialog(NFePendente.modoVerificacao.Forçado));
-            Item(caixa, "Salvar XML de &vendas", Keys.None, (s, e) => new SalvarXmlVenda().ShowDialog(this));
+            Item(caixa, "Salvar XML de &vendas", Keys.None, (s, e) => AbrirSalvarXml());
             Item(caixa, "Relatório de &fechamento", Keys.None, (s, e) => ImprimirFechamento());
             ToolStripMenuItem tef = new ToolStripMenuItem("&TEF");
             Item(tef, "&Funções administrativas", Keys.None, (s, e) => FuncaoAdministrativaTef());
-            Item(tef, "&Cancelar transação", Keys.None, (s, e) => new frmCancelaTEF().ShowDialog(this));
+            Item(tef, "&Cancelar transação", Keys.None, (s, e) => Abrir(new frmCancelaTEF()));
             ToolStripMenuItem sistema = new ToolStripMenuItem("&Sistema");
-            Item(sistema, "&Parâmetros do sistema", Keys.None, (s, e) => new ParametrosSistema().ShowDialog(this));
+            Item(sistema, "&Parâmetros do sistema", Keys.None, (s, e) => Abrir(new ParametrosSistema()));
             Item(sistema, "Sai&r", Keys.Alt | Keys.F4, (s, e) => Close());
             menu.Items.AddRange(new ToolStripItem[] { venda, caixa, tef, sistema });
             MainMenuStrip = menu;
@@ -66,13 +66,32 @@ namespace JetLojaVenda.Forms
             menuPai.DropDownItems.Add(item);
         }
 
+        /// <summary>
+        /// Abre a tela como diálogo e a descarta ao fechar (no Mono, o finalizador de um Form não descartado falha na saída)
+        /// </summary>
+        private void Abrir(Form tela)
+        {
+            using (tela)
+                tela.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// A importação dos XML põe as vendas no turno 0; depois o caixa segue no turno que estava aberto
+        /// </summary>
+        private void AbrirSalvarXml()
+        {
+            int turno = boVenda.Login.Turno;
+            Abrir(new SalvarXmlVenda());
+            boVenda.Login.Turno = turno;
+        }
+
         private void AbrirPagamento()
         {
             if (!frmVenda.oVenda.IsVendaAberta || frmVenda.oVenda.ListaItens.Count == 0)
                 return;
             TelaPagamento tela = new TelaPagamento();
             tela.oVenda = frmVenda.oVenda;
-            tela.ShowDialog(this);
+            Abrir(tela);
             frmVenda.AtualizarTela();
             frmVenda.txtCodigo.Select();
         }
@@ -81,7 +100,7 @@ namespace JetLojaVenda.Forms
         {
             if (!frmVenda.oVenda.IsVendaAberta && !frmVenda.oVenda.IniciarVenda())
                 return;
-            new TelaTroca(frmVenda.oVenda).ShowDialog(this);
+            Abrir(new TelaTroca(frmVenda.oVenda));
             frmVenda.AtualizarTela();
         }
 
@@ -108,7 +127,7 @@ namespace JetLojaVenda.Forms
                 return;
             }
             frmSelectTEF tela = new frmSelectTEF(gerenciador);
-            tela.ShowDialog(this);
+            Abrir(tela);
             if (tela.gerenciador != null)
                 gerenciador.FuncaoAdministrativa(tela.gerenciador.id);
         }

@@ -184,6 +184,7 @@ namespace JetLojaVenda.Forms
             this.ntGrid1.AutoGenerateColumns = false;
             this.ntGrid1.ReadOnly = true;
             this.ntGrid1.AllowUserToAddRows = false;
+            this.ntGrid1.AllowUserToDeleteRows = false; // Del cancela o item (ntGrid1_KeyDown); a grade não apaga a linha
             this.ntGrid1.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.ntGrid1.Columns.Add(new DataGridViewTextBoxColumn { Name = "Código", DataPropertyName = "Codbar", Width = 130 });
             this.ntGrid1.Columns.Add(new DataGridViewTextBoxColumn { Name = "Descrição", DataPropertyName = "Descricao", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
