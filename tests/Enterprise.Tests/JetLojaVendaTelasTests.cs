@@ -238,11 +238,11 @@ namespace Enterprise.Tests
             ("tabPage2", "btnSalvarCfgSat", new (string, object)[] { ("txtCnpjSH", "16716114000172"), ("txtNumCaixa", "3"), ("txtAssinaturaAC", "SGR-SAT SISTEMA DE GESTAO E RETAGUARDA DO SAT"),
                 ("txtCodigoAtivacaoSat", "12345678"), ("cmbFabricanteSat", SyroRo.Infra.SatFabricante.Padrao), ("chkExtratoResumido", true) }),
             ("tabPage4", "btnSalvarNFce", new (string, object)[] { ("txtNomeCertificado", "CN=LOJA DE TESTE"), ("txtCscToken", "CSC-TESTE"), ("txtIdToken", "000001") }),
-            ("tabPage3", "btnSalvarCfgImpressora", new (string, object)[] { ("cmbFabricante", "EPSON"), ("chkGaveta", true), ("txtLinhasFinalCupom", "005") }),
+            ("tabPage3", "btnSalvarCfgImpressora", new (string, object)[] { ("cmbFabricante", "EPSON"), ("cmbLocalImpressora", "EPSON"), ("chkGaveta", true), ("txtLinhasFinalCupom", "005") }),
             ("tabPage5", "btnSalvarCfgOrcamento", new (string, object)[] { ("txtOrcNcmPadrao", "21069090"), ("txtDirImport", "/tmp/orc/in"), ("txtDirExport", "/tmp/orc/out"), ("txtDaysToDeadFile", "15") }),
             ("tabPage9", "btnSalvarCatraca", new (string, object)[] { ("txtCatracaAS_Diretorio", "/tmp/catraca"), ("txtCatracaAS_Tamanho", "6") }),
             ("tabPage6", "btnSalvarTeclasProgramadas", new (string, object)[] { ("txtCodigoMeioPagamento1", "1"), ("txtCodigoMeioPagamento2", "3"), ("txtCodigoMeioPagamento3", "4"), ("txtCodigoMeioPagamento4", "17"), ("txtCodigoMeioPagamentoPadrao", "1") }),
-            ("tabPage7", "btnSalvarImpProducao", new (string, object)[] { ("chkGuilhotinaProducao", true), ("spnQtdVias", 2) }),
+            ("tabPage7", "btnSalvarImpProducao", new (string, object)[] { ("cmbImpressoraProdução", "COZINHA"), ("cmbModeloProducao", "EPSON"), ("chkGuilhotinaProducao", true), ("spnQtdVias", 2) }),
             ("tabPage8", "btnSalvarBalanca", new (string, object)[] { ("cbBalancaModelo", JetLojaVenda.Forms.Balanca.ModeloBalanca.Toledo_Prt2), ("cbBalancaVelocidade", 4800), ("cbBalancaParidade", System.IO.Ports.Parity.Even) }),
         };
 
@@ -251,6 +251,8 @@ namespace Enterprise.Tests
         {
             var mensagens = new List<string>();
             var lidos = new List<string>();
+            foreach (string impressora in new[] { "EPSON", "COZINHA" }) // instaladas no spooler substituto (stubs/Impressoras)
+                File.Create(Path.Combine(caixa.Pasta, impressora + ".prn")).Dispose();
             using (TelaPrincipal principal = Caixa.Abrir())
             using (Caixa.Responder(mensagens))
             {
@@ -274,8 +276,21 @@ namespace Enterprise.Tests
             Assert.Contains("Emissor Comunicando: OK\nSérie: 900000001\n", testeSat);
             Assert.Contains("Estado Operação: Desbloqueado", testeSat);
             Assert.Equal(Abas.SelectMany(a => a.campos).Select(c => c.Item2.ToString()), lidos);
-            // A impressora do cupom é escolhida entre as instaladas (sob Mono, nenhuma): a aba de impressão a gravou vazia
-            ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM";
+            // a venda seguinte imprime o cupom e a produção nas impressoras escolhidas
+            var venda = new boVenda();
+            Assert.True(venda.VenderItem(new boVenda.ItemVenda(venda, Caixa.Arroz, 1m)));
+            venda.oDadosCliente.CpfCnpj = "12345678909"; // o controle interno pede o cliente
+            venda.ExtratoResumido = false; // a aba do SAT gravou o extrato resumido, que não imprime
+            var pagamento = new boVenda.ItemPagamento();
+            Assert.True(pagamento.CarregarItemPagamento(1));
+            pagamento.ValorPago = 21.90m;
+            Assert.True(venda.AdicionarPagamento(pagamento, false));
+            using (Caixa.Responder(mensagens))
+                Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.NFe), string.Join("\n", mensagens));
+            Assert.Contains("CONTROLE INTERNO", File.ReadAllText(Path.Combine(caixa.Pasta, "EPSON.prn")));
+            Assert.Contains(Caixa.Arroz + "-ARROZ TIPO 1 5KG", File.ReadAllText(Path.Combine(caixa.Pasta, "COZINHA.prn")));
+            ParametrosSQL.Impressora.NomeImpressora.Valor = "CUPOM"; // a impressora dos outros testes, sem a de produção
+            ParametrosSQL.Producao.NomeImpressora.Valor = "";
             Assert.Equal(new object[] { "C12345678", "C3", "N4800" }, new[] { "SAT.CodigoAtivacao", "TeclaProgramada.F8", "BALANCACAIXA.VELOCIDADE" }.Select(n => Semear.Sql("SELECT ValorParam FROM Param_Geral WHERE NomeParametro = @p0", n)));
         }
     
