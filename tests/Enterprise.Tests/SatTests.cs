@@ -202,8 +202,9 @@ namespace Enterprise.Tests
 
             Assert.True(bll.TestFimAFim(sessao), string.Join("\n", bll.MensagensErro));
 
-            // a resposta da sessão, como ComunicacaoSatLocal a guarda: o CF-e de teste que o SAT devolveu
-            string[] resposta = File.ReadAllText(Directory.GetFiles(".", "*Log_Sat*").Single(a => a.EndsWith(sessao.ToString("000000") + ".txt"))).Split('|');
+            // a resposta da sessão, como ComunicacaoSatLocal a guarda na pasta de logs: o CF-e de teste que o SAT devolveu
+            string pasta = Path.GetDirectoryName(Path.GetFullPath(SyroRo.ComunicacaoDll.ComunicacaoSatLocal.DiretorioLogs + "Log_Sat"));
+            string[] resposta = File.ReadAllText(Directory.GetFiles(pasta, "*Log_Sat*" + sessao.ToString("000000") + ".txt").OrderBy(File.GetLastWriteTime).Last()).Split('|');
             Assert.Equal(new[] { "09000", "23.25" }, new[] { resposta[1], (string)XElement.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(resposta[5]))).Element("infCFe").Element("total").Element("vCFe") });
         }
 
