@@ -88,9 +88,9 @@ namespace ntClass
             get { return modoAutomatico; }
             set
             {
-                modoAutomatico = value;
-                if (value != tipoAutomatico.Nenhum)
+                if (value != modoAutomatico && value != tipoAutomatico.Nenhum)
                     PeriodoAnterior(value, DateTime.Today, out dtBackupInicio, out dtBackupFim);
+                modoAutomatico = value;
             }
         }
 

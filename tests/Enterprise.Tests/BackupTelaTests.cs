@@ -5,7 +5,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
-using Enterprise.Tests.BancoLoja;
 using Enterprise.Tests.Backup;
 using Janelas = Enterprise.Tests.Backup.Janelas;
 using JalbeRix.ParametrosSQL;
@@ -17,22 +16,19 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>001's window TelaBackupFiles (006) over ntBackupFiles, as 001's Program opens it behind the licence.</summary>
-    [Collection("BancoLoja")]
+    [Collection("Backup")]
     public class BackupTelaTests : IDisposable
     {
-        private readonly BancoDaLoja banco;
+        private readonly Programa programa = new Programa("NOLOGIN");
         private readonly string raiz = Path.Combine(Path.GetTempPath(), "backuptela" + Guid.NewGuid().ToString("N"));
         private readonly string comum, origem, destino;
         private static readonly DateTime mesAnterior = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
 
-        public BackupTelaTests(BancoDaLoja banco)
+        public BackupTelaTests()
         {
-            this.banco = banco;
-            comum = Directory.CreateDirectory(Path.Combine(raiz, "Comum")).FullName;
+            comum = Programa.Comum;
             origem = Directory.CreateDirectory(Path.Combine(raiz, "NFCe")).FullName;
             destino = Directory.CreateDirectory(Path.Combine(raiz, "Contador")).FullName;
-            ProtNt.diretorioDats = comum;
-            ProtNt.DiretorioLogs = Path.Combine(raiz, "Log");
             foreach (var arquivo in new[] { ("a.xml", mesAnterior.AddDays(3)), ("b.xml", mesAnterior.AddDays(20)), ("hoje.xml", DateTime.Today) })
             {
                 File.WriteAllText(Path.Combine(origem, arquivo.Item1), "<CFe/>");
@@ -44,6 +40,7 @@ namespace Enterprise.Tests
         {
             foreach (Form janela in Application.OpenForms.Cast<Form>().ToList())
                 janela.Dispose();
+            programa.Dispose();
             Directory.Delete(raiz, true);
         }
 
@@ -68,7 +65,7 @@ namespace Enterprise.Tests
             string caixa = Path.Combine(raiz, "emails");
             using (StandIn smtp = new StandIn("Smtp", caixa))
             {
-                File.WriteAllLines(Path.Combine(comum, "ntBackupCfg.cfg"), new[] { "SmtpServidor=127.0.0.1", "SmtpPorta=" + smtp.Porta, "SmtpSSL=N", "EmailRemetente=loja@loja.example" });
+                File.WriteAllLines(Path.Combine(comum, "ntBackupCfg.cfg"), new[] { "SmtpServidor=127.0.0.1", "SmtpPorta=" + smtp.Porta, "SmtpSSL=N", "EmailRemetente=loja@loja.example", "ModoAutomatico=Semanal" });
                 TelaBackupFiles tela = null;
                 List<string> mensagens = Janelas.Responder(() =>
                 {
@@ -126,6 +123,23 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Delete_na_grade_tira_a_pasta_da_configuracao_salva()
+        {
+            string cfg = Path.Combine(comum, "ntBackupCfg.cfg");
+            File.WriteAllLines(cfg, new[] { "PastaOrigem=" + origem + "|NFCe|XML", "PastaOrigem=" + raiz + "|Loja|Todos", "PastaDestino=" + destino });
+            List<string> mensagens = Janelas.Responder(() =>
+            {
+                DataGridView grade = Controle<DataGridView>(Abrir(), "grdOrigem");
+                grade.CurrentCell = grade.Rows[0].Cells[1];
+                JetLojaVendaTelas.Caixa.Tecla(grade, Keys.Delete);
+                Controle<Button>(grade.FindForm(), "cmdSaveConfiguracao").PerformClick();
+                Assert.Equal(raiz, Assert.Single(grade.Rows.Cast<DataGridViewRow>()).Cells[0].Value);
+            });
+            Assert.Empty(mensagens);
+            Assert.Equal(new[] { "PastaOrigem=" + raiz + "|Loja|Todos" }, File.ReadAllLines(cfg).Where(l => l.StartsWith("PastaOrigem=")));
+        }
+
+        [Fact]
         public void Destino_sem_escrita_mostra_o_erro_e_a_tela_fica_aberta()
         {
             TelaBackupFiles tela = null;
@@ -149,8 +163,7 @@ namespace Enterprise.Tests
             string pasta = Path.Combine(raiz, "plataforma");
             using (StandIn plataforma = new StandIn("Pdc", pasta))
             {
-                PlataformaDoContador.EndPointUrl.Valor = "http://127.0.0.1:" + plataforma.Porta + "/";
-                using (SqlConnection c = new SqlConnection(banco.Servidor.StringConexao()))
+                using (SqlConnection c = new SqlConnection(programa.Servidor.StringConexao()))
                 {
                     c.Open();
                     new SqlCommand("INSERT INTO Vendas (Modelo, Numero, dt_recebimento, Xml_Autorizacao) VALUES ('65', 11, '2018-05-10 10:00:00.000', '<nfeProc>nfce 11</nfeProc>')", c).ExecuteNonQuery();
@@ -158,6 +171,7 @@ namespace Enterprise.Tests
                 TextBox status = null;
                 List<string> mensagens = Janelas.Responder(() =>
                 {
+                    PlataformaDoContador.EndPointUrl.Valor = "http://127.0.0.1:" + plataforma.Porta + "/";
                     TelaBackupFiles tela = Abrir();
                     Controle<TabControl>(tela, "ntFrame1").SelectedIndex = 1;
                     Controle<DateTimePicker>(tela, "txtDataInicio").Value = new DateTime(2018, 5, 1);

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Enterprise.Tests.Backup;
+using JalbeRix.ParametrosSQL;
 using ntClass;
 using NtClass;
 using Xunit;
@@ -49,13 +50,27 @@ namespace Enterprise.Tests
 
         private void Cfg(params string[] linhas)
         {
-            File.WriteAllLines(Path.Combine(comum, "ntBackupCfg.cfg"), linhas);
+            File.WriteAllLines(Path.Combine(ProtNt.diretorioDats, "ntBackupCfg.cfg"), linhas);
+        }
+
+        /// <summary>What 001's Program does with AUTO behind its licence check.</summary>
+        private static bool Automatico()
+        {
+            if (PlataformaDoContador.UltimaSinc.Valor > DateTime.Now.AddDays(-45) && PlataformaDoContador.EndPointUrl.Valor != "Cliente Inativo")
+                return false;
+            ntBackupFiles nt1 = new ntBackupFiles("ntBackupCfg");
+            if (!nt1.FazerBackupAutomatico())
+                return false;
+            if (!string.IsNullOrWhiteSpace(nt1.emails) && nt1.emails.Contains("@"))
+                nt1.SendBackupToEmail();
+            return true;
         }
 
         [Fact]
-        public void Backup_automatico_zipa_o_mes_anterior_uma_vez_e_manda_o_zip_por_email()
+        public void Backup_automatico_zipa_o_mes_anterior_uma_vez_e_manda_o_zip_por_email_se_a_plataforma_nao_sincronizou()
         {
             string caixa = Path.Combine(raiz, "emails");
+            using (Programa programa = new Programa("AUTO"))
             using (StandIn smtp = new StandIn("Smtp", caixa))
             {
                 Arquivo("a.xml", mesAnterior.AddDays(3));
@@ -66,16 +81,16 @@ namespace Enterprise.Tests
                     "Emails=contador@escritorio.example; fiscal@escritorio.example", "ModoAutomatico=Mensal",
                     "SmtpServidor=127.0.0.1", "SmtpPorta=" + smtp.Porta, "SmtpSSL=N", "EmailRemetente=loja@loja.example");
 
-                // as 001's Program does with AUTO
-                ntBackupFiles nt1 = new ntBackupFiles("ntBackupCfg");
-                Assert.True(nt1.FazerBackupAutomatico());
-                if (!string.IsNullOrWhiteSpace(nt1.emails) && nt1.emails.Contains("@"))
-                    nt1.SendBackupToEmail();
-
                 string nomeZip = "ArquivosFiscais_" + mesAnterior.ToString("yyyyMMdd") + "_" + mesAnterior.AddMonths(1).AddDays(-1).ToString("yyyyMMdd") + ".zip";
+                PlataformaDoContador.UltimaSinc.Valor = DateTime.Now;
+                Assert.False(Automatico());
+                Assert.False(File.Exists(Path.Combine(destino, nomeZip)));
+
+                PlataformaDoContador.UltimaSinc.Valor = DateTime.Now.AddDays(-46);
+                Assert.True(Automatico());
                 using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(destino, nomeZip)))
                     Assert.Equal(new[] { "NFCe/a.xml", "NFCe/b.XML" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n));
-                Assert.False(new ntBackupFiles("ntBackupCfg").FazerBackupAutomatico());
+                Assert.False(Automatico());
 
                 string eml = EsperarEmail(caixa);
                 Assert.Contains("contador@escritorio.example", eml);

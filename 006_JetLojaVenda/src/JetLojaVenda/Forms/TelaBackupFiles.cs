@@ -194,10 +194,10 @@ namespace JetLojaVenda.Forms
             if (e.KeyCode == Keys.Delete)
             {
                 if (grdOrigem.SelectedRows.Count >= 1)
-                    grdOrigem.Rows.Remove(grdOrigem.SelectedRows[0]);
+                    ntBackup.PastasOrigem.RemoveAt(grdOrigem.SelectedRows[0].Index);
                 else
                     if (grdOrigem.SelectedCells.Count == 1)
-                        grdOrigem.Rows.Remove(grdOrigem.Rows[grdOrigem.SelectedCells[0].RowIndex]);
+                        ntBackup.PastasOrigem.RemoveAt(grdOrigem.SelectedCells[0].RowIndex);
             }
         }
 

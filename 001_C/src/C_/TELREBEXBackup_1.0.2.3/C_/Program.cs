@@ -47,6 +47,7 @@ namespace BackupContabil
             diretorioDats = Path.Combine(target, @"Comum\");
             ProtNt.DiretorioLogs = Path.Combine(target, @"Log\");
             ProtNt.diretorioDats = diretorioDats;
+            JalbeRix.JetLojaSQL.LerParconex(diretorioDats);
             ntBackupFiles nt1 = null;
             
             if (auto || nologin)
