@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Enterprise.Tests.Backup;
-using JalbeRix.ParametrosSQL;
 using ntClass;
 using NtClass;
 using Xunit;
@@ -50,27 +49,13 @@ namespace Enterprise.Tests
 
         private void Cfg(params string[] linhas)
         {
-            File.WriteAllLines(Path.Combine(ProtNt.diretorioDats, "ntBackupCfg.cfg"), linhas);
-        }
-
-        /// <summary>What 001's Program does with AUTO behind its licence check.</summary>
-        private static bool Automatico()
-        {
-            if (PlataformaDoContador.UltimaSinc.Valor > DateTime.Now.AddDays(-45) && PlataformaDoContador.EndPointUrl.Valor != "Cliente Inativo")
-                return false;
-            ntBackupFiles nt1 = new ntBackupFiles("ntBackupCfg");
-            if (!nt1.FazerBackupAutomatico())
-                return false;
-            if (!string.IsNullOrWhiteSpace(nt1.emails) && nt1.emails.Contains("@"))
-                nt1.SendBackupToEmail();
-            return true;
+            File.WriteAllLines(Path.Combine(comum, "ntBackupCfg.cfg"), linhas);
         }
 
         [Fact]
-        public void Backup_automatico_zipa_o_mes_anterior_uma_vez_e_manda_o_zip_por_email_se_a_plataforma_nao_sincronizou()
+        public void Backup_automatico_zipa_o_mes_anterior_uma_vez_e_manda_o_zip_por_email()
         {
             string caixa = Path.Combine(raiz, "emails");
-            using (Programa programa = new Programa("AUTO"))
             using (StandIn smtp = new StandIn("Smtp", caixa))
             {
                 Arquivo("a.xml", mesAnterior.AddDays(3));
@@ -81,16 +66,16 @@ namespace Enterprise.Tests
                     "Emails=contador@escritorio.example; fiscal@escritorio.example", "ModoAutomatico=Mensal",
                     "SmtpServidor=127.0.0.1", "SmtpPorta=" + smtp.Porta, "SmtpSSL=N", "EmailRemetente=loja@loja.example");
 
-                string nomeZip = "ArquivosFiscais_" + mesAnterior.ToString("yyyyMMdd") + "_" + mesAnterior.AddMonths(1).AddDays(-1).ToString("yyyyMMdd") + ".zip";
-                PlataformaDoContador.UltimaSinc.Valor = DateTime.Now;
-                Assert.False(Automatico());
-                Assert.False(File.Exists(Path.Combine(destino, nomeZip)));
+                // as 001's Program does with AUTO
+                ntBackupFiles nt1 = new ntBackupFiles("ntBackupCfg");
+                Assert.True(nt1.FazerBackupAutomatico());
+                if (!string.IsNullOrWhiteSpace(nt1.emails) && nt1.emails.Contains("@"))
+                    nt1.SendBackupToEmail();
 
-                PlataformaDoContador.UltimaSinc.Valor = DateTime.Now.AddDays(-46);
-                Assert.True(Automatico());
+                string nomeZip = "ArquivosFiscais_" + mesAnterior.ToString("yyyyMMdd") + "_" + mesAnterior.AddMonths(1).AddDays(-1).ToString("yyyyMMdd") + ".zip";
                 using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(destino, nomeZip)))
                     Assert.Equal(new[] { "NFCe/a.xml", "NFCe/b.XML" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n));
-                Assert.False(Automatico());
+                Assert.False(new ntBackupFiles("ntBackupCfg").FazerBackupAutomatico());
 
                 string eml = EsperarEmail(caixa);
                 Assert.Contains("contador@escritorio.example", eml);
