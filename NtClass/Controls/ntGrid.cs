@@ -51,5 +51,13 @@ namespace NtClass.Controls
         {
             DataSource = new SortableBindingList<T>(lista);
         }
+
+        /// <summary>Ao ser descartada, a grade larga a lista: no Mono, a grade descartada segue ouvindo a lista e falha na próxima remoção.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                DataSource = null;
+            base.Dispose(disposing);
+        }
     }
 }

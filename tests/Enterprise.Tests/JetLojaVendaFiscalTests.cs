@@ -460,6 +460,22 @@ namespace Enterprise.Tests
                 Application.DoEvents();
                 Assert.Equal(DialogResult.Yes, tela.DialogResult);
                 Assert.False(venda.oVenda.IsVendaAberta);
+                Assert.True(tela.IsDisposed); // fechada e descartada: a grade dela largou a lista de pagamentos
+
+                // a segunda venda, na mesma lista de pagamentos: Del na linha do pagamento o tira da lista e da grade
+                Digitar(venda.txtCodigo, "456");
+                using (var segunda = new TelaPagamento { oVenda = venda.oVenda })
+                {
+                    segunda.Show();
+                    Application.DoEvents();
+                    Pagar(segunda, "01", "2,00");
+                    var grade = Campo<DataGridView>(segunda, "ntGrid1");
+                    Assert.Equal(1, grade.Rows.Count);
+                    grade.CurrentCell = grade.Rows[0].Cells[0];
+                    Evento(grade, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                    Assert.Empty(venda.oVenda.ListaPagamentos);
+                    Assert.Equal(0, grade.Rows.Count);
+                }
             }
 
             using (var db = new Entities(JetLojaSQL.StringConnection()))

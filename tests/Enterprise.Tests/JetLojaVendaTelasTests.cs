@@ -111,6 +111,19 @@ namespace Enterprise.Tests
                     Caixa.Menu(principal, "Troca");
                 Assert.True(telaTroca.IsDisposed); // descartada ao fechar: no Mono, o finalizador dela falhava na saída do programa
 
+                // numa troca seguinte, Del na linha tira a mercadoria da lista (a grade da tela descartada já a largou)
+                using (Janelas.AoAbrir(f => f is TelaTroca, f =>
+                {
+                    Caixa.Digitar(f, "txtCodigo", Caixa.Arroz);
+                    Caixa.Digitar(f, "txtQtd", "1");
+                    Caixa.Controle<Button>(f, "cmdAdd").PerformClick();
+                    DataGridView grade = Caixa.Controle<DataGridView>(f, "ntGrid1");
+                    grade.CurrentCell = grade.Rows[1].Cells[0];
+                    Caixa.Tecla(grade, Keys.Delete);
+                    f.Close();
+                }))
+                    Caixa.Menu(principal, "Troca");
+
                 boVenda venda = principal.frmVenda.oVenda;
                 boVenda.ItemTroca troca = Assert.Single(venda.ListaTrocas);
                 Assert.Equal((Caixa.Feijao, 2m, 16.90m), (troca.Codbar, troca.Qtd, troca.SubTotal));

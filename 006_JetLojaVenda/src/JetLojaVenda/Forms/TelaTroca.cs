@@ -160,7 +160,7 @@ namespace JetLojaVenda.Forms
             {
                 e.Handled = true;
 
-                if (ntGrid1.SelectedRows.Count >= 1) ntGrid1.Rows.Remove(ntGrid1.SelectedRows[0]);
+                if (ntGrid1.SelectedRows.Count >= 1) oVenda.ListaTrocas.Remove((Class.boVenda.ItemTroca)ntGrid1.SelectedRows[0].DataBoundItem);
 
                 txtCodigo.Focus();
 
