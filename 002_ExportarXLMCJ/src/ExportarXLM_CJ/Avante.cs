@@ -307,7 +307,7 @@ namespace ExportarCadastros
             var codigoItem = itemAtual.codbar.Trim();
 
             // Se o código do item atual tiver até 10 dígitos e for inteiro, será usado o código de barras como código interno
-            if (codigoItem.Length <= 10 && Util.ChrTran(codigoItem, "0123456789", "").Length == 0)
+            if (codigoItem.Length > 0 && codigoItem.Length <= 10 && Util.ChrTran(codigoItem, "0123456789", "").Length == 0)
             {
                 codigo.CodigoInterno = codigoItem;
                 return codigo;
@@ -319,7 +319,7 @@ namespace ExportarCadastros
                 codigoInterno++;
                 var novoCodigo = codigoInterno.ToString();
                 // Verifica se o código incremental não se repete em outros itens
-                if (!listaItens.Where(m => m.M_Item.Where(mi => mi.codbar == novoCodigo).Any()).Any())
+                if (!listaItens.Where(m => m.M_Item.Where(mi => mi.codbar.Trim() == novoCodigo).Any()).Any())
                 {
                     codigo.CodigoInterno = novoCodigo;
                     codigo.CodigoBarras = codigoItem;
