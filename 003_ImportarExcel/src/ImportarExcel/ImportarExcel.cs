@@ -215,7 +215,9 @@ namespace ImportarExcel
                             mitem.Mercadoria.venda = reg.PrecoVenda;
                         if (!string.IsNullOrWhiteSpace(reg.NCM))
                             mitem.Mercadoria.clas_fisc = reg.NCM.PadRight(8, '0').Substring(0, 8).Replace("00000000", "");
-                        if (reg.SiglaUnidade.ToUpper() != mitem.Mercadoria.sigla_unidade.ToUpper())
+                        if (!string.IsNullOrWhiteSpace(cmbSiglaUnidade.Text) &&
+                            !string.IsNullOrWhiteSpace(excelDataSet.Tables[0].Rows[i][cmbSiglaUnidade.Text].ToString()) &&
+                            reg.SiglaUnidade.ToUpper() != mitem.Mercadoria.sigla_unidade.ToUpper())
                         {
                             //Criar nova unidade caso não exista
                             var novaUnid = db.Unidade.Where(su => su.sigla_unid.ToUpper() == reg.SiglaUnidade.ToUpper()).FirstOrDefault();
@@ -251,9 +253,9 @@ namespace ImportarExcel
                     //Campos extras
                     if (reg.PrecoCompra != 0)
                         mitem.compra = reg.PrecoCompra;
-                    if (reg.PrecoAtacado >= 0)
+                    if (decimal.TryParse(reg.campoAtacado, out _) && reg.PrecoAtacado >= 0)
                         mitem.Mercadoria.VendaAtacado = reg.PrecoAtacado;
-                    if (reg.EstoqueMinimo >= 0)
+                    if (decimal.TryParse(reg.campoEstoqueMinimo, out _) && reg.EstoqueMinimo >= 0)
                         mitem.Mercadoria.estoque_minimo = reg.EstoqueMinimo;
                     if (!string.IsNullOrWhiteSpace(reg.CEST))
                         mitem.Mercadoria.cest = reg.CEST.PadRight(7, '0').Substring(0, 7).Replace("0000000", "");
