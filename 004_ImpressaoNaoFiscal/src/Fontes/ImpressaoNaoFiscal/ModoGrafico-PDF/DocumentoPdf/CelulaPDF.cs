@@ -95,7 +95,7 @@ namespace ImpressaoNaoFiscal.ModoGrafico_PDF.DocumentoPdf {
             return new PdfPCell(imgBarCode, true);
         }
         private PdfPCell CellImage() {
-            Image iTextImage = Image.GetInstance(ModoGraficoPDF.Settings.Logotipo);
+            Image iTextImage = Image.GetInstance(dado);
             return new PdfPCell(iTextImage, true);
         }
     }
