@@ -11,10 +11,12 @@ namespace ImpressaoNaoFiscal
             {
                 try
                 {
-                    System.IO.File.Copy(pdfFile, Settings.SalvarComo);
+                    System.IO.File.Copy(pdfFile, Settings.SalvarComo, true);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    ntClass.Forms.Message_Box.Error("Não foi possível salvar o arquivo PDF\n" + Settings.SalvarComo, "Falha ao salvar", false);
+                    NtClass.Login.Log(ex.ToString(), "ImprimirPDF");
                 }
                 Settings.SalvarComo = "";
             }
