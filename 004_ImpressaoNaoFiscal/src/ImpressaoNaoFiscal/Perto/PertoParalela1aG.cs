@@ -43,7 +43,7 @@ namespace ImpressaoNaoFiscal.Perto
                 if (_BufferLinha.Length + texto.Length > QuantidadeColunas)
                 {
                     int restanteLinha = QuantidadeColunas - _BufferLinha.Length;
-                    if (restanteLinha == 0)
+                    if (restanteLinha <= 0)
                         zerarBuffer();
                     else
                     {
