@@ -16,8 +16,8 @@ namespace ImpressaoNaoFiscal.Daruma
             zerarBuffer();
             _BufferLinha.Append("\x1b" + "j" + "\x01"); //centraliza
             _BufferLinha.Append("\x1b" + (char)0x81);
-            _BufferLinha.Append((char)((texto.Length & 0xFF) + 2)); //tamanho: byte baixo + 2
-            _BufferLinha.Append((char)(texto.Length >> 8));         //tamanho: byte alto
+            _BufferLinha.Append((char)((texto.Length + 2) & 0xFF)); //tamanho + 2: byte baixo
+            _BufferLinha.Append((char)((texto.Length + 2) >> 8));   //tamanho + 2: byte alto
             _BufferLinha.Append((char)4);                            //largura do módulo
             _BufferLinha.Append(grauQrCode == GrauCorrecaoQrCode.Quartil ? 'Q' : 'M');
             _BufferLinha.Append(texto);

@@ -17,8 +17,8 @@ namespace ImpressaoNaoFiscal.Diebold
             int ph = 0;
             if (BitConverter.IsLittleEndian)
             {
-                pl = BitConverter.GetBytes(texto.Length)[0] + 3;
-                ph = BitConverter.GetBytes(texto.Length)[1];
+                pl = BitConverter.GetBytes(texto.Length + 3)[0];
+                ph = BitConverter.GetBytes(texto.Length + 3)[1];
             }
             else
             {
