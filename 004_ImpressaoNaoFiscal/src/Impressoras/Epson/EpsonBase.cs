@@ -129,13 +129,13 @@ namespace ImpressaoNaoFiscal.Epson
                 case TipoCodigoBarras.EAN_08: _BufferLinha.Append("\x1d" + "k" + "\x44" + (char)texto.Length + texto); break;
                 default:
                 #region CODE_128_B
-                    _BufferLinha.Append("\x1b" + "a" + 1);
-                    _BufferLinha.Append("\x1b" + "J" + 35);//impressão avança 35 linhas
-                    _BufferLinha.Append("\x1d" + "h" + 50);//altura do código
-                    _BufferLinha.Append("\x1d" + "H" + 2);//largura HRI                
-                    _BufferLinha.Append("\x1d" + "f" + 1);//HRI  1(00) exibe, 2(01) oculta 
-                    _BufferLinha.Append("\x1d" + "k" + 4);//Define tipo do código de barras
-                    _BufferLinha.Append("*00014*");
+                    _BufferLinha.Append("\x1b" + "a" + (char)1);
+                    _BufferLinha.Append("\x1b" + "J" + (char)35);//impressão avança 35 linhas
+                    _BufferLinha.Append("\x1d" + "h" + (char)50);//altura do código
+                    _BufferLinha.Append("\x1d" + "H" + (char)2);//largura HRI                
+                    _BufferLinha.Append("\x1d" + "f" + (char)1);//HRI  1(00) exibe, 2(01) oculta 
+                    _BufferLinha.Append("\x1d" + "k" + (char)4);//Define tipo do código de barras
+                    _BufferLinha.Append(texto);
                     _BufferLinha.Append("\x00");
                 #endregion
                 break;
