@@ -36,7 +36,7 @@ namespace JalbeRix.Forms
             grdOperacoes.ReadOnly = true;
             
             grdOperacoes.AutoGenerateColumns = false;
-            grdOperacoes.DataSourceSortable(DAL.daoOperacoesFiscais.ListarOperacoesFiscais().Where(o => o.id_OperacaoFiscal == -1 || (o.Tipo == tipo && o.Finalidade == finalidade && o.Destino == destino)).ToList());
+            grdOperacoes.DataSourceSortable(DAL.daoOperacoesFiscais.ListarOperacoesFiscais().Where(o => (o.Tipo == tipo || o.Tipo == -1) && (o.Finalidade == finalidade || o.Finalidade == -1) && (o.Destino == destino || o.Destino == -1)).ToList());
 
             grdOperacoes.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
         }
