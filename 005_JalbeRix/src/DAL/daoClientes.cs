@@ -165,7 +165,7 @@ namespace JalbeRix.DAL {
                 sqlLog += "INSERT INTO LGPD_Log (DataOcorrido, Resumo, Operador) VALUES (GETDATE(), @resumo, @operador);\n";
                 parametros.Add(new SqlParameter("@resumo", operacao));
                 parametros.Add(new SqlParameter("@operador", Login.Operador ?? ""));
-                sqlLog += "SELECT @idLGPDlog = IDENT_CURRENT('LGPD_Log');\n";
+                sqlLog += "SELECT @idLGPDlog = SCOPE_IDENTITY();\n";
                 foreach (KeyValuePair<int, string> kvpCliente in id_clientes) {
                     int level = context.Database.SqlQuery<int>("SELECT dbo.fn_LGPD_Level(@p0)", kvpCliente.Key).FirstOrDefault();
                     if (level > 0) {
@@ -296,7 +296,7 @@ namespace JalbeRix.DAL {
 
             insertCommand.Parameters.AddWithValue("@Dt_Cadastro", DateTime.Now.Date);
             insertCommand.Parameters.AddWithValue("@DtModify", DateTime.Now);
-            insertCommand.Parameters.AddWithValue("@Operator", "Teste");
+            insertCommand.Parameters.AddWithValue("@Operator", Login.Operador ?? "");
             insertCommand.Parameters.AddWithValue("@TipoIE",dadosCliente.TipoIE);
         }
 
