@@ -70,6 +70,8 @@ namespace JalbeRix.Forms
         void BuscaPorCpfCnpj(string chave)
         {
             List<Fornecedor> lista = daoFornecedor.BuscaPorCpfCnpj_incompleto(chave);
+            if (Transportadora && lista != null)
+                lista = lista.FindAll(f => f.Transportadora);
             if (lista == null)
                 ntGrid1.DataSourceSortable<Fornecedor>(new List<Fornecedor>());
             else
