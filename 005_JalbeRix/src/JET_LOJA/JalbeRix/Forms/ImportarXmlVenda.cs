@@ -132,18 +132,22 @@ namespace JalbeRix.Forms
 
                 var arquivo = File.ReadAllText(xml.FInfo.FullName);
                 var xmls = arquivo.Split(CFes, StringSplitOptions.RemoveEmptyEntries);
+                bool satVisto = false, satOk = true, outroOk = false;
                 foreach (string x in xmls)
                 {
                     if (x.StartsWith("<infCFe"))//SAT
                     {
                         if (ImportarXmlSat != null)
-                            xml.BdSaved = ImportarXmlSat(x);
+                        {
+                            satVisto = true;
+                            satOk = ImportarXmlSat(x) && satOk;
+                        }
                     }
                     else
                     {
                         try
                         {
-                            xml.BdSaved = daoVendas.ImportarXml(x);
+                            outroOk = daoVendas.ImportarXml(x) || outroOk;
                         }
                         catch (Exception ex)
                         {
@@ -151,6 +155,7 @@ namespace JalbeRix.Forms
                         }
                     }
                 }
+                xml.BdSaved = satVisto ? satOk : outroOk;
                 ntGrid1.Refresh();
             }
 
