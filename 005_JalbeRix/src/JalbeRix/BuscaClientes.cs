@@ -183,7 +183,13 @@ namespace JalbeRix.Forms
             else
                 this.BuscarPor = TipoBusca.Nome;
 
-            System.IO.File.WriteAllText(@"C:\NtDir\BuscaClientes.txt", nomeColuna);
+            try
+            {
+                System.IO.File.WriteAllText(@"C:\NtDir\BuscaClientes.txt", nomeColuna);
+            }
+            catch (System.IO.IOException)
+            {
+            }
 
             AtualizarTela();
         }
