@@ -323,7 +323,7 @@ namespace JalbeRix.DAL
 
                     string strSQL2 = "INSERT INTO Mercadoria (Descricao, Venda, p_Decimal, Sigla_Unidade, tipo_merc, propria_terceiros, clas_fisc, Cod_Servico, id_aliq, Operator) ";
                     strSQL2 += " VALUES (@Descricao, @Venda, @p_Decimal, @UN, @Tipo, @PouT, @Ncm, @CodServico, @CodAliq, 'Imp Orc')";
-                    strSQL2 += "INSERT INTO M_Item (id_Merc, codbar, estoque) VALUES (IDENT_CURRENT('mercadoria'), @CodBar, 0)";
+                    strSQL2 += "INSERT INTO M_Item (id_Merc, codbar, estoque) VALUES (SCOPE_IDENTITY(), @CodBar, 0)";
                     sqlCom = new SqlCommand(strSQL2, SqlCon);
                     sqlCom.Parameters.AddWithValue("@Descricao", descricao.Trim());
                     sqlCom.Parameters.AddWithValue("@Venda", precoUnitarioVenda);
