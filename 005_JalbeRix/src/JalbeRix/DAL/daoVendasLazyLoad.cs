@@ -51,7 +51,11 @@ namespace JalbeRix.DAL
             {
                 // Traz os SAT
                 var lista = daoVendasLazyLoad.BuscarEmSAT_Pedido<dtoType>(dataRef);
-                foreach (var itm in lista) { retorno.Add(itm); }
+                foreach (var itm in lista)
+                {
+                    if (numero == 0 || (int.TryParse(itm.IdVenda.Substring(itm.IdVenda.LastIndexOf('_') + 1), out int numCFe) && numCFe == numero))
+                        retorno.Add(itm);
+                }
             }
 
             string modelos = String.Join("' ,'", modelosCFe.Where(m => m != "59"));
