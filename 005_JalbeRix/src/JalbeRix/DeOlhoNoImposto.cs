@@ -614,17 +614,19 @@ namespace JalbeRix
                     try
                     {
                         conn.Open();
+                        cmd.Transaction = conn.BeginTransaction();
 
                         cmd.CommandText = "DELETE FROM Ncm_Nbs";
                         cmd.ExecuteNonQuery();
 
-                        using (SqlBulkCopy bc = new SqlBulkCopy(conn))
+                        using (SqlBulkCopy bc = new SqlBulkCopy(conn, SqlBulkCopyOptions.Default, cmd.Transaction))
                         {
                             bc.BulkCopyTimeout = 660;
                             bc.DestinationTableName = "Ncm_Nbs";
                             bc.WriteToServer(dtResultado);
                             bc.Close();
                         }
+                        cmd.Transaction.Commit();
                     }
                     catch (Exception e)
                     {
