@@ -207,15 +207,24 @@ namespace JalbeRix.Forms
             this.ntGrid1_KeyDown(sender, new KeyEventArgs(Keys.Enter));
         }
 
+        private readonly object cargaLock = new object();
+        private int cargaAtual = 0;
+
         private void ntGrid1_CarregaDataSource(List<DAL.daoMercadorias.PocoMerc> lPoco, int selectedRow = 0)
         {
-            ntGrid1_VisibleSafe(false);
-            foreach (var poco in lPoco)
+            int carga = Interlocked.Increment(ref cargaAtual);
+            lock (cargaLock)
             {
-                ntGrid1_AddRowSafe(poco, selectedRow);
-                if (ntGrid1.Rows.Count > 30) ntGrid1_VisibleSafe(true);
-            }
+                if (carga != Thread.VolatileRead(ref cargaAtual)) return;
+                ntGrid1_VisibleSafe(false);
+                foreach (var poco in lPoco)
+                {
+                    if (carga != Thread.VolatileRead(ref cargaAtual)) break;
+                    ntGrid1_AddRowSafe(poco, selectedRow);
+                    if (ntGrid1.Rows.Count > 30) ntGrid1_VisibleSafe(true);
+                }
                 ntGrid1_VisibleSafe(true);
+            }
         }
 
         private delegate void SafeCallDelegate(DAL.daoMercadorias.PocoMerc poco, int selectedRow);
