@@ -79,7 +79,7 @@ namespace JalbeRix.Orcamento
 
                             string cstIcms = "";
                             if (ntClass.Extensions.IntExtensions.InList(ParametrosSQL.Emitente.CRT.Valor, new int[] { 1, 4 }))
-                                cstIcms = reader["csosn"].ToString() ?? reader["SITTRIB"].ToString();
+                                cstIcms = reader["csosn"] == DBNull.Value ? reader["SITTRIB"].ToString() : reader["csosn"].ToString();
                             else
                                 cstIcms = reader["SITTRIB"].ToString() ?? "";
 
