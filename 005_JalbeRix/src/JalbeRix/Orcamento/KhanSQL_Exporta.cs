@@ -125,6 +125,7 @@ namespace JalbeRix.Orcamento
                 string query = "KhanPc_vINT_Ecommerce_Pedidos";
                 using (SqlConnection cnx = GetSqlConnection())
                 {
+                    SqlTransaction trans = null;
                     using (SqlCommand cmd = new SqlCommand(query, cnx))
                     {
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
@@ -173,6 +174,8 @@ namespace JalbeRix.Orcamento
                         cmd.Parameters.Add("@V_SERIE", System.Data.SqlDbType.VarChar, 15).Value = "";
                         cmd.Parameters.Add("@V_FLAGCAN", System.Data.SqlDbType.Bit).Value = 0;
                         cnx.Open();
+                        trans = cnx.BeginTransaction();
+                        cmd.Transaction = trans;
 
                         cmd.ExecuteNonQuery();
                     }
@@ -195,7 +198,7 @@ namespace JalbeRix.Orcamento
                         string cstIcms = i.CstIcms;
                         #endregion
 
-                        using (SqlCommand cmd = new SqlCommand("KhanPc_vINT_Ecommerce_Pedidos_Itens", cnx))
+                        using (SqlCommand cmd = new SqlCommand("KhanPc_vINT_Ecommerce_Pedidos_Itens", cnx, trans))
                         {
                             cmd.CommandType = System.Data.CommandType.StoredProcedure;
                             cmd.Parameters.Add("@V_NUMPED_INT", System.Data.SqlDbType.Int).Value = idNita;
@@ -219,7 +222,7 @@ namespace JalbeRix.Orcamento
                     foreach (var i in cupom.ListaPagamento)
                     {
                         nropag++;
-                        using (SqlCommand cmd = new SqlCommand("KhanPc_vINT_Ecommerce_Pedidos_Parcelas", cnx))
+                        using (SqlCommand cmd = new SqlCommand("KhanPc_vINT_Ecommerce_Pedidos_Parcelas", cnx, trans))
                         {
                             cmd.CommandType = System.Data.CommandType.StoredProcedure;
                             cmd.Parameters.Add("@V_NUMPED_INT", System.Data.SqlDbType.Int).Value = idNita;
@@ -239,6 +242,7 @@ namespace JalbeRix.Orcamento
                             cmd.ExecuteNonQuery();
                         }
                     }
+                    trans.Commit();
                 }
                 
             }
