@@ -139,6 +139,7 @@ namespace JalbeRix.Orcamento
 
             if (OrcamentoAtivo == null)
             { 
+                orc = null;
                 foreach (var gerenciador in GerenciadoresORC)
                 {
                     if (gerenciador.CarregarOrcamento(Codigo))
