@@ -99,8 +99,12 @@ namespace JalbeRix.Orcamento
 
             Venda = ((orcamentoNL)OrcamentoAtivo).VendaSQL;
 
+            if (Venda.id_troca != null && Venda.id_troca != 0 && Venda.Acertos == null)
+                Venda.Acertos = DAL.daoAcertos.BuscarAcerto((int)Venda.id_troca);
+
             decimal total_desconto = 0;
             OrcamentoAtivo.ListaItens.Clear();
+            OrcamentoAtivo.ListaPagamento.Clear();
             foreach (var item in Venda.VendaItens)
             {
                 var itemOrc = new BaseOrcamento.itensOrc()
