@@ -320,10 +320,10 @@ namespace JalbeRix.DAL
                         else if (x.modelo == "65")
                             x.xml = v.Xml_Autorizacao;
 
-                        if (String.IsNullOrWhiteSpace(x.xml))
+                        if (!String.IsNullOrWhiteSpace(x.xml))
+                            retorno.Add(x);
+                        else if (String.IsNullOrWhiteSpace(v.Xml_Autorizacao))
                             continue;
-
-                        retorno.Add(x);
 
                     }
                     //-- Retorna cancelamento
