@@ -27,8 +27,9 @@ namespace JalbeRix.DAL
             {
                 using (var context = new Entities(WelroRelSQL.StringConnection()))
                 {
+                    var hd = NumeroHD;
                     param_geral = context.Param_Geral.Where(p => 
-                        (p.ntNumeroHD == numeroHD || p.ntNumeroHD == "") 
+                        (p.ntNumeroHD == hd || p.ntNumeroHD == "") 
                         && p.inativa == false
                     ).ToList();
                 }
@@ -57,7 +58,7 @@ namespace JalbeRix.DAL
         }
 
         public string NumeroHD { get {
-                if (numeroHD == "") numeroHD = NtClass.ProtNt.dadosProtecao.NumeroHD;
+                if (string.IsNullOrEmpty(numeroHD)) numeroHD = NtClass.ProtNt.dadosProtecao.NumeroHD;
                 return numeroHD;
             } set {
                 numeroHD = value;
