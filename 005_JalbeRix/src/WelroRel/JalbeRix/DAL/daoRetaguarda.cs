@@ -73,7 +73,7 @@ namespace JalbeRix.DAL
                 }
                 catch (System.Data.Entity.Core.EntityException ex1)
                 {
-                    if (ex1.InnerException != null) throw ex1.InnerException;
+                    if (ex1.InnerException != null) throw ex1.InnerException; throw;
                 }
             }
             return ret;

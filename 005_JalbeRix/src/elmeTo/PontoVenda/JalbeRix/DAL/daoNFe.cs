@@ -17,7 +17,7 @@ namespace JalbeRix.DAL
             chaveSeguranca = 0;
             try {var nc = daoRetaguarda.CodigoSequencial(daoRetaguarda.CodigoSequencial_Modelo.NFCe); 
                   numNota = nc.Codigo; numSerie = nc.Serie; chaveSeguranca = nc.ChaveSeguranca;} catch (EntityException ex)
-            {if (ex.InnerException != null) throw ex.InnerException;}
+            {if (ex.InnerException != null) throw ex.InnerException; throw;}
             return true;
         }
         public static Vendas SelecionarNfe(int modelo, int numSerie, int numNota)
@@ -82,9 +82,9 @@ namespace JalbeRix.DAL
                 listaVendasNFeEmitidas = db.Vendas.Where(pedido => System.Data.Entity.DbFunctions.TruncateTime(pedido.dt_nota) == DiaMovimento.Date).ToList();
                 foreach (var vw in listaVendasNFeEmitidas) daoVendas.preencherNFe(vw, db, "VendasCancelamento, VendaItens, VendaPag");
 
-                List<VendasCancelamento> listaVendasNFeCanceladasCupomFechado = listaVendasNFeEmitidas.Where(ped => ped.cod_sit.Value == 135 || ped.cod_sit.Value == 101).SelectMany(canc => canc.VendasCancelamento).ToList();
+                List<VendasCancelamento> listaVendasNFeCanceladasCupomFechado = listaVendasNFeEmitidas.Where(ped => ped.cod_sit.GetValueOrDefault() == 135 || ped.cod_sit.GetValueOrDefault() == 101).SelectMany(canc => canc.VendasCancelamento).ToList();
                 listaVendasItensCanceladasCupomAberto = listaVendasNFeEmitidas.SelectMany(canc => canc.VendaItens).Where(itec => itec.CanceladoItem).ToList();
-                listaVendasNFeEmitidasCurrentView = listaVendasNFeEmitidas.Where( emitidas => emitidas.cod_sit.Value != 101 && emitidas.cod_sit.Value != 135 && !(listaVendasNFeCanceladasCupomFechado.Any(canc => canc.IdNotaCancelada == emitidas.id_Venda))).ToList();
+                listaVendasNFeEmitidasCurrentView = listaVendasNFeEmitidas.Where( emitidas => emitidas.cod_sit.GetValueOrDefault() != 101 && emitidas.cod_sit.GetValueOrDefault() != 135 && !(listaVendasNFeCanceladasCupomFechado.Any(canc => canc.IdNotaCancelada == emitidas.id_Venda))).ToList();
 
                 somaNFeEmitidasCanceladasCupomFechado = listaVendasNFeCanceladasCupomFechado.Sum(x => x.Vendas.TotalLiquido).Value;
                 somaValorTotalItensCuponsFechadosCanceladosCupomAberto = listaVendasItensCanceladasCupomAberto.Sum(itec => itec.SubTotal);
@@ -130,9 +130,9 @@ namespace JalbeRix.DAL
                 listaVendasOperador = db.Vendas.Where(pedido => pedido.Modelo == ModeloDocumento && ((pedido.DtRef ?? pedido.dt_recebimento)>= dtIni && (pedido.DtRef ?? pedido.dt_recebimento) < dtFin) && pedido.Operator == operador && pedido.id_turno == turno).ToList(); 
                 foreach (var vw in listaVendasOperador) daoVendas.preencherNFe(vw, db, "VendasCancelamento, VendaItens, VendaPag");
 
-                List<VendasCancelamento> listaVendasNFeCanceladasCupomFechado = listaVendasOperador.Where(ped => ped.cod_sit.Value == 135).SelectMany(canc => canc.VendasCancelamento).ToList();
+                List<VendasCancelamento> listaVendasNFeCanceladasCupomFechado = listaVendasOperador.Where(ped => ped.cod_sit.GetValueOrDefault() == 135).SelectMany(canc => canc.VendasCancelamento).ToList();
                 listaVendasItensCanceladasCupomAberto = listaVendasOperador.SelectMany(canc => canc.VendaItens).Where(itec => itec.CanceladoItem).ToList();
-                listaVendasEmitidasCurrentView = listaVendasOperador.Where(emitidas => emitidas.cod_sit.Value == 100 && !(listaVendasNFeCanceladasCupomFechado.Any(canc => canc.IdNotaCancelada == emitidas.id_Venda))).ToList();
+                listaVendasEmitidasCurrentView = listaVendasOperador.Where(emitidas => emitidas.cod_sit.GetValueOrDefault() == 100 && !(listaVendasNFeCanceladasCupomFechado.Any(canc => canc.IdNotaCancelada == emitidas.id_Venda))).ToList();
 
                 somaNFeEmitidasCanceladasCupomFechado = listaVendasNFeCanceladasCupomFechado.Sum(x => x.Vendas.TotalLiquido).Value;
                 somaValorTotalItensCuponsFechadosCanceladosCupomAberto = listaVendasItensCanceladasCupomAberto.Sum(itec => itec.SubTotal);
