@@ -138,7 +138,7 @@ namespace JetLojaVenda.Class
 
             if (!string.IsNullOrEmpty(io.Ncm))
             {
-                if (io.Tipo == "S")
+                if (io.Tipo == "S" || io.Tipo == "9")
                 {
                     item.ItemCadastro.Mercadoria.clas_fisc = "99";
                     item.ItemCadastro.Mercadoria.Cod_Servico = io.Ncm.Trim();
@@ -183,7 +183,7 @@ namespace JetLojaVenda.Class
 
             if ((pg.Especial == "5") != pagamento.Troca)
             {
-                string textoOrcamento = " \n Orçamento: " + pg.Codigo.ToString() + " - " + pg.Descricao.Trim() + (pg.Especial == "5" ? "" : " não") + " aciona TROCA";
+                string textoOrcamento = " \n Orçamento: " + pg.Codigo.ToString() + " - " + (pg.Descricao ?? "").Trim() + (pg.Especial == "5" ? "" : " não") + " aciona TROCA";
                 string textoSistema = " \n JetLoja: " + pagamento.CodigoMeioPagamento.ToString() + " - " + pagamento.NomeMeioPagamento.Trim() + (pagamento.Troca ? "" : " não") + " aciona TROCA";
                 Message_Box.Error("Diferença no cadastro da forma de pagamento" + textoOrcamento + textoSistema, "Erro no Cadastro de Formas de Pagamento", false);
             }
