@@ -397,6 +397,11 @@ namespace JetLojaVenda.Class
                     listaAdicionados.Remove(item);
             }
 
+            var pagamentosAntes = ListaPagamentos.ToList();
+            var trocasAntes = ListaTrocas.ToList();
+            var descontoAntes = Desconto;
+            var acrescimoAntes = Acrescimo;
+
             bool incluiuTroca = false;
             foreach (var fpItemDentroDoOrc in oOrcamento.OrcamentoAtivo.ListaPagamento)
             {
@@ -504,6 +509,13 @@ namespace JetLojaVenda.Class
             {
                 foreach (var item in listaAdicionados)
                     ListaItens.Remove(item);
+                foreach (var troca in ListaTrocas.Except(trocasAntes).ToList())
+                    ListaTrocas.Remove(troca);
+                foreach (var pag in ListaPagamentos.Except(pagamentosAntes).ToList())
+                    ListaPagamentos.Remove(pag);
+                Desconto = descontoAntes;
+                Acrescimo = acrescimoAntes;
+                return false;
             }
 
             if(!oOrcamento.EditarOrcamento)
