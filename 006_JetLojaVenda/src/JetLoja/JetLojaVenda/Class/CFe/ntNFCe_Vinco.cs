@@ -313,6 +313,9 @@ namespace JetLojaVenda.Class.CFe
                                     {
                                         return this.SalvarSqlStatusNFCe(pedido.id_Venda, pedido.cod_sit.GetValueOrDefault(100), pedido.CHV_NFE, pedido.dt_nota ?? DateTime.Now.Date, pedido.ProtocoloAutorizacao, pedido.Xml_Autorizacao);
                                     });
+                                    this.statusProcessamento = 100;
+                                    this.ApagarReservaNumeracaoNFce();
+                                    this.IdentificadorVenda();
                                     return true;
                                 }
                             }
@@ -491,7 +494,7 @@ namespace JetLojaVenda.Class.CFe
 
                 if (oVenda != null)
                 {
-                    if (oVenda.ListaTrocas.Count > 0 && oVenda.ListaPagamentos.Where(p => p.Troca).Any())
+                    if (oVenda.ListaTrocas.Count > 0 && oVenda.ListaPagamentos.Where(p => p.Troca).Any() && pedido.id_troca.GetValueOrDefault() == 0)
                     {
                         Acertos acerto = new Acertos();
                         context.Acertos.Add(acerto);
@@ -684,8 +687,9 @@ namespace JetLojaVenda.Class.CFe
                         novoVendaItem.COFINS_VL = itemVenda.COFINS.BaseCalculo * itemVenda.COFINS.Aliquota / 100;
 
 
-                        int iCST = 0;
-                        int.TryParse(itemVenda.ICMS.CST, out iCST);
+                        int iCST = -1;
+                        if (itemVenda.ICMS != null)
+                            int.TryParse(itemVenda.ICMS.CST, out iCST);
 
                         if (new int[] { 0, 10, 20, 51, 70, 90 }.Contains(iCST))
                         {
