@@ -610,7 +610,7 @@ namespace JetLojaVenda.Class.CFe
                                     }
                                 }
 
-                            if (!string.IsNullOrEmpty(itemVenda.Cest.Replace(".", "")))
+                            if (!string.IsNullOrEmpty(itemVenda.Cest?.Replace(".", "")))
                                 if (itemSQL.M_Item.Mercadoria.cest != itemVenda.Cest.Replace(".", ""))
                                 {
                                     itemSQL.M_Item.Mercadoria.cest = itemVenda.Cest.Replace(".", "");
@@ -776,6 +776,10 @@ namespace JetLojaVenda.Class.CFe
                 oSat.MensagensErro.Add(erro);
                 throw ex;
             }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = Program.CultureInfoPtBr;
+            }
         }
         private int Salvar_Sql_InsertItem(Entities context, SAT_Pedido pedVend, int seq, boVenda.ItemVenda item, bool itemCancelado = false)
         {
@@ -839,7 +843,7 @@ namespace JetLojaVenda.Class.CFe
                                 itemSQL.M_Item.Mercadoria.clas_fisc_ex = item.Ncm_Ex;
                             }
                         }
-                    if (!string.IsNullOrEmpty(item.Cest.Replace(".", "")))
+                    if (!string.IsNullOrEmpty(item.Cest?.Replace(".", "")))
                         if (itemSQL.M_Item.Mercadoria.cest != item.Cest.Replace(".", ""))
                         {
                             itemSQL.M_Item.Mercadoria.cest = item.Cest.Replace(".", "");
