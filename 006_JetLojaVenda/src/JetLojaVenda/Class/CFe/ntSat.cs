@@ -599,7 +599,7 @@ namespace JetLojaVenda.Class.CFe
                         pag.Valor = pgtoXML.ValorPago;
                         pag.CadastrarCheque = pgtoXML.CadastrarCheque;
                         pag.ConsultarCheque = pgtoXML.ConsultarCheque;
-                        pag.ContraVale = pgtoXML.ConsultarCheque;
+                        pag.ContraVale = pgtoXML.ContraVale;
                         pag.Divida = pgtoXML.Divida;
                         pag.ID_Administradora = pgtoXML.CodAdmCDC.ToString("000");
                         if (pgtoXML.transacaoTef != null)
@@ -676,6 +676,10 @@ namespace JetLojaVenda.Class.CFe
                     oSat.MensagensErro = new List<string>();
                 oSat.MensagensErro.Add(msgErro);
                 throw err;
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = Program.CultureInfoPtBr;
             }
         }
 

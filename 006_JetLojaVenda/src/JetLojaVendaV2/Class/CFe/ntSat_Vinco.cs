@@ -505,7 +505,7 @@ namespace JetLojaVenda.Class.CFe
                     SAT_Pag.Valor = itemPagamento.ValorPago;
                     SAT_Pag.CadastrarCheque = itemPagamento.CadastrarCheque;
                     SAT_Pag.ConsultarCheque = itemPagamento.ConsultarCheque;
-                    SAT_Pag.ContraVale = itemPagamento.ConsultarCheque;
+                    SAT_Pag.ContraVale = itemPagamento.ContraVale;
                     SAT_Pag.Divida = itemPagamento.Divida;
                     SAT_Pag.ID_Administradora = itemPagamento.CodAdmCDC.ToString("000");
                     if (itemPagamento.transacaoTef != null)
