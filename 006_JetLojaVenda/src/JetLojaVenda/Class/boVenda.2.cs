@@ -411,7 +411,7 @@ namespace JetLojaVenda.Class
                 boVenda.ItemTroca.ListaTroca(itemTroca, lista, 1);
                 //ajustar caso subtotal da lista tenha alguma diferença
                 decimal subtotalLista = lista.Sum(t => t.SubTotal);
-                if (subtotalLista != itemTroca.SubTotal)
+                if (subtotalLista != itemTroca.SubTotal && subtotalLista != decimal.Zero)
                 {
                     //rateio no valor unitario
                     decimal fator = itemTroca.SubTotal / subtotalLista;
@@ -445,6 +445,11 @@ namespace JetLojaVenda.Class
                     {
                         boVenda.ItemTroca novoItemTroca = new boVenda.ItemTroca();
                         novoItemTroca.Codbar = sub.codbarsub;
+                        if (novoItemTroca.ItemCadastro == null)
+                        {
+                            lista.Clear();
+                            return false;
+                        }
                         novoItemTroca.Qtd = sub.quant * itemTroca.Qtd;
                         if (!boVenda.ItemTroca.ListaTroca(novoItemTroca, lista, iteração + 1))
                             return false;
@@ -696,8 +701,8 @@ namespace JetLojaVenda.Class
                     int pos = MessageMessageText.ToString().IndexOf("<<VFP=");
                     if (pos != -1)
                     {
-                        int size = pos - MessageMessageText.ToString().IndexOf("/VFP>>") + 6;
-                        if (size <= 12) MessageMessageText.Remove(pos, size);
+                        int size = MessageMessageText.ToString().IndexOf("/VFP>>") - pos + 6;
+                        if (size >= 12) MessageMessageText.Remove(pos, size);
                     }
                     this.Senha = "";
                     if (MessageMessageText.ToString().Contains("<<SENHA>>"))
