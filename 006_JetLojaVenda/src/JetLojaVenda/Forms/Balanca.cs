@@ -115,6 +115,8 @@ namespace JetLojaVenda.Forms
             if (BufferLeitura.ToString().ToUpper().Contains(Convert.ToChar(2)) && BufferLeitura.ToString().ToUpper().Contains(Convert.ToChar(3)))
             {
                 int indexResponseStart = BufferLeitura.ToString().IndexOf(Convert.ToChar(2), 0);
+                if (BufferLeitura.Length < indexResponseStart + 7)
+                    return;
                 string pesoProduto = BufferLeitura.ToString().Substring(indexResponseStart + 2,5).Trim();
                 var divisor = 1000; 
                 if (!string.IsNullOrWhiteSpace(pesoProduto))
@@ -131,6 +133,8 @@ namespace JetLojaVenda.Forms
             if (BufferLeitura.ToString().ToUpper().Contains(Convert.ToChar(2)) && BufferLeitura.ToString().ToUpper().Contains(Convert.ToChar(3)))
             {
                 int indexResponseStart = BufferLeitura.ToString().IndexOf(Convert.ToChar(2), 0);
+                if (BufferLeitura.Length < indexResponseStart + 9)
+                    return;
                 string pesoProduto = BufferLeitura.ToString().Substring(indexResponseStart + 3, 6).Replace(",", ".").Trim();
                 if (!string.IsNullOrWhiteSpace(pesoProduto))
                     BufferLeitura.Clear();
@@ -225,7 +229,7 @@ namespace JetLojaVenda.Forms
             string returnValue = tagIni;
             int startIndex = s.IndexOf(returnValue) + returnValue.Length;
             int endIndex = s.IndexOf(tagEnd, startIndex);
-            return s.Substring(startIndex, endIndex - startIndex);
+            return endIndex < 0 ? "" : s.Substring(startIndex, endIndex - startIndex);
         }
        
         private void timer1_Tick(object sender, EventArgs e)
