@@ -149,6 +149,12 @@ namespace JetLojaVenda.Forms {
         private void cmdOK_Click(object sender, EventArgs e) {
             bool R = false;
             DateTime d = DateTime.Now;
+            int codigoPgto;
+            decimal valorInformado;
+            if (!int.TryParse(this.txtCodigoMeioPagamento.Text, out codigoPgto) || !decimal.TryParse(this.txtValorPago.Text, out valorInformado)) {
+                MessageBox.Show("Informe uma forma de pagamento e um valor válidos", "Fundo de Caixa", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
             if (Tipo == FundoCaixa.Sangria) {
                 if (!NtClass.Login.Permitir("MOVIMENT-FUNDO_SANGRIA")) R = false;
                 else R = daoFundoDeCaixa.InserirSangria(int.Parse(this.txtCodigoMeioPagamento.Text), this.txtNomeMeioPagamento.Text,
