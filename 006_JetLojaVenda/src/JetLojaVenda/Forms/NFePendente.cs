@@ -64,7 +64,9 @@ namespace JetLojaVenda.Forms
             instNFePendente.Modo = modo;
             instNFePendente.WindowState = System.Windows.Forms.FormWindowState.Normal;
             instNFePendente.BringToFront();
-            instNFePendente.ShowDialog();
+            NFePendente form = instNFePendente;
+            form.ShowDialog();
+            form.Dispose();
         }
 
         private void NFePendente_Load(object sender, EventArgs e)
@@ -122,7 +124,7 @@ namespace JetLojaVenda.Forms
                 bool ignorar = false;
 
                 if (venda.cod_sit == -101 & venda.dt_nota > ultimasHoras) ignorar = true;
-                if (venda.cod_sit == 0 & venda.dt_nota < ultimasHoras) ignorar = true;
+                if (venda.cod_sit == 0 & venda.dt_nota > ultimasHoras) ignorar = true;
 
                 if (!ignorar)
                     listaNotas.Add(venda);
@@ -248,6 +250,7 @@ namespace JetLojaVenda.Forms
 
         private void NFePendente_FormClosing(object sender, FormClosingEventArgs e)
         {
+            timer1.Stop();
             instNFePendente = null;
         }
 
