@@ -255,7 +255,8 @@ namespace JetLojaVenda.Forms
         private void btnSalvarCfgImpressora_Click(object sender, EventArgs e)
         {
             JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor = ((ComboBox)cmbLocalImpressora).Text.Trim();
-            JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor = ((ComboBox)cmbFabricante).SelectedItem.ToString();
+            if (((ComboBox)cmbFabricante).SelectedItem != null)
+                JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor = ((ComboBox)cmbFabricante).SelectedItem.ToString();
             JetLojaVenda.Class.ParametrosSQL.Impressora.Gaveta.Valor = ((CheckBox)chkGaveta).Checked;
             JetLojaVenda.Class.ParametrosSQL.Impressora.LimparBuffer.Valor = ((CheckBox)chkLimparBuffer).Checked;
             if (Login.Operador == "TELREBEX")
@@ -415,7 +416,8 @@ namespace JetLojaVenda.Forms
             ParametrosSQL.AnotaAI.ListarProntos.Valor = ((CheckBox)chkAnotaAI_ProntoEntrega).Checked;
 
             ParametrosSQL.Khan.Khan_CodEmpresa.Valor = ((TextBox)txtKhanCodEmpresa).Text;
-            ParametrosSQL.Khan.Khan_Modo.Valor = ((ComboBox)cmdKhanModo).SelectedItem.ToString();
+            if (((ComboBox)cmdKhanModo).SelectedItem != null)
+                ParametrosSQL.Khan.Khan_Modo.Valor = ((ComboBox)cmdKhanModo).SelectedItem.ToString();
             ParametrosSQL.Khan.Khan_SQL_Server.Valor = ((TextBox)txtKhanSqlServer).Text.Trim();
             ParametrosSQL.Khan.Khan_SQL_Porta.Valor = ((TextBox)txtKhanSqlPorta).Text.Trim();
             ParametrosSQL.Khan.Khan_SQL_DataBase.Valor = ((TextBox)txtKhanSqlDataBase).Text.Trim();
