@@ -247,10 +247,17 @@ namespace JetLojaVenda.Forms
 
         private void WriteTextSafe_richText_CupomPreview(string text)
         {
+            if (richText_CupomPreview.IsDisposed || richText_CupomPreview.Disposing) return;
+
             if (richText_CupomPreview.InvokeRequired)
             {
                 SafeCallDelegate d = new SafeCallDelegate(WriteTextSafe_richText_CupomPreview);
-                richText_CupomPreview.Invoke(d, new object[] { text });
+                try
+                {
+                    richText_CupomPreview.Invoke(d, new object[] { text });
+                }
+                catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
             }
             else
             {
