@@ -143,14 +143,16 @@ namespace JetLojaVenda.Forms
         
         private void txtQtd_Validating(object sender, CancelEventArgs e)
         {
-            itemTrocaAtual.Qtd = decimal.Parse(txtQtd.Text);
+            decimal qtd;
+            if (decimal.TryParse(txtQtd.Text, out qtd)) itemTrocaAtual.Qtd = qtd;
                                     
             AtualizarTela();
         }
 
         private void txtValorUnitario_Validating(object sender, CancelEventArgs e)
         {
-            itemTrocaAtual.ValorUnitario = decimal.Parse(txtValorUnitario.Text);
+            decimal valorUnitario;
+            if (decimal.TryParse(txtValorUnitario.Text, out valorUnitario)) itemTrocaAtual.ValorUnitario = valorUnitario;
             AtualizarTela();
         }
 
