@@ -109,12 +109,12 @@ namespace JetLojaVenda.Class.CFe
             var consultarSATResponse = vincoSAT.ConsultarSAT();
             if (!string.IsNullOrWhiteSpace(consultarSATResponse.SATmensagemSEFAZ))
                 WaitWindow.NoWait(consultarSATResponse.SATmensagemSEFAZ, 5);
-            if (!string.IsNullOrWhiteSpace(numeroSerieSAT))
+            if (string.IsNullOrWhiteSpace(numeroSerieSAT))
             {
                 var consultarStatusOperacionalResponse = vincoSAT.ConsultarStatusOperacional();
                 if (!string.IsNullOrWhiteSpace(consultarStatusOperacionalResponse.SATConteudoRetorno))
                 {
-                    numeroSerieSAT = consultarStatusOperacionalResponse.SATConteudoRetorno;
+                    numeroSerieSAT = consultarStatusOperacionalResponse.SATConteudoRetorno.Split('|').ElementAtOrDefault(3);
                 }
             }
             return true;
@@ -629,8 +629,8 @@ namespace JetLojaVenda.Class.CFe
                 decimal_unit = item.ValorUnitario_CasasDecimais,
                 seq_item = seq,
                 sigla_unid = item.SiglaUnidadeMedida,
-                ICMS_Aliq = item.ICMS.Aliquota,
-                ICMS_CST = item.ICMS.CST,
+                ICMS_Aliq = item.ICMS?.Aliquota,
+                ICMS_CST = item.ICMS?.CST,
                 SubTotal = item.subTotal,
                 Obs = item.Obs,
                 Kit = item.Kit,
