@@ -76,7 +76,7 @@ namespace JetLojaVenda
                     integrator = InstanciarVinco();
                 if (integrator == null)
                 {
-                    if (!ntClass.Forms.Message_Box.SN("Integrador Vinco ainda não está pronto. Tentar reiniciar o processo", "Vinco.NFeIntegrator", MessageBoxDefaultButton.Button2))
+                    if (ntClass.Forms.Message_Box.SN("Integrador Vinco ainda não está pronto. Tentar reiniciar o processo", "Vinco.NFeIntegrator", MessageBoxDefaultButton.Button2))
                     {
                         if (integrator == null)
                         {
@@ -179,6 +179,9 @@ namespace JetLojaVenda
             eDia = DateTime.Now.Day.ToString("00");
             try
             {
+                if (integrator == null && !Checkup())
+                    return false;
+                integrator = VincoNFCe.integrator;
                 if (!integrator.Contingencia)
                 {
                     intTipoEmissao = 1;

@@ -147,7 +147,7 @@ namespace JetLojaVenda.Class.CFe
         }
         public bool FinalizarVenda()
         {
-            if (VincoNFCe.integrator.Contingencia)
+            if (VincoNFCe.integrator != null && VincoNFCe.integrator.Contingencia)
                 Desativar_ModoContingenciaOffLine();
 
             foreach (boVenda.ItemVenda item in oVenda.ListaItens)
