@@ -31,8 +31,14 @@ namespace JetLojaVenda.Class.TEF
             PermiteMultiCartoes = true;
             foreach (var idGerTef in formasTef)
             {
-                if (listaGerenciadores.Exists(g => g.id == idGerTef)) continue;
-                listaGerenciadores.Add(new Gerenciadores { id = idGerTef });
+                var gerExistente = listaGerenciadores.Find(g => g.id == idGerTef);
+                if (gerExistente != null)
+                {
+                    if (!gerExistente.PermiteMultiCartoes) PermiteMultiCartoes = false;
+                    continue;
+                }
+                var novoGer = new Gerenciadores { id = idGerTef };
+                listaGerenciadores.Add(novoGer);
                 var oTef = FabricaTef(idGerTef);
                 if (!oTef.VerificarTefAtivo(true))
                 {
@@ -43,6 +49,7 @@ namespace JetLojaVenda.Class.TEF
                 {
                     Message_Box.Aviso_Grande(oTef.MensagemOperador, "Atenção Operador", 6000);
                 }
+                novoGer.PermiteMultiCartoes = oTef.PermiteMultiCartoes;
                 if (!oTef.PermiteMultiCartoes) PermiteMultiCartoes = false;
             }
         }
@@ -61,6 +68,7 @@ namespace JetLojaVenda.Class.TEF
         public class Gerenciadores
         {
             public int id { get; set; }
+            public bool PermiteMultiCartoes { get; set; }
             private string descricao;
             public string Descricao
             {
