@@ -77,7 +77,9 @@ namespace JetLojaVenda.Class.TEF
                     else NSU = pgto.TEFAutorizacao;
                     int.TryParse("0" + pgto.TEFParcelas.Trim(), out QtdParcelas);
                     DataTransacao = DateTime.Now;
-                    DateTime.TryParseExact(pgto.TEFDataHora.Replace("-","").Replace(":","").Replace(" ",""), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DataTransacao);
+                    DateTime dataHoraPos;
+                    if (DateTime.TryParseExact(pgto.TEFDataHora.Replace("-","").Replace(":","").Replace(" ",""), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dataHoraPos))
+                        DataTransacao = dataHoraPos;
                     Rede = pgto.TEFRede;
                     Operacao = pgto.TEFType;
                     Administradora = pgto.TEFRedeStr.PadRight(12).Substring(0, 12);

@@ -495,13 +495,17 @@ namespace JetLojaVenda.Class.TEF {
             this.DataTransacao = DateTime.Now;
             aux = arquivoRetorno.Where(l => l.StartsWith("022-000")).FirstOrDefault();
             if (!string.IsNullOrEmpty(aux)) {
-                DateTime.TryParseExact(aux.Substring(9).Trim(), "ddMMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out this.DataTransacao);
+                DateTime dtAux;
+                if (DateTime.TryParseExact(aux.Substring(9).Trim(), "ddMMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtAux))
+                    this.DataTransacao = dtAux;
             }
 
             aux = arquivoRetorno.Where(l => l.StartsWith("023-000")).FirstOrDefault();
             if (!string.IsNullOrEmpty(aux)) {
                 string dt = DataTransacao.ToString("yyyyMMdd");
-                DateTime.TryParseExact(dt + aux.Substring(9).Trim(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out this.DataTransacao);
+                DateTime dtAux;
+                if (DateTime.TryParseExact(dt + aux.Substring(9).Trim(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtAux))
+                    this.DataTransacao = dtAux;
             }
 
             aux = arquivoRetorno.Where(l => l.StartsWith("024-000")).FirstOrDefault();
