@@ -377,7 +377,7 @@ namespace JetLojaVenda.Class.CFe
                     }
                 }
             }
-            if (m_Item != null && m_Item.Mercadoria != null && (m_Item.Mercadoria.id_aliq ?? 0) == 0)
+            if (m_Item != null && m_Item.Mercadoria != null && (m_Item.Mercadoria.id_aliq ?? 0) != 0)
             {
                 var aliq = context.Aliquota.Where(a => a.id_aliq == m_Item.Mercadoria.id_aliq).FirstOrDefault();
                 if (aliq != null)
