@@ -511,7 +511,7 @@ namespace JetLojaVenda.Class
 				else if (sPeso.ToString() != "")
 				{
 					this.Qtd = decimal.Parse(sPeso.ToString()) / 1000;
-					this.qtd = decimal.Round(this.qtd * qtd, Qtd_CasasDecimais);
+					this.Qtd = decimal.Round(this.qtd * qtd, Qtd_CasasDecimais);
 				}
 
 				return true;
@@ -616,7 +616,12 @@ namespace JetLojaVenda.Class
 				{
 					if (desconto_permitido < descontoPorcentagem)
 					{
-						if (AutorizouDescontoAcimaPermitido) return true;
+						if (AutorizouDescontoAcimaPermitido)
+						{
+							if (houveAlteracao && Venda != null)
+								Venda.RecalcularTotal();
+							return true;
+						}
 
 						if (MessageBox.Show("Desconto máximo permitido para esse vendedor é de " + desconto_permitido + "%\n" + this.Descricao + "\n\nDeseja autorizar um desconto maior que o permitido para esse vendedor?", "Desconto máximo permitido", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 						{
@@ -624,6 +629,13 @@ namespace JetLojaVenda.Class
 							{
 								AutorizouDescontoAcimaPermitido = true;
 								return true;
+							}
+							else
+							{
+								if (DescontoRateio == 0)
+									DescontoPorcentagem = desconto_permitido - 0.03M;
+
+								return false;
 							}
 						}
 						else
