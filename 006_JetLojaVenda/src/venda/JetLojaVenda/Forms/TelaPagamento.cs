@@ -181,7 +181,7 @@ namespace JetLojaVenda.Forms
                 AtualizarTela();
                 ValorTotal = this.oVenda.Total;
                 ValorTroco = this.oVenda.ValorPago - this.oVenda.Total;
-                if (this.oVenda.FinalizarVenda((CodigoModeloDocumento)cmbCFe.SelectedItem))
+                if (this.oVenda.FinalizarVenda(modeloCupom()))
                 {
                         this.DialogResult = DialogResult.Yes;
                         this.Close();
@@ -484,6 +484,8 @@ namespace JetLojaVenda.Forms
                 catch (Exception)
                 {
                     MessageBox.Show("Meio de Pagamento não aceito");
+                    fechandoCupom = false;
+                    AtualizarTela();
                     txtValorPago.ReadOnly = false;
                     txtValorPago.Focus();
                     txtValorPago.SelectAll();
