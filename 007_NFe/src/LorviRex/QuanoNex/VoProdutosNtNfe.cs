@@ -271,7 +271,7 @@ namespace Nfe
             , IdPai = "I01"
             , MinimoOcorrencias = 1
             , MaximoOcorrencias = 1
-            , Formato = "{0:0.00}"
+            , Formato = "{0:0.0000}"
         )]
         public Double ValorUnitarioTributacao
         {
