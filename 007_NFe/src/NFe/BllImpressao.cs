@@ -134,6 +134,7 @@ namespace Nfe
 
             double quantidadeTotal = 0;
             double totalDesconto = 0;
+            double totalDespesas = 0;
 
             if (!danfeResumido)
             {
@@ -145,7 +146,8 @@ namespace Nfe
                     var valorDespesas = itemNfe.Produto.ValorOutrasDespesas + itemNfe.Produto.ValorTotalFrete + itemNfe.Produto.ValorTotalSeguro;
                     var valorTotalAcessorios = itemNfe.Produto.ValorBrutoItem - valorDescontoRateio;
                     var valorTotalItem = itemNfe.Produto.ValorBrutoItem - valorDescontoRateio + valorDespesas;
-                    totalDesconto += itemNfe.Produto.Desconto;
+                    totalDesconto += valorDescontoRateio;
+                    totalDespesas += valorDespesas;
                     quantidadeTotal += itemNfe.Produto.Quantidade;
                     ImpressoraNaoFiscal.AdicionarLinha(itemNfe.NumeroItem.ToString().Trim() + " " + itemNfe.Produto.Codigo.Trim() + " " + itemNfe.Produto.Descricao.PadRight(40, ' '), "Q,AE");
                     ImpressoraNaoFiscal.AdicionarLinha(string.Format("{0,0:N3}", itemNfe.Produto.Quantidade) + " " + itemNfe.Produto.UnidadeComercial.Trim() + " x " + string.Format("{0,0:N2}", itemNfe.Produto.PrecoUnitario) + " = " + string.Format("{0,0:N2}", itemNfe.Produto.ValorBrutoItem), "Q,AD");
@@ -165,7 +167,8 @@ namespace Nfe
             {
                 foreach (var itemNfe in bllNfe.Venda.DadosVenda.Itens)
                 {
-                    totalDesconto += itemNfe.Produto.Desconto;
+                    totalDesconto += itemNfe.Produto.Desconto + itemNfe.Produto.RateioDesconto;
+                    totalDespesas += itemNfe.Produto.ValorOutrasDespesas + itemNfe.Produto.ValorTotalFrete + itemNfe.Produto.ValorTotalSeguro;
                     quantidadeTotal += itemNfe.Produto.Quantidade;
                 }
             }
@@ -186,12 +189,12 @@ namespace Nfe
                 ImpressoraNaoFiscal.AdicionarLinha("Desconto R$" + string.Format("{0,15:N2}", totalDesconto), "AD,Q");
             }
 
-            if (bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorOutrasDespesas > 0)
+            if (totalDespesas > 0)
             {
-                ImpressoraNaoFiscal.AdicionarLinha("Acréscimo R$" + string.Format("{0,15:N2}", bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorOutrasDespesas), "AD,Q");
+                ImpressoraNaoFiscal.AdicionarLinha("Acréscimo R$" + string.Format("{0,15:N2}", totalDespesas), "AD,Q");
             }
 
-            var valorTotal = bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorPodutosServicos - totalDesconto + bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorOutrasDespesas;
+            var valorTotal = bllNfe.Venda.DadosVenda.Totais.TotaisIcms.ValorPodutosServicos - totalDesconto + totalDespesas;
             if (bllNfe.Venda.DadosVenda.Totais.TotaisIssqn != null)
             {
                 valorTotal += bllNfe.Venda.DadosVenda.Totais.TotaisIssqn.ValorServicos;
@@ -337,6 +340,7 @@ namespace Nfe
             ImpressoraNaoFiscal.AdicionarCortePapel();
 
             espelhoDanfe = ImpressoraNaoFiscal.ConteudoAImprimir.ToString();
+            EspelhoDanfe.Append(espelhoDanfe);
 
             return true;
         }
