@@ -145,7 +145,8 @@ namespace Nfe
                 }
 
                 // Determina em qual posição termina o delimitador final
-                int delimitadoFinalFim = (stringOrigem.IndexOf(delimitadorFinal) + delimitadorFinal.Length);
+                int delimitadoFinalInicio = stringOrigem.IndexOf(delimitadorFinal, stringOrigem.IndexOf(delimitadorInicial) + delimitadorInicial.Length);
+                int delimitadoFinalFim = (delimitadoFinalInicio + delimitadorFinal.Length);
 
                 // Se nãoo for para incluir os delimitadores; retira o tamanho do delimitador final
                 // da posição para que a string retornada não termine pelo delimitador final
@@ -154,7 +155,10 @@ namespace Nfe
                     delimitadoFinalFim -= delimitadorFinal.Length;
                 }
 
-                retorno = stringOrigem.Substring(delimitadoInicialInicio, delimitadoFinalFim - delimitadoInicialInicio);
+                if (delimitadoFinalInicio >= 0)
+                {
+                    retorno = stringOrigem.Substring(delimitadoInicialInicio, delimitadoFinalFim - delimitadoInicialInicio);
+                }
             }
 
             return retorno;
