@@ -30,7 +30,7 @@ namespace Nfe
                 }
                 else
                 {
-                    valorTag = Convert.ToDouble(noTag.InnerText);
+                    valorTag = Convert.ToDouble(noTag.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 return true;
