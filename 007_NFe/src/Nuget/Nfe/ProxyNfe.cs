@@ -70,7 +70,9 @@ namespace Nfe
             
             if (!retorno)
             {
-                return bllNfe.IniciarVenda();
+                TratarErroBllInterna(bllNfe);
+                bllNfe.IniciarVenda();
+                return false;
             }
             else
             {
