@@ -33,7 +33,7 @@ namespace Nfe
             Id = "C07",
             IdPai = "C05",
             MinimoOcorrencias = 1,
-            ComprimentoMinimo = 2,
+            ComprimentoMinimo = 1,
             ComprimentoMaximo = 60)]
         public string Numero
         {
