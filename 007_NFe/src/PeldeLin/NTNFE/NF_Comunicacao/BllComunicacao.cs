@@ -417,7 +417,7 @@ namespace Nfe
                 cabec.versaoDados = "3.10";
                 servico.ClientCertificates.Add(certificado);
                 //HOMOLOGAÇÂO
-                servico.Url = UtilUrls.ApontarServidorSefaz("https://homnfce.sefaz.am.gov.br/nfce-services-nac/services/NfeAutorizacao");
+                servico.Url = UtilUrls.ApontarServidorSefaz(tipoAmbiente == TipoAmbiente.Producao ? UtilUrls.ObterUrlRecepcaoLote(tipoAmbiente, uf) : "https://homnfce.sefaz.am.gov.br/nfce-services-nac/services/NfeAutorizacao");
                 servico.nfeCabecMsgValue = cabec;
             }
             catch (Exception ex)
@@ -513,8 +513,9 @@ namespace Nfe
                 versaoAplicacaoServidor = ReciboProcessamentoEvento.VersaoAplicacaoServidor;
                 xmlRecibo = ReciboProcessamentoEvento.XmlReciboProcessamento.InnerXml;
                 dataRecebimento = ReciboProcessamentoEvento.DataRecebimento;
+                return true;
             }
-            return true;
+            return false;
         }
 
         #endregion
