@@ -104,7 +104,7 @@ namespace Nfe
 
             // Definir os valores dos atributos da classe de identificação 
             Venda.DadosVenda.IdentificacaoDocumento.CodigoUfEmitente = codigoUfEmitente;
-            Venda.DadosVenda.IdentificacaoDocumento.CodigoSegurancaChaveAcesso = codigoSegurancaChaveAcesso;
+            Venda.DadosVenda.IdentificacaoDocumento.CodigoSegurancaChaveAcesso = codigoSegurancaChaveAcesso?.PadLeft(8, '0');
             Venda.DadosVenda.IdentificacaoDocumento.NaturezaOperacao = naturezaOperacao;
             Venda.DadosVenda.IdentificacaoDocumento.IndicadorFormaPagamento = ((int)indicadorFormaPagamento).ToString();
             Venda.DadosVenda.IdentificacaoDocumento.TipoOperacao = ((int)tipoOperacao).ToString();
@@ -525,6 +525,7 @@ namespace Nfe
             {
                 int vIndiceItem = numeroItem - 1;
                 this.Venda.DadosVenda.Itens[vIndiceItem].Cancelado = true;
+                this.CalcularTotais();
                 return true;
             }
             catch (Exception vErro)
@@ -3870,6 +3871,11 @@ namespace Nfe
                     this.Venda.DadosVenda.InformacoesAdicionais = new VoInformacoesAdicionaisNFe();
                 }
 
+                if (this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreContribuinte != null)
+                {
+                    vCampoUsoLivreContribuinte.InsertRange(0, this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreContribuinte);
+                }
+
                 this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreContribuinte = vCampoUsoLivreContribuinte;
 
                 return true;
@@ -3911,6 +3917,11 @@ namespace Nfe
                 if (this.Venda.DadosVenda.InformacoesAdicionais == null)
                 {
                     this.Venda.DadosVenda.InformacoesAdicionais = new VoInformacoesAdicionaisNFe();
+                }
+
+                if (this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreFisco != null)
+                {
+                    vCampoUsoLivreFisco.InsertRange(0, this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreFisco);
                 }
 
                 this.Venda.DadosVenda.InformacoesAdicionais.CampoUsoLivreFisco = vCampoUsoLivreFisco;
@@ -4574,7 +4585,7 @@ namespace Nfe
                 // Obter todos os valores necessários para calcular a chave da NFe
 
                 // Código da Uf
-                string vCodigoEstado = string.Format("{0:00}", Venda.DadosVenda.IdentificacaoDocumento.CodigoUfEmitente);
+                string vCodigoEstado = Venda.DadosVenda.IdentificacaoDocumento.CodigoUfEmitente.PadLeft(2, '0');
 
                 // Ano e mês da emissão da nota
                 string vAno = string.Format("{0:00}", Venda.DadosVenda.IdentificacaoDocumento.DataEmissao.Year - 2000);
@@ -4587,7 +4598,7 @@ namespace Nfe
                 string vCnpj = this.RemoverFormatacaoCnpj(Venda.DadosVenda.Emitente.Cnpj);
 
                 // Código do modelo do documento
-                string vModelo = string.Format("{0:00}", Venda.DadosVenda.IdentificacaoDocumento.CodigoModeloDocumento);
+                string vModelo = Venda.DadosVenda.IdentificacaoDocumento.CodigoModeloDocumento.PadLeft(2, '0');
 
                 // Garantir três dígitos para a série
                 string vSerie = string.Format("{0:000}", Venda.DadosVenda.IdentificacaoDocumento.Serie);
@@ -4599,7 +4610,7 @@ namespace Nfe
                 string vTpEmis = string.Format("{0:0}", Venda.DadosVenda.IdentificacaoDocumento.TipoEmissaoNfe);
 
                 // Código de segurança da chave de acesso
-                string vCodigoSegurancaChaveAcesso = string.Format("{0:00000000}", Venda.DadosVenda.IdentificacaoDocumento.CodigoSegurancaChaveAcesso);
+                string vCodigoSegurancaChaveAcesso = Venda.DadosVenda.IdentificacaoDocumento.CodigoSegurancaChaveAcesso.PadLeft(8, '0');
 
                 // Definir a string de entrada para o cálculo do digito de segurança.
                 string vChave43 = vCodigoEstado + vAnoMes + vCnpj + vModelo + vSerie + vNumerodocumento + vTpEmis + vCodigoSegurancaChaveAcesso;
@@ -4809,6 +4820,7 @@ namespace Nfe
             double vValorProdutos = 0;
             double vValorOutrasDespesas = 0;
             double vValorSeguro = 0;
+            double vValorFrete = 0;
             double vValorItensDescontos = 0;
             double vValorQuantidade = 0;
             double vValorAproximadoImpostosFederais = 0;
@@ -4817,11 +4829,12 @@ namespace Nfe
 
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto != null && vItem.Imposto.Icms != null)
+                if (!vItem.Cancelado && vItem.Imposto != null && vItem.Imposto.Icms != null)
                 {
                     vValorProdutos = vValorProdutos + (vItem.Produto.PrecoUnitario * vItem.Produto.Quantidade);
                     vValorOutrasDespesas = vValorOutrasDespesas + vItem.Produto.ValorOutrasDespesas;
                     vValorSeguro = vValorSeguro + vItem.Produto.ValorTotalSeguro;
+                    vValorFrete = vValorFrete + vItem.Produto.ValorTotalFrete;
                     vValorItensDescontos = vValorItensDescontos + vItem.Produto.Desconto;
                     vValorQuantidade = vValorQuantidade + vItem.Produto.Quantidade;
 
@@ -4835,6 +4848,7 @@ namespace Nfe
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorPodutosServicos = vValorProdutos;
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorOutrasDespesas = vValorOutrasDespesas;
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorSeguro = vValorSeguro;
+            this.Venda.DadosVenda.Totais.TotaisIcms.ValorFrete = vValorFrete;
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorDescontoItens = vValorItensDescontos;
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorAproximadoTributosFederais = vValorAproximadoImpostosFederais;
             this.Venda.DadosVenda.Totais.TotaisIcms.ValorAproximadoTributosEstaduais = vValorAproximadoImpostosEstaduais;
@@ -4867,7 +4881,7 @@ namespace Nfe
 
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto == null || vItem.Imposto.Icms == null)
+                if (vItem.Cancelado || vItem.Imposto == null || vItem.Imposto.Icms == null)
                 {
                     // Ainda não houve recolhimento de impostos para este item. 
                     continue;
@@ -4970,7 +4984,7 @@ namespace Nfe
 
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto == null || vItem.Imposto.Pis == null)
+                if (vItem.Cancelado || vItem.Imposto == null || vItem.Imposto.Pis == null)
                 {
                     // Ainda não houve recolhimento de impostos para este item. 
                     continue;
@@ -5046,7 +5060,7 @@ namespace Nfe
 
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto == null || vItem.Imposto.Cofins == null)
+                if (vItem.Cancelado || vItem.Imposto == null || vItem.Imposto.Cofins == null)
                 {
                     // Ainda não houve recolhimento de impostos para este item. 
                     continue;
@@ -5119,7 +5133,7 @@ namespace Nfe
             double vValorIpi = 0;
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto == null || vItem.Imposto.Ipi == null)
+                if (vItem.Cancelado || vItem.Imposto == null || vItem.Imposto.Ipi == null)
                 {
                     // Ainda não houve recolhimento de impostos para este item. 
                     continue;
@@ -5152,7 +5166,7 @@ namespace Nfe
 
             foreach (VoItemNfe vItem in Venda.DadosVenda.Itens)
             {
-                if (vItem.Imposto == null || vItem.Imposto.Issqn == null)
+                if (vItem.Cancelado || vItem.Imposto == null || vItem.Imposto.Issqn == null)
                 {
                     // Ainda não houve recolhimento de impostos para este item. 
                     continue;
