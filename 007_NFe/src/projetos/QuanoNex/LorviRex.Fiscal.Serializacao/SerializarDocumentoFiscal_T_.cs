@@ -377,7 +377,7 @@ namespace LorviRex.Fiscal.Serializacao
                                 }
                             }
 
-                            propriedade.SetValue(objeto, lista, null);
+                            propriedade.SetValue(objeto, AjustarLista(lista, tipo), null);
                         }
                         else
                         {
@@ -413,7 +413,7 @@ namespace LorviRex.Fiscal.Serializacao
                                 lista.Add(itemLista);
                             }
 
-                            propriedade.SetValue(objeto, lista, null);
+                            propriedade.SetValue(objeto, AjustarLista(lista, tipo), null);
                         }
                         else
                         {
@@ -523,8 +523,20 @@ namespace LorviRex.Fiscal.Serializacao
 
         private static IList CriarLista(Type tipo)
         {
-            Type tipoConcreto = tipo.IsInterface ? typeof(List<>).MakeGenericType(ObterTipoItem(tipo)) : tipo;
+            Type tipoConcreto = tipo.IsInterface || tipo.IsArray ? typeof(List<>).MakeGenericType(ObterTipoItem(tipo)) : tipo;
             return (IList)Activator.CreateInstance(tipoConcreto, true);
+        }
+
+        private static object AjustarLista(IList lista, Type tipo)
+        {
+            if (!tipo.IsArray)
+            {
+                return lista;
+            }
+
+            Array vetor = Array.CreateInstance(tipo.GetElementType(), lista.Count);
+            lista.CopyTo(vetor, 0);
+            return vetor;
         }
 
         private static Type ObterTipoItem(Type tipoLista)
