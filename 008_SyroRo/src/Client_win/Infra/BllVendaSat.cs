@@ -1011,7 +1011,7 @@ namespace SyroRo.Infra
 
             try
             {
-                if ((valorBaseCalculo != 0.0D || aliquotaPercentual != 0.0D) && (quantidadeVendida != 0.0D || aliquotaReais != 0.0D))
+                if ((valorBaseCalculo.GetValueOrDefault() != 0.0D || aliquotaPercentual.GetValueOrDefault() != 0.0D) && (quantidadeVendida.GetValueOrDefault() != 0.0D || aliquotaReais.GetValueOrDefault() != 0.0D))
                 {
                     this.AdicionarErro("O valor da base de cálculo e alíaquota em percentual não podem ser informados juntos a quantidade vendida e alíquota em reais.");
                     return false;
@@ -1913,6 +1913,8 @@ namespace SyroRo.Infra
                     else
                         ImprimirExtratoCompleto_SetComandos(venda);
                 }
+                else
+                    return false;
 
                 retorno = true;
             }
