@@ -352,7 +352,7 @@ namespace SyroRo.ComunicacaoDll
         {
             SatRetornoBase retornoConsulta = null;
             string nomeArquivo = string.Format("{0:000000}.txt", numeroSessao);
-            string[] arquivosComNomeIndicado = System.IO.Directory.GetFiles("CopiaSeguranca\\", nomeArquivo, System.IO.SearchOption.AllDirectories);
+            string[] arquivosComNomeIndicado = System.IO.Directory.GetFiles(diretorioLogs, nomeArquivo, System.IO.SearchOption.AllDirectories);
             if (arquivosComNomeIndicado.Count() > 0)
             {
                 retornoConsulta = FactorySatRetorno.getInstanciaRetorno(System.IO.File.ReadAllText(arquivosComNomeIndicado.Last(), TipoEncoding));

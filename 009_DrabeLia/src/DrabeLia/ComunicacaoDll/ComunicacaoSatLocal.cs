@@ -294,7 +294,7 @@ namespace SyroRo.ComunicacaoDll
         {
             SatRetornoBase resultado = null;
             string arquivoLog = string.Format(@"{0:000000}.txt", numeroSessao);
-            string[] files = Directory.GetFiles(@"CopiaSeguranca\", arquivoLog, SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(diretorioLogs, arquivoLog, SearchOption.AllDirectories);
             if (files.Count() > 0)
             {
                 resultado = FactorySatRetorno.getInstanciaRetorno(File.ReadAllText(files.Last<string>(), TipoEncoding));
