@@ -39,6 +39,21 @@ namespace SyroRo.ComunicacaoDll
         [DllImport(_DLLNAME, EntryPoint = "DesbloquearSAT", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
         private static extern string DesbloquearSAT(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao);
 
+        [DllImport(_DLLNAME, EntryPoint = "EnviarDadosVenda", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr EnviarDadosVendaPtr(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string dadosVenda);
+
+        [DllImport(_DLLNAME, EntryPoint = "CancelarUltimaVenda", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr CancelarUltimaVendaPtr(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string chave, [MarshalAs(UnmanagedType.LPStr)] string dadosCancelamento);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarSAT", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarSATPtr(int numeroSessao);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarNumeroSessao", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarNumeroSessaoPtr(int numeroSessaoControle, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, int numeroSessaoConsulta);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarStatusOperacional", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarStatusOperacionalPtr(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao);
+
 
 
         public DLLKryptus()
@@ -49,7 +64,7 @@ namespace SyroRo.ComunicacaoDll
 
         string SyroRo.Infra.IDllSat.EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
         {
-            return EnviarDadosVenda(numeroSessao, codigoDeAtivacao, dadosVenda);
+            return Marshal.PtrToStringAnsi(EnviarDadosVendaPtr(numeroSessao, codigoDeAtivacao, dadosVenda));
         }
 
 
@@ -57,13 +72,13 @@ namespace SyroRo.ComunicacaoDll
         {
             chave = chave.Replace("CFe", "Cfe");
             dadosCancelamento = dadosCancelamento.Replace("CFe", "Cfe");
-            return CancelarUltimaVenda(numeroSessao, codigoDeAtivacao, chave, dadosCancelamento);
+            return Marshal.PtrToStringAnsi(CancelarUltimaVendaPtr(numeroSessao, codigoDeAtivacao, chave, dadosCancelamento));
         }
 
 
         string SyroRo.Infra.IDllSat.ConsultarSAT(int numeroSessao)
         {
-            return ConsultarSAT(numeroSessao);
+            return Marshal.PtrToStringAnsi(ConsultarSATPtr(numeroSessao));
         }
 
         string SyroRo.Infra.IDllSat.TesteFimAFim(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
@@ -73,12 +88,12 @@ namespace SyroRo.ComunicacaoDll
 
         string SyroRo.Infra.IDllSat.ConsultarStatusOperacional(int numeroSessao, string codigoDeAtivacao)
         {
-            return ConsultarStatusOperacional(numeroSessao, codigoDeAtivacao);
+            return Marshal.PtrToStringAnsi(ConsultarStatusOperacionalPtr(numeroSessao, codigoDeAtivacao));
         }
 
         string SyroRo.Infra.IDllSat.ConsultarNumeroSessao(int numeroSessaoControle, string codigoDeAtivacao, int numeroSessaoConsulta)
         {
-            return ConsultarNumeroSessao(numeroSessaoControle, codigoDeAtivacao, numeroSessaoConsulta);
+            return Marshal.PtrToStringAnsi(ConsultarNumeroSessaoPtr(numeroSessaoControle, codigoDeAtivacao, numeroSessaoConsulta));
         }
 
         string SyroRo.Infra.IDllSat.ConsultarInterfaceDeRede(int numeroSessao, string codigoDeAtivacao, string dadosConfiguracao)
