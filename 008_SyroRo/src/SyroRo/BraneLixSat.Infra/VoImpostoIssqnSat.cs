@@ -5,13 +5,13 @@ namespace SyroRo.Infra
 {
     public class VoImpostoIssqnSat
     {
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vDeducISSQN", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Sat, IdPai = "U02", Id="U01")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vDeducISSQN", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Sat, IdPai = "U01", Id="U02")]
         public double ValorDeducoesIssqn { get; set; }
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vBC", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Documento, IdPai = "U03", Id="U01")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vBC", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Documento, IdPai = "U01", Id="U03")]
         public double ValorBaseCalculo { get; set; }
         [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vAliq", TipoPropriedade = TipoPropriedadeXml.Decimal, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:000.00}", Origem = OrigemElemento.Sat, Id="U04", IdPai = "U01")]
         public double AliquotaPercentual { get; set; }
-        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vISSQN", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Documento, IdPai = "U05", Id="U01")]
+        [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "vISSQN", TipoPropriedade = TipoPropriedadeXml.Decimal, ValorMinimo = 0, ValorMaximo = 9999999999999.99, MinimoOcorrencias = 1, MaximoOcorrencias = 1, Formato="{0:0.00}", Origem = OrigemElemento.Documento, IdPai = "U01", Id="U05")]
         public double ValorIssQn { get; set; }
         [InformacaoFiscal(TipoElemento = TipoElementoXml.Atributo, Nome = "cMunFG", TipoPropriedade = TipoPropriedadeXml.String, MinimoOcorrencias = 0, MaximoOcorrencias = 1, Formato="{0:0}", Origem = OrigemElemento.Sat, Id="U06", IdPai = "U01")]
         public string CodigoMunicipio { get; set; }
