@@ -67,8 +67,8 @@ namespace SyroRo.Infra
             IdPai = "B01",
             MinimoOcorrencias = 1,
             MaximoOcorrencias = 1,
-            ValorMinimo = 6,
-            ValorMaximo = 6,
+            ValorMinimo = 0,
+            ValorMaximo = 999999,
             Origem = OrigemElemento.DigitadoPeloUsuarioECalculadoAutomaticamente)]
         public int NumeroDocumento { get; set; }
 
@@ -182,8 +182,8 @@ namespace SyroRo.Infra
             IdPai = "B01",
             MinimoOcorrencias = 1,
             MaximoOcorrencias = 1,
-            ComprimentoMinimo = 3,
-            ComprimentoMaximo = 3,
+            ComprimentoMinimo = 1,
+            ComprimentoMaximo = 344,
             Origem = OrigemElemento.DigitadoPeloUsuarioECalculadoAutomaticamente)]
         public string AssinaturaDigitalQrcode { get; set; }
 
