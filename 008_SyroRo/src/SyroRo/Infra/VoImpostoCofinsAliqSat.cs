@@ -48,7 +48,7 @@ namespace SyroRo.Infra
             TipoElemento = TipoElementoXml.Propriedade,
             Nome = "vCOFINS",
             TipoPropriedade = TipoPropriedadeXml.Decimal,
-            Formato = "{0:0.0000}",
+            Formato = "{0:0.00}",
             ValorMinimo = 0,
             ValorMaximo = 99999999999.99,
             MinimoOcorrencias = 1,
