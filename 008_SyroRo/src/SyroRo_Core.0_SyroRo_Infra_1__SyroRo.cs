@@ -264,7 +264,7 @@ namespace SyroRo.Infra
 
         [XmlSerializer.Atributos.InformacaoFiscal(TipoElemento = TipoElementoXml.SimpleType,
             TipoPropriedade = TipoPropriedadeXml.Inteiro, Nome = "nCFe", Id = "B06", IdPai = "B01",
-            MinimoOcorrencias = 1, MaximoOcorrencias = 1, ValorMinimo = 6, ValorMaximo = 6,
+            MinimoOcorrencias = 1, MaximoOcorrencias = 1, ValorMinimo = 0, ValorMaximo = 999999,
             Origem = OrigemElemento.AplicacaoPrincipal)]
         public int NumeroDocumento { get; set; }
 
