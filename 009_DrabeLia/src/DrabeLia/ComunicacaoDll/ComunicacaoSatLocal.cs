@@ -216,7 +216,7 @@ namespace SyroRo.ComunicacaoDll
                 LogErro(sessao2, "satEmProcessamentoTenteNovamente", "Sessão Anterior:" + retPrimeiraTentativa.NumeroSessao.ToString(), ex);
                 throw new SatException(sessao2, string.Format("Entre em contato com o suporte. Erro ao executar o comando 'satEmProcessamentoTenteNovamente':\r\n {0}", ex.Message), ex);
             }
-            return retTentativaConsultar;
+            return retTentativaConsultar ?? retPrimeiraTentativa;
         }
 
         public SatRetornoBase ConsultarSat(int numeroSessao)
@@ -539,9 +539,12 @@ namespace SyroRo.ComunicacaoDll
 
         public static int GerarNumeroSessao()
         {
-            int codigo = lerUltimoCodigo();
+            int codigo = -1;
+            Mutex mutexSessao = new Mutex(false, _NomeArquivoCodigo);
+            try { mutexSessao.WaitOne(); } catch (AbandonedMutexException) { }
             try
             {
+                codigo = lerUltimoCodigo();
                 //fazer o set do código que será retornado
                 if (codigo == -1)
                     codigo = 100000; 
@@ -559,6 +562,11 @@ namespace SyroRo.ComunicacaoDll
             catch (Exception ex)
             {
                 throw new Exception("Não foi possível gerar o número de sessão", ex);
+            }
+            finally
+            {
+                mutexSessao.ReleaseMutex();
+                mutexSessao.Dispose();
             }
             return codigo;
         }
