@@ -45,24 +45,42 @@ namespace SyroRo.ComunicacaoDll
         [DllImport(_DLLNAME, CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
         private static extern string ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao);
 
+        [DllImport(_DLLNAME, EntryPoint = "EnviarDadosVenda", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr EnviarDadosVendaPtr(int numeroSessao, string codigoDeAtivacao, string dadosVenda);
+
+        [DllImport(_DLLNAME, EntryPoint = "CancelarUltimaVenda", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr CancelarUltimaVendaPtr(int numeroSessao, string codigoDeAtivacao, string chave, string dadosCancelamento);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarSAT", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarSATPtr(int numeroSessao);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarNumeroSessao", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarNumeroSessaoPtr(int numeroSessaoControle, string codigoDeAtivacao, int numeroSessaoConsulta);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarStatusOperacional", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarStatusOperacionalPtr(int numeroSessao, string codigoDeAtivacao);
+
+        [DllImport(_DLLNAME, EntryPoint = "ConsultarUltimaSessaoFiscal", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr ConsultarUltimaSessaoFiscalPtr(int numeroSessao, string codigoDeAtivacao);
+
         #endregion
 
         #region  Metodos Implementados via interface
 
         string IDllSat.EnviarDadosVenda(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
         {
-            return EnviarDadosVenda(numeroSessao, codigoDeAtivacao, dadosVenda);
+            return Marshal.PtrToStringAnsi(EnviarDadosVendaPtr(numeroSessao, codigoDeAtivacao, dadosVenda));
         }
         string IDllSat.CancelarUltimaVenda(int numeroSessao, string codigoDeAtivacao, string chave, string dadosCancelamento)
         {
             chave = chave.Replace("CFe", "Cfe");
             dadosCancelamento = dadosCancelamento.Replace("CFe", "Cfe");
 
-            return CancelarUltimaVenda(numeroSessao, codigoDeAtivacao, chave, dadosCancelamento);
+            return Marshal.PtrToStringAnsi(CancelarUltimaVendaPtr(numeroSessao, codigoDeAtivacao, chave, dadosCancelamento));
         }
         string IDllSat.ConsultarSAT(int numeroSessao)
         {
-            return ConsultarSAT(numeroSessao);
+            return Marshal.PtrToStringAnsi(ConsultarSATPtr(numeroSessao));
         }
 
         string IDllSat.TesteFimAFim(int numeroSessao, string codigoDeAtivacao, string dadosVenda)
@@ -72,12 +90,12 @@ namespace SyroRo.ComunicacaoDll
 
         string IDllSat.ConsultarStatusOperacional(int numeroSessao, string codigoDeAtivacao)
         {
-            return ConsultarStatusOperacional(numeroSessao, codigoDeAtivacao);
+            return Marshal.PtrToStringAnsi(ConsultarStatusOperacionalPtr(numeroSessao, codigoDeAtivacao));
         }
 
         string IDllSat.ConsultarNumeroSessao(int numeroSessaoControle, string codigoDeAtivacao, int numeroSessaoConsulta)
         {
-            return ConsultarNumeroSessao(numeroSessaoControle, codigoDeAtivacao, numeroSessaoConsulta);
+            return Marshal.PtrToStringAnsi(ConsultarNumeroSessaoPtr(numeroSessaoControle, codigoDeAtivacao, numeroSessaoConsulta));
         }
 
         string IDllSat.ConsultarInterfaceDeRede(int numeroSessao, string codigoDeAtivacao, string dadosConfiguracao)
@@ -117,7 +135,7 @@ namespace SyroRo.ComunicacaoDll
 
         string IDllSat.ConsultarUltimaSessaoFiscal(int numeroSessao, string codigoDeAtivacao)
         {
-            return ConsultarUltimaSessaoFiscal(numeroSessao, codigoDeAtivacao);
+            return Marshal.PtrToStringAnsi(ConsultarUltimaSessaoFiscalPtr(numeroSessao, codigoDeAtivacao));
         }
 
         #endregion
