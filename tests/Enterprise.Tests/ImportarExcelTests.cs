@@ -90,6 +90,7 @@ namespace Enterprise.Tests
         public void ImportarExcel_cadastra_as_novas_atualiza_a_existente_e_grava_o_acerto_de_estoque()
         {
             CadastroInicial();
+            Sql("UPDATE Mercadoria SET VendaAtacado = 14, estoque_minimo = 6");
             string planilha = Path.Combine(pasta, "produtos.xlsx");
             Planilha.Gravar(planilha,
                 new object[] { "Código", "Descrição", "Venda", "Compra", "2º Código", "Unid", "Estoque", "NCM", "Grupo", "CST", "ICMS" },
@@ -125,6 +126,8 @@ namespace Enterprise.Tests
                 "7890000000031|FEIJAO 1KG|8.5000|UN|07133319||MERCEARIA|0.0000",
                 "7890000000048|CAFE 500G|15.9000|KG||" + aliq + "|BEBIDAS|" }, Linhas(Mercadorias));
             Assert.Equal(new[] { "KG|ImpExcel", "PCT|Imp ORC", "UN|" }, Linhas("SELECT sigla_unid, operator FROM Unidade ORDER BY sigla_unid"));
+            // sem as colunas de atacado e estoque mínimo, a existente guarda os seus
+            Assert.Equal(new[] { "14.0000|6.0000" }, Linhas("SELECT VendaAtacado, estoque_minimo FROM Mercadoria WHERE descricao = 'CAFE 500G'"));
             Assert.Equal(new[] { "5|HORTIFRUTI", "6|MERCEARIA", "7|BEBIDAS" }, Linhas("SELECT id_grupo, desc_grupo FROM Grupo ORDER BY id_grupo"));
             Assert.Equal(new[] { "7890000000017,10", "7890000000048,2.5" }, File.ReadAllLines(Path.Combine(pasta, "AcertoEstoque.txt")));
             Assert.Contains("\"Codigo\":\"Column0\"", File.ReadAllText("ImportarExcelMercadoria.json"));

@@ -69,6 +69,16 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PertoComALinhaCheiaENegritoPassaOTextoParaALinhaSeguinte()
+        {
+            var perto = new ImpressaoNaoFiscal.Perto.PertoParalela1aG { QuantidadeColunas = 4 };
+            perto.adicionarTexto("ABCD");
+            perto.habilitarNegrito();
+            perto.adicionarTexto("EF");
+            Assert.EndsWith("EF", perto.ConteudoAImprimir.ToString());
+        }
+
+        [Fact]
         public void CupomNaImpressoraPdfViraPdfComAsLinhas()
         {
             string arquivo = Path.Combine(spool, "cupom.pdf");

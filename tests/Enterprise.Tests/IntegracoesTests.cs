@@ -266,6 +266,9 @@ namespace Enterprise.Tests
                 var item = Assert.Single(multi.OrcamentoAtivo.ListaItens);
                 Assert.Equal(new object[] { "7891000100103", 2m, 24.9m, 3 }, new object[] { item.CodBar, item.Qtd, item.ValorUnitario, item.Cod_Vendedor });
                 Assert.Equal(49.8m, Assert.Single(multi.OrcamentoAtivo.ListaPagamento).ValorPago);
+                // carregada de novo, a pré-venda não repete o pagamento
+                Assert.True(multi.CarregarOrcamento("345"));
+                Assert.Equal(49.8m, Assert.Single(multi.OrcamentoAtivo.ListaPagamento).ValorPago);
                 Assert.True(multi.EmitirOrcamento());
 
                 multi.VendaFinalizada(true, Cupom("NFCE_1_88", multi.OrcamentoAtivo));

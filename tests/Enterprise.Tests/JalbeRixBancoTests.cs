@@ -40,9 +40,12 @@ namespace Enterprise.Tests
             var novo = new Cliente { Nome_Razao = "MARIA APARECIDA TESTE", Cpf_Cnpj = "123.456.789-09", Fisica_Juridica = 1, TipoIE = 9, Estado = "SP" };
             novo.Fone_Cliente.Add(new Fone_Cliente { Fone_Cliente1 = "(11) 3333-4444", Tipo_Telefone = (int)daoClientes.TipoFone.Prioritario });
 
-            daoClientes.CadastrarClienteVenda(novo, "(11) 98888-7777", "Teste");
+            Login.Operador = "CAIXA7";
+            try { daoClientes.CadastrarClienteVenda(novo, "(11) 98888-7777", "Teste"); }
+            finally { Login.Operador = ""; }
 
             Assert.NotEqual(0, novo.Id_Cliente);
+            Assert.Equal("CAIXA7", Semear.Sql("SELECT Operator FROM Cliente WHERE Id_Cliente = @p0", novo.Id_Cliente));
             var porCpf = daoClientes.BuscaPorCpfCnpj("12345678909", "Teste");
             var cliente = Assert.Single(porCpf);
             Assert.Equal(novo.Id_Cliente, cliente.Id_Cliente);
@@ -97,6 +100,7 @@ namespace Enterprise.Tests
             Assert.True(new ParametroSQL_bool("Teste.DaMaquina", true, false).Valor);
             // A linha é desta máquina: a configuração global de mesmo nome continua no padrão.
             Assert.False(new ParametroSQL_bool("Teste.DaMaquina", false, false).Valor);
+            Assert.Equal(".T.", new daoParamGeral().LerParametro("Teste.DaMaquina"));
 
             using (var db = new Entities(WelroRelSQL.StringConnection()))
             {

@@ -362,6 +362,7 @@ namespace Enterprise.Tests
                 Assert.Contains("<vCFe>57.47</vCFe>", pedido.SAT_XML);
                 Assert.Contains("<vTroco>2.53</vTroco>", pedido.SAT_XML);
                 Assert.Equal(pedido.CHV_SAT.Substring(34, 6), pedido.NUM_CFE.PadLeft(6, '0'));
+                Assert.Equal(pedido.CHV_SAT.Substring(25, 9), pedido.NR_SAT); // o número de série do SAT
                 Assert.Equal(new[] { -2.53m, 60m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
                 Assert.Equal(2, pedido.SAT_Item.Count);
             }

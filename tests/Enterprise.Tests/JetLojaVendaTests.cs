@@ -83,5 +83,32 @@ namespace Enterprise.Tests
             Assert.Equal(1.94m, venda.ListaItens[0].AcrescimoRateio + venda.ListaItens[1].AcrescimoRateio);
             Assert.Equal(36.86m, venda.Total);
         }
+
+        [Fact]
+        public void EtiquetaDaBalanca_PesoVezesAQuantidadeDigitadaNoSubtotal()
+        {
+            Assert.True(daoMercadorias.CadastrarNovaMercadoria("77", "ALCATRA", 40m, "0", "KG", 7m, "00", "02013000"));
+            var venda = new JetLojaVenda.Class.boVenda();
+            JetLojaVenda.Class.boVenda.LayOutCodigoBalanca = "2CCCCCPPPPPPD";
+            try
+            {
+                // código 77, 1,250 kg, vezes 2
+                Assert.True(venda.VenderItem(new JetLojaVenda.Class.boVenda.ItemVenda(venda, "2000770012500", 2m)));
+            }
+            finally
+            {
+                JetLojaVenda.Class.boVenda.LayOutCodigoBalanca = "";
+            }
+            Assert.Equal(2.5m, venda.ListaItens[0].Qtd);
+            Assert.Equal(100m, venda.Total);
+        }
+
+        [Fact]
+        public void MensagemDoCupom_SemAExpressaoVFP()
+        {
+            var venda = new JetLojaVenda.Class.boVenda();
+            venda.mensagemPromocional.SetMensagemPromocional("VOLTE SEMPRE <<VFP=DATE()/VFP>>");
+            Assert.Equal("VOLTE SEMPRE", venda.mensagemPromocional.ToString(null));
+        }
     }
 }

@@ -74,6 +74,13 @@ namespace Enterprise.Tests
             Assert.Equal("01", Texto(xml, "//n:pag/n:tPag", ns));
             Assert.Equal("47.00", Texto(xml, "//n:pag/n:vPag", ns));
             Assert.Equal("qrCodeTemporario".PadRight(100), Texto(xml, "//n:infNFeSupl/n:qrCode", ns));
+
+            // o código de segurança com menos de 8 dígitos entra na chave com zeros à esquerda
+            var curta = new ProxyNfe();
+            VendaNfceTeste.Montar(curta, "1234567");
+            string chaveCurta = "";
+            Assert.True(curta.ObterChaveAcesso(ref chaveCurta));
+            Assert.Matches(@"^3519081122233300018165001000000123101234567\d$", chaveCurta);
         }
 
         [Fact]

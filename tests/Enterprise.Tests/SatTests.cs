@@ -138,6 +138,9 @@ namespace Enterprise.Tests
                 XElement ideSat = infSat.Element("ide");
                 Assert.Equal(DateTime.ParseExact((string)ideSat.Element("dEmi") + (string)ideSat.Element("hEmi"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture), ide.DataEmissao);
                 Assert.Equal(23.25, lida.DadosVenda.Totais.ValorTotal);
+
+                // PIS ST pela base e a alíquota em percentual, sem quantidade nem alíquota em reais
+                Assert.True(VendaDoisItens().DefinirPisSt(1, 21.0, 0.0165));
             }
             finally
             {

@@ -12,11 +12,11 @@ namespace Enterprise.Tests
     {
         public static readonly DateTime DataEmissao = new DateTime(2019, 8, 22, 11, 50, 30);
 
-        public static void Montar(ProxyNfe nfce)
+        public static void Montar(ProxyNfe nfce, string codigoSeguranca = "12345678")
         {
             Assert.True(nfce.IniciarVenda());
             Assert.True(nfce.DefinirNumeracaoDocumento(CodigoModeloDocumento.code65, 123, 1));
-            Assert.True(nfce.DefinirIdentificacao("35", "12345678", "VENDA", IndicadorFormaPagamentoNfe.iPagamentoVista, TipoOperacao.toSaida,
+            Assert.True(nfce.DefinirIdentificacao("35", codigoSeguranca, "VENDA", IndicadorFormaPagamentoNfe.iPagamentoVista, TipoOperacao.toSaida,
                 IndicadorLocalDestino.ldInterna, "3550308", FormatoImpressaoDanfe.fidNFCe, TipoEmissaoNfe.tenNormal, TipoAmbiente.tahhHomologacao,
                 FinalidadeEmissaoNfe.feNormal, IndicadorOperacaoConsumidorFinal.cofOperacaoConsumidorFinal, IndicadorPresencaComprador.ipcOperacaoPresencial,
                 ProcessoEmissao.peAplicativoContribuinte, "JetLoja 1.0", DataEmissao, DateTime.MinValue, DateTime.MinValue, null));
