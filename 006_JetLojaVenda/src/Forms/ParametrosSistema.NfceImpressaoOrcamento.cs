@@ -89,32 +89,32 @@ namespace JetLojaVenda.Forms
         {
             if (!string.IsNullOrWhiteSpace(JetLojaVenda.Class.ParametrosSQL.NFCe.IdToken.Valor))
             {
-                ((TextBox)txtNomeCertificado).Text = JetLojaVenda.Class.ParametrosSQL.NFCe.NomeCertificado.Valor;
-                ((TextBox)txtCscToken).Text = JetLojaVenda.Class.ParametrosSQL.NFCe.CscTOKEN.Valor;
-                ((TextBox)txtIdToken).Text = JetLojaVenda.Class.ParametrosSQL.NFCe.IdToken.Valor;
+                txtNomeCertificado.Text = JetLojaVenda.Class.ParametrosSQL.NFCe.NomeCertificado.Valor;
+                txtCscToken.Text = JetLojaVenda.Class.ParametrosSQL.NFCe.CscTOKEN.Valor;
+                txtIdToken.Text = JetLojaVenda.Class.ParametrosSQL.NFCe.IdToken.Valor;
             }
 
-            ((CheckBox)chkVinco_Expect100Continue).Checked = JetLojaVenda.Class.ParametrosSQL.NFCe.Expect100Continue.Valor;
+            chkVinco_Expect100Continue.Checked = JetLojaVenda.Class.ParametrosSQL.NFCe.Expect100Continue.Valor;
 
-            ((TextBox)txtVinco_URLBaseWebService).Text = JetLojaVenda.Class.ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor;
+            txtVinco_URLBaseWebService.Text = JetLojaVenda.Class.ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor;
 
             if (Login.Operador != "TELREBEX")
             {
-                ((CheckBox)chkVinco_Expect100Continue).Enabled = false;
-                ((TextBox)txtVinco_URLBaseWebService).Enabled = false;
+                chkVinco_Expect100Continue.Enabled = false;
+                txtVinco_URLBaseWebService.Enabled = false;
             }
 
             if (boVenda.CFesDisponiveis().Contains(CodigoModeloDocumento.NFC_e))
             {
                 if (JetLojaVenda.Class.ParametrosSQL.NFCe.PermitirContingencia.Valor)
                 {
-                    ((Label)lblContingenciaOffLine).Text = "Contingência off-line Autorizada";
+                    lblContingenciaOffLine.Text = "Contingência off-line Autorizada";
                 }
                 else
-                    ((Label)lblContingenciaOffLine).Text = "Contingência off-line Desabilitada";
+                    lblContingenciaOffLine.Text = "Contingência off-line Desabilitada";
             }
             else
-                ((Label)lblContingenciaOffLine).Text = "NFC-e desabilitada";
+                lblContingenciaOffLine.Text = "NFC-e desabilitada";
         }
 
         void BuscarCertificados()
@@ -122,7 +122,7 @@ namespace JetLojaVenda.Forms
             string strErro = null;
             if (CertificadoX509.SelecionarCertificadoWindows(ref strErro))
             {
-                ((TextBox)txtNomeCertificado).Text = strErro;
+                txtNomeCertificado.Text = strErro;
             }
         }
 
@@ -133,22 +133,22 @@ namespace JetLojaVenda.Forms
 
         private void btnSalvarNFce_Click(object sender, EventArgs e)
         {
-            if (!string.IsNullOrWhiteSpace(((TextBox)txtIdToken).Text.Trim()))
+            if (!string.IsNullOrWhiteSpace(txtIdToken.Text.Trim()))
             {
                 int tst;
-                if (!int.TryParse(((TextBox)txtIdToken).Text.Trim(), out tst))
+                if (!int.TryParse(txtIdToken.Text.Trim(), out tst))
                 {
                     MessageBox.Show("Numero ID CSC inválido");
-                    ((TextBox)txtIdToken).Focus();
+                    txtIdToken.Focus();
                     return;
                 }
             }
 
-            JetLojaVenda.Class.ParametrosSQL.NFCe.NomeCertificado.Valor = ((TextBox)txtNomeCertificado).Text.Trim();
-            JetLojaVenda.Class.ParametrosSQL.NFCe.CscTOKEN.Valor = ((TextBox)txtCscToken).Text.Trim();
-            JetLojaVenda.Class.ParametrosSQL.NFCe.IdToken.Valor = ((TextBox)txtIdToken).Text.Trim();
-            JetLojaVenda.Class.ParametrosSQL.NFCe.Expect100Continue.Valor = ((CheckBox)chkVinco_Expect100Continue).Checked;
-            JetLojaVenda.Class.ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = ((TextBox)txtVinco_URLBaseWebService).Text.Trim();
+            JetLojaVenda.Class.ParametrosSQL.NFCe.NomeCertificado.Valor = txtNomeCertificado.Text.Trim();
+            JetLojaVenda.Class.ParametrosSQL.NFCe.CscTOKEN.Valor = txtCscToken.Text.Trim();
+            JetLojaVenda.Class.ParametrosSQL.NFCe.IdToken.Valor = txtIdToken.Text.Trim();
+            JetLojaVenda.Class.ParametrosSQL.NFCe.Expect100Continue.Valor = chkVinco_Expect100Continue.Checked;
+            JetLojaVenda.Class.ParametrosSQL.NFCe.Vinco_URLBaseWebService.Valor = txtVinco_URLBaseWebService.Text.Trim();
             EditMode = false;
             Load_CfgImpressora();
         }
@@ -179,9 +179,9 @@ namespace JetLojaVenda.Forms
 
         private void cmdPortal_Click(object sender, EventArgs e)
         {
-            if (((String)ParametrosSQL.Emitente.UF.Valor.ToUpper().Trim()) == "SP")
+            if (ParametrosSQL.Emitente.UF.Valor.ToUpper().Trim() == "SP")
                 System.Diagnostics.Process.Start("http://www.nfce.fazenda.sp.gov.br/NFCePortal/");
-            else if (((String)ParametrosSQL.Emitente.UF.Valor.ToUpper().Trim()) == "RJ")
+            else if (ParametrosSQL.Emitente.UF.Valor.ToUpper().Trim() == "RJ")
                 System.Diagnostics.Process.Start("http://www4.fazenda.rj.gov.br/sefaz-dfe-crednfce/paginas/identificacao.jsf");
         }
 
@@ -201,49 +201,49 @@ namespace JetLojaVenda.Forms
             // verifica qual é a instuição de impressora que esta no parametro antes de colocar no combo
             try
             {
-                ((ComboBox)cmbFabricante).SelectedIndex = ((ComboBox)cmbFabricante).FindStringExact(JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor.Trim());
+                cmbFabricante.SelectedIndex = cmbFabricante.FindStringExact(JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor.Trim());
             }
             catch
             {
-                ((ComboBox)cmbFabricante).SelectedIndex = 1;
+                cmbFabricante.SelectedIndex = 1;
             }
             try
             {
-                ((CheckBox)chkGaveta).Checked = JetLojaVenda.Class.ParametrosSQL.Impressora.Gaveta.Valor;
-                ((CheckBox)chkLimparBuffer).Checked = JetLojaVenda.Class.ParametrosSQL.Impressora.LimparBuffer.Valor;
-                ((TextBox)txtColunas).Text = JetLojaVenda.Class.ParametrosSQL.Impressora.QuantidadeColunas.Valor.ToString();
-                ((TextBox)txtInicializacao).Text = JetLojaVenda.Class.ParametrosSQL.Impressora.StringInicializacao.Valor;
+                chkGaveta.Checked = JetLojaVenda.Class.ParametrosSQL.Impressora.Gaveta.Valor;
+                chkLimparBuffer.Checked = JetLojaVenda.Class.ParametrosSQL.Impressora.LimparBuffer.Valor;
+                txtColunas.Text = JetLojaVenda.Class.ParametrosSQL.Impressora.QuantidadeColunas.Valor.ToString();
+                txtInicializacao.Text = JetLojaVenda.Class.ParametrosSQL.Impressora.StringInicializacao.Valor;
 
-                (((ComboBox)cmbCFe)).Items.Clear();
+                cmbCFe.Items.Clear();
                 foreach (CodigoModeloDocumento cfe in boVenda.CFesDisponiveis())
                 {
-                    ((ComboBox)cmbCFe).Items.Add(cfe);
+                    cmbCFe.Items.Add(cfe);
                 }
-                if (((ComboBox)cmbCFe).Items.Count == 1)
+                if (cmbCFe.Items.Count == 1)
                 {
-                    ((Label)lblCfe).Visible = false;
-                    ((ComboBox)cmbCFe).Visible = false;
+                    lblCfe.Visible = false;
+                    cmbCFe.Visible = false;
                 }
                 try
                 {
-                    ((ComboBox)cmbCFe).SelectedIndex = ((ComboBox)cmbCFe).FindStringExact(((CodigoModeloDocumento)JetLojaVenda.Class.ParametrosSQL.Impressora.SelectedCFe.Valor).ToString());
+                    cmbCFe.SelectedIndex = cmbCFe.FindStringExact(((CodigoModeloDocumento)JetLojaVenda.Class.ParametrosSQL.Impressora.SelectedCFe.Valor).ToString());
                 }
                 catch
                 {
-                    ((ComboBox)cmbCFe).SelectedIndex = 0;
+                    cmbCFe.SelectedIndex = 0;
                 }
                 
-                ((ComboBox)cmbPrgImprimirPDF).DataSource = Enum.GetValues(typeof(ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao));
+                cmbPrgImprimirPDF.DataSource = Enum.GetValues(typeof(ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao));
                 try
                 {
                     string teste = ((ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao)JetLojaVenda.Class.ParametrosSQL.Impressora.PrgImpressao.Valor).ToString();
-                    ((ComboBox)cmbPrgImprimirPDF).SelectedIndex = ((ComboBox)cmbPrgImprimirPDF).FindStringExact(teste.ToString());
+                    cmbPrgImprimirPDF.SelectedIndex = cmbPrgImprimirPDF.FindStringExact(teste.ToString());
                 }
                 catch
                 {
-                    ((ComboBox)cmbPrgImprimirPDF).SelectedIndex = 1;
+                    cmbPrgImprimirPDF.SelectedIndex = 1;
                 }
-                ((TextBox)txtLinhasFinalCupom).Text = JetLojaVenda.Class.ParametrosSQL.Impressora.LinhasFinalCupom.Valor.ToString("000");
+                txtLinhasFinalCupom.Text = JetLojaVenda.Class.ParametrosSQL.Impressora.LinhasFinalCupom.Valor.ToString("000");
             }
             catch (Exception ex)
             {
@@ -254,22 +254,22 @@ namespace JetLojaVenda.Forms
         }
         private void btnSalvarCfgImpressora_Click(object sender, EventArgs e)
         {
-            JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor = ((ComboBox)cmbLocalImpressora).Text.Trim();
-            if (((ComboBox)cmbFabricante).SelectedItem != null)
-                JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor = ((ComboBox)cmbFabricante).SelectedItem.ToString();
-            JetLojaVenda.Class.ParametrosSQL.Impressora.Gaveta.Valor = ((CheckBox)chkGaveta).Checked;
-            JetLojaVenda.Class.ParametrosSQL.Impressora.LimparBuffer.Valor = ((CheckBox)chkLimparBuffer).Checked;
+            JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor = cmbLocalImpressora.Text.Trim();
+            if (cmbFabricante.SelectedItem != null)
+                JetLojaVenda.Class.ParametrosSQL.Impressora.Fabricante.Valor = cmbFabricante.SelectedItem.ToString();
+            JetLojaVenda.Class.ParametrosSQL.Impressora.Gaveta.Valor = chkGaveta.Checked;
+            JetLojaVenda.Class.ParametrosSQL.Impressora.LimparBuffer.Valor = chkLimparBuffer.Checked;
             if (Login.Operador == "TELREBEX")
             {
-                JetLojaVenda.Class.ParametrosSQL.Impressora.StringInicializacao.Valor = ((TextBox)txtInicializacao).Text.Trim();
+                JetLojaVenda.Class.ParametrosSQL.Impressora.StringInicializacao.Valor = txtInicializacao.Text.Trim();
                 int colunas = 0;
-                if (int.TryParse(((TextBox)txtColunas).Text.Trim(), out colunas))
+                if (int.TryParse(txtColunas.Text.Trim(), out colunas))
                     JetLojaVenda.Class.ParametrosSQL.Impressora.QuantidadeColunas.Valor = colunas;
             }
 
             try
             {
-                JetLojaVenda.Class.ParametrosSQL.Impressora.SelectedCFe.Valor = (int)(CodigoModeloDocumento)((ComboBox)cmbCFe).SelectedItem;
+                JetLojaVenda.Class.ParametrosSQL.Impressora.SelectedCFe.Valor = (int)(CodigoModeloDocumento)cmbCFe.SelectedItem;
             }
             catch
             {
@@ -277,7 +277,7 @@ namespace JetLojaVenda.Forms
             }
             try
             {
-                JetLojaVenda.Class.ParametrosSQL.Impressora.PrgImpressao.Valor = (int)(ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao)((ComboBox)cmbPrgImprimirPDF).SelectedItem;
+                JetLojaVenda.Class.ParametrosSQL.Impressora.PrgImpressao.Valor = (int)(ImpressaoNaoFiscal.ModoGraficoPDF.PrgImpressao)cmbPrgImprimirPDF.SelectedItem;
             }
             catch
             {
@@ -295,23 +295,23 @@ namespace JetLojaVenda.Forms
 
         private void cmbFabricante_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ((ComboBox)cmbLocalImpressora).Items.Clear();
-            ((ComboBox)cmbLocalImpressora).Items.Add("");
-            if (((ComboBox)cmbFabricante).SelectedItem.ToString() == "SEM IMPRESSORA")
+            cmbLocalImpressora.Items.Clear();
+            cmbLocalImpressora.Items.Add("");
+            if (cmbFabricante.SelectedItem.ToString() == "SEM IMPRESSORA")
             {
                 // Definir campo do Local da Impressora como NULO
-                ((ComboBox)cmbLocalImpressora).SelectedIndex = -1;
-                ((ComboBox)cmbLocalImpressora).Visible = false;
-                ((Label)lblLocalImpressora).Visible = false;
+                cmbLocalImpressora.SelectedIndex = -1;
+                cmbLocalImpressora.Visible = false;
+                lblLocalImpressora.Visible = false;
             }
             else
             {
-                ((ComboBox)cmbLocalImpressora).Visible = true;
-                ((Label)lblLocalImpressora).Visible = true;
+                cmbLocalImpressora.Visible = true;
+                lblLocalImpressora.Visible = true;
                 try
                 {
                     foreach (string printer in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
-                        (((ComboBox)cmbLocalImpressora)).Items.Add(printer);
+                        cmbLocalImpressora.Items.Add(printer);
                 }
                 catch (Exception ex)
                 {
@@ -320,9 +320,9 @@ namespace JetLojaVenda.Forms
                 }
                 try
                 {
-                    ((ComboBox)cmbLocalImpressora).SelectedIndex = ((ComboBox)cmbLocalImpressora).FindStringExact(JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor.Trim());
+                    cmbLocalImpressora.SelectedIndex = cmbLocalImpressora.FindStringExact(JetLojaVenda.Class.ParametrosSQL.Impressora.NomeImpressora.Valor.Trim());
                 }
-                catch { ((ComboBox)cmbLocalImpressora).SelectedIndex = -1; }
+                catch { cmbLocalImpressora.SelectedIndex = -1; }
             }
             
             EditMode = true;
@@ -346,26 +346,26 @@ namespace JetLojaVenda.Forms
                 ((TabControl)frmTipoOrcamento).SelectedTab = tabKhan;
             }
 
-            ((TextBox)txtOrcNcmPadrao).Text = ParametrosSQL.Orcamento.NcmPadrao.Valor;
-            ((TextBox)txtOrcCodTaxaEntrega).Text = ParametrosSQL.Orcamento.CodTaxaEntrega.Valor;
+            txtOrcNcmPadrao.Text = ParametrosSQL.Orcamento.NcmPadrao.Valor;
+            txtOrcCodTaxaEntrega.Text = ParametrosSQL.Orcamento.CodTaxaEntrega.Valor;
             txtOrcCodTaxaEntrega_Validated(new Object(), new EventArgs());
-            ((CheckBox)chkOrcPrimeiro).Checked = ParametrosSQL.Orcamento.OrcamentoPrimeiro.Valor;
-            ((TextBox)txtDirImport).Text = ParametrosSQL.Orcamento.DiretorioImportacao.Valor;
-            ((TextBox)txtDirExport).Text = ParametrosSQL.Orcamento.DiretorioExportacao.Valor;
-            ((TextBox)txtDaysToDeadFile).Text = ParametrosSQL.Orcamento.DaysToDead.Valor.ToString();
+            chkOrcPrimeiro.Checked = ParametrosSQL.Orcamento.OrcamentoPrimeiro.Valor;
+            txtDirImport.Text = ParametrosSQL.Orcamento.DiretorioImportacao.Valor;
+            txtDirExport.Text = ParametrosSQL.Orcamento.DiretorioExportacao.Valor;
+            txtDaysToDeadFile.Text = ParametrosSQL.Orcamento.DaysToDead.Valor.ToString();
 
-            ((TextBox)txtAnotaAiToken).Text = ParametrosSQL.AnotaAI.Token.Valor;
-            ((ComboBox)cmbAnotaAI_MudarStatus).SelectedIndex = ParametrosSQL.AnotaAI.MudarStatusPara.Valor;
-            ((CheckBox)chkAnotaAI_emProducao).Checked = ParametrosSQL.AnotaAI.ListarProducao.Valor;
-            ((CheckBox)chkAnotaAI_ProntoEntrega).Checked = ParametrosSQL.AnotaAI.ListarProntos.Valor;
+            txtAnotaAiToken.Text = ParametrosSQL.AnotaAI.Token.Valor;
+            cmbAnotaAI_MudarStatus.SelectedIndex = ParametrosSQL.AnotaAI.MudarStatusPara.Valor;
+            chkAnotaAI_emProducao.Checked = ParametrosSQL.AnotaAI.ListarProducao.Valor;
+            chkAnotaAI_ProntoEntrega.Checked = ParametrosSQL.AnotaAI.ListarProntos.Valor;
 
-            ((TextBox)txtKhanCodEmpresa).Text = ParametrosSQL.Khan.Khan_CodEmpresa.Valor;
-            ((ComboBox)cmdKhanModo).SelectedIndex = ((ComboBox)cmdKhanModo).FindStringExact(ParametrosSQL.Khan.Khan_Modo.Valor);
-            ((TextBox)txtKhanSqlServer).Text = ParametrosSQL.Khan.Khan_SQL_Server.Valor;
-            ((TextBox)txtKhanSqlPorta).Text = ParametrosSQL.Khan.Khan_SQL_Porta.Valor;
-            ((TextBox)txtKhanSqlDataBase).Text = ParametrosSQL.Khan.Khan_SQL_DataBase.Valor;
-            ((TextBox)txtKhanSqlUser).Text = ParametrosSQL.Khan.Khan_SQL_User.Valor;
-            ((TextBox)txtKhanSqlPass).Text = ParametrosSQL.Khan.Khan_SQL_Pass.Valor;
+            txtKhanCodEmpresa.Text = ParametrosSQL.Khan.Khan_CodEmpresa.Valor;
+            cmdKhanModo.SelectedIndex = cmdKhanModo.FindStringExact(ParametrosSQL.Khan.Khan_Modo.Valor);
+            txtKhanSqlServer.Text = ParametrosSQL.Khan.Khan_SQL_Server.Valor;
+            txtKhanSqlPorta.Text = ParametrosSQL.Khan.Khan_SQL_Porta.Valor;
+            txtKhanSqlDataBase.Text = ParametrosSQL.Khan.Khan_SQL_DataBase.Valor;
+            txtKhanSqlUser.Text = ParametrosSQL.Khan.Khan_SQL_User.Valor;
+            txtKhanSqlPass.Text = ParametrosSQL.Khan.Khan_SQL_Pass.Valor;
         }
 
         private void button2_Click(object sender, EventArgs e)
@@ -377,7 +377,7 @@ namespace JetLojaVenda.Forms
             DialogResult _result = folderBrowserDialog1.ShowDialog(this);
             if (_result == DialogResult.OK)
             {
-                ((TextBox)txtDirImport).Text = folderBrowserDialog1.SelectedPath;
+                txtDirImport.Text = folderBrowserDialog1.SelectedPath;
             }  
         }
 
@@ -390,39 +390,39 @@ namespace JetLojaVenda.Forms
             DialogResult _result = folderBrowserDialog2.ShowDialog(this);
             if (_result == DialogResult.OK)
             {
-                ((TextBox)txtDirExport).Text = folderBrowserDialog2.SelectedPath;
+                txtDirExport.Text = folderBrowserDialog2.SelectedPath;
             }
         }
 
         private void btnSalvarCfgOrcamento_Click(object sender, EventArgs e)
         {
-            ParametrosSQL.Orcamento.NcmPadrao.Valor = ((TextBox)txtOrcNcmPadrao).Text;
-            ParametrosSQL.Orcamento.CodTaxaEntrega.Valor = ((TextBox)txtOrcCodTaxaEntrega).Text;
-            ParametrosSQL.Orcamento.OrcamentoPrimeiro.Valor = ((CheckBox)chkOrcPrimeiro).Checked;
+            ParametrosSQL.Orcamento.NcmPadrao.Valor = txtOrcNcmPadrao.Text;
+            ParametrosSQL.Orcamento.CodTaxaEntrega.Valor = txtOrcCodTaxaEntrega.Text;
+            ParametrosSQL.Orcamento.OrcamentoPrimeiro.Valor = chkOrcPrimeiro.Checked;
             if (((TabControl)frmTipoOrcamento).SelectedTab == tabArquivoORC)
                 ParametrosSQL.Orcamento.Tipo.Valor = 1;
             else if (((TabControl)frmTipoOrcamento).SelectedTab == tabAnotaAI)
                 ParametrosSQL.Orcamento.Tipo.Valor = 5;
             else if (((TabControl)frmTipoOrcamento).SelectedTab == tabKhan)
                 ParametrosSQL.Orcamento.Tipo.Valor = 2;
-            ParametrosSQL.Orcamento.DiretorioImportacao.Valor = ((TextBox)txtDirImport).Text.Trim();
-            ParametrosSQL.Orcamento.DiretorioExportacao.Valor = ((TextBox)txtDirExport).Text.Trim();
+            ParametrosSQL.Orcamento.DiretorioImportacao.Valor = txtDirImport.Text.Trim();
+            ParametrosSQL.Orcamento.DiretorioExportacao.Valor = txtDirExport.Text.Trim();
             int in_days;
-            if (int.TryParse(((TextBox)txtDaysToDeadFile).Text, out in_days))
+            if (int.TryParse(txtDaysToDeadFile.Text, out in_days))
                 ParametrosSQL.Orcamento.DaysToDead.Valor = in_days;
-            ParametrosSQL.AnotaAI.Token.Valor = ((TextBox)txtAnotaAiToken).Text.Trim();
-            ParametrosSQL.AnotaAI.MudarStatusPara.Valor = ((ComboBox)cmbAnotaAI_MudarStatus).SelectedIndex;
-            ParametrosSQL.AnotaAI.ListarProducao.Valor = ((CheckBox)chkAnotaAI_emProducao).Checked;
-            ParametrosSQL.AnotaAI.ListarProntos.Valor = ((CheckBox)chkAnotaAI_ProntoEntrega).Checked;
+            ParametrosSQL.AnotaAI.Token.Valor = txtAnotaAiToken.Text.Trim();
+            ParametrosSQL.AnotaAI.MudarStatusPara.Valor = cmbAnotaAI_MudarStatus.SelectedIndex;
+            ParametrosSQL.AnotaAI.ListarProducao.Valor = chkAnotaAI_emProducao.Checked;
+            ParametrosSQL.AnotaAI.ListarProntos.Valor = chkAnotaAI_ProntoEntrega.Checked;
 
-            ParametrosSQL.Khan.Khan_CodEmpresa.Valor = ((TextBox)txtKhanCodEmpresa).Text;
-            if (((ComboBox)cmdKhanModo).SelectedItem != null)
-                ParametrosSQL.Khan.Khan_Modo.Valor = ((ComboBox)cmdKhanModo).SelectedItem.ToString();
-            ParametrosSQL.Khan.Khan_SQL_Server.Valor = ((TextBox)txtKhanSqlServer).Text.Trim();
-            ParametrosSQL.Khan.Khan_SQL_Porta.Valor = ((TextBox)txtKhanSqlPorta).Text.Trim();
-            ParametrosSQL.Khan.Khan_SQL_DataBase.Valor = ((TextBox)txtKhanSqlDataBase).Text.Trim();
-            ParametrosSQL.Khan.Khan_SQL_User.Valor = ((TextBox)txtKhanSqlUser).Text.Trim();
-            ParametrosSQL.Khan.Khan_SQL_Pass.Valor = ((TextBox)txtKhanSqlPass).Text.Trim();
+            ParametrosSQL.Khan.Khan_CodEmpresa.Valor = txtKhanCodEmpresa.Text;
+            if (cmdKhanModo.SelectedItem != null)
+                ParametrosSQL.Khan.Khan_Modo.Valor = cmdKhanModo.SelectedItem.ToString();
+            ParametrosSQL.Khan.Khan_SQL_Server.Valor = txtKhanSqlServer.Text.Trim();
+            ParametrosSQL.Khan.Khan_SQL_Porta.Valor = txtKhanSqlPorta.Text.Trim();
+            ParametrosSQL.Khan.Khan_SQL_DataBase.Valor = txtKhanSqlDataBase.Text.Trim();
+            ParametrosSQL.Khan.Khan_SQL_User.Valor = txtKhanSqlUser.Text.Trim();
+            ParametrosSQL.Khan.Khan_SQL_Pass.Valor = txtKhanSqlPass.Text.Trim();
 
             EditMode = false;
         }
@@ -437,19 +437,19 @@ namespace JetLojaVenda.Forms
         private void txtDaysToDeadFile_Validating(object sender, CancelEventArgs e)
         {
             int in_days;
-            if (!int.TryParse(((TextBox)txtDaysToDeadFile).Text, out in_days))
+            if (!int.TryParse(txtDaysToDeadFile.Text, out in_days))
             {
                 MessageBox.Show("Valor Inválido");
-                ((TextBox)txtDaysToDeadFile).Text = "31";
+                txtDaysToDeadFile.Text = "31";
             }
             else if (in_days < 1)
             {
                 MessageBox.Show("Valor Inválido");
-                ((TextBox)txtDaysToDeadFile).Text = "1";
+                txtDaysToDeadFile.Text = "1";
             }
             else if (in_days > 9999)
             {
-                ((TextBox)txtDaysToDeadFile).Text = "9999";
+                txtDaysToDeadFile.Text = "9999";
             }
         }
 
@@ -470,51 +470,51 @@ namespace JetLojaVenda.Forms
 
         private void txtOrcCodTaxaEntrega_Validated(object sender, EventArgs e)
         {
-            if (string.IsNullOrWhiteSpace(((TextBox)txtOrcCodTaxaEntrega).Text))
+            if (string.IsNullOrWhiteSpace(txtOrcCodTaxaEntrega.Text))
             {
-                ((Label)lblTaxaEntrega).Text = "Taxa de Entrega";
+                lblTaxaEntrega.Text = "Taxa de Entrega";
                 return;
             }
 
-            M_Item mItem = daoMercadorias.BuscaCodigoSQL(((TextBox)txtOrcCodTaxaEntrega).Text, false);
+            M_Item mItem = daoMercadorias.BuscaCodigoSQL(txtOrcCodTaxaEntrega.Text, false);
             if (mItem == null)
             {
-                ((Label)lblTaxaEntrega).Text = "Código não cadastrado";
-                ((TextBox)txtOrcCodTaxaEntrega).Text = "";
-                ((TextBox)txtOrcCodTaxaEntrega).Focus();
+                lblTaxaEntrega.Text = "Código não cadastrado";
+                txtOrcCodTaxaEntrega.Text = "";
+                txtOrcCodTaxaEntrega.Focus();
                 return;
             }
-            ((Label)lblTaxaEntrega).Text = mItem.Mercadoria.descricao;
+            lblTaxaEntrega.Text = mItem.Mercadoria.descricao;
         }
 
         private void Load_Catraca_cfg()
         {
-            ((TextBox)txtCatracaAS_Diretorio).Text = ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor;
-            ((TextBox)txtCatracaAS_Tamanho).Text = ParametrosSQL.Catraca.AcessoSolucoes.Tamanho.Valor.ToString();
+            txtCatracaAS_Diretorio.Text = ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor;
+            txtCatracaAS_Tamanho.Text = ParametrosSQL.Catraca.AcessoSolucoes.Tamanho.Valor.ToString();
 
         }
 
         private void cmdCatracaAS_Diretorio_Click(object sender, EventArgs e)
         {
             folderBrowserDialog1.ShowNewFolderButton = false;
-            if (string.IsNullOrWhiteSpace(((TextBox)txtCatracaAS_Diretorio).Text))
+            if (string.IsNullOrWhiteSpace(txtCatracaAS_Diretorio.Text))
                 folderBrowserDialog1.SelectedPath = Application.StartupPath;
             else
-                folderBrowserDialog1.SelectedPath = ((TextBox)txtCatracaAS_Diretorio).Text;
+                folderBrowserDialog1.SelectedPath = txtCatracaAS_Diretorio.Text;
             folderBrowserDialog1.Description = "Pasta dos XMLs";
 
             DialogResult _result = folderBrowserDialog1.ShowDialog(this);
             if (_result == DialogResult.OK)
             {
-                ((TextBox)txtCatracaAS_Diretorio).Text = folderBrowserDialog1.SelectedPath;
+                txtCatracaAS_Diretorio.Text = folderBrowserDialog1.SelectedPath;
             }
         }
 
         private void btnSalvarCatraca_Click(object sender, EventArgs e)
         {
-            ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor = ((TextBox)txtCatracaAS_Diretorio).Text;
+            ParametrosSQL.Catraca.AcessoSolucoes.Diretorio.Valor = txtCatracaAS_Diretorio.Text;
             int intTamanho = 0;
-            int.TryParse(((TextBox)txtCatracaAS_Tamanho).Text, out intTamanho);
+            int.TryParse(txtCatracaAS_Tamanho.Text, out intTamanho);
             ParametrosSQL.Catraca.AcessoSolucoes.Tamanho.Valor = intTamanho;
 
             EditMode = false;
@@ -529,12 +529,12 @@ namespace JetLojaVenda.Forms
         #region Validacao dos meios de pagamento
         private void txtCodigoMeioPagamento1_Validating(object sender, CancelEventArgs e)
         {
-            string valorAntes = ((TextBox)txtCodigoMeioPagamento1).Text;
+            string valorAntes = txtCodigoMeioPagamento1.Text;
             atualizarTabTeclasProgramadas();
-            if(!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(((TextBox)txtCodigoMeioPagamento1).Text))
+            if(!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(txtCodigoMeioPagamento1.Text))
             {
                 MessageBox.Show("Forma de Pagamento não cadastrada", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                ((TextBox)txtCodigoMeioPagamento1).Select();
+                txtCodigoMeioPagamento1.Select();
             }
         }
 
@@ -543,19 +543,19 @@ namespace JetLojaVenda.Forms
             var nome = buscaNomeMeioPagamento(e);
             if(!String.IsNullOrWhiteSpace(nome))
             {
-                ((TextBox)txtCodigoMeioPagamento1).Text = nome;
+                txtCodigoMeioPagamento1.Text = nome;
                 atualizarTabTeclasProgramadas();
             }
         }
 
         private void txtCodigoMeioPagamento2_Validating(object sender, CancelEventArgs e)
         {
-            string valorAntes = ((TextBox)txtCodigoMeioPagamento2).Text;
+            string valorAntes = txtCodigoMeioPagamento2.Text;
             atualizarTabTeclasProgramadas();
-            if (!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(((TextBox)txtCodigoMeioPagamento2).Text))
+            if (!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(txtCodigoMeioPagamento2.Text))
             {
                 MessageBox.Show("Forma de Pagamento não cadastrada", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                ((TextBox)txtCodigoMeioPagamento2).Select();
+                txtCodigoMeioPagamento2.Select();
             }
         }
 
@@ -564,19 +564,19 @@ namespace JetLojaVenda.Forms
             var nome = buscaNomeMeioPagamento(e);
             if (!String.IsNullOrWhiteSpace(nome))
             {
-                ((TextBox)txtCodigoMeioPagamento2).Text = nome;
+                txtCodigoMeioPagamento2.Text = nome;
                 atualizarTabTeclasProgramadas();
             }
         }
 
         private void txtCodigoMeioPagamento3_Validating(object sender, CancelEventArgs e)
         {
-            string valorAntes = ((TextBox)txtCodigoMeioPagamento3).Text;
+            string valorAntes = txtCodigoMeioPagamento3.Text;
             atualizarTabTeclasProgramadas();
-            if (!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(((TextBox)txtCodigoMeioPagamento3).Text))
+            if (!String.IsNullOrWhiteSpace(valorAntes) && String.IsNullOrWhiteSpace(txtCodigoMeioPagamento3.Text))
             {
                 MessageBox.Show("Forma de Pagamento não cadastrada", "Aviso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                ((TextBox)txtCodigoMeioPagamento3).Select();
+                txtCodigoMeioPagamento3.Select();
             }
         }
         #endregion
