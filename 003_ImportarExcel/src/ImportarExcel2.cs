@@ -48,7 +48,7 @@ namespace ImportarExcel{
             }
             if (ImportarCadastro != null){
                 if (ImportarCadastro.RegistroInicial > 0)
-                    txtRegistroInicial.Value = (decimal)ImportarCadastro.RegistroInicial;
+                    txtRegistroInicial.Value = ImportarCadastro.RegistroInicial;
 
                 ImportarCadastro.Progresso.PropertyChanged += Progresso_PropertyChanged;
             }

@@ -86,8 +86,8 @@ namespace Nfe
                         break;
                     case "EPSON TM-20":
                         var epsonBase = new ImpressaoNaoFiscal.Epson.EpsonBase();
-                        ((NaoFiscalBase)epsonBase).NomeImpressoraWindows = nomeImpressoraWindows;
-                        ((NaoFiscalBase)epsonBase).QuantidadeColunas = 64;
+                        epsonBase.NomeImpressoraWindows = nomeImpressoraWindows;
+                        epsonBase.QuantidadeColunas = 64;
                         ImpressoraNaoFiscal = epsonBase;
                         break;
                     default:

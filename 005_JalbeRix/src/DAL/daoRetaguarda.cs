@@ -40,7 +40,7 @@ namespace JalbeRix.DAL
             using (var context = new Entities(WelroRelSQL.StringConnection()))
             {
                 try {
-                    var tabelaNfe = context.sp_GerarNumeracaoNFe(1, (int)modelo, Login.Operador).FirstOrDefault();
+                    var tabelaNfe = context.sp_GerarNumeracaoNFe(1, modelo, Login.Operador).FirstOrDefault();
                     if (tabelaNfe != null)
                     {
                         ret.Codigo = tabelaNfe.numNota.Value;

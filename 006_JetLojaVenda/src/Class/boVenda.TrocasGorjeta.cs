@@ -415,7 +415,7 @@ namespace JetLojaVenda.Class
             public void Clear()
             {
                 valor = 0M;
-                Taxa = (decimal)JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor;
+                Taxa = JalbeRix.ParametrosSQL.Gorjeta.Taxa.Valor;
                 CalculoAutomatico = Taxa > 0M;
                 GorjetaLancada = false;
             }

@@ -708,10 +708,10 @@ namespace JetLojaVenda.Class
             switch (modelo)
             {
                 case CodigoModeloDocumento.SAT:
-                    emissor = vinco ? (iCFe)new ntSat_Vinco() : new ntSat();
+                    emissor = vinco ? new ntSat_Vinco() : new ntSat();
                     break;
                 case CodigoModeloDocumento.NFCe:
-                    emissor = vinco ? (iCFe)new ntNFCe_Vinco() : new ntNFCe();
+                    emissor = vinco ? new ntNFCe_Vinco() : new ntNFCe();
                     break;
                 case CodigoModeloDocumento.NFe:
                     emissor = new ntNFe();

@@ -35,14 +35,14 @@ namespace JetLojaVenda.Forms
 
                 if (!PulaTesteInatividade)
                 { 
-                msg += "Série: " + ((DadosEquipamento)SAT.DadosEquipamento).numeroSerieSat + "\n";
-                msg += "\nStatus LAN: " + ((DadosEquipamento)SAT.DadosEquipamento).Status_Lan + "\n";
-                msg += "Status IP: (" + ((DadosEquipamento)SAT.DadosEquipamento).Tipo_Lan + ")" + ((DadosEquipamento)SAT.DadosEquipamento).Lan_Ip + "\n";
+                msg += "Série: " + SAT.DadosEquipamento.numeroSerieSat + "\n";
+                msg += "\nStatus LAN: " + SAT.DadosEquipamento.Status_Lan + "\n";
+                msg += "Status IP: (" + SAT.DadosEquipamento.Tipo_Lan + ")" + SAT.DadosEquipamento.Lan_Ip + "\n";
 
-                msg += "\nLayout: " + ((DadosEquipamento)SAT.DadosEquipamento).Ver_Layout + "\n";
-                msg += "Versão SB: " + ((DadosEquipamento)SAT.DadosEquipamento).Ver_Sb + "\n";
+                msg += "\nLayout: " + SAT.DadosEquipamento.Ver_Layout + "\n";
+                msg += "Versão SB: " + SAT.DadosEquipamento.Ver_Sb + "\n";
                 int estado;
-                if (!int.TryParse(((DadosEquipamento)SAT.DadosEquipamento).Estado_Operacao, out estado))
+                if (!int.TryParse(SAT.DadosEquipamento.Estado_Operacao, out estado))
                     estado = 0;
                 string strstatus = "";
                 switch (estado)
@@ -63,21 +63,21 @@ namespace JetLojaVenda.Forms
                         strstatus = "Bloqueio para desativação";
                         break;
                     default:
-                        strstatus = ((DadosEquipamento)SAT.DadosEquipamento).Estado_Operacao;
+                        strstatus = SAT.DadosEquipamento.Estado_Operacao;
                         break;
                 }
                 
                 msg += "\nEstado Operação: " + strstatus + "\n";
-                if (!string.IsNullOrWhiteSpace(((DadosEquipamento)SAT.DadosEquipamento).Lista_Inicial.Replace("0", "")))
+                if (!string.IsNullOrWhiteSpace(SAT.DadosEquipamento.Lista_Inicial.Replace("0", "")))
                     msg += "\nExiste cupons pendentes em memória\n";
                 else
                     msg += "\nNão há cupons pendentes em memória\n";
                 
-                var dt_ultima = ((DadosEquipamento)SAT.DadosEquipamento).Dh_Ultima;
-                msg += "Última comunicação com a Sefaz: " + ((DadosEquipamento)SAT.DadosEquipamento).Dh_Ultima.ToString("dd/MM/yyyy") + "\n";
-                var dtVencimento = ((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento;
-                if (((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento <= DateTime.Now)
-                    msg += "\nCERTIFICADO VENCIDO ( " + ((DadosEquipamento)SAT.DadosEquipamento).Cert_Vencimento.ToString("dd/MM/yyyy") + " ) \nReinicie o equipamento SAT. \nA internet precisa estar ativa para o SAT efetuar a renovação do certificado\n";
+                var dt_ultima = SAT.DadosEquipamento.Dh_Ultima;
+                msg += "Última comunicação com a Sefaz: " + SAT.DadosEquipamento.Dh_Ultima.ToString("dd/MM/yyyy") + "\n";
+                var dtVencimento = SAT.DadosEquipamento.Cert_Vencimento;
+                if (SAT.DadosEquipamento.Cert_Vencimento <= DateTime.Now)
+                    msg += "\nCERTIFICADO VENCIDO ( " + SAT.DadosEquipamento.Cert_Vencimento.ToString("dd/MM/yyyy") + " ) \nReinicie o equipamento SAT. \nA internet precisa estar ativa para o SAT efetuar a renovação do certificado\n";
                 }
             }
             Message_Box.Aviso(msg, "Teste SAT");
@@ -337,13 +337,13 @@ namespace JetLojaVenda.Forms
         private void Load_Orcamento_cfg()
         {
             if (ParametrosSQL.Orcamento.Tipo.Valor == 1)
-                ((TabControl)frmTipoOrcamento).SelectedTab = tabArquivoORC;
+                frmTipoOrcamento.SelectedTab = tabArquivoORC;
             else if (ParametrosSQL.Orcamento.Tipo.Valor == 5 && !String.IsNullOrWhiteSpace(ParametrosSQL.AnotaAI.Token.Valor))
             {
-                ((TabControl)frmTipoOrcamento).SelectedTab = tabAnotaAI;
+                frmTipoOrcamento.SelectedTab = tabAnotaAI;
             }else if (ParametrosSQL.Orcamento.Tipo.Valor == 2 && !String.IsNullOrWhiteSpace(ParametrosSQL.Khan.Khan_CodEmpresa.Valor))
             {
-                ((TabControl)frmTipoOrcamento).SelectedTab = tabKhan;
+                frmTipoOrcamento.SelectedTab = tabKhan;
             }
 
             txtOrcNcmPadrao.Text = ParametrosSQL.Orcamento.NcmPadrao.Valor;
@@ -399,11 +399,11 @@ namespace JetLojaVenda.Forms
             ParametrosSQL.Orcamento.NcmPadrao.Valor = txtOrcNcmPadrao.Text;
             ParametrosSQL.Orcamento.CodTaxaEntrega.Valor = txtOrcCodTaxaEntrega.Text;
             ParametrosSQL.Orcamento.OrcamentoPrimeiro.Valor = chkOrcPrimeiro.Checked;
-            if (((TabControl)frmTipoOrcamento).SelectedTab == tabArquivoORC)
+            if (frmTipoOrcamento.SelectedTab == tabArquivoORC)
                 ParametrosSQL.Orcamento.Tipo.Valor = 1;
-            else if (((TabControl)frmTipoOrcamento).SelectedTab == tabAnotaAI)
+            else if (frmTipoOrcamento.SelectedTab == tabAnotaAI)
                 ParametrosSQL.Orcamento.Tipo.Valor = 5;
-            else if (((TabControl)frmTipoOrcamento).SelectedTab == tabKhan)
+            else if (frmTipoOrcamento.SelectedTab == tabKhan)
                 ParametrosSQL.Orcamento.Tipo.Valor = 2;
             ParametrosSQL.Orcamento.DiretorioImportacao.Valor = txtDirImport.Text.Trim();
             ParametrosSQL.Orcamento.DiretorioExportacao.Valor = txtDirExport.Text.Trim();

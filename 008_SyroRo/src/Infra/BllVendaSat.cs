@@ -1248,7 +1248,7 @@ namespace SyroRo.Infra
                 this.Venda
                     .DadosVenda
                     .Totais
-                    .ValorAproximadoTributos = valorMedioTributos == 0.0D ? (double?)null : valorMedioTributos;
+                    .ValorAproximadoTributos = valorMedioTributos == 0.0D ? null : valorMedioTributos;
 
                 return true;
             }

@@ -28,14 +28,14 @@ namespace Enterprise.Tests
             Assert.True(nfce.AdicionarItem("7891234567895", "7891234567895", "ARROZ 5KG", 20.0, 2, "UN", 0, 0, "10063021", "", "5102", ref item,
                 "", "", "", 2, 40.0, 40.0, 20.0, 0, 0, "1"));
             Assert.Equal(1, item);
-            Assert.True(nfce.DefinirIcms00(item, (OrigemProduto)0, "00", "3", 40.0, 18.0, 7.2));
+            Assert.True(nfce.DefinirIcms00(item, 0, "00", "3", 40.0, 18.0, 7.2));
             Assert.True(nfce.DefinirPisAliq(item, "01", 40.0, 1.65, 0.66));
             Assert.True(nfce.DefinirCofinsAliq(item, "01", 40.0, 7.6, 3.04));
 
             Assert.True(nfce.AdicionarItem("123", "", "FEIJAO 1KG", 7.5, 1, "UN", 0.5, 0, "07133399", "", "5102", ref item,
                 "", "", "", 1, 7.5, 7.0, 7.5, 0, 0, "1"));
             Assert.Equal(2, item);
-            Assert.True(nfce.DefinirIcms40(item, (OrigemProduto)0, "40", 0, ""));
+            Assert.True(nfce.DefinirIcms40(item, 0, "40", 0, ""));
             Assert.True(nfce.DefinirPisAliq(item, "01", 7.0, 1.65, 0.12));
             Assert.True(nfce.DefinirCofinsAliq(item, "01", 7.0, 7.6, 0.53));
 

@@ -697,7 +697,7 @@ namespace JetLojaVenda.Class.CFe
                             {
                                 novoVendaItem.pFcp = itemCadastro.Mercadoria.pFCP;
                                 novoVendaItem.vBcFcp = novoVendaItem.ICMS_VL_BC;
-                                novoVendaItem.vFcp = (decimal)Math.Round((decimal)(
+                                novoVendaItem.vFcp = Math.Round((decimal)(
                                     novoVendaItem.ICMS_VL_BC * (novoVendaItem.pFcp / iNCMeEX)
                                 )
                                 , 2);
@@ -718,7 +718,7 @@ namespace JetLojaVenda.Class.CFe
                                 )
                                 , 2);
                                 novoVendaItem.Fcp_ST_AliqRetido = itemCadastro.Mercadoria.pFCP;
-                                novoVendaItem.Fcp_ST_ValorRetido = (decimal)Math.Round((decimal)(
+                                novoVendaItem.Fcp_ST_ValorRetido = Math.Round((decimal)(
                                     novoVendaItem.Fcp_ST_BcRetido * (novoVendaItem.Fcp_ST_AliqRetido / iNCMeEX)
                                 )
                                 , 2);

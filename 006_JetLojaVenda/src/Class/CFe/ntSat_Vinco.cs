@@ -257,7 +257,7 @@ namespace JetLojaVenda.Class.CFe
             if (File.Exists(pathPDF))
             {
                 if (oVenda.VerificarImpressoraNaoFiscal())
-                    ImprimirPDF(pathPDF, (ImpressaoNaoFiscal.Infra.IImpressoraNaoFiscal)oVenda.ImpressoraNaoFiscal);
+                    ImprimirPDF(pathPDF, oVenda.ImpressoraNaoFiscal);
             }
             return true;
         }
@@ -724,7 +724,7 @@ namespace JetLojaVenda.Class.CFe
             if (impressora != null) oVenda.ImpressoraNaoFiscal = impressora;
             if (!oVenda.VerificarImpressoraNaoFiscal()) return;
 
-            ImprimirPDF(pathPDF, (ImpressaoNaoFiscal.Infra.IImpressoraNaoFiscal)oVenda.ImpressoraNaoFiscal);
+            ImprimirPDF(pathPDF, oVenda.ImpressoraNaoFiscal);
         }
         public string IdentificadorVenda()
         {

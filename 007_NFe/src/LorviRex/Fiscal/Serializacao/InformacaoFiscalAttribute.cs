@@ -56,8 +56,8 @@ namespace LorviRex.Fiscal.Serializacao
                 MaximoOcorrencias = this.MaximoOcorrencias,
                 ComprimentoMinimo = this.ComprimentoMinimo,
                 ComprimentoMaximo = this.ComprimentoMaximo,
-                ValorMinimo = double.IsNaN(this.ValorMinimo) ? (double?)null : this.ValorMinimo,
-                ValorMaximo = double.IsNaN(this.ValorMaximo) ? (double?)null : this.ValorMaximo,
+                ValorMinimo = double.IsNaN(this.ValorMinimo) ? null : this.ValorMinimo,
+                ValorMaximo = double.IsNaN(this.ValorMaximo) ? null : this.ValorMaximo,
                 PreenchidoPeloSat = this.Origem == OrigemElemento.SAT
             };
 
