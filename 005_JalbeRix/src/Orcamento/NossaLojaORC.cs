@@ -86,9 +86,6 @@ namespace JalbeRix.Orcamento
 
                 if (Venda.VendasCancelamento.Count > 0) return false;
 
-                if (Venda.id_troca != null && Venda.id_troca != 0 && Venda.Acertos == null)
-                    Venda.Acertos = DAL.daoAcertos.BuscarAcerto((int)Venda.id_troca);
-
                 OrcamentoAtivo = new orcamentoNL(ParametrosSQL.Orcamento.TipoOrcamento.NossaLojaSQL);
                 ((orcamentoNL)OrcamentoAtivo).VendaSQL = Venda;
             }

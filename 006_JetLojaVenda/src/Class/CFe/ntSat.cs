@@ -664,7 +664,6 @@ namespace JetLojaVenda.Class.CFe
                     Id_VendaSQL = pedVend.id_SAT;
 
                 }
-                Thread.CurrentThread.CurrentCulture = Program.CultureInfoPtBr;
                 return true;
             }
             catch (Exception err)
