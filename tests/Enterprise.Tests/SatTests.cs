@@ -396,6 +396,8 @@ namespace Enterprise.Tests
             Assert.Equal(typeof(SatRetornoBase), consulta.GetType());
             Assert.False(consulta.DeuErroSat);
             Assert.Equal(SatRetornoEnum.ConsultarSat, consulta.TipoRetorno);
+            Assert.Equal(new[] { SatRetornoEnum.AtivarSat, SatRetornoEnum.ComunicarCertificadoICPBRASIl },
+                new[] { "123456|04000|SAT ativado||", "123456|05000|Certificado transmitido||" }.Select(r => FactorySatRetorno.getInstanciaRetorno(r).TipoRetorno).ToArray());
 
             SatRetornoBase bloqueio = FactorySatRetorno.getInstanciaRetorno("123457|16097|Número de sessão inválido|0000|");
             Assert.True(bloqueio.DeuErroSat);

@@ -36,6 +36,12 @@ namespace SyroRo.Infra
 
 				switch (CodigoRetornoEEEEEE.Substring(0, 2))
 				{
+					case "04":
+						retorno = SatRetornoEnum.AtivarSat;
+						break;
+					case "05":
+						retorno = SatRetornoEnum.ComunicarCertificadoICPBRASIl;
+						break;
 					case "06":
 						retorno = SatRetornoEnum.EnviarDadosVenda;
 						break;
