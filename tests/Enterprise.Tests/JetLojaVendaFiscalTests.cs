@@ -349,6 +349,7 @@ namespace Enterprise.Tests
             // o emissor da venda aberta inicia o integrador em segundo plano; o caixa segue quando ele está pronto
             Assert.True(SpinWait.SpinUntil(() => JetLojaVenda.Class.CFe.ntSat_Vinco.vincoSAT != null, 30000));
             venda.AcrescimoPorcentagem = 10;
+            venda.ListaItens[0].ISS = new boVenda.Imposto { Aliquota = 5m }; // o serviço com ISS, como a importação do orçamento o traz
             Pagamento(venda, 1, 60m);
             using (Responder(m => DialogResult.OK))
                 Assert.True(venda.FinalizarVenda(CodigoModeloDocumento.SAT), string.Join("\n", mensagens));
@@ -365,6 +366,7 @@ namespace Enterprise.Tests
                 Assert.Equal(pedido.CHV_SAT.Substring(25, 9), pedido.NR_SAT); // o número de série do SAT
                 Assert.Equal(new[] { -2.53m, 60m }, pedido.SAT_Pag.Select(p => p.Valor).OrderBy(v => v).ToArray());
                 Assert.Equal(2, pedido.SAT_Item.Count);
+                Assert.Equal(2.19m, pedido.SAT_Item.Single(i => i.ISS_Aliq == 5m).ISS_Valor); // 5% de 43,80
             }
         }
 

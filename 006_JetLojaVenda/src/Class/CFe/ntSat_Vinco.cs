@@ -439,7 +439,7 @@ namespace JetLojaVenda.Class.CFe
                         SAT_ItemVenda.ISS_CodigoListaServico = itemVenda.CodServico;
                         SAT_ItemVenda.ISS_CodigoServicoMun = itemVenda.ItemCadastro.Mercadoria.Cod_Servico_Municipio;
                         SAT_ItemVenda.ISS_NaturezaOperacao = itemVenda.ItemCadastro.Mercadoria.NatOp_ISSQN;
-                        SAT_ItemVenda.ISS_Valor = itemVenda.ISS.Aliquota;
+                        SAT_ItemVenda.ISS_Valor = itemVenda.subTotal * (itemVenda.ISS.Aliquota / 100);
                     }
                     SAT_ItemVenda.PIS_Aliq = itemVenda.PIS.Aliquota;
                     SAT_ItemVenda.PIS_CST = itemVenda.PIS.CST;
