@@ -3788,8 +3788,8 @@ namespace Nfe
                     Venda.DadosVenda.Cobranca = new VoDadosCobrancaNfe();
                 }
 
-                // Definir a duplicata
-                Venda.DadosVenda.Cobranca.Duplicata = vDuplicata;
+                // Acrescentar a duplicata
+                Venda.DadosVenda.Cobranca.Duplicata.Add(vDuplicata);
                 return true;
             }
             catch (Exception vErro)
@@ -5206,6 +5206,7 @@ namespace Nfe
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorServicos = vValorServicos;
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorBaseCalculoIssqn = vValorBaseCalculo;
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorIssqn = vValorIssqn;
+                this.Venda.DadosVenda.Totais.TotaisIssqn.ValorDeducao = vValorDeducao;
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorOutrasRetencoes = vValorOutrasRetencoes;
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorDescontoIncondicionado = vValorDescontoIncondicionado;
                 this.Venda.DadosVenda.Totais.TotaisIssqn.ValorDescontoCondicionado = vValorDescontoCondicionado;

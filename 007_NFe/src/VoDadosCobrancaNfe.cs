@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using LorviRex.Fiscal.Serializacao;
 
 namespace Nfe
@@ -23,7 +24,7 @@ namespace Nfe
             set { this.fatura = value; }
         }
 
-        private VoDuplicataNfe duplicata;
+        private List<VoDuplicataNfe> duplicata = new List<VoDuplicataNfe>();
         [InformacaoFiscal(
             TipoElemento = TipoElementoXml.G,
             Nome = "dup",
@@ -31,7 +32,7 @@ namespace Nfe
             IdPai = "Y01",
             MinimoOcorrencias = 0,
             MaximoOcorrencias = 120)]
-        public VoDuplicataNfe Duplicata
+        public List<VoDuplicataNfe> Duplicata
         {
             get { return this.duplicata; }
             set { this.duplicata = value; }

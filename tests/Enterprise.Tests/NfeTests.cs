@@ -81,6 +81,18 @@ namespace Enterprise.Tests
             string chaveCurta = "";
             Assert.True(curta.ObterChaveAcesso(ref chaveCurta));
             Assert.Matches(@"^3519081122233300018165001000000123101234567\d$", chaveCurta);
+
+            // a dedução da base do ISSQN chega ao total do ISSQN; cada parcela da cobrança tem a sua duplicata
+            Assert.True(curta.DefinirIssqn(2, 7.0, 2.0, 0.14, "3550308", "14.01", 1.5, 0, 0, 0, 0, "1", "", "", "", "", "2"));
+            Assert.True(curta.DefinirFatura("123", 47.0, 0, 47.0));
+            Assert.True(curta.DefinirDuplicata("001", new DateTime(2019, 9, 22), 23.5));
+            Assert.True(curta.DefinirDuplicata("002", new DateTime(2019, 10, 22), 23.5));
+            string arquivoCurta = Path.Combine(this.diretorio, chaveCurta + "-nfe.xml");
+            Assert.True(curta.SerializarVendaParaArquivo(arquivoCurta));
+            XmlDocument xmlCurta = new XmlDocument();
+            xmlCurta.Load(arquivoCurta);
+            Assert.Equal("1.50", Texto(xmlCurta, "//n:ISSQNtot/n:vDeducao", Ns(xmlCurta)));
+            Assert.Equal(new[] { "001", "002" }, xmlCurta.SelectNodes("//n:cobr/n:dup/n:nDup", Ns(xmlCurta)).Cast<XmlNode>().Select(n => n.InnerText).ToArray());
         }
 
         [Fact]
